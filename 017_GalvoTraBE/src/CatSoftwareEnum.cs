@@ -1,0 +1,17 @@
+using System.Runtime.Serialization;
+
+namespace GalvoTra.BE
+{
+    [DataContract]
+    public enum CatSoftwareEnum
+    {
+        /// <summary>
+        /// Implicit numbering starts at zero, so Hamlib is the default value.
+        /// </summary>
+        Hamlib,
+        OmniRig,
+        FLRig,
+        External
+    }
+
+}

@@ -1,0 +1,71 @@
+using GalvoTra.BE;
+using GalvoTra.Storage;
+
+namespace GalvoTra.BL
+{
+    /// <summary>
+    /// Sends rig commands to whichever CAT software was chosen. Any other selection makes every
+    /// call do nothing.
+    /// </summary>
+    public static class CatManagementHub
+    {
+        /// <summary>
+        /// Read once when the static class is first used; changing SelectedCat afterwards has no
+        /// effect until the process restarts.
+        /// </summary>
+        private static CatSoftwareEnum selectedCat = Storage.Storage.TheUserConfiguration.SelectedCat;
+
+        public static void SetPTT(bool on)
+        {
+            switch (selectedCat)
+            {
+                case CatSoftwareEnum.Hamlib:
+                    HamlibManagement.SetPTT(on);
+                    break;
+
+                case CatSoftwareEnum.OmniRig:
+                    OmniRigManagement.SetPTT(on);
+                    break;
+            }
+        }
+
+        public static void SetFrequency(decimal frequency)
+        {
+            switch (selectedCat)
+            {
+                case CatSoftwareEnum.Hamlib:
+                    HamlibManagement.SetFrequency(frequency);
+                    break;
+
+                case CatSoftwareEnum.OmniRig:
+                    OmniRigManagement.SetFrequency(frequency);
+                    break;
+            }
+        }
+
+        public static void SetMode(BandPlanModulationTypeEnum modulationType, BandPlanEmissionTypeEnum emissionType)
+        {
+            switch (selectedCat)
+            {
+                case CatSoftwareEnum.Hamlib:
+                    string setMode;
+                    // Hamlib gets "cw" for any CW emission whatever the modulation; otherwise it
+                    // gets the enum member name as written, with its casing unchanged.
+                    if (emissionType == BandPlanEmissionTypeEnum.CW)
+                    {
+                        setMode = "cw";
+                    }
+                    else
+                    {
+                        setMode = modulationType.ToString();
+                    }
+                    HamlibManagement.SetMode(setMode);
+                    break;
+
+                case CatSoftwareEnum.OmniRig:
+                    OmniRigManagement.SetMode(modulationType, emissionType);
+                    break;
+            }
+        }
+    }
+}
