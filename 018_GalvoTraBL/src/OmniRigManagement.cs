@@ -114,8 +114,7 @@ namespace GalvoTra.BL
                 // Cleared before the new engine is created so that failures from an earlier
                 // session do not count against this one.
                 failureCount = 0;
-                Type type = Marshal.GetTypeFromCLSID(new Guid(Log4OMStrings.OMNIRIG_GUID));
-                OmniRigEngine = (OmniRigX)Activator.CreateInstance(type);
+                OmniRigEngine = new OmniRigX();
 
                 // Event wiring and the first polls run on a background worker. The Thread.Sleep
                 // calls there therefore never block the caller.
