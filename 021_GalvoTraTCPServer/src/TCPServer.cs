@@ -139,7 +139,7 @@ namespace GalvoTra.TCPServer
                 SocketPacketProtocol protocol = new SocketPacketProtocol(socket);
                 ClientSession session = new ClientSession();
                 session.SetProtocol(protocol);
-                session.State = ConnectionState.CONNECTED;
+                session.State = ConnectionState.Connected;
                 SocketList.Add(socket, session);
 
                 protocol.PacketArrived += new Action<AsyncResultEventArgs<byte[]>>(delegate (AsyncResultEventArgs<byte[]> read)
@@ -322,7 +322,7 @@ namespace GalvoTra.TCPServer
                 Dictionary<ServerChildTcpSocket, Exception> listExceptions = new Dictionary<ServerChildTcpSocket, Exception>();
                 foreach (KeyValuePair<ServerChildTcpSocket, ClientSession> elem in SocketList)
                 {
-                    if (elem.Value.State == ConnectionState.CONNECTED)
+                    if (elem.Value.State == ConnectionState.Connected)
                     {
                         try
                         {
@@ -361,7 +361,7 @@ namespace GalvoTra.TCPServer
                 Dictionary<ServerChildTcpSocket, Exception> listExceptions = new Dictionary<ServerChildTcpSocket, Exception>();
                 foreach (KeyValuePair<ServerChildTcpSocket, ClientSession> elem in SocketList)
                 {
-                    if (elem.Value.State == ConnectionState.CONNECTED)
+                    if (elem.Value.State == ConnectionState.Connected)
                     {
                         try
                         {
@@ -398,7 +398,7 @@ namespace GalvoTra.TCPServer
                     try
                     {
                         elem.Key.ShutdownAsync();
-                        elem.Value.State = ConnectionState.DISCONNECTED;
+                        elem.Value.State = ConnectionState.Disconnecting;
                     }
                     catch (Exception exp)
                     {
@@ -464,7 +464,7 @@ namespace GalvoTra.TCPServer
                     try
                     {
                         //Skip ones that are not valid
-                        if (elem.Value.State != ConnectionState.CONNECTED)
+                        if (elem.Value.State != ConnectionState.Connected)
                         {
                             continue;
                         }
