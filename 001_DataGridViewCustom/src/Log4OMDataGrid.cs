@@ -656,7 +656,7 @@ namespace DataGridViewCustom
                 // again.
                 if (!mMustRefreshColumns)
                     return;
-                LogWriter.Write("Refreshing columns for " +  mGridName, LogWriter.Log4OmLogLevel.info);
+                LogWriter.Write("Refreshing columns for " +  mGridName, LogWriter.Log4OmLogLevel.Info);
                 mMustRefreshColumns = false;
                 dataGridViewMain.Rows.Clear();
                 dataGridViewMain.Columns.Clear();
@@ -858,7 +858,7 @@ namespace DataGridViewCustom
                 }
                 catch (Exception ex)
                 {
-                    LogWriter.Write("Error  reading QSO.", LogWriter.Log4OmLogLevel.info, ex);
+                    LogWriter.Write("Error  reading QSO.", LogWriter.Log4OmLogLevel.Info, ex);
                 }
 
             });
@@ -910,7 +910,7 @@ namespace DataGridViewCustom
             }
             catch (Exception ee)
             {
-                LogWriter.Write("Error loading data.", LogWriter.Log4OmLogLevel.info, ee);
+                LogWriter.Write("Error loading data.", LogWriter.Log4OmLogLevel.Info, ee);
             }
         }
 
@@ -937,7 +937,7 @@ namespace DataGridViewCustom
             }
             catch (Exception ee)
             {
-                LogWriter.Write(ee, LogWriter.Log4OmLogLevel.info);
+                LogWriter.Write(ee, LogWriter.Log4OmLogLevel.Info);
             }
             finally
             {

@@ -105,7 +105,7 @@ namespace AwardControl
                 else
                 {
                     // Something is wrong with the user's gridsquare in config
-                    LogWriter.Write("[Error] Invalid my gridsquare in config", LogWriter.Log4OmLogLevel.ERROR);
+                    LogWriter.Write("[Error] Invalid my gridsquare in config", LogWriter.Log4OmLogLevel.Error);
                 }
 
                 // These handlers are attached after InitializeComponent, so setting
@@ -147,7 +147,7 @@ namespace AwardControl
         {
             try
             {
-                LogWriter.Write("Entered SetStatistics", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Entered SetStatistics", LogWriter.Log4OmLogLevel.Info);
 
                 // Sort
                 stats.Sort();
@@ -175,7 +175,7 @@ namespace AwardControl
             }
             finally
             {
-                LogWriter.Write("Exiting SetStatistics", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Exiting SetStatistics", LogWriter.Log4OmLogLevel.Info);
             }
         }
 

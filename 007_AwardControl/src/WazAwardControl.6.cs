@@ -302,7 +302,7 @@ namespace AwardControl
             {
                 // Any failure while building rows is logged only at debug level. The grid keeps
                 // the rows added so far.
-                LogWriter.Write(ex, LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write(ex, LogWriter.Log4OmLogLevel.Debug);
             }
             finally
             {

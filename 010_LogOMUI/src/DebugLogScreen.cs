@@ -59,9 +59,9 @@ namespace LogOMUI
                 }
                 // The same marker string is written before and after the user's note so it stands
                 // out in the log.
-                LogWriter.Write(StringTable.ec(1076335277), LogWriter.Log4OmLogLevel.DEBUG);
-                LogWriter.Write(this.txtDebugLine.Text.Trim(), LogWriter.Log4OmLogLevel.DEBUG);
-                LogWriter.Write(StringTable.ec(1076335277), LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write(StringTable.ec(1076335277), LogWriter.Log4OmLogLevel.Debug);
+                LogWriter.Write(this.txtDebugLine.Text.Trim(), LogWriter.Log4OmLogLevel.Debug);
+                LogWriter.Write(StringTable.ec(1076335277), LogWriter.Log4OmLogLevel.Debug);
             }
             catch (Exception exception1)
             {

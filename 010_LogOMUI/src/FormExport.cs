@@ -41,7 +41,7 @@ namespace LogOMUI
 
         private void btnExport_Click(object sender, EventArgs e)
         {
-            LogWriter.Write("btnOkTop_Clicked", LogWriter.Log4OmLogLevel.DEBUG);
+            LogWriter.Write("btnOkTop_Clicked", LogWriter.Log4OmLogLevel.Debug);
             if (string.IsNullOrEmpty(this.txtFileName.Text))
             {
                 this.txtFileName.BackColor = System.Drawing.Color.Red;
@@ -92,7 +92,7 @@ namespace LogOMUI
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             this.btnExport.Enabled = true;
-            LogWriter.Write("Export Completed", LogWriter.Log4OmLogLevel.DEBUG);
+            LogWriter.Write("Export Completed", LogWriter.Log4OmLogLevel.Debug);
         }
 
         private void Worker_DoWork(object sender, DoWorkEventArgs e)

@@ -512,7 +512,7 @@ namespace LogOMUI
                 // 30, while 120 is used as is; if the setting cannot be read, 240 seconds is used.
                 if (Properties.Settings.Default.ClusterHeartbeat < 30)
                 {
-                    LogWriter.Write("Setting cluster heartbeat to minimum 30 seconds", LogWriter.Log4OmLogLevel.Warning);
+                    LogWriter.Write("Setting cluster heartbeat to minimum 30 seconds", LogWriter.Log4OmLogLevel.Warn);
                     Constants.ClusterHeartBeatTimeInSeconds = 30;
                 }
                 else

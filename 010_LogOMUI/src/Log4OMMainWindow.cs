@@ -113,27 +113,27 @@ namespace LogOMUI
 
                     if (Storage.IsPortable)
                     {
-                        LogWriter.Write("All Data will be saved local.", LogWriter.Log4OmLogLevel.INFO);
-                        LogWriter.Write("Program Data Folder: " + Constants.Log4OMFolder, LogWriter.Log4OmLogLevel.INFO);
+                        LogWriter.Write("All Data will be saved local.", LogWriter.Log4OmLogLevel.Info);
+                        LogWriter.Write("Program Data Folder: " + Constants.Log4OMFolder, LogWriter.Log4OmLogLevel.Info);
                     }
                     if (ConfigurationManager.AppSettings["Log4OMFolder"] != null && !string.IsNullOrEmpty(ConfigurationManager.AppSettings["Log4OMFolder"]) && !Storage.IsPortable)
-                        LogWriter.Write("Custom Program Data Folder: " + Constants.Log4OMFolder, LogWriter.Log4OmLogLevel.INFO);
+                        LogWriter.Write("Custom Program Data Folder: " + Constants.Log4OMFolder, LogWriter.Log4OmLogLevel.Info);
 
                     try
                     {
                         // A failed admin check only produces a log entry. It never stops startup.
                         if (Functions.IsAdministrator())
-                            LogWriter.Write("Program has ADMIN rights.", LogWriter.Log4OmLogLevel.INFO);
+                            LogWriter.Write("Program has ADMIN rights.", LogWriter.Log4OmLogLevel.Info);
                         else
-                            LogWriter.Write("Program has NO ADMIN rights. (only relevant for SDR-Cluster functions)", LogWriter.Log4OmLogLevel.WARN);
+                            LogWriter.Write("Program has NO ADMIN rights. (only relevant for SDR-Cluster functions)", LogWriter.Log4OmLogLevel.Warn);
                     }
                     catch (Exception ex)
                     {
                         LogWriter.Write(ex);
                     }
-                    LogWriter.Write("Finish Logger", LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("Finish Logger", LogWriter.Log4OmLogLevel.Info);
                 }
-                LogWriter.Write("Program files path: " + Constants.Log4OMFolder, LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Program files path: " + Constants.Log4OMFolder, LogWriter.Log4OmLogLevel.Info);
 
                 try
                 {
@@ -149,7 +149,7 @@ namespace LogOMUI
                     System.Windows.Forms.MessageBox.Show(ex.Message, "ERROR/FEHLER!", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                     LogWriter.Write("Folder for Backups could not be set.", ex);
                 }
-                LogWriter.Write("Using Backup Folder: " + Constants.Log4OMBackupFolder, LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Using Backup Folder: " + Constants.Log4OMBackupFolder, LogWriter.Log4OmLogLevel.Info);
                 try
                 {
                     // This follows the same rule as the backup folder. The configured value is
@@ -164,11 +164,11 @@ namespace LogOMUI
                     System.Windows.Forms.MessageBox.Show(ex.Message, "ERROR/FEHLER!", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
                     LogWriter.Write("Folder for Hamlib could not be set", ex);
                 }
-                LogWriter.Write("Using Hamlib Folder: " + Constants.Log4OMHamlibFolder, LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Using Hamlib Folder: " + Constants.Log4OMHamlibFolder, LogWriter.Log4OmLogLevel.Info);
 
                 try
                 {
-                    LogWriter.Write("Version: " + Constants.ProgramVersion, LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("Version: " + Constants.ProgramVersion, LogWriter.Log4OmLogLevel.Info);
                 }
                 catch
                 {
@@ -210,7 +210,7 @@ namespace LogOMUI
                                 // warning in the log and a message box.
                                 if (Storage.TheUserConfiguration == null)
                                 {
-                                    LogWriter.Write("Program will run with actual User Profile (User-Profile-GUID (" + userId + ") does not exist!.", LogWriter.Log4OmLogLevel.WARN);
+                                    LogWriter.Write("Program will run with actual User Profile (User-Profile-GUID (" + userId + ") does not exist!.", LogWriter.Log4OmLogLevel.Warn);
                                     System.Windows.Forms.MessageBox.Show("Program will run with actual User Profile (User-Profile-GUID (" + userId + ") does not exist.");
                                     Storage.TheUserConfiguration = Storage.TheProgramConfig.GetActualUserConfiguration();
                                 }
@@ -249,7 +249,7 @@ namespace LogOMUI
                     else
                         Storage.StatusPath = Constants.Log4OMFolder;
 
-                    LogWriter.Write("Status Folder: " + Storage.StatusPath, LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("Status Folder: " + Storage.StatusPath, LogWriter.Log4OmLogLevel.Info);
                     Storage.StatusInfo["ProgramInfos"]["HasIsInTransmitMode"] = "0";
                     // The start time is written in UTC using the current culture's format. The
                     // stop time is cleared so a previous stop is not read as current.
@@ -263,7 +263,7 @@ namespace LogOMUI
                     LogWriter.Write("Failed to create or write Status File.", ex);
                 }
 
-                LogWriter.Write("Starting to run external applications", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Starting to run external applications", LogWriter.Log4OmLogLevel.Info);
                 // Start all Applications where ExecuteBefore is set to True
                 foreach (ExternalStartConfiguration externalStartConfiguration in Storage.TheUserConfiguration.StartConfigurations)
                 {
@@ -280,12 +280,12 @@ namespace LogOMUI
 
                                 processStartInfo.UseShellExecute = true;
 
-                                LogWriter.Write("Starting " + externalStartConfiguration.FileName + " " + externalStartConfiguration.Parameters, LogWriter.Log4OmLogLevel.INFO);
+                                LogWriter.Write("Starting " + externalStartConfiguration.FileName + " " + externalStartConfiguration.Parameters, LogWriter.Log4OmLogLevel.Info);
                                 System.Diagnostics.Process.Start(processStartInfo);
                             }
                             else
                             {
-                                LogWriter.Write("Starting " + externalStartConfiguration.FileName + " " + externalStartConfiguration.Parameters + " file does not exist.", LogWriter.Log4OmLogLevel.WARN);
+                                LogWriter.Write("Starting " + externalStartConfiguration.FileName + " " + externalStartConfiguration.Parameters + " file does not exist.", LogWriter.Log4OmLogLevel.Warn);
                             }
                         }
                         catch (Exception ex)
@@ -304,7 +304,7 @@ namespace LogOMUI
                     }
                 }
 
-                LogWriter.Write("Finish running external applications", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Finish running external applications", LogWriter.Log4OmLogLevel.Info);
 
                 LoadApplicationState();
                 LoadBrowserOnStart(false);
@@ -356,7 +356,7 @@ namespace LogOMUI
                 {
                     if (!Storage.InternetConnected)
                     {
-                        LogWriter.Write("No internet connection, scheduled updates skipped.", LogWriter.Log4OmLogLevel.DEBUG);
+                        LogWriter.Write("No internet connection, scheduled updates skipped.", LogWriter.Log4OmLogLevel.Debug);
                         return;
                     }
                     try
@@ -455,7 +455,7 @@ namespace LogOMUI
 
             // This is the second pass. It covers enabled entries without ExecuteBefore, started
             // after the UI, CAT and cluster. The per-entry delay also blocks the UI thread here.
-            LogWriter.Write("Starting to run external applications", LogWriter.Log4OmLogLevel.INFO);
+            LogWriter.Write("Starting to run external applications", LogWriter.Log4OmLogLevel.Info);
             // Start all Applications where ExecuteBefore is set to False
             foreach (ExternalStartConfiguration externalStartConfiguration in Storage.TheUserConfiguration.StartConfigurations)
             {
@@ -472,12 +472,12 @@ namespace LogOMUI
 
                             processStartInfo.UseShellExecute = true;
 
-                            LogWriter.Write("Starting " + externalStartConfiguration.FileName + " " + externalStartConfiguration.Parameters, LogWriter.Log4OmLogLevel.INFO);
+                            LogWriter.Write("Starting " + externalStartConfiguration.FileName + " " + externalStartConfiguration.Parameters, LogWriter.Log4OmLogLevel.Info);
                             System.Diagnostics.Process.Start(processStartInfo);
                         }
                         else
                         {
-                            LogWriter.Write("Starting " + externalStartConfiguration.FileName + " " + externalStartConfiguration.Parameters + " file does not exist.", LogWriter.Log4OmLogLevel.WARN);
+                            LogWriter.Write("Starting " + externalStartConfiguration.FileName + " " + externalStartConfiguration.Parameters + " file does not exist.", LogWriter.Log4OmLogLevel.Warn);
                         }
                     }
                     catch (Exception ex)
@@ -491,7 +491,7 @@ namespace LogOMUI
                 }
             }
 
-            LogWriter.Write("Finish running external applications", LogWriter.Log4OmLogLevel.INFO);
+            LogWriter.Write("Finish running external applications", LogWriter.Log4OmLogLevel.Info);
         }
         #endregion
     }

@@ -132,7 +132,7 @@ namespace LogOMUI
                                 {
                                     if (!Storage.InternetConnected)
                                     {
-                                        LogWriter.Write("Internet connection is not available. Edit qso.", LogWriter.Log4OmLogLevel.Level4);
+                                        LogWriter.Write("Internet connection is not available. Edit qso.", LogWriter.Log4OmLogLevel.Info);
                                         return;
                                     }
                                     UpdateQSOForm updateForm = new UpdateQSOForm();
@@ -153,7 +153,7 @@ namespace LogOMUI
                                 {
                                     if (!Storage.InternetConnected)
                                     {
-                                        LogWriter.Write("Internet connection is not available. Upload qso.", LogWriter.Log4OmLogLevel.Level4);
+                                        LogWriter.Write("Internet connection is not available. Upload qso.", LogWriter.Log4OmLogLevel.Info);
                                         return;
                                     }
                                     QSO hamQthQso = new QSO();
@@ -174,7 +174,7 @@ namespace LogOMUI
                                 {
                                     if (!Storage.InternetConnected)
                                     {
-                                        LogWriter.Write("Internet connection is not available. Upload qso.", LogWriter.Log4OmLogLevel.Level4);
+                                        LogWriter.Write("Internet connection is not available. Upload qso.", LogWriter.Log4OmLogLevel.Info);
                                         return;
                                     }
                                     QSO qrzQso = new QSO();
@@ -192,7 +192,7 @@ namespace LogOMUI
                                 {
                                     if (!Storage.InternetConnected)
                                     {
-                                        LogWriter.Write("Internet connection is not available. Upload qso.", LogWriter.Log4OmLogLevel.Level4);
+                                        LogWriter.Write("Internet connection is not available. Upload qso.", LogWriter.Log4OmLogLevel.Info);
                                         return;
                                     }
                                     ClubLogManagement clubLog = new ClubLogManagement();
@@ -211,7 +211,7 @@ namespace LogOMUI
                                 {
                                     if (!Storage.InternetConnected)
                                     {
-                                        LogWriter.Write("Internet connection is not available. Upload qso.", LogWriter.Log4OmLogLevel.Level4);
+                                        LogWriter.Write("Internet connection is not available. Upload qso.", LogWriter.Log4OmLogLevel.Info);
                                         return;
                                     }
                                     HRDLogManagement hrdLog = new HRDLogManagement();
@@ -328,7 +328,7 @@ namespace LogOMUI
                 }
                 else
                 {
-                    LogWriter.Write("Start CSV export procedures", LogWriter.Log4OmLogLevel.Level4);
+                    LogWriter.Write("Start CSV export procedures", LogWriter.Log4OmLogLevel.Info);
                     Log log = new Log();
                     log = this.GetSelectedLog();
                     // A selection takes priority. With no rows selected, the filter parameters are
@@ -368,7 +368,7 @@ namespace LogOMUI
                 }
                 else
                 {
-                    LogWriter.Write("Start logbook printing procedures", LogWriter.Log4OmLogLevel.Level4);
+                    LogWriter.Write("Start logbook printing procedures", LogWriter.Log4OmLogLevel.Info);
                     Log log = new Log();
                     string selectionDescription = string.Empty;
                     log = this.GetSelectedLog();
@@ -445,12 +445,12 @@ namespace LogOMUI
             {
                 if (e.Cancelled)
                 {
-                    LogWriter.Write("Job aborted by the user", LogWriter.Log4OmLogLevel.Level4);
+                    LogWriter.Write("Job aborted by the user", LogWriter.Log4OmLogLevel.Info);
                     MessageBox.Show("The operation was aborted by the user.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 else
                 {
-                    LogWriter.Write("Job finished", LogWriter.Log4OmLogLevel.Level4);
+                    LogWriter.Write("Job finished", LogWriter.Log4OmLogLevel.Info);
                     MessageBox.Show("Qso file generation successfully completed.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 }
                 // The bar is reset so the next run starts from zero.
@@ -518,7 +518,7 @@ namespace LogOMUI
                             }
                             catch (Exception hamQthEx)
                             {
-                                LogWriter.Write(hamQthEx, LogWriter.Log4OmLogLevel.Level5);
+                                LogWriter.Write(hamQthEx, LogWriter.Log4OmLogLevel.Error);
                             }
                             break;
                         case 2:
@@ -531,7 +531,7 @@ namespace LogOMUI
                             }
                             catch (Exception qrzEx)
                             {
-                                LogWriter.Write(qrzEx, LogWriter.Log4OmLogLevel.Level5);
+                                LogWriter.Write(qrzEx, LogWriter.Log4OmLogLevel.Error);
                             }
                             break;
                         case 3:
@@ -544,7 +544,7 @@ namespace LogOMUI
                             }
                             catch (Exception qrzCqEx)
                             {
-                                LogWriter.Write(qrzCqEx, LogWriter.Log4OmLogLevel.Level5);
+                                LogWriter.Write(qrzCqEx, LogWriter.Log4OmLogLevel.Error);
                             }
                             break;
                     }
@@ -779,7 +779,7 @@ namespace LogOMUI
                     }
                     else
                     {
-                        LogWriter.Write("Start Adif export procedures", LogWriter.Log4OmLogLevel.Level4);
+                        LogWriter.Write("Start Adif export procedures", LogWriter.Log4OmLogLevel.Info);
                         Log log = new Log();
                         log = this.GetSelectedLog();
                         if (log.Count == 0)
@@ -823,7 +823,7 @@ namespace LogOMUI
                 {
                     if (Storage.TheUserConfiguration.ExternalSource != 0)
                     {
-                        LogWriter.Write("Start Online data Qso update", LogWriter.Log4OmLogLevel.Level4);
+                        LogWriter.Write("Start Online data Qso update", LogWriter.Log4OmLogLevel.Info);
                         if (this.updateWorker != null && this.updateWorker.IsBusy)
                         {
                             if (MessageBox.Show("Job in progress. Do you really want to abort?", "QSO Archive", MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk) == DialogResult.Yes)
@@ -889,7 +889,7 @@ namespace LogOMUI
                     }
                     else
                     {
-                        LogWriter.Write("Start Qso bulk modification procedure", LogWriter.Log4OmLogLevel.Level4);
+                        LogWriter.Write("Start Qso bulk modification procedure", LogWriter.Log4OmLogLevel.Info);
                         Log log = new Log();
                         log = this.GetSelectedLog();
                         if (log.Count == 0)

@@ -63,7 +63,7 @@ namespace GalvoTra.BL
 
                     if (Storage.Storage.SQLDebugMode)
                     {
-                        LogWriter.Write(sql, LogWriter.Log4OmLogLevel.VERBOSE);
+                        LogWriter.Write(sql, LogWriter.Log4OmLogLevel.Verbose);
                     }
 
                     List<QsoActivation> list = new List<QsoActivation>();
@@ -132,7 +132,7 @@ namespace GalvoTra.BL
 
                     if (Storage.Storage.SQLDebugMode)
                     {
-                        LogWriter.Write(sql, LogWriter.Log4OmLogLevel.VERBOSE);
+                        LogWriter.Write(sql, LogWriter.Log4OmLogLevel.Verbose);
                     }
 
                     SQLiteDataReader reader;
@@ -196,7 +196,7 @@ namespace GalvoTra.BL
 
                     if (Storage.Storage.SQLDebugMode)
                     {
-                        LogWriter.Write(sql, LogWriter.Log4OmLogLevel.VERBOSE);
+                        LogWriter.Write(sql, LogWriter.Log4OmLogLevel.Verbose);
                     }
 
                     SQLiteDataReader reader;
@@ -249,7 +249,7 @@ namespace GalvoTra.BL
 
                     if (Storage.Storage.SQLDebugMode)
                     {
-                        LogWriter.Write(sql, LogWriter.Log4OmLogLevel.VERBOSE);
+                        LogWriter.Write(sql, LogWriter.Log4OmLogLevel.Verbose);
                     }
 
                     SQLiteDataReader reader;
@@ -302,7 +302,7 @@ namespace GalvoTra.BL
         {
             try
             {
-                LogWriter.Write(@"Call GetActivationList", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write(@"Call GetActivationList", LogWriter.Log4OmLogLevel.Info);
                 SQLiteConnection m_conn = null;
                 try
                 {
@@ -314,7 +314,7 @@ namespace GalvoTra.BL
 
                     if (Storage.Storage.SQLDebugMode)
                     {
-                        LogWriter.Write(sql, LogWriter.Log4OmLogLevel.VERBOSE);
+                        LogWriter.Write(sql, LogWriter.Log4OmLogLevel.Verbose);
                     }
 
                     SQLiteDataReader reader;
@@ -342,7 +342,7 @@ namespace GalvoTra.BL
                         m_conn.Close();
                     }
 
-                    LogWriter.Write(@"Return from GetActivationList", LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write(@"Return from GetActivationList", LogWriter.Log4OmLogLevel.Info);
                 }
             }
             catch (Exception ex)
@@ -372,7 +372,7 @@ namespace GalvoTra.BL
 
                     if (Storage.Storage.SQLDebugMode)
                     {
-                        LogWriter.Write(sql, LogWriter.Log4OmLogLevel.VERBOSE);
+                        LogWriter.Write(sql, LogWriter.Log4OmLogLevel.Verbose);
                     }
 
                     SQLiteDataReader reader;
@@ -594,10 +594,10 @@ namespace GalvoTra.BL
             {
                 try
                 {
-                    LogWriter.Write("SetProgramParameters", LogWriter.Log4OmLogLevel.VERBOSE);
+                    LogWriter.Write("SetProgramParameters", LogWriter.Log4OmLogLevel.Verbose);
                     foreach (SQLiteParameter par in command.Parameters)
                     {
-                        LogWriter.Write(par.ParameterName + " -> " + par.Value?.ToString(), LogWriter.Log4OmLogLevel.VERBOSE);
+                        LogWriter.Write(par.ParameterName + " -> " + par.Value?.ToString(), LogWriter.Log4OmLogLevel.Verbose);
                     }
                 }
                 catch
@@ -632,10 +632,10 @@ namespace GalvoTra.BL
             {
                 try
                 {
-                    LogWriter.Write("SetActivationParameters", LogWriter.Log4OmLogLevel.VERBOSE);
+                    LogWriter.Write("SetActivationParameters", LogWriter.Log4OmLogLevel.Verbose);
                     foreach (SQLiteParameter par in command.Parameters)
                     {
-                        LogWriter.Write(par.ParameterName + " -> " + par.Value?.ToString(), LogWriter.Log4OmLogLevel.VERBOSE);
+                        LogWriter.Write(par.ParameterName + " -> " + par.Value?.ToString(), LogWriter.Log4OmLogLevel.Verbose);
                     }
                 }
                 catch
@@ -768,12 +768,12 @@ namespace GalvoTra.BL
                         }
                         else
                         {
-                            LogWriter.Write(@"Duplicate " + activationItem.ActivationProgramCode + @" for Activation: " + activationItem.ActivationCode, LogWriter.Log4OmLogLevel.MARK);
+                            LogWriter.Write(@"Duplicate " + activationItem.ActivationProgramCode + @" for Activation: " + activationItem.ActivationCode, LogWriter.Log4OmLogLevel.Info);
                         }
                     }
                 }
 
-                LogWriter.Write(@"Inserted Activation Program: " + qsoActivationProgram.ActivationProgramCode, LogWriter.Log4OmLogLevel.VERBOSE);
+                LogWriter.Write(@"Inserted Activation Program: " + qsoActivationProgram.ActivationProgramCode, LogWriter.Log4OmLogLevel.Verbose);
             }
             catch (Exception ex)
             {
@@ -794,7 +794,7 @@ namespace GalvoTra.BL
             SQLiteConnection m_conn = null;
             try
             {
-                LogWriter.Write(@"Clearing activation data", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write(@"Clearing activation data", LogWriter.Log4OmLogLevel.Info);
                 m_conn = new SQLiteConnection(GetConnString());
                 m_conn.Open();
                 try
@@ -860,7 +860,7 @@ namespace GalvoTra.BL
             SQLiteConnection m_conn = null;
             try
             {
-                LogWriter.Write(@"Clearing data for QSO Provider Program: " + qsoActivationProgramCode, LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write(@"Clearing data for QSO Provider Program: " + qsoActivationProgramCode, LogWriter.Log4OmLogLevel.Info);
                 m_conn = new SQLiteConnection(GetConnString());
                 m_conn.Open();
                 try
@@ -1358,7 +1358,7 @@ namespace GalvoTra.BL
                     QsoActivation activation = FindActivation(award.Split('@')[0], award.Split('@')[1]);
                     if (award != activation.ToReference())
                     {
-                        LogWriter.Write(qso.LogInformation() + " - Changed Award from: " + award + " -> " + activation.ToReference(), LogWriter.Log4OmLogLevel.INFO);
+                        LogWriter.Write(qso.LogInformation() + " - Changed Award from: " + award + " -> " + activation.ToReference(), LogWriter.Log4OmLogLevel.Info);
                         info = info + @"; " + award + @" -> " + activation.ToReference();
                         qso.Dirty = true;
                         qso.Action = QsoAction.Update;

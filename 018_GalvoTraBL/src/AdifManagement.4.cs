@@ -13,10 +13,10 @@ namespace GalvoTra.BL
         {
             try
             {
-                LogWriter.Write("AdifManagement: ImportAdif", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("AdifManagement: ImportAdif", LogWriter.Log4OmLogLevel.Info);
                 if (adif.Contains("EOH"))
                 {
-                    LogWriter.Write("AdifManagement: e) Error importing ADIF. File don't have header", LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("AdifManagement: e) Error importing ADIF. File don't have header", LogWriter.Log4OmLogLevel.Info);
                     throw new Exception("Error importing ADIF file");
                 }
 
@@ -100,7 +100,7 @@ namespace GalvoTra.BL
                                 try
                                 {
                                     l_PartialTag = ParseAdif(l_entry.Trim(), out l_DataType);
-                                    LogWriter.Write("AdifManagement: Line: " + l_entry.Trim() + " has been parsed to tag " + l_PartialTag + " - " + l_DataType, LogWriter.Log4OmLogLevel.TRACE);
+                                    LogWriter.Write("AdifManagement: Line: " + l_entry.Trim() + " has been parsed to tag " + l_PartialTag + " - " + l_DataType, LogWriter.Log4OmLogLevel.Trace);
                                 }
                                 catch (Exception e)
                                 {
@@ -259,7 +259,7 @@ namespace GalvoTra.BL
                     }
                 }
 
-                LogWriter.Write("AdifManagement: Imported log", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("AdifManagement: Imported log", LogWriter.Log4OmLogLevel.Info);
                 return log;
             }
             catch (Exception e)
@@ -268,7 +268,7 @@ namespace GalvoTra.BL
                 // null, so callers always get a collection. This includes text with no '<' and no
                 // header, where the Substring above throws.
                 LogWriter.Write("AdifManagement: f) Exception importing ADIF", e);
-                LogWriter.Write(adif, LogWriter.Log4OmLogLevel.TRACE);
+                LogWriter.Write(adif, LogWriter.Log4OmLogLevel.Trace);
                 return new Log();
             }
         }
@@ -282,7 +282,7 @@ namespace GalvoTra.BL
         {
             try
             {
-                LogWriter.Write("AdifManagement: ImportSingleQSOFromAdif", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("AdifManagement: ImportSingleQSOFromAdif", LogWriter.Log4OmLogLevel.Info);
 
                 QSO qso = new QSO();
                 int l_pos = 0;
@@ -291,7 +291,7 @@ namespace GalvoTra.BL
                 string l_PartialTag = string.Empty;
                 var recordNumber = 0;
 
-                LogWriter.Write(adif, LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write(adif, LogWriter.Log4OmLogLevel.Debug);
                 var l_temp = adif;
                 try
                 {
@@ -324,7 +324,7 @@ namespace GalvoTra.BL
                             try
                             {
                                 l_PartialTag = ParseAdif(entry.Trim(), out dataType);
-                                LogWriter.Write("AdifManagement: Line: " + entry.Trim() + " has been parsed to tag " + l_PartialTag + " - " + dataType, LogWriter.Log4OmLogLevel.TRACE);
+                                LogWriter.Write("AdifManagement: Line: " + entry.Trim() + " has been parsed to tag " + l_PartialTag + " - " + dataType, LogWriter.Log4OmLogLevel.Trace);
                             }
                             catch (Exception e)
                             {
@@ -421,7 +421,7 @@ namespace GalvoTra.BL
                 }
                 catch (Exception e)
                 {
-                    LogWriter.Write("AdifManagement: [" + l_temp, LogWriter.Log4OmLogLevel.ERROR, e);
+                    LogWriter.Write("AdifManagement: [" + l_temp, LogWriter.Log4OmLogLevel.Error, e);
                     // Fields read before the failure are kept. The caller gets this partial QSO
                     // flagged as an error rather than a new empty one.
                     qso.IsError = true;

@@ -55,7 +55,7 @@ namespace GalvoTra.BL
                 // file in place of the previous one.
                 using (StreamWriter writer = new StreamWriter(new FileStream(fileName, FileMode.Create), Encoding.UTF8))
                 {
-                    LogWriter.Write("Ecriture du fichier ADIF : " + fileName, LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("Ecriture du fichier ADIF : " + fileName, LogWriter.Log4OmLogLevel.Info);
 
                     // Starts at 1 and is incremented before each contact, so the first contact is
                     // reported as 2 and the value passed to WorkedEvent is one more than the
@@ -154,7 +154,7 @@ namespace GalvoTra.BL
                     catch
                     { }
 
-                    LogWriter.Write("Fin de l'écriture du fichier ADIF", LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("Fin de l'écriture du fichier ADIF", LogWriter.Log4OmLogLevel.Info);
                 }
             }
             catch (Exception ex)
@@ -197,7 +197,7 @@ namespace GalvoTra.BL
                         }
                 }
 
-                LogWriter.Write("Ecriture de l'ADIF", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Ecriture de l'ADIF", LogWriter.Log4OmLogLevel.Info);
 
                 int i = 1;
 
@@ -260,7 +260,7 @@ namespace GalvoTra.BL
                 catch
                 { }
 
-                LogWriter.Write("Fin de l'écriture du fichier ADIF", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Fin de l'écriture du fichier ADIF", LogWriter.Log4OmLogLevel.Info);
 
                 return text.ToString();
 
@@ -289,7 +289,7 @@ namespace GalvoTra.BL
         {
             try
             {
-                LogWriter.Write("Ecriture de QSO", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Ecriture de QSO", LogWriter.Log4OmLogLevel.Info);
 
                 StringBuilder buffer = new StringBuilder();
 
@@ -302,7 +302,7 @@ namespace GalvoTra.BL
                     WriteQSOShort(pureAdif, buffer, qso, adifVersion);
                 }
 
-                LogWriter.Write("Fin de l'écriture", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Fin de l'écriture", LogWriter.Log4OmLogLevel.Info);
 
                 return buffer.ToString();
             }

@@ -96,7 +96,7 @@ namespace GalvoTra.BL
         {
             try
             {
-                LogWriter.Write("Start recording in file: " + fileName, LogWriter.Log4OmLogLevel.Warning);
+                LogWriter.Write("Start recording in file: " + fileName, LogWriter.Log4OmLogLevel.Warn);
                 //Folder verification
                 if (!Directory.Exists(Path.GetDirectoryName(fileName)))
                 {
@@ -171,7 +171,7 @@ namespace GalvoTra.BL
         {
             try
             {
-                LogWriter.Write("Stopping recording", LogWriter.Log4OmLogLevel.Warning);
+                LogWriter.Write("Stopping recording", LogWriter.Log4OmLogLevel.Warn);
                 //Stop record
                 recSrce.StopRecording();
                 // StopRecording must come before Dispose and before the file is closed, otherwise

@@ -83,7 +83,7 @@ namespace GalvoTra.BL
                 string fileName = DatabaseManagement.CurrentDatabase.GetDatabaseName();
                 if (string.IsNullOrEmpty(fileName))
                 {
-                    LogWriter.Write("Databasename is empty", LogWriter.Log4OmLogLevel.Warning);
+                    LogWriter.Write("Databasename is empty", LogWriter.Log4OmLogLevel.Warn);
                     fileName = "galvoTra_export";
                 }
 

@@ -34,7 +34,7 @@ namespace GalvoTra.BL
                 if ((callsign == string.Empty) || (email == string.Empty) || (password == string.Empty) )
                 {
                     LogWriter.Write(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146562335),
-                        LogWriter.Log4OmLogLevel.Warning);
+                        LogWriter.Log4OmLogLevel.Warn);
                     return;
                 }
 
@@ -145,7 +145,7 @@ namespace GalvoTra.BL
                 if ((callsign == string.Empty) || (email == string.Empty) || (password == string.Empty))
                 {
                     LogWriter.Write(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146562335),
-                        LogWriter.Log4OmLogLevel.Warning);
+                        LogWriter.Log4OmLogLevel.Warn);
                     // The same text used for the warning is returned, so callers can tell a
                     // missing-credentials refusal from a service reply.
                     return c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146562335);
@@ -269,7 +269,7 @@ namespace GalvoTra.BL
                 if ((callsign == string.Empty) || (email == string.Empty) || (password == string.Empty))
                 {
                     LogWriter.Write(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146562335),
-                        LogWriter.Log4OmLogLevel.Warning);
+                        LogWriter.Log4OmLogLevel.Warn);
                     return c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146562335);
                 }
 

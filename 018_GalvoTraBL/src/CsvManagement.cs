@@ -508,7 +508,7 @@ namespace GalvoTra.BL
                             }
                             else
                             {
-                                LogWriter.Write("CsvManagement. El registro no contiene indicativo, se descarta: ", LogWriter.Log4OmLogLevel.Warning);
+                                LogWriter.Write("CsvManagement. El registro no contiene indicativo, se descarta: ", LogWriter.Log4OmLogLevel.Warn);
                                 // A missing call cannot match or create a contact, so the line is
                                 // dropped without advancing the progress counter.
                                 continue;

@@ -287,11 +287,11 @@ namespace GalvoTra.BL
                                        ";uid=" + userId.Trim() + ";password=" + password.Trim() + ";Pooling=True";
                 LogWriter.Write(
                     "Connection string [" + connectionString.Replace(";password=" + password.Trim() + ";",
-                        ";password=*****;"), LogWriter.Log4OmLogLevel.Warning);
+                        ";password=*****;"), LogWriter.Log4OmLogLevel.Warn);
                 var sr = new StreamReader(Constants.Log4OMFolder + @"\dbDeploy.sql");
                 var mysql = sr.ReadToEnd();
                 sr.Close();
-                LogWriter.Write("Deploy script", LogWriter.Log4OmLogLevel.Warning);
+                LogWriter.Write("Deploy script", LogWriter.Log4OmLogLevel.Warn);
                 // Every occurrence of LOG4OM in the template is replaced. For example, with
                 // databaseName "MYLOG" the text "CREATE DATABASE LOG4OM" becomes "CREATE DATABASE
                 // MYLOG".
@@ -316,10 +316,10 @@ namespace GalvoTra.BL
                     // MySqlScript runs the whole multi-statement script, which a single command
                     // could not do.
                     var createdb = new MySqlScript(connection, mysql);
-                    LogWriter.Write("Opening connection", LogWriter.Log4OmLogLevel.Warning);
+                    LogWriter.Write("Opening connection", LogWriter.Log4OmLogLevel.Warn);
                     connection.Open();
                     LogWriter.Write("Ejecuntamos el script de creación de base de datos",
-                        LogWriter.Log4OmLogLevel.Warning);
+                        LogWriter.Log4OmLogLevel.Warn);
                     createdb.Execute();
                     LogWriter.Write("Database correctly deployed", LogWriter.Log4OmLogLevel.Info);
                     connection.Close();

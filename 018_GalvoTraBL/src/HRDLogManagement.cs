@@ -34,12 +34,12 @@ namespace GalvoTra.BL
         /// <param name="save">true if the QSO must be saved for future modification, false otherwise</param>
         public void UploadQSO(QSO qso, string URL, string callsign, string uploadCode, bool save)
         {
-            LogWriter.Write($"{Resources.UploadQSO} {qso.LogInformation()}", LogWriter.Log4OmLogLevel.INFO);
+            LogWriter.Write($"{Resources.UploadQSO} {qso.LogInformation()}", LogWriter.Log4OmLogLevel.Info);
             try
             {
                 if (callsign == string.Empty || uploadCode == string.Empty || URL == string.Empty)
                 {
-                    LogWriter.Write(Resources.NotfillCallsign, LogWriter.Log4OmLogLevel.WARN);
+                    LogWriter.Write(Resources.NotfillCallsign, LogWriter.Log4OmLogLevel.Warn);
                     return;
                 }
 
@@ -72,7 +72,7 @@ namespace GalvoTra.BL
                 // exists for this QsoId. The row is written only after an "OK" reply.
                 if (logs.Count == 0)
                 {
-                    LogWriter.Write(Resources.LogNotFound, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write(Resources.LogNotFound, LogWriter.Log4OmLogLevel.Debug);
 
                     string response = SendQSO(qso);
 
@@ -98,19 +98,19 @@ namespace GalvoTra.BL
                     switch (ret)
                     {
                         case "FAILED":
-                            LogWriter.Write(Resources.UploadQsoFail, LogWriter.Log4OmLogLevel.DEBUG);
+                            LogWriter.Write(Resources.UploadQsoFail, LogWriter.Log4OmLogLevel.Debug);
                             break;
 
                         case "OK":
                             // Only an "OK" reply yields a LOGID; long.Parse throws if it is
                             // missing or not numeric, and the outer catch then logs the error and
                             // skips saving.
-                            LogWriter.Write(Resources.UploadQsoOk, LogWriter.Log4OmLogLevel.DEBUG);
+                            LogWriter.Write(Resources.UploadQsoOk, LogWriter.Log4OmLogLevel.Debug);
                             id = long.Parse(Functions.GetXMLKey(xmlDoc, "LOGID", nsResponse));
                             break;
 
                         default:
-                            LogWriter.Write($"{Resources.UploadQsoWtf} {Functions.GetXMLKey(xmlDoc, "REASON", nsResponse)}", LogWriter.Log4OmLogLevel.DEBUG);
+                            LogWriter.Write($"{Resources.UploadQsoWtf} {Functions.GetXMLKey(xmlDoc, "REASON", nsResponse)}", LogWriter.Log4OmLogLevel.Debug);
                             break;
                     }
                     #endregion
@@ -121,7 +121,7 @@ namespace GalvoTra.BL
                     // QSO is sent as new again on the next upload.
                     if (id > 0)
                     {
-                        LogWriter.Write("saving the id of the HrdLog POST", LogWriter.Log4OmLogLevel.DEBUG);
+                        LogWriter.Write("saving the id of the HrdLog POST", LogWriter.Log4OmLogLevel.Debug);
                         newRec = new HrdLogQSO();
                         newRec.QsoId = qso.QsoId;
                         newRec.HrdLogId = id;
@@ -140,7 +140,7 @@ namespace GalvoTra.BL
                             qso.Dirty = true;
                             qso.Action = QsoAction.Changed;
                             DatabaseManagement.CurrentDatabase.SaveQso(qso);
-                            LogWriter.Write("saving the QSO", LogWriter.Log4OmLogLevel.DEBUG);
+                            LogWriter.Write("saving the QSO", LogWriter.Log4OmLogLevel.Debug);
                         }
                     }
                     #endregion
@@ -148,7 +148,7 @@ namespace GalvoTra.BL
                 }
                 else
                 {
-                    LogWriter.Write(Resources.LogFound, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write(Resources.LogFound, LogWriter.Log4OmLogLevel.Debug);
                     // Only the first stored row is used as the reference to the remote record.
                     string response = ModifyQSO(qso, logs[0]);
 
@@ -171,11 +171,11 @@ namespace GalvoTra.BL
                     switch (ret)
                     {
                         case "FAILED":
-                            LogWriter.Write(Resources.UpdateQsoFail, LogWriter.Log4OmLogLevel.DEBUG);
+                            LogWriter.Write(Resources.UpdateQsoFail, LogWriter.Log4OmLogLevel.Debug);
                             break;
 
                         case "OK":
-                            LogWriter.Write(Resources.UpdateQsoOk, LogWriter.Log4OmLogLevel.DEBUG);
+                            LogWriter.Write(Resources.UpdateQsoOk, LogWriter.Log4OmLogLevel.Debug);
                             // Only an "OK" reply yields a LOGID; long.Parse throws if it is
                             // missing or not numeric, and the outer catch then logs the error and
                             // skips saving.
@@ -183,7 +183,7 @@ namespace GalvoTra.BL
                             break;
 
                         default:
-                            LogWriter.Write(Resources.UpdateQsoWtf, LogWriter.Log4OmLogLevel.DEBUG);
+                            LogWriter.Write(Resources.UpdateQsoWtf, LogWriter.Log4OmLogLevel.Debug);
                             break;
                     }
 
@@ -193,7 +193,7 @@ namespace GalvoTra.BL
 
                     if (id > 0)
                     {
-                        LogWriter.Write("saving the id of the HrdLog POST", LogWriter.Log4OmLogLevel.DEBUG);
+                        LogWriter.Write("saving the id of the HrdLog POST", LogWriter.Log4OmLogLevel.Debug);
                         newRec = new HrdLogQSO();
                         newRec.QsoId = qso.QsoId;
                         newRec.HrdLogId = id;
@@ -209,7 +209,7 @@ namespace GalvoTra.BL
                         qso.Dirty = true;
                         qso.Action = QsoAction.Changed;
                         DatabaseManagement.CurrentDatabase.SaveQso(qso);
-                        LogWriter.Write("saving the QSO", LogWriter.Log4OmLogLevel.DEBUG);
+                        LogWriter.Write("saving the QSO", LogWriter.Log4OmLogLevel.Debug);
                     }
                     #endregion
                 }
@@ -245,7 +245,7 @@ namespace GalvoTra.BL
 
                 // The upload code is masked before logging so it never appears in plain text in
                 // the log.
-                LogWriter.Write($"Data: {HideUploadCode(postData, _uploadCode)}", LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write($"Data: {HideUploadCode(postData, _uploadCode)}", LogWriter.Log4OmLogLevel.Debug);
                 // ContentLength counts characters, and the writer encodes them as ASCII with one
                 // byte each. The two match only because every non-ASCII character becomes a single
                 // '?'.
@@ -294,7 +294,7 @@ namespace GalvoTra.BL
                 postData += $"&APPNAME=Log4OM";
                 postData += $"&ADIFDATA={phs}";
 
-                LogWriter.Write($"Data: {HideUploadCode(postData, _uploadCode)}", LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write($"Data: {HideUploadCode(postData, _uploadCode)}", LogWriter.Log4OmLogLevel.Debug);
 
                 request.ContentLength = postData.Length;
                 StreamWriter writer = new StreamWriter(request.GetRequestStream(), System.Text.Encoding.ASCII);
@@ -328,7 +328,7 @@ namespace GalvoTra.BL
         {
             try
             {
-                LogWriter.Write("START UPDATE STATUS", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("START UPDATE STATUS", LogWriter.Log4OmLogLevel.Info);
 
                 if (callsign == string.Empty || uploadCode == string.Empty || URL == string.Empty)
                 {
@@ -383,7 +383,7 @@ namespace GalvoTra.BL
                 // fields. The other fields are not escaped.
                 cnfm += $"&RADIO={e_data["radioName"].Replace('=', ' ').Replace('&', 'e')}";
 
-                LogWriter.Write(HideUploadCode(cnfm, _uploadCode), LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write(HideUploadCode(cnfm, _uploadCode), LogWriter.Log4OmLogLevel.Debug);
 
                 request.ContentLength = cnfm.Length;
                 StreamWriter writer = new StreamWriter(request.GetRequestStream(), System.Text.Encoding.ASCII);
@@ -392,7 +392,7 @@ namespace GalvoTra.BL
 
                 // The reply is read only to finish the request; its content is not checked.
                 string r = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream()).ReadToEnd();
-                LogWriter.Write("STOP UPDATE STATUS", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("STOP UPDATE STATUS", LogWriter.Log4OmLogLevel.Info);
             }
             catch (Exception r)
             {
@@ -406,7 +406,7 @@ namespace GalvoTra.BL
         /// </summary>
         public SuperClusterItems LoadSuperCluster(string url)
         {
-            LogWriter.Write($"hrdlog url: {url}", LogWriter.Log4OmLogLevel.TRACE);
+            LogWriter.Write($"hrdlog url: {url}", LogWriter.Log4OmLogLevel.Trace);
             string call = "";
 
             SuperClusterItems sc = (SuperClusterItems)Storage.Storage.TheSuperCluster.Clone();
@@ -624,7 +624,7 @@ namespace GalvoTra.BL
                         LogWriter.Write("Inner getXMLKey: ", ex);
                     }
                 }
-                LogWriter.Write("Loaded spots from hrdlog.net", LogWriter.Log4OmLogLevel.TRACE);
+                LogWriter.Write("Loaded spots from hrdlog.net", LogWriter.Log4OmLogLevel.Trace);
                 return sc;
             }
             catch (Exception ex)
@@ -743,7 +743,7 @@ namespace GalvoTra.BL
                             // does not appear twice in different forms.
                             if (!Storage.Storage.NetControlJoinRequests.Contains(onair.ToUpper().Trim()))
                             {
-                                LogWriter.Write($"Added request {onair.ToUpper().Trim()} for join the net", LogWriter.Log4OmLogLevel.INFO);
+                                LogWriter.Write($"Added request {onair.ToUpper().Trim()} for join the net", LogWriter.Log4OmLogLevel.Info);
                                 Storage.Storage.NetControlJoinRequests.Add(onair.ToUpper().Trim());
                             }
                         }
@@ -813,7 +813,7 @@ namespace GalvoTra.BL
                 postData += $"&UPLOADCODE={Functions.TruncateString(Storage.Storage.TheUserConfiguration.HrdUploadCode, 20)}";
                 postData += $"&CNFMLOG=" + build.ToString();
 
-                LogWriter.Write(HideUploadCode(postData, Functions.TruncateString(Storage.Storage.TheUserConfiguration.HrdUploadCode, 20)), LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write(HideUploadCode(postData, Functions.TruncateString(Storage.Storage.TheUserConfiguration.HrdUploadCode, 20)), LogWriter.Log4OmLogLevel.Debug);
 
                 request.ContentLength = postData.Length;
                 StreamWriter writer = new StreamWriter(request.GetRequestStream(), System.Text.Encoding.ASCII);
@@ -829,7 +829,7 @@ namespace GalvoTra.BL
                 // being a Dictionary<string, string>.
                 e.Result = results;
 
-                LogWriter.Write("net updated", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("net updated", LogWriter.Log4OmLogLevel.Info);
             }
             catch (Exception ex)
             {

@@ -85,11 +85,11 @@ namespace GalvoTra.BL
         {
             try
             {
-                LogWriter.Write("Trying to refresh HamQth SessionKey", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Trying to refresh HamQth SessionKey", LogWriter.Log4OmLogLevel.Info);
                 if (String.IsNullOrEmpty(Storage.Storage.TheUserConfiguration.HamQthUser) ||
                     String.IsNullOrEmpty(Storage.Storage.TheUserConfiguration.HamQthPassword))
                 {
-                    LogWriter.Write("Empty HamQth User or Password" ,LogWriter.Log4OmLogLevel.WARN);
+                    LogWriter.Write("Empty HamQth User or Password" ,LogWriter.Log4OmLogLevel.Warn);
                     throw new Exception("Empty HamQth User or Password");
                 }
 
@@ -97,7 +97,7 @@ namespace GalvoTra.BL
                 string URL = dxStaticUrl+ "?u=USER&p=PASSWORD";
                 URL = URL.Replace("USER", Storage.Storage.TheUserConfiguration.HamQthUser).Replace("PASSWORD", Storage.Storage.TheUserConfiguration.HamQthPassword);
 
-                LogWriter.Write("HamQth Login URL:" + dxStaticUrl, LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("HamQth Login URL:" + dxStaticUrl, LogWriter.Log4OmLogLevel.Debug);
 
                 XmlDocument TheRequestedXML = GalvoTra.Common.Functions.GetDataFromUrl(URL, 10);
 
@@ -123,7 +123,7 @@ namespace GalvoTra.BL
                 }
 
                 Storage.Storage.TheUserConfiguration.HamQthSessionId = session_id;
-                LogWriter.Write("HamQth SessionKey sucefully refeshed", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("HamQth SessionKey sucefully refeshed", LogWriter.Log4OmLogLevel.Info);
             }
             catch (Exception ex)
             {
@@ -142,7 +142,7 @@ namespace GalvoTra.BL
 
         private static GalvoTra.BE.QSO Search(string callsign, bool RecursionControl, string staticUrl, string HamQTHSearchNamespace, string ExternalManagerSourceUrl)
         {
-            LogWriter.Write("HamQth Lookup started", LogWriter.Log4OmLogLevel.INFO);
+            LogWriter.Write("HamQth Lookup started", LogWriter.Log4OmLogLevel.Info);
 
             GalvoTra.BE.QSO resultQSO = new GalvoTra.BE.QSO();
 
@@ -170,7 +170,7 @@ namespace GalvoTra.BL
                 // becomes "+".
                 URLNew = URLNew.Replace("SESSION", Storage.Storage.TheUserConfiguration.HamQthSessionId).Replace("CALLSIGN", callsign).Replace(" ", "+");
 
-                LogWriter.Write("HamQth URL:" + URLNew, LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("HamQth URL:" + URLNew, LogWriter.Log4OmLogLevel.Debug);
 
                 XmlDocument TheRequestedXML = GalvoTra.Common.Functions.GetDataFromUrl(URLNew, 15);
 
@@ -345,8 +345,8 @@ namespace GalvoTra.BL
                 }
 
                 // The whole response is written only at the ALL log level.
-                LogWriter.Write(root.InnerXml.ToString(), LogWriter.Log4OmLogLevel.ALL);
-                LogWriter.Write("HamQth Lookup finished", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write(root.InnerXml.ToString(), LogWriter.Log4OmLogLevel.Verbose);
+                LogWriter.Write("HamQth Lookup finished", LogWriter.Log4OmLogLevel.Info);
 
                 return resultQSO;
             }
@@ -366,7 +366,7 @@ namespace GalvoTra.BL
         /// </summary>
         public static GalvoTra.BE.QSO UpdateQSO(GalvoTra.BE.QSO inputQSO, string staticUrl, string HamQTHSearchNamespace, string ExternalManagerSourceUrl=null)
         {
-            LogWriter.Write("HamQth Update QSO start to update QSO", LogWriter.Log4OmLogLevel.INFO);
+            LogWriter.Write("HamQth Update QSO start to update QSO", LogWriter.Log4OmLogLevel.Info);
             try
             {
                 string BaseCallsignToSearch = string.Empty;
@@ -380,18 +380,18 @@ namespace GalvoTra.BL
                 {
                     if (BaseCallsignToSearch.Length == 0)
                     {
-                        LogWriter.Write("Empty callsign:" + BaseCallsignToSearch, LogWriter.Log4OmLogLevel.INFO);
+                        LogWriter.Write("Empty callsign:" + BaseCallsignToSearch, LogWriter.Log4OmLogLevel.Info);
                         return inputQSO;
                     }
                     if (!String.IsNullOrEmpty(ExtractedCallsign))
                     {
-                        LogWriter.Write("Sufix or Prefix Callsign", LogWriter.Log4OmLogLevel.DEBUG);
+                        LogWriter.Write("Sufix or Prefix Callsign", LogWriter.Log4OmLogLevel.Debug);
                         isPrefixOrSufix = true;
                     }
                 }
                 else
                 {
-                    LogWriter.Write("Empty callsign:" + BaseCallsignToSearch, LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("Empty callsign:" + BaseCallsignToSearch, LogWriter.Log4OmLogLevel.Info);
                     return inputQSO;
                 }
 
@@ -399,7 +399,7 @@ namespace GalvoTra.BL
 
                 if (HamQthSearchQSO.IsError)
                 {
-                    LogWriter.Write("Error in QSO Dx HamQth Search and DxCluster Search: no info return callsign from Dx", LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("Error in QSO Dx HamQth Search and DxCluster Search: no info return callsign from Dx", LogWriter.Log4OmLogLevel.Info);
 
                     return inputQSO;
                 }
@@ -408,13 +408,13 @@ namespace GalvoTra.BL
                 // text. Values already in the log are never replaced.
                 if (String.IsNullOrEmpty(inputQSO.Address) && !String.IsNullOrEmpty(HamQthSearchQSO.Address))
                 {
-                    LogWriter.Write("HamQth Update Address:" + inputQSO.Address + " to " + HamQthSearchQSO.Address, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("HamQth Update Address:" + inputQSO.Address + " to " + HamQthSearchQSO.Address, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Address = HamQthSearchQSO.Address;
                 }
 
                 if (String.IsNullOrEmpty(inputQSO.Qth) && !String.IsNullOrEmpty(HamQthSearchQSO.Qth))
                 {
-                    LogWriter.Write("HamQth Update Qth:" + inputQSO.Qth + " to " + HamQthSearchQSO.Qth, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("HamQth Update Qth:" + inputQSO.Qth + " to " + HamQthSearchQSO.Qth, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Qth = HamQthSearchQSO.Qth;
                 }
 
@@ -422,49 +422,49 @@ namespace GalvoTra.BL
                 // record. They are only copied when ExtractCallsign found no prefix or suffix.
                 if (String.IsNullOrEmpty(inputQSO.Gridsquare) && !isPrefixOrSufix && !String.IsNullOrEmpty(HamQthSearchQSO.Gridsquare))
                 {
-                    LogWriter.Write("HamQth Update Gridsquare:" + inputQSO.Gridsquare + " to " + HamQthSearchQSO.Gridsquare, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("HamQth Update Gridsquare:" + inputQSO.Gridsquare + " to " + HamQthSearchQSO.Gridsquare, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Gridsquare = HamQthSearchQSO.Gridsquare;
                 }
 
                 if (String.IsNullOrEmpty(inputQSO.Iota) && !isPrefixOrSufix && !String.IsNullOrEmpty(HamQthSearchQSO.Iota))
                 {
-                    LogWriter.Write("HamQth Update Iota:" + inputQSO.Iota + " to " + HamQthSearchQSO.Iota, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("HamQth Update Iota:" + inputQSO.Iota + " to " + HamQthSearchQSO.Iota, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Iota = HamQthSearchQSO.Iota;
                 }
 
                 if (String.IsNullOrEmpty(inputQSO.Name) && !String.IsNullOrEmpty(HamQthSearchQSO.Name))
                 {
-                    LogWriter.Write("HamQth Update Name:" + inputQSO.Name + " to " + HamQthSearchQSO.Name, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("HamQth Update Name:" + inputQSO.Name + " to " + HamQthSearchQSO.Name, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Name = HamQthSearchQSO.Name;
                 }
 
                 if (String.IsNullOrEmpty(inputQSO.Cnty) && !isPrefixOrSufix && !String.IsNullOrEmpty(HamQthSearchQSO.Cnty))
                 {
-                    LogWriter.Write("HamQth Update Cnty:" + inputQSO.Cnty + " to " + HamQthSearchQSO.Cnty, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("HamQth Update Cnty:" + inputQSO.Cnty + " to " + HamQthSearchQSO.Cnty, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Cnty = HamQthSearchQSO.Cnty;
                 }
 
                 if (String.IsNullOrEmpty(inputQSO.State) && !isPrefixOrSufix && !String.IsNullOrEmpty(HamQthSearchQSO.State))
                 {
-                    LogWriter.Write("HamQth Update State:" + inputQSO.State + " to " + HamQthSearchQSO.State, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("HamQth Update State:" + inputQSO.State + " to " + HamQthSearchQSO.State, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.State = Functions.FixState(inputQSO.Dxcc, HamQthSearchQSO.State, Storage.Storage.WasStates);
                 }
 
                 if (String.IsNullOrEmpty(inputQSO.State) && !isPrefixOrSufix && !String.IsNullOrEmpty(HamQthSearchQSO.State))
                 {
-                    LogWriter.Write("HamQth Update State:" + inputQSO.State + " to " + HamQthSearchQSO.State, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("HamQth Update State:" + inputQSO.State + " to " + HamQthSearchQSO.State, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.State = Functions.FixState(inputQSO.Dxcc, HamQthSearchQSO.State, Storage.Storage.WasStates);
                 }
 
                 if (String.IsNullOrEmpty(inputQSO.Lat) && !isPrefixOrSufix && !String.IsNullOrEmpty(HamQthSearchQSO.Lat))
                 {
-                    LogWriter.Write("HamQth Update Lat:" + inputQSO.Lat + " to " + HamQthSearchQSO.Lat, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("HamQth Update Lat:" + inputQSO.Lat + " to " + HamQthSearchQSO.Lat, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Lat = HamQthSearchQSO.Lat;
                 }
 
                 if (String.IsNullOrEmpty(inputQSO.Lon) && !isPrefixOrSufix && !String.IsNullOrEmpty(HamQthSearchQSO.Lon))
                 {
-                    LogWriter.Write("HamQth Update Lon:" + inputQSO.Lon + " to " + HamQthSearchQSO.Lon, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("HamQth Update Lon:" + inputQSO.Lon + " to " + HamQthSearchQSO.Lon, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Lon = HamQthSearchQSO.Lon;
                 }
 
@@ -473,7 +473,7 @@ namespace GalvoTra.BL
                 // added by Search.
                 if (String.IsNullOrEmpty(inputQSO.QslVia) && !String.IsNullOrEmpty(HamQthSearchQSO.QslVia))
                 {
-                    LogWriter.Write("HamQth Update QslVia:" + inputQSO.QslVia + " to " + HamQthSearchQSO.QslVia, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("HamQth Update QslVia:" + inputQSO.QslVia + " to " + HamQthSearchQSO.QslVia, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.QslVia = HamQthSearchQSO.QslVia;
 
                     if (!String.IsNullOrEmpty(ExternalManagerSourceUrl))
@@ -495,7 +495,7 @@ namespace GalvoTra.BL
                                 Environment.NewLine +
                                 "Bureau? Yes (" + Bureau.ToString() + ")" +
                                 Environment.NewLine;
-                            LogWriter.Write("HamQth Update QslVia with Manager mannualy again found managers:" + inputQSO.QslVia, LogWriter.Log4OmLogLevel.DEBUG);
+                            LogWriter.Write("HamQth Update QslVia with Manager mannualy again found managers:" + inputQSO.QslVia, LogWriter.Log4OmLogLevel.Debug);
                         }
                     }
                 }
@@ -519,7 +519,7 @@ namespace GalvoTra.BL
 
                     SharedFunctionsManagement.GetExternalInformation(inputQSO, inputQSO.Call, inputQSO.QsoDate, false, true, true, true);
                 }
-                LogWriter.Write("HamQth Update QSO finished", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("HamQth Update QSO finished", LogWriter.Log4OmLogLevel.Info);
                 return inputQSO;
             }
             catch (Exception ex)
@@ -531,7 +531,7 @@ namespace GalvoTra.BL
 
         public static void SendSingleQso(QSO qso, string uploadUrl)
         {
-            LogWriter.Write("HamQth Upload QSO started", LogWriter.Log4OmLogLevel.INFO);
+            LogWriter.Write("HamQth Upload QSO started", LogWriter.Log4OmLogLevel.Info);
             // The worker reads this static field when it runs. A later call made before an earlier
             // upload starts changes the URL that earlier upload uses.
             TheQsoSendUrl = uploadUrl;
@@ -557,7 +557,7 @@ namespace GalvoTra.BL
                     QsoUploadCompletedEvent();
                 }
 
-                LogWriter.Write("HamQth Upload finished", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("HamQth Upload finished", LogWriter.Log4OmLogLevel.Info);
             }
             catch (Exception ex)
             {
@@ -569,14 +569,14 @@ namespace GalvoTra.BL
         {
             try
             {
-                LogWriter.Write("HamQth uploading QSO" + TheQso.LogInformation(), LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("HamQth uploading QSO" + TheQso.LogInformation(), LogWriter.Log4OmLogLevel.Debug);
 
                 // All four settings are required. If any is missing, the upload is skipped with
                 // only a warning.
                 if (String.IsNullOrEmpty(HamQthUserUpload) || String.IsNullOrEmpty(HamQthPasswordUpload) ||
                     String.IsNullOrEmpty(HamQthCallsignUpload) || String.IsNullOrEmpty(HamQthResultUploadTextUrl))
                 {
-                    LogWriter.Write("Empty HamQTH Url parameters configuration", LogWriter.Log4OmLogLevel.WARN);
+                    LogWriter.Write("Empty HamQTH Url parameters configuration", LogWriter.Log4OmLogLevel.Warn);
                     return;
                 }
 
@@ -606,7 +606,7 @@ namespace GalvoTra.BL
                     // ASCII encoding turns every non-ASCII character in the post into '?'.
                     byte[] postBytes = encoding.GetBytes(post);
 
-                    LogWriter.Write("HamQth requesting: " + postData, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("HamQth requesting: " + postData, LogWriter.Log4OmLogLevel.Debug);
 
                     // The request stream must be fully written and closed before GetResponse is
                     // called.
@@ -627,7 +627,7 @@ namespace GalvoTra.BL
 
                     StreamReader reader = new StreamReader(ResponseStream);
                     String theRespStreamTxt = reader.ReadToEnd();
-                    LogWriter.Write("HamQth response:" + theRespStreamTxt, LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("HamQth response:" + theRespStreamTxt, LogWriter.Log4OmLogLevel.Info);
                 }
                 catch (Exception ex)
                 {

@@ -67,7 +67,7 @@ namespace GalvoTra.BL
 			{
 				frequency -= GalvoTra.Storage.Storage.OffsetVfoA;
 			}
-			LogWriter.Write("SetFrequency to transceiver : " + frequency, LogWriter.Log4OmLogLevel.INFO);
+			LogWriter.Write("SetFrequency to transceiver : " + frequency, LogWriter.Log4OmLogLevel.Info);
 			// Worked example: 14074.5 splits into "14074" and "5", and the tail is padded to
 			// "500", giving "F 14074500". With no decimal part, "500" is appended, so 14074 also
 			// gives "F 14074500". The current culture's decimal separator is replaced by "."
@@ -88,7 +88,7 @@ namespace GalvoTra.BL
 			// command. A null or empty mode is ignored.
 			if (!string.IsNullOrEmpty(mode) && radioInformation.Mode != mode)
 			{
-				LogWriter.Write("SetMode to transceiver : " + mode, LogWriter.Log4OmLogLevel.INFO);
+				LogWriter.Write("SetMode to transceiver : " + mode, LogWriter.Log4OmLogLevel.Info);
 				string item = "M " + mode.Trim() + " 0";
 				lock (LockCustomList)
 				{
@@ -101,7 +101,7 @@ namespace GalvoTra.BL
 		{
 			if (on)
 			{
-				LogWriter.Write("SetPTT to transceiver : On", LogWriter.Log4OmLogLevel.INFO);
+				LogWriter.Write("SetPTT to transceiver : On", LogWriter.Log4OmLogLevel.Info);
 				lock (LockCustomList)
 				{
 					custCmdList.Add("T 1");
@@ -109,7 +109,7 @@ namespace GalvoTra.BL
 			}
 			else
 			{
-				LogWriter.Write("SetPTT to transceiver : Off", LogWriter.Log4OmLogLevel.INFO);
+				LogWriter.Write("SetPTT to transceiver : Off", LogWriter.Log4OmLogLevel.Info);
 				lock (LockCustomList)
 				{
 					custCmdList.Add("T 0");
@@ -119,7 +119,7 @@ namespace GalvoTra.BL
 
 		public static void SendCustomMessage(string message)
 		{
-			LogWriter.Write("SendCustomMessage to transceiver : " + message, LogWriter.Log4OmLogLevel.INFO);
+			LogWriter.Write("SendCustomMessage to transceiver : " + message, LogWriter.Log4OmLogLevel.Info);
 			lock (LockCustomList)
 			{
 				custCmdList.Add(message);
@@ -130,10 +130,10 @@ namespace GalvoTra.BL
 		{
 			if (GalvoTra.Storage.Storage.TheUserConfiguration.SelectedCat != CatSoftwareEnum.Hamlib)
 			{
-				LogWriter.Write("DaemonStart : Hamlib is not selected.", LogWriter.Log4OmLogLevel.DEBUG);
+				LogWriter.Write("DaemonStart : Hamlib is not selected.", LogWriter.Log4OmLogLevel.Debug);
 				return;
 			}
-			LogWriter.Write("DaemonStart : " + parameters, LogWriter.Log4OmLogLevel.DEBUG);
+			LogWriter.Write("DaemonStart : " + parameters, LogWriter.Log4OmLogLevel.Debug);
 			stopAllRun = false;
 			validResponse = false;
 			ProcessStartInfo argument = new ProcessStartInfo
@@ -158,7 +158,7 @@ namespace GalvoTra.BL
 
 		public static void DaemonStop()
 		{
-			LogWriter.Write("DaemonStop Stopping...", LogWriter.Log4OmLogLevel.DEBUG);
+			LogWriter.Write("DaemonStop Stopping...", LogWriter.Log4OmLogLevel.Debug);
 			try
 			{
 				if (daemonStartProcess != null && !daemonStartProcess.HasExited)
@@ -183,7 +183,7 @@ namespace GalvoTra.BL
 		{
 			try
 			{
-				LogWriter.Write("backgroundWorkerHamlibd_RunWorkerCompleted Completed.", LogWriter.Log4OmLogLevel.DEBUG);
+				LogWriter.Write("backgroundWorkerHamlibd_RunWorkerCompleted Completed.", LogWriter.Log4OmLogLevel.Debug);
 				hamlibStarted = false;
 				HamlibStartedEvent?.Invoke(hamlibStarted);
 			}
@@ -203,11 +203,11 @@ namespace GalvoTra.BL
 				hamlibStarted = true;
 				HamlibStartedEvent?.Invoke(hamlibStarted);
 				daemonStartProcess = Process.Start(processStartInfo);
-				LogWriter.Write("backgroundWorkerHamlibd_DoWork Waiting for Exit", LogWriter.Log4OmLogLevel.DEBUG);
+				LogWriter.Write("backgroundWorkerHamlibd_DoWork Waiting for Exit", LogWriter.Log4OmLogLevel.Debug);
 				// This blocks the worker thread for the daemon's whole lifetime. The worker
 				// completes only when the process exits or is killed.
 				daemonStartProcess.WaitForExit();
-				LogWriter.Write("backgroundWorkerHamlibd_DoWork Exited the process.", LogWriter.Log4OmLogLevel.INFO);
+				LogWriter.Write("backgroundWorkerHamlibd_DoWork Exited the process.", LogWriter.Log4OmLogLevel.Info);
 			}
 			catch (Exception ex)
 			{
@@ -226,7 +226,7 @@ namespace GalvoTra.BL
 		{
 			if (GalvoTra.Storage.Storage.TheUserConfiguration.SelectedCat != CatSoftwareEnum.Hamlib)
 			{
-				LogWriter.Write("PollingStart : Hamlib is not selected as CAT.", LogWriter.Log4OmLogLevel.DEBUG);
+				LogWriter.Write("PollingStart : Hamlib is not selected as CAT.", LogWriter.Log4OmLogLevel.Debug);
 				return;
 			}
 			try
@@ -235,7 +235,7 @@ namespace GalvoTra.BL
 				// and after every queued command.
 				timeoutMs = ((delay < 50) ? 50 : delay);
 				stopAllRun = false;
-				LogWriter.Write("Polling Hamlib rigctld with timeout = " + timeoutMs + "ms.", LogWriter.Log4OmLogLevel.DEBUG);
+				LogWriter.Write("Polling Hamlib rigctld with timeout = " + timeoutMs + "ms.", LogWriter.Log4OmLogLevel.Debug);
 				bridgeAddress = address;
 				bridgePort = tcpPort;
 				backgroundWorkerHamlibBridge = new BackgroundWorker();
@@ -251,7 +251,7 @@ namespace GalvoTra.BL
 
 		private static void BackgroundWorkerHamlibBridge_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
 		{
-			LogWriter.Write("BackgroundWorkerHamlibBridge Completed", LogWriter.Log4OmLogLevel.DEBUG);
+			LogWriter.Write("BackgroundWorkerHamlibBridge Completed", LogWriter.Log4OmLogLevel.Debug);
 			try
 			{
 				stopAllRun = false;
@@ -273,7 +273,7 @@ namespace GalvoTra.BL
 				e.Result = false;
 				// The connection attempt starts only after a two-second wait.
 				Thread.Sleep(2000);
-				LogWriter.Write("BackgroundWorkerHamlibBridge_DoWork Connecting to " + bridgeAddress + ":" + bridgePort, LogWriter.Log4OmLogLevel.DEBUG);
+				LogWriter.Write("BackgroundWorkerHamlibBridge_DoWork Connecting to " + bridgeAddress + ":" + bridgePort, LogWriter.Log4OmLogLevel.Debug);
 				// Connected is raised before the TCP connection exists. If the TcpClient
 				// constructor throws, RunWorkerCompleted still resets connected to false and
 				// raises the event again.
@@ -308,7 +308,7 @@ namespace GalvoTra.BL
 						// straight unusable replies end polling.
 						if (commTimeout > 10)
 						{
-							LogWriter.Write("Communication timeout of more than 10 cycles while WaitingForValidResponse. Check CAT configurations.", LogWriter.Log4OmLogLevel.DEBUG);
+							LogWriter.Write("Communication timeout of more than 10 cycles while WaitingForValidResponse. Check CAT configurations.", LogWriter.Log4OmLogLevel.Debug);
 							if (validResponse)
 							{
 								e.Result = true;

@@ -358,7 +358,7 @@ namespace GalvoTra.BL
                     // qsllabel.pdf.
                     theDocument.createPDF(Constants.Log4OMLabelFolder + "qsllabel.pdf");
                     theDocument = null;
-                    LogWriter.Write(Messages.LABEL_PDF_SAVED + Constants.Log4OMLabelFolder + "qsllabel.pdf", LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write(Messages.LABEL_PDF_SAVED + Constants.Log4OMLabelFolder + "qsllabel.pdf", LogWriter.Log4OmLogLevel.Info);
 
                     // If the viewer fails to open, that is logged on its own, because the PDF has
                     // already been saved by this point.

@@ -642,7 +642,7 @@ namespace GalvoTra.BL
                             if (process.HasExited == false)
                             {
                                 SendMessageEvent?.Invoke("Not exited after wait");
-                                LogWriter.Write("Not exited after wait", LogWriter.Log4OmLogLevel.Warning);
+                                LogWriter.Write("Not exited after wait", LogWriter.Log4OmLogLevel.Warn);
                                 // After WaitForExit with no timeout the process has always exited,
                                 // so this branch is not reached in practice.
                                 return;
@@ -855,7 +855,7 @@ namespace GalvoTra.BL
                             if (process.HasExited == false)
                             {
                                 SendMessageEvent?.Invoke("Not exited after wait");
-                                LogWriter.Write("Not exited after wait", LogWriter.Log4OmLogLevel.Warning);
+                                LogWriter.Write("Not exited after wait", LogWriter.Log4OmLogLevel.Warn);
                                 return;
                             }
 

@@ -220,7 +220,7 @@ namespace GalvoTra.BL
                                 // keeps climbing and radio control is never stopped here.
                                 if (OmniRigManagement.failureCount >= 5 && CommConnectedEvent is object)
                                 {
-                                    LogWriter.Write("OmniRig not responding for rig " + RigNumber + ". Shutting OmniRig down.", LogWriter.Log4OmLogLevel.Warning);
+                                    LogWriter.Write("OmniRig not responding for rig " + RigNumber + ". Shutting OmniRig down.", LogWriter.Log4OmLogLevel.Warn);
                                     // The counter is cleared before StopOmniRig so that a later
                                     // restart begins counting from zero.
                                     OmniRigManagement.failureCount = 0;
@@ -264,7 +264,7 @@ namespace GalvoTra.BL
                                 ParamsChange(RigNumber, 0);
                                 if (OmniRigManagement.failureCount >= 5 && CommConnectedEvent is object)
                                 {
-                                    LogWriter.Write("OmniRig not responding for rig " + RigNumber + ". Shutting OmniRig down.", LogWriter.Log4OmLogLevel.Warning);
+                                    LogWriter.Write("OmniRig not responding for rig " + RigNumber + ". Shutting OmniRig down.", LogWriter.Log4OmLogLevel.Warn);
                                     OmniRigManagement.failureCount = 0;
                                     OmniRigManagement.StopOmniRig(true);
                                 }

@@ -61,12 +61,12 @@ namespace GalvoTra.BL
 
             try
             {
-                LogWriter.Write("QrzComManagement::GetSessionId", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("QrzComManagement::GetSessionId", LogWriter.Log4OmLogLevel.Info);
 
                 if (String.IsNullOrEmpty(Storage.Storage.TheUserConfiguration.QrzComUser.Trim())
                     || String.IsNullOrEmpty(Storage.Storage.TheUserConfiguration.QrzComPassword.Trim()))
                 {
-                    LogWriter.Write("QrzComManagement::GetSessionId->Invalid QrzComUser and/or QrzComPassword", LogWriter.Log4OmLogLevel.WARN);
+                    LogWriter.Write("QrzComManagement::GetSessionId->Invalid QrzComUser and/or QrzComPassword", LogWriter.Log4OmLogLevel.Warn);
                     throw new Exception("Invalid QrzComUser and/or QrzComPassword");
                 }
 
@@ -77,7 +77,7 @@ namespace GalvoTra.BL
                 callUrl = callUrl.Replace("_SOFTWARENAME_", "GalvoTra");
 
                 // Only the base URL is logged, so the credentials in callUrl stay out of the log.
-                LogWriter.Write("QrzComManagement::GetSessionId->URL=" + staticUrl, LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("QrzComManagement::GetSessionId->URL=" + staticUrl, LogWriter.Log4OmLogLevel.Debug);
 
                 var xmlResponse = Functions.GetDataFromUrl(callUrl, 10);
                 var xmlNamespaceResolver = new XmlNamespaceManager(xmlResponse.NameTable);
@@ -101,7 +101,7 @@ namespace GalvoTra.BL
                     throw new Exception(Functions.GetXMLKey(root, "//ns:Session/ns:Error", xmlNamespaceResolver));
                 }
                 Storage.Storage.TheUserConfiguration.QrzComSessionId = sessionId;
-                LogWriter.Write("QrzComManagement::GetSessionId->Success", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("QrzComManagement::GetSessionId->Success", LogWriter.Log4OmLogLevel.Info);
             }
             catch (Exception ex)
             {
@@ -119,7 +119,7 @@ namespace GalvoTra.BL
 
         private static QSO Search(string callsign, bool sessionRenew, string staticUrl, string QRZSearchNamespace, string? ExternalManagerSourceUrl = null)
         {
-            LogWriter.Write("QrzComManagement::Search->Callsign:" + callsign, LogWriter.Log4OmLogLevel.INFO);
+            LogWriter.Write("QrzComManagement::Search->Callsign:" + callsign, LogWriter.Log4OmLogLevel.Info);
 
             var qso = new QSO();
 
@@ -158,7 +158,7 @@ namespace GalvoTra.BL
                 callUrl = callUrl.Replace("_CALL_", callsign);
                 callUrl = callUrl.Replace("_SOFTWARENAME_", "GalvoTra");
 
-                LogWriter.Write("QrzComManagement::Search->URL=" + callUrl, LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("QrzComManagement::Search->URL=" + callUrl, LogWriter.Log4OmLogLevel.Debug);
 
                 var xmlResponse = Functions.GetDataFromUrl(callUrl, 15);
                 var xmlNamespaceResolver = new XmlNamespaceManager(xmlResponse.NameTable);
@@ -173,7 +173,7 @@ namespace GalvoTra.BL
                 var session = Functions.GetXMLKey(root, "//ns:Session/ns:Error", xmlNamespaceResolver);
                 if (session.Length > 0)
                 {
-                    LogWriter.Write("QrzComManagement::Search->Session Error:" + session, LogWriter.Log4OmLogLevel.WARN);
+                    LogWriter.Write("QrzComManagement::Search->Session Error:" + session, LogWriter.Log4OmLogLevel.Warn);
                     // Only these two error texts count as an expired session. The check ignores
                     // case. Any other session error is returned to the caller as is.
                     if (session.ToUpper().Contains("INVALID SESSION") || session.ToUpper().Contains("SESSION TIMEOUT"))
@@ -349,9 +349,9 @@ namespace GalvoTra.BL
                 {
                     qso.QslUser = true;
                 }
-                LogWriter.Write(root.InnerXml.ToString(), LogWriter.Log4OmLogLevel.TRACE);
+                LogWriter.Write(root.InnerXml.ToString(), LogWriter.Log4OmLogLevel.Trace);
 
-                LogWriter.Write("QrzComManagement::Search->Success", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("QrzComManagement::Search->Success", LogWriter.Log4OmLogLevel.Info);
 
                 return qso;
             }
@@ -376,7 +376,7 @@ namespace GalvoTra.BL
         /// </summary>
         public static QSO UpdateQSO(QSO inputQSO, string staticUrl, string QRZSearchNamespace, string? ExternalManagerSourceUrl = null)
         {
-            LogWriter.Write("QrzComManagement::UpdateQSO", LogWriter.Log4OmLogLevel.INFO);
+            LogWriter.Write("QrzComManagement::UpdateQSO", LogWriter.Log4OmLogLevel.Info);
 
             try
             {
@@ -388,7 +388,7 @@ namespace GalvoTra.BL
                     // A callsign that parses but yields no base callsign leaves the QSO unchanged.
                     if (tempCallsign.Length == 0)
                     {
-                        LogWriter.Write("QrzComManagement::UpdateQSO->Invalid callsign:" + tempCallsign, LogWriter.Log4OmLogLevel.INFO);
+                        LogWriter.Write("QrzComManagement::UpdateQSO->Invalid callsign:" + tempCallsign, LogWriter.Log4OmLogLevel.Info);
                         return inputQSO;
                     }
 
@@ -397,13 +397,13 @@ namespace GalvoTra.BL
                     // match the station that was worked.
                     if (!string.IsNullOrEmpty(club))
                     {
-                        LogWriter.Write("QrzComManagement::UpdateQSO->Club information available", LogWriter.Log4OmLogLevel.DEBUG);
+                        LogWriter.Write("QrzComManagement::UpdateQSO->Club information available", LogWriter.Log4OmLogLevel.Debug);
                         ignoreStationInformation = true;
                     }
                 }
                 else
                 {
-                    LogWriter.Write("QrzComManagement::UpdateQSO->Invalid callsign:" + tempCallsign, LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("QrzComManagement::UpdateQSO->Invalid callsign:" + tempCallsign, LogWriter.Log4OmLogLevel.Info);
                     return inputQSO;
                 }
 
@@ -413,19 +413,19 @@ namespace GalvoTra.BL
                 // the log entry.
                 if (qso.IsError)
                 {
-                    LogWriter.Write("QrzComManagement::UpdateQSO->QrzQso.IsError", LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("QrzComManagement::UpdateQSO->QrzQso.IsError", LogWriter.Log4OmLogLevel.Info);
                     return inputQSO;
                 }
 
                 if (string.IsNullOrEmpty(inputQSO.Address) && (!string.IsNullOrEmpty(qso.Address)))
                 {
-                    LogWriter.Write("QrzComManagement::UpdateQSO->Added address " + inputQSO.Address + ">" + qso.Address, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("QrzComManagement::UpdateQSO->Added address " + inputQSO.Address + ">" + qso.Address, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Address = qso.Address;
                 }
 
                 if (string.IsNullOrEmpty(inputQSO.Qth) && (!string.IsNullOrEmpty(qso.Qth)))
                 {
-                    LogWriter.Write("QrzComManagement::UpdateQSO->Added QTH " + inputQSO.Qth + ">" + qso.Qth, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("QrzComManagement::UpdateQSO->Added QTH " + inputQSO.Qth + ">" + qso.Qth, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Qth = qso.Qth;
                 }
 
@@ -434,7 +434,7 @@ namespace GalvoTra.BL
                     if ((!ignoreStationInformation)
                         && (!string.IsNullOrEmpty(qso.Gridsquare)))
                     {
-                        LogWriter.Write("QrzComManagement::UpdateQSO->Added grid locator " + inputQSO.Gridsquare + ">" + qso.Gridsquare, LogWriter.Log4OmLogLevel.DEBUG);
+                        LogWriter.Write("QrzComManagement::UpdateQSO->Added grid locator " + inputQSO.Gridsquare + ">" + qso.Gridsquare, LogWriter.Log4OmLogLevel.Debug);
                         inputQSO.Gridsquare = qso.Gridsquare;
                     }
 
@@ -442,25 +442,25 @@ namespace GalvoTra.BL
 
                 if (string.IsNullOrEmpty(inputQSO.Iota) && (!ignoreStationInformation) && (!string.IsNullOrEmpty(qso.Iota)))
                 {
-                    LogWriter.Write("QrzComManagement::UpdateQSO->Added IOTA " + inputQSO.Iota + ">" + qso.Iota, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("QrzComManagement::UpdateQSO->Added IOTA " + inputQSO.Iota + ">" + qso.Iota, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Iota = qso.Iota;
                 }
 
                 if (string.IsNullOrEmpty(inputQSO.Name) && (!string.IsNullOrEmpty(qso.Name)))
                 {
-                    LogWriter.Write("QrzComManagement::UpdateQSO->Added name " + inputQSO.Name + ">" + qso.Name, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("QrzComManagement::UpdateQSO->Added name " + inputQSO.Name + ">" + qso.Name, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Name = qso.Name;
                 }
 
                 if (string.IsNullOrEmpty(inputQSO.Cnty) && (!ignoreStationInformation) && (!string.IsNullOrEmpty(qso.Cnty)))
                 {
-                    LogWriter.Write("QrzComManagement::UpdateQSO->Added Cnty " + inputQSO.Cnty + ">" + qso.Cnty, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("QrzComManagement::UpdateQSO->Added Cnty " + inputQSO.Cnty + ">" + qso.Cnty, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Cnty = qso.Cnty;
                 }
 
                 if (string.IsNullOrEmpty(inputQSO.State) && (!ignoreStationInformation) && (!string.IsNullOrEmpty(qso.State)))
                 {
-                    LogWriter.Write("QrzComManagement::UpdateQSO->Added state " + inputQSO.State + ">" + qso.State, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("QrzComManagement::UpdateQSO->Added state " + inputQSO.State + ">" + qso.State, LogWriter.Log4OmLogLevel.Debug);
                     // The state is adjusted with the DXCC of the input QSO, not the one from the
                     // lookup.
                     inputQSO.State = Functions.FixState(inputQSO.Dxcc, qso.State, Storage.Storage.WasStates);
@@ -468,19 +468,19 @@ namespace GalvoTra.BL
 
                 if (string.IsNullOrEmpty(inputQSO.Lat) && (!ignoreStationInformation) && (!string.IsNullOrEmpty(qso.Lat)))
                 {
-                    LogWriter.Write("QrzComManagement::UpdateQSO->Added latitude " + inputQSO.Lat + ">" + qso.Lat, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("QrzComManagement::UpdateQSO->Added latitude " + inputQSO.Lat + ">" + qso.Lat, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Lat = qso.Lat;
                 }
 
                 if (string.IsNullOrEmpty(inputQSO.Lon) && (!ignoreStationInformation) && (!string.IsNullOrEmpty(qso.Lon)))
                 {
-                    LogWriter.Write("QrzComManagement::UpdateQSO->Added longitude " + inputQSO.Lon + ">" + qso.Lon, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("QrzComManagement::UpdateQSO->Added longitude " + inputQSO.Lon + ">" + qso.Lon, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.Lon = qso.Lon;
                 }
 
                 if (string.IsNullOrEmpty(inputQSO.QslVia) && (!string.IsNullOrEmpty(qso.QslVia)))
                 {
-                    LogWriter.Write("QrzComManagement::UpdateQSO->Added Qsl via " + inputQSO.QslVia + ">" + qso.QslVia, LogWriter.Log4OmLogLevel.DEBUG);
+                    LogWriter.Write("QrzComManagement::UpdateQSO->Added Qsl via " + inputQSO.QslVia + ">" + qso.QslVia, LogWriter.Log4OmLogLevel.Debug);
                     inputQSO.QslVia = qso.QslVia;
 
                     if (!string.IsNullOrEmpty(ExternalManagerSourceUrl))
@@ -495,7 +495,7 @@ namespace GalvoTra.BL
                         if (manager.GetManager(inputQSO.Call, ExternalManagerSourceUrl, out sourceName, out sourceId, out sourceLink))
                         {
                             inputQSO.QslVia += " (" + sourceName + " " + sourceLink + "-" + sourceId.ToString() + ")";
-                            LogWriter.Write("QrzComManagement::UpdateQSO->Added external manager reference" + inputQSO.QslVia, LogWriter.Log4OmLogLevel.DEBUG);
+                            LogWriter.Write("QrzComManagement::UpdateQSO->Added external manager reference" + inputQSO.QslVia, LogWriter.Log4OmLogLevel.Debug);
                         }
 
                     }
@@ -518,7 +518,7 @@ namespace GalvoTra.BL
                     SharedFunctionsManagement.GetExternalInformation(inputQSO, inputQSO.Call, inputQSO.QsoDate, true, true, true, true);
                 }
 
-                LogWriter.Write("QrzComManagement::UpdateQSO->Success", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("QrzComManagement::UpdateQSO->Success", LogWriter.Log4OmLogLevel.Info);
 
                 return inputQSO;
             }

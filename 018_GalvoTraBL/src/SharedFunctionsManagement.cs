@@ -19,7 +19,7 @@ namespace GalvoTra.BL
         public static void GetExternalInformation(QSO qso, string fullCallsign, string date, bool searchCallsign, bool searchClublog, bool searchScl, bool historic)
         {
 
-            LogWriter.Write("DXCC is: >" + qso.Dxcc + "< and country is: >" + qso.Country, Common.LogWriter.Log4OmLogLevel.Information);
+            LogWriter.Write("DXCC is: >" + qso.Dxcc + "< and country is: >" + qso.Country, Common.LogWriter.Log4OmLogLevel.Info);
             // The prefix list is searched when asked to, or when no DXCC is known yet ("0" and
             // empty both count as unknown). Otherwise the existing DXCC is kept and only checked.
             if (searchCallsign || string.IsNullOrEmpty(qso.Dxcc) || qso.Dxcc == "0")
@@ -41,7 +41,7 @@ namespace GalvoTra.BL
                         wpxCountry = Storage.Storage.TheCountries.SearchCallsign(fullCallsign, null);
                     }
 
-                    LogWriter.Write("WPX Country is: >" + wpxCountry.CountryName, Common.LogWriter.Log4OmLogLevel.Information);
+                    LogWriter.Write("WPX Country is: >" + wpxCountry.CountryName, Common.LogWriter.Log4OmLogLevel.Info);
 
                     if (wpxCountry.Valid)
                     {
@@ -101,7 +101,7 @@ namespace GalvoTra.BL
                         // When it agrees, the existing zones are left as they are.
                         if (olddxcc != tempCountry.Dxcc)
                         {
-                            LogWriter.Write("WPX Country is: >" + tempCountry.CountryName, Common.LogWriter.Log4OmLogLevel.Information);
+                            LogWriter.Write("WPX Country is: >" + tempCountry.CountryName, Common.LogWriter.Log4OmLogLevel.Info);
 
                             if (tempCountry.Valid)
                             {
@@ -166,7 +166,7 @@ namespace GalvoTra.BL
                         // Club Log data is treated as authoritative, so any earlier error mark on
                         // the QSO is cleared.
                         qso.IsError = false;
-                        LogWriter.Write("Exception record from CLUBLOG", Common.LogWriter.Log4OmLogLevel.Information);
+                        LogWriter.Write("Exception record from CLUBLOG", Common.LogWriter.Log4OmLogLevel.Info);
                         LogWriter.Write("" + exceptionRecord.ToString(), Common.LogWriter.Log4OmLogLevel.Trace);
 
 
@@ -221,7 +221,7 @@ namespace GalvoTra.BL
                     int zoneException = 0;
                     if (historic)
                     {
-                        LogWriter.Write("Getting historic zone exception ", Common.LogWriter.Log4OmLogLevel.Information);
+                        LogWriter.Write("Getting historic zone exception ", Common.LogWriter.Log4OmLogLevel.Info);
                         zoneException = Storage.Storage.TheClubLogDatabase.GetZoneException(fullCallsign, date);
                         LogWriter.Write("Zone exception is " + zoneException.ToString(), Common.LogWriter.Log4OmLogLevel.Trace);
                     }
@@ -269,12 +269,12 @@ namespace GalvoTra.BL
                     {
                         qso.IsError = false;
                         qso.QsoTag.Add("tag_scl_exist");
-                        LogWriter.Write("SCL records from SCL >" + sclResult.Count.ToString() + ")", Common.LogWriter.Log4OmLogLevel.Information);
+                        LogWriter.Write("SCL records from SCL >" + sclResult.Count.ToString() + ")", Common.LogWriter.Log4OmLogLevel.Info);
                     }
                     SCLItem activeRecord = sclResult.GetActive();
                     if (activeRecord != null)
                     {
-                        LogWriter.Write("Exact SCL record ", Common.LogWriter.Log4OmLogLevel.Information);
+                        LogWriter.Write("Exact SCL record ", Common.LogWriter.Log4OmLogLevel.Info);
 
                         qso.QsoTag.Add("tag_scl_active");
                         qso.Dxcc = activeRecord.Dxcc;
@@ -828,14 +828,14 @@ namespace GalvoTra.BL
                 if (Storage.Storage.TheProgramConfig.InternetStatus == InternetStatusEnum.Online)
                 {
                     Storage.Storage.InternetConnected = true;
-                    LogWriter.Write("QRZ: Online mode forced", Common.LogWriter.Log4OmLogLevel.Information);
+                    LogWriter.Write("QRZ: Online mode forced", Common.LogWriter.Log4OmLogLevel.Info);
                     return true;
                 }
 
                 if (Storage.Storage.TheProgramConfig.InternetStatus == InternetStatusEnum.Offline)
                 {
                     Storage.Storage.InternetConnected = false;
-                    LogWriter.Write("QRZ: Offline mode forced", Common.LogWriter.Log4OmLogLevel.Information);
+                    LogWriter.Write("QRZ: Offline mode forced", Common.LogWriter.Log4OmLogLevel.Info);
                     return false;
                 }
 
@@ -845,13 +845,13 @@ namespace GalvoTra.BL
                 Dns.GetHostEntry(url);
 
                 Storage.Storage.InternetConnected = true;
-                LogWriter.Write("QRZ: Connected", Common.LogWriter.Log4OmLogLevel.Information);
+                LogWriter.Write("QRZ: Connected", Common.LogWriter.Log4OmLogLevel.Info);
                 return true;
             }
             catch (Exception ex)
             {
 
-                LogWriter.Write("QRZ: Error connecting - Offline mode forced", Common.LogWriter.Log4OmLogLevel.Information);
+                LogWriter.Write("QRZ: Error connecting - Offline mode forced", Common.LogWriter.Log4OmLogLevel.Info);
                 LogWriter.Write(ex, Common.LogWriter.Log4OmLogLevel.Trace);
                 Storage.Storage.InternetConnected = false;
                 return false;

@@ -27,12 +27,12 @@ namespace GalvoTra.BL
                 if (!Storage.Storage.TheUserConfiguration.WUpload.WebpageOutputEnabled) return string.Empty; ;
                 if (string.IsNullOrEmpty(Storage.Storage.TheUserConfiguration.WUpload.WebpageOutputFileName))
                 {
-                    LogWriter.Write("Error generating logbook page, no file name specified.", LogWriter.Log4OmLogLevel.ERROR);
+                    LogWriter.Write("Error generating logbook page, no file name specified.", LogWriter.Log4OmLogLevel.Error);
                     return string.Empty;
                 }
                 if (string.IsNullOrEmpty(Storage.Storage.TheUserConfiguration.WUpload.WebpageOutputFolder))
                 {
-                    LogWriter.Write("Error generating logbook page, no output folder specified.", LogWriter.Log4OmLogLevel.ERROR);
+                    LogWriter.Write("Error generating logbook page, no output folder specified.", LogWriter.Log4OmLogLevel.Error);
                     return string.Empty;
                 }
                 if (!Directory.Exists(Storage.Storage.TheUserConfiguration.WUpload.WebpageOutputFolder)) Directory.CreateDirectory(Storage.Storage.TheUserConfiguration.WUpload.WebpageOutputFolder);
@@ -54,7 +54,7 @@ namespace GalvoTra.BL
                         rawHtml = fileManagement.LoadFile(Storage.Storage.TheUserConfiguration.WUpload.WebpageSourceFile);
                     else
                     {
-                        LogWriter.Write("Web page sourcefile is missing: " + Storage.Storage.TheUserConfiguration.WUpload.WebpageSourceFile, LogWriter.Log4OmLogLevel.ERROR);
+                        LogWriter.Write("Web page sourcefile is missing: " + Storage.Storage.TheUserConfiguration.WUpload.WebpageSourceFile, LogWriter.Log4OmLogLevel.Error);
                         return string.Empty;
                     }
                     // The template must contain the "<????>" placeholder, because the generated
@@ -62,7 +62,7 @@ namespace GalvoTra.BL
                     // so the run stops instead.
                     if (rawHtml.Length == 0 || !rawHtml.Contains("<????>"))
                     {
-                        LogWriter.Write("LogBook webpage sourcefile is incorrect.", LogWriter.Log4OmLogLevel.WARN);
+                        LogWriter.Write("LogBook webpage sourcefile is incorrect.", LogWriter.Log4OmLogLevel.Warn);
                         return string.Empty;
                     }
                 }
@@ -201,13 +201,13 @@ namespace GalvoTra.BL
                 // as local. A local upload still runs without a connection.
                 if (!Storage.Storage.InternetConnected && !Storage.Storage.TheUserConfiguration.WUpload.WebpageFtpUploadLocal)
                 {
-                    LogWriter.Write("Skip web page FTP upload, no network connection detected", LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("Skip web page FTP upload, no network connection detected", LogWriter.Log4OmLogLevel.Info);
                     return;
                 }
                 string ftpUrl = "ftp://" + Storage.Storage.TheUserConfiguration.WUpload.WebpageFtpServer.TrimEnd('/') + ":" + Storage.Storage.TheUserConfiguration.WUpload.WebpageFtpPort +
                                 "/" + Storage.Storage.TheUserConfiguration.WUpload.WebpageFtpFolder.TrimStart('/').TrimEnd('/') + "/" +
                                 Storage.Storage.TheUserConfiguration.WUpload.WebpageFtpName;
-                LogWriter.Write(ftpUrl, LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write(ftpUrl, LogWriter.Log4OmLogLevel.Info);
 
                 var ftpWebRequest = (FtpWebRequest)WebRequest.Create(ftpUrl);
                 ftpWebRequest.Method = WebRequestMethods.Ftp.UploadFile;
@@ -226,7 +226,7 @@ namespace GalvoTra.BL
 
                 var response = (FtpWebResponse)ftpWebRequest.GetResponse();
 
-                LogWriter.Write("Upload Done: " + response.StatusDescription, LogWriter.Log4OmLogLevel.ERROR);
+                LogWriter.Write("Upload Done: " + response.StatusDescription, LogWriter.Log4OmLogLevel.Error);
                 response.Close();
             }
             catch (Exception e)

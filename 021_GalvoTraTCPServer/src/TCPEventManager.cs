@@ -38,7 +38,7 @@ namespace GalvoTra.TCPServer
         {
             try
             {
-                LogWriter.Write("DECODING ... " + message.ToString(), LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("DECODING ... " + message.ToString(), LogWriter.Log4OmLogLevel.Debug);
                 
                 switch (message.MessageType)
                 {
@@ -123,7 +123,7 @@ namespace GalvoTra.TCPServer
             // is logged only at DEBUG, so the send is silently skipped at higher log levels.
             if (!Storage.TCPRunning)
             {
-                LogWriter.Write("==> Updated Rig Information not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("==> Updated Rig Information not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.Debug);
                 return;
             }
             
@@ -153,7 +153,7 @@ namespace GalvoTra.TCPServer
         {
             if (!Storage.TCPRunning)
             {
-                LogWriter.Write("==> Updated QSO Information not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("==> Updated QSO Information not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.Debug);
                 return;
             }
 
@@ -180,7 +180,7 @@ namespace GalvoTra.TCPServer
         {
             if (!Storage.TCPRunning)
             {
-                LogWriter.Write("==> Updated CAT Status not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("==> Updated CAT Status not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.Debug);
                 return;
             }
 
@@ -206,7 +206,7 @@ namespace GalvoTra.TCPServer
         {
             if (!Storage.TCPRunning)
             {
-                LogWriter.Write("==> Shutdown not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("==> Shutdown not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.Debug);
                 return;
             }
 
@@ -230,7 +230,7 @@ namespace GalvoTra.TCPServer
         {
             if (!Storage.TCPRunning)
             {
-                LogWriter.Write("==> Rotate beam not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("==> Rotate beam not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.Debug);
                 return;
             }
 
@@ -257,7 +257,7 @@ namespace GalvoTra.TCPServer
         {
             if (!Storage.TCPRunning)
             {
-                LogWriter.Write("==> Park beam not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("==> Park beam not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.Debug);
                 return;
             }
 
@@ -279,7 +279,7 @@ namespace GalvoTra.TCPServer
         {
             if (!Storage.TCPRunning)
             {
-                LogWriter.Write("==> Send frequency to Rotator not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("==> Send frequency to Rotator not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.Debug);
                 return;
             }
 
@@ -305,7 +305,7 @@ namespace GalvoTra.TCPServer
         {
             if (!Storage.TCPRunning)
             {
-                LogWriter.Write("==> Stop beam not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("==> Stop beam not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.Debug);
                 return;
             }
 
@@ -327,7 +327,7 @@ namespace GalvoTra.TCPServer
         {
             if (!Storage.TCPRunning)
             {
-                LogWriter.Write("==> Send email not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("==> Send email not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.Debug);
                 return;
             }
 
@@ -358,7 +358,7 @@ namespace GalvoTra.TCPServer
 
                 TCPServer.SendMessage(message);
 
-                LogWriter.Write("==> Email notification sent OK. To: [" + addAddresses + "], Subject: [" + subject + "], Body: [" + body, LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("==> Email notification sent OK. To: [" + addAddresses + "], Subject: [" + subject + "], Body: [" + body, LogWriter.Log4OmLogLevel.Info);
             }
             catch (Exception ex)
             {
@@ -370,7 +370,7 @@ namespace GalvoTra.TCPServer
         {
             if (!Storage.TCPRunning)
             {
-                LogWriter.Write("==> Send push not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("==> Send push not performed in TCP Server because it is not Running.", LogWriter.Log4OmLogLevel.Debug);
                 return;
             }
 
@@ -389,7 +389,7 @@ namespace GalvoTra.TCPServer
 
                 TCPServer.SendMessage(message);
 
-                LogWriter.Write("==> UI-Request notification sent OK. Subject: [" + subject + "], Body: [" + body, LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("==> UI-Request notification sent OK. Subject: [" + subject + "], Body: [" + body, LogWriter.Log4OmLogLevel.Info);
             }
             catch (Exception ex)
             {
@@ -421,7 +421,7 @@ namespace GalvoTra.TCPServer
                         // processing moves on to the next entry.
                         if (AddQsoEvent != null)
                         {
-                            LogWriter.Write("<== ADD (" + source + ") ... " + adif, LogWriter.Log4OmLogLevel.INFO);
+                            LogWriter.Write("<== ADD (" + source + ") ... " + adif, LogWriter.Log4OmLogLevel.Info);
 
                             if (string.IsNullOrEmpty(qso.Band))
                             {
@@ -436,16 +436,16 @@ namespace GalvoTra.TCPServer
 
                             AddQsoEvent(qso);
 
-                            LogWriter.Write("==> ADDED (" + source + ") QSO ... " + qso.LogInformation(), LogWriter.Log4OmLogLevel.INFO);
+                            LogWriter.Write("==> ADDED (" + source + ") QSO ... " + qso.LogInformation(), LogWriter.Log4OmLogLevel.Info);
                         }
                         else
                         {
-                            LogWriter.Write("==> ADD QSO (" + source + ") ... but TCP Server event handler is null", LogWriter.Log4OmLogLevel.CRITICAL);
+                            LogWriter.Write("==> ADD QSO (" + source + ") ... but TCP Server event handler is null", LogWriter.Log4OmLogLevel.Fatal);
                         }
                     }
                     else
                     {
-                        LogWriter.Write("==> REJECTED ADD (" + source + ") QSO ... " + qso.LogInformation(), LogWriter.Log4OmLogLevel.INFO);
+                        LogWriter.Write("==> REJECTED ADD (" + source + ") QSO ... " + qso.LogInformation(), LogWriter.Log4OmLogLevel.Info);
                     }
                 }
 
@@ -479,18 +479,18 @@ namespace GalvoTra.TCPServer
                     {
                         if (DelQsoEvent != null)
                         {
-                            LogWriter.Write("==> DELETE (" + source + ") ... " + adif, LogWriter.Log4OmLogLevel.INFO);
+                            LogWriter.Write("==> DELETE (" + source + ") ... " + adif, LogWriter.Log4OmLogLevel.Info);
                             DelQsoEvent?.Invoke(qso);
-                            LogWriter.Write("==> DELETED (" + source + ") QSO ... " + qso.LogInformation(), LogWriter.Log4OmLogLevel.INFO);
+                            LogWriter.Write("==> DELETED (" + source + ") QSO ... " + qso.LogInformation(), LogWriter.Log4OmLogLevel.Info);
                         }
                         else
                         {
-                            LogWriter.Write("==> DELETE QSO (" + source + ") ... but TCP Server event handler is null", LogWriter.Log4OmLogLevel.CRITICAL);
+                            LogWriter.Write("==> DELETE QSO (" + source + ") ... but TCP Server event handler is null", LogWriter.Log4OmLogLevel.Fatal);
                         }
                     }
                     else
                     {
-                        LogWriter.Write("==> REJECTED DELETE (" + source + ") QSO ... " + qso.LogInformation(), LogWriter.Log4OmLogLevel.INFO);
+                        LogWriter.Write("==> REJECTED DELETE (" + source + ") QSO ... " + qso.LogInformation(), LogWriter.Log4OmLogLevel.Info);
                     }
                 }
 

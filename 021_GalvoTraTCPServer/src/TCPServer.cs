@@ -46,7 +46,7 @@ namespace GalvoTra.TCPServer
             try
             {
                 //LOG...
-                LogWriter.Write("Closing TCPServer...", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Closing TCPServer...", LogWriter.Log4OmLogLevel.Info);
 
                 //Global Socket
                 foreach (KeyValuePair<ServerChildTcpSocket, ClientSession> elem in SocketList)
@@ -91,7 +91,7 @@ namespace GalvoTra.TCPServer
             try
             {
                 //LOG...
-                LogWriter.Write("Closing ServerChildTcpSocket...", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Closing ServerChildTcpSocket...", LogWriter.Log4OmLogLevel.Info);
 
                 //Disconnect
                 if (socket != null)
@@ -162,7 +162,7 @@ namespace GalvoTra.TCPServer
             catch (Exception exp)
             {
                 ReleaseSocketResource(socket);
-                LogWriter.Write(exp, LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write(exp, LogWriter.Log4OmLogLevel.Debug);
             }
         }
 
@@ -172,21 +172,21 @@ namespace GalvoTra.TCPServer
             {
                 if (data.Error != null)
                 {
-                    LogWriter.Write("ReadReceivedPacketAsync from: " + data.Error.ToString(), LogWriter.Log4OmLogLevel.TRACE);
+                    LogWriter.Write("ReadReceivedPacketAsync from: " + data.Error.ToString(), LogWriter.Log4OmLogLevel.Trace);
 
                     //ReopenSocket...
                     ReleaseSocketResource(socket);
                 }
                 else if (data.Result == null)
                 {
-                    LogWriter.Write("Disconnect detected METHOD: ReadReceivedPacketAsync", LogWriter.Log4OmLogLevel.TRACE);
+                    LogWriter.Write("Disconnect detected METHOD: ReadReceivedPacketAsync", LogWriter.Log4OmLogLevel.Trace);
 
                     //ReopenSocket...
                     ReleaseSocketResource(socket);
                 }
                 else
                 {
-                    LogWriter.Write("[TCP] Decode received packet...", LogWriter.Log4OmLogLevel.TRACE);
+                    LogWriter.Write("[TCP] Decode received packet...", LogWriter.Log4OmLogLevel.Trace);
                     var mexp = Util.Deserialize(data.Result) as StringMessage;
                     if (mexp != null)
                     {
@@ -194,7 +194,7 @@ namespace GalvoTra.TCPServer
                         XmlSerializer deserializer = new XmlSerializer(typeof(TCPMessage));
                         using (TextReader textReader = new StringReader(mexp.Message))
                         {
-                            LogWriter.Write("[TCP] Decode mex from: " + mexp.Message, LogWriter.Log4OmLogLevel.TRACE);
+                            LogWriter.Write("[TCP] Decode mex from: " + mexp.Message, LogWriter.Log4OmLogLevel.Trace);
                             TCPMessage deserializedObj = (TCPMessage)deserializer.Deserialize(textReader);
                             TCPEventManager.DecodeMessage(deserializedObj);
                         }
@@ -214,7 +214,7 @@ namespace GalvoTra.TCPServer
         {
             if (args.Error != null)
             {
-                LogWriter.Write("WriteCompletedAsync from: " + socket.RemoteEndPoint.ToString() + " --> " + args.Error.GetType().Name + " EXP: " + args.Error.Message, LogWriter.Log4OmLogLevel.ERROR);
+                LogWriter.Write("WriteCompletedAsync from: " + socket.RemoteEndPoint.ToString() + " --> " + args.Error.GetType().Name + " EXP: " + args.Error.Message, LogWriter.Log4OmLogLevel.Error);
 
                 //ReopenSocket...
                 ReleaseSocketResource(socket);
@@ -259,14 +259,14 @@ namespace GalvoTra.TCPServer
                     CheckSockets.Elapsed += CheckSockets_Elapsed;
                 }
 
-                LogWriter.Write("Server open on port: " + port, LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Server open on port: " + port, LogWriter.Log4OmLogLevel.Info);
 
                 RunCommunicator();
             }
             catch (Exception exp)
             {
                 ReleaseSocketsResources();
-                LogWriter.Write("Exception while opening port: " + port + " --> " + exp.GetType().Name + " EXP: " + exp.Message, LogWriter.Log4OmLogLevel.ERROR);
+                LogWriter.Write("Exception while opening port: " + port + " --> " + exp.GetType().Name + " EXP: " + exp.Message, LogWriter.Log4OmLogLevel.Error);
             }
         }
 
@@ -275,7 +275,7 @@ namespace GalvoTra.TCPServer
             try
             {
                 //LOG...
-                LogWriter.Write("Closing TCP.", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Closing TCP.", LogWriter.Log4OmLogLevel.Info);
 
                 //Close
                 ReleaseSocketsResources();
@@ -290,7 +290,7 @@ namespace GalvoTra.TCPServer
                     if (p.ProcessName == "GalvoTra.TCPComunicator")
                     {
 #if !DEBUG
-                        LogWriter.Write("Kill TCP Comunicator", LogWriter.Log4OmLogLevel.INFO);
+                        LogWriter.Write("Kill TCP Comunicator", LogWriter.Log4OmLogLevel.Info);
 #endif
                         communicatorProcess.CloseMainWindow();
                         communicatorProcess.Dispose();
@@ -308,7 +308,7 @@ namespace GalvoTra.TCPServer
         {
             try
             {
-                LogWriter.Write("Sending message: " + mex.ToString(), LogWriter.Log4OmLogLevel.DEBUG);
+                LogWriter.Write("Sending message: " + mex.ToString(), LogWriter.Log4OmLogLevel.Debug);
 
                 StringMessage stringMessage = new StringMessage();
                 XmlSerializer serializer = new XmlSerializer(typeof(TCPMessage));
@@ -389,7 +389,7 @@ namespace GalvoTra.TCPServer
         {
             try
             {
-                LogWriter.Write("Closing connections Server", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Closing connections Server", LogWriter.Log4OmLogLevel.Info);
 
                 //Clear list
                 Dictionary<ServerChildTcpSocket, Exception> listExceptions = new Dictionary<ServerChildTcpSocket, Exception>();
@@ -422,7 +422,7 @@ namespace GalvoTra.TCPServer
         {
             try
             {
-                LogWriter.Write("Closing connections Server", LogWriter.Log4OmLogLevel.INFO);
+                LogWriter.Write("Closing connections Server", LogWriter.Log4OmLogLevel.Info);
 
                 //Clear list
                 Dictionary<ServerChildTcpSocket, Exception> listExceptions = new Dictionary<ServerChildTcpSocket, Exception>();
@@ -504,12 +504,12 @@ namespace GalvoTra.TCPServer
                     startInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Normal;
                     startInfo.UseShellExecute = true;
 
-                    LogWriter.Write("[RunCommunicator]: " + communicatorApplication, LogWriter.Log4OmLogLevel.INFO);
+                    LogWriter.Write("[RunCommunicator]: " + communicatorApplication, LogWriter.Log4OmLogLevel.Info);
                     communicatorProcess = System.Diagnostics.Process.Start(startInfo);
                 }
                 else
                 {
-                    LogWriter.Write("[RunCommunicator] file does not exist: " + communicatorApplication + " NOT RUNNING!!!!", LogWriter.Log4OmLogLevel.WARN);
+                    LogWriter.Write("[RunCommunicator] file does not exist: " + communicatorApplication + " NOT RUNNING!!!!", LogWriter.Log4OmLogLevel.Warn);
                 }
             }
             catch (Exception exp)

@@ -154,7 +154,7 @@ namespace RSTControl
             }
             catch (Exception ex)
             {
-                LogWriter.Write(ex, LogWriter.Log4OmLogLevel.ERROR);
+                LogWriter.Write(ex, LogWriter.Log4OmLogLevel.Error);
             }
         }
 

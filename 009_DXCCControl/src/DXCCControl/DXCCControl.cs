@@ -145,7 +145,7 @@ namespace DXCCControl {
                     // An empty Country goes first so index 0 is a blank choice that ClearCountry
                     // and the error path in SetCountry can fall back to.
                     cbCountries.Items.Add(new GalvoTra.BE.Country());
-                    GalvoTra.Common.LogWriter.Write("CC " + countries.CountryList.Count.ToString(), GalvoTra.Common.LogWriter.Log4OmLogLevel.LOG4OM_DEBUG);
+                    GalvoTra.Common.LogWriter.Write("CC " + countries.CountryList.Count.ToString(), GalvoTra.Common.LogWriter.Log4OmLogLevel.Debug);
                     foreach (GalvoTra.BE.Country country in countries.CountryList) {
                         cbCountries.Items.Add(country);
                     }
