@@ -1,0 +1,103 @@
+namespace GalvoTra.Common
+{
+    /// <summary>
+    /// Mode names the rig control reports and the texts of its log lines.
+    /// </summary>
+    public static class Log4OMStrings
+    {
+        public const string AM = "AM";
+        public const string ANY = "ANY";
+        public const string CAT_CHANGING_OFFSET_VFOA = "Cat changing offset vfoa";
+        public const string CAT_CHANGING_OFFSET_VFOB = "Cat changing offset vfob";
+        public const string CAT_COULD_NOT_PARSE_FREQUENCY = "Cat could not parse frequency";
+        public const string CAT_INFORMATION_UNDEFINED = "CAT information undefined";
+        public const string CAT_INFORMATION_UPDATED = "CAT information updated: ";
+        public const string CAT_INFORMATION_VFO = " VFO: ";
+        public const string CAT_INFORMATION_VFOA = " VFO A: ";
+        public const string CAT_INFORMATION_VFOB = " VFO B: ";
+        public const string CAT_INFORMATION_VFO_FULL = " VFO full: ";
+        public const string CAT_INFORMATION_VFO_FULL_FREQ = " freq: ";
+        public const string CAT_INFORMATION_VFO_FULL_FREQUENCY = " frequency: ";
+        public const string CAT_INFORMATION_VFO_FULL_SPLIT = " split: ";
+        public const string CAT_INFORMATION_VFO_FULL_TX = " TX: ";
+        public const string CAT_INFORMATION_VFO_FULL_VFOAA = " VFO AA: ";
+        public const string CAT_INFORMATION_VFO_FULL_VFOBB = " VFO BB: ";
+        public const string CAT_NOT_FOUND = "Cat not found";
+        public const string CAT_OFF = "Cat off";
+        public const string CAT_STARTED = "Cat started";
+        public const string CAT_UPLOADING_FREQUENCY = "CAT uploading frequency ";
+        public const string CAT_UPLOADING_INVERTED_LSB = "Cat uploading inverted lsb ";
+        public const string CAT_UPLOADING_INVERTED_USB = "Cat uploading inverted usb ";
+        public const string CW = "CW";
+        public const string CW_L = "CW";
+        public const string CW_U = "CW-R";
+        public const string DIG_L = "DATA-LSB";
+        public const string DIG_U = "DATA-USB";
+        public const string EQUAL = " = ";
+        public const string ERROR_GETTING_RADIO_INFO = "Error getting radio info";
+        public const string ERROR_ON_CAT_INFO_CHANGED = "Error on cat info changed";
+        public const string ERROR_ON_CAT_REQUEST = "Error on cat request";
+        public const string ERROR_ON_COMM_CONNECTED_CHANGED = "Error on comm connected changed";
+        public const string ERROR_ON_RIG_CHANGE = "Error on rig change";
+        public const string ERROR_ON_SHOW_OMNIRIG = "Error on show omnirig";
+        public const string ERROR_ON_START_CAT = "Error on start cat";
+        public const string ERROR_ON_START_CAT_WORKER = "Error on start cat worker";
+        public const string ERROR_ON_STOP_CAT = "Error on stop cat";
+        public const string ERROR_ON_UPDATE_RIG_MODE = "Error on update rig mode ";
+        public const string ERROR_UPDATING_FREQUENCY = "Error updating frequency";
+        public const string ERROR_UPDATING_SATELLITE_UP = "Error updating satellite up";
+        public const string FM = "FM";
+        public const string FOR_VFO_AA = " for VFO AA";
+        public const string FOR_VFO_BB = " for VFO BB";
+        public const string MODE = " mode: ";
+        public const string MODE_ON_DEFAULT_CASE = "Mode on default case";
+        public const string NEW_VALUE = " new value: ";
+        public const string OMNIRIG_GUID = "0839E8C6-ED30-4950-8087-966F970F0CAE";
+        public const string READABLE_PARAMS = " readable params: ";
+        public const string RELEASED_ALL_CAT = "Released all cat";
+        public const string RIG1_RXVFO_RXVFO = " RX VFO: ";
+        public const string RIG1_RXVFO_TXVFO = " TX VFO: ";
+        public const string RIG1_SPLIT = " split: ";
+        public const string RIG1_VFOAA_SIMPLE = "Rig1 VFOAA SIMPLE: ";
+        public const string RIG1_VFOA_SIMPLE = "Rig1 VFOA SIMPLE: ";
+        public const string RIG1_VFOA_SPLIT = "Rig1 VFOA SPLIT: ";
+        public const string RIG1_VFOBB_SIMPLE = "Rig1 VFOBB SIMPLE: ";
+        public const string RIG1_VFOB_SIMPLE = "Rig1 VFOB SIMPLE: ";
+        public const string RIG1_VFOB_SPLIT = "Rig1 VFOB SPLIT: ";
+        public const string RIG1_VFONONE_SIMPLE = "Rig1 VFONONE SIMPLE: ";
+        public const string RIG_CHANGED = "Rig changed: ";
+        public const string RIG_CHANGED_TO = "Rig changed to ";
+        public const string RIG_PARAMS = "Rig VFO: ";
+        public const string RTTY = "RTTY";
+        public const string SHOW_OMNIRIG = "Show omnirig";
+        public const string SSB_L = "LSB";
+        public const string SSB_U = "USB";
+        public const string STARTING_CAT = "Starting cat";
+        public const string STARTING_CAT_MANDATORY = "Starting cat mandatory";
+        public const string STOPPING_CAT = "Stopping cat";
+        public const string TRYING_VFO_AA = ", trying VFO AA";
+        public const string UNKNOWN_VFO = "Unknown VFO ";
+        public const string UPDATING_RIG_MODE_TO_AM = "Updating rig mode to am ";
+        public const string UPDATING_RIG_MODE_TO_DIG_INVERTED_LSB = "Updating rig mode to dig inverted lsb ";
+        public const string UPDATING_RIG_MODE_TO_DIG_INVERTED_USB = "Updating rig mode to dig inverted usb ";
+        public const string UPDATING_RIG_MODE_TO_DIG_LSB = "Updating rig mode to dig lsb ";
+        public const string UPDATING_RIG_MODE_TO_DIG_USB = "Updating rig mode to dig usb ";
+        public const string UPDATING_RIG_MODE_TO_FM = "Updating rig mode to fm ";
+        public const string UPDATING_RIG_MODE_TO_LSB = "Updating rig mode to lsb ";
+        public const string UPDATING_RIG_MODE_TO_SSB_CW = "Updating rig mode to ssb cw ";
+        public const string UPDATING_RIG_MODE_TO_SSB_INVERTED_CW = "Updating rig mode to ssb inverted cw ";
+        public const string UPDATING_RIG_MODE_TO_SSB_INVERTED_LSB = "Updating rig mode to ssb inverted lsb ";
+        public const string UPDATING_RIG_MODE_TO_SSB_INVERTED_USB = "Updating rig mode to ssb inverted usb ";
+        public const string UPDATING_RIG_MODE_TO_SSB_LSB = "Updating rig mode to ssb lsb ";
+        public const string UPDATING_RIG_MODE_TO_SSB_USB = "Updating rig mode to ssb usb ";
+        public const string UPDATING_RIG_MODE_TO_USB = "Updating rig mode to usb ";
+        public const string UPDATING_RIG_MODE_TO_USB_CW = "Updating rig mode to usb cw ";
+        public const string UPDATING_RIG_MODE_TO_USB_DATA = "Updating rig mode to usb data ";
+        public const string UPDATING_RIG_MODE_TO_USB_DATA_INVERTED = "Updating rig mode to usb data inverted ";
+        public const string UPDATING_RIG_MODE_TO_USB_INVERTED_CW = "Updating rig mode to usb inverted cw ";
+        public const string UPDATING_SATELLITE_UP = "Updating satellite up ";
+        public const string VFO_AA_NOT_WRITABLE = "Vfo aa not writable";
+        public const string VFO_BB_NOT_WRITABLE = "Vfo bb not writable";
+        public const string WRITABLE_PARAMS = " writable params: ";
+    }
+}

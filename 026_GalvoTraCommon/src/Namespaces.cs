@@ -1,0 +1,30 @@
+// Namespaces of GalvoTra.Common that the code imports.
+
+namespace GalvoTra.Common.Interfaces
+{
+    /// <summary>
+    /// A geographic position in degrees.
+    /// </summary>
+    public class LatLng
+    {
+        public double Lat { get; set; }
+        public double Lng { get; set; }
+    }
+}
+
+namespace GalvoTra.Common.LogFramework
+{
+    // Imported only; its band plan enums are GalvoTra.BE.BandPlanEmissionTypeEnum and
+    // GalvoTra.BE.BandPlanModulationTypeEnum.
+    internal static class NamespaceMarker { }
+}
+
+namespace GalvoTra.Common.Attributes
+{
+    internal static class NamespaceMarker { }
+}
+
+namespace GalvoTra.Common.Components
+{
+    internal static class NamespaceMarker { }
+}
