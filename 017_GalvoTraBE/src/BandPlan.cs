@@ -39,11 +39,11 @@ namespace GalvoTra.BE
         /// Sets all three outputs from one matching range. With no match, band is empty and both
         /// enums stay UNDEFINED.
         /// </summary>
-        public void GetBandFullInfo (decimal frequency , out string band, out Common.LogFramework.BandPlanModulationTypeEnum modulation, out Common.LogFramework.BandPlanEmissionTypeEnum emission)
+        public void GetBandFullInfo (decimal frequency , out string band, out BandPlanModulationTypeEnum modulation, out BandPlanEmissionTypeEnum emission)
         {
             band = string.Empty;
-            modulation = Common.LogFramework.BandPlanModulationTypeEnum.UNDEFINED;
-            emission = Common.LogFramework.BandPlanEmissionTypeEnum.UNDEFINED;
+            modulation = BandPlanModulationTypeEnum.UNDEFINED;
+            emission = BandPlanEmissionTypeEnum.UNDEFINED;
 
             // Every range is visited and later matches overwrite earlier ones, so with overlapping
             // ranges the last one in list order wins. GetBand and the other single lookups return
@@ -78,10 +78,10 @@ namespace GalvoTra.BE
         /// Same matching as GetBandFullInfo without the band name, including the last-match-wins
         /// rule for overlapping ranges.
         /// </summary>
-        public void GetBandInfo(decimal frequency, out Common.LogFramework.BandPlanModulationTypeEnum modulation, out Common.LogFramework.BandPlanEmissionTypeEnum emission)
+        public void GetBandInfo(decimal frequency, out BandPlanModulationTypeEnum modulation, out BandPlanEmissionTypeEnum emission)
         {
-            modulation = Common.LogFramework.BandPlanModulationTypeEnum.UNDEFINED;
-            emission = Common.LogFramework.BandPlanEmissionTypeEnum.UNDEFINED;
+            modulation = BandPlanModulationTypeEnum.UNDEFINED;
+            emission = BandPlanEmissionTypeEnum.UNDEFINED;
 
             foreach (var range in this)
             {
@@ -167,7 +167,7 @@ namespace GalvoTra.BE
         /// Returns UNDEFINED when no range contains the frequency. The first match in list order
         /// wins.
         /// </summary>
-        public Common.LogFramework.BandPlanModulationTypeEnum GetModulationType(decimal frequency)
+        public BandPlanModulationTypeEnum GetModulationType(decimal frequency)
         {
             foreach (var range in this)
             {
@@ -187,14 +187,14 @@ namespace GalvoTra.BE
                 }
             }
 
-            return Common.LogFramework.BandPlanModulationTypeEnum.UNDEFINED;
+            return BandPlanModulationTypeEnum.UNDEFINED;
         }
 
         /// <summary>
         /// Returns UNDEFINED when no range contains the frequency. The first match in list order
         /// wins.
         /// </summary>
-        public Common.LogFramework.BandPlanEmissionTypeEnum GetEmissionType(decimal frequency)
+        public BandPlanEmissionTypeEnum GetEmissionType(decimal frequency)
         {
             foreach (var range in this)
             {
@@ -214,7 +214,7 @@ namespace GalvoTra.BE
                 }
             }
 
-            return Common.LogFramework.BandPlanEmissionTypeEnum.UNDEFINED;
+            return BandPlanEmissionTypeEnum.UNDEFINED;
         }                
         
         #endregion

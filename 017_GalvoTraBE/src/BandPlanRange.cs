@@ -17,8 +17,8 @@ namespace GalvoTra.BE
         private decimal start = 0;
         private decimal end = 0;
         private bool bandUpperLimit = false;
-        private Common.LogFramework.BandPlanEmissionTypeEnum emissionType;
-        private Common.LogFramework.BandPlanModulationTypeEnum modulationType;
+        private BandPlanEmissionTypeEnum emissionType;
+        private BandPlanModulationTypeEnum modulationType;
         
         #endregion
 
@@ -61,7 +61,7 @@ namespace GalvoTra.BE
         }
 
         [DataMember]
-        public Common.LogFramework.BandPlanEmissionTypeEnum EmissionType
+        public BandPlanEmissionTypeEnum EmissionType
         {
             get
             {
@@ -74,7 +74,7 @@ namespace GalvoTra.BE
         }
 
         [DataMember]
-        public Common.LogFramework.BandPlanModulationTypeEnum ModulationType
+        public BandPlanModulationTypeEnum ModulationType
         {
             get
             {

@@ -145,7 +145,7 @@ namespace GalvoTra.BE
                             // When worked is set, a spot already worked or confirmed under the
                             // chosen visualization is dropped. It is kept only if it is still
                             // needed on this band, or for this mode when KeepUnworkedMode is set.
-                            if (worked && ((item.CountryWorked && clusterVisualization == ClusterVisualization.NONE) ||
+                            if (worked && ((item.CountryWorked && clusterVisualization == ClusterVisualization.Country) ||
                                         (item.QslConfirmed && clusterVisualization == ClusterVisualization.QSL) ||
                                         (item.EqslConfirmed && clusterVisualization == ClusterVisualization.EQSL) ||
                                         (item.LotwConfirmed && clusterVisualization == ClusterVisualization.LOTW) ||
@@ -155,7 +155,7 @@ namespace GalvoTra.BE
                                 {
                                     // An empty branch here means the country is still unworked or
                                     // unconfirmed on this band, so the spot is kept.
-                                    if ((!item.CountryBandWorked || clusterVisualization != ClusterVisualization.NONE) &&
+                                    if ((!item.CountryBandWorked || clusterVisualization != ClusterVisualization.Country) &&
                                         (!item.QslConfirmedOnBand || clusterVisualization != ClusterVisualization.QSL) &&
                                         (!item.EqslConfirmedOnBand || clusterVisualization != ClusterVisualization.EQSL) &&
                                         (!item.LotwConfirmedOnBand || clusterVisualization != ClusterVisualization.LOTW) &&
@@ -169,7 +169,7 @@ namespace GalvoTra.BE
                                         // otherwise the mode is tested across all bands.
                                         if (UnworkedModeOnBand)
                                         {
-                                            if ((!item.CountryModeOnBandWorked || clusterVisualization != ClusterVisualization.NONE) &&
+                                            if ((!item.CountryModeOnBandWorked || clusterVisualization != ClusterVisualization.Country) &&
                                                 (!item.QslConfirmedModeOnBand || clusterVisualization != ClusterVisualization.QSL) &&
                                                 (!item.EqslConfirmedModeOnBand || clusterVisualization != ClusterVisualization.EQSL) &&
                                                 (!item.LotwConfirmedModeOnBand || clusterVisualization != ClusterVisualization.LOTW) &&
@@ -184,7 +184,7 @@ namespace GalvoTra.BE
                                         }
                                         else
                                         {
-                                            if ((!item.CountryModeWorked || clusterVisualization != ClusterVisualization.NONE) &&
+                                            if ((!item.CountryModeWorked || clusterVisualization != ClusterVisualization.Country) &&
                                                 (!item.QslConfirmedOnMode || clusterVisualization != ClusterVisualization.QSL) &&
                                                 (!item.EqslConfirmedOnMode || clusterVisualization != ClusterVisualization.EQSL) &&
                                                 (!item.LotwConfirmedOnMode || clusterVisualization != ClusterVisualization.LOTW) &&

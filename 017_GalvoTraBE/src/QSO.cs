@@ -2414,5 +2414,27 @@ namespace GalvoTra.BE
                 this.SetCreditGranted(award);
             }
         }
+
+        /// <summary>
+        /// A grid column key and the QSO property it shows: Description is the property's name
+        /// (the key matched without underscores, ignoring case), Name the key. A key that names
+        /// no property is kept as it is.
+        /// </summary>
+        public ColumnProperty GetProperty(string key)
+        {
+            string wanted = key.Replace("_", string.Empty);
+            foreach (var property in GetType().GetProperties())
+            {
+                if (string.Equals(property.Name, wanted, StringComparison.OrdinalIgnoreCase))
+                    return new ColumnProperty { Name = key, Description = property.Name };
+            }
+            return new ColumnProperty { Name = key, Description = key };
+        }
+
+        public class ColumnProperty
+        {
+            public string Name { get; set; }
+            public string Description { get; set; }
+        }
     }
 }

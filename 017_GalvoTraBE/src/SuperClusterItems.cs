@@ -54,7 +54,7 @@ namespace GalvoTra.BE
         /// try, so the exception reaches the caller. For emissionType it is caught per item, so the
         /// result is an empty list.
         /// </summary>
-        public SuperClusterItems GetFiltered(List<Common.BandPlanEmissionTypeEnum> emissionType, bool worked, bool KeepUnworkedBand, string band, bool lotw, List<string> allowedBands, string callsign, string country)
+        public SuperClusterItems GetFiltered(List<BandPlanEmissionTypeEnum> emissionType, bool worked, bool KeepUnworkedBand, string band, bool lotw, List<string> allowedBands, string callsign, string country)
         {
             SuperClusterItems items = new SuperClusterItems();
             items.Band = band;
@@ -71,7 +71,7 @@ namespace GalvoTra.BE
                 try
                 {
                     // UNDEFINED in the list acts as a wildcard for every emission type.
-                    if (emissionType.Contains(Common.BandPlanEmissionTypeEnum.UNDEFINED) || emissionType.Contains(item.EmissionType)) { 
+                    if (emissionType.Contains(BandPlanEmissionTypeEnum.UNDEFINED) || emissionType.Contains(item.EmissionType)) { 
                         // With worked set, a worked country is hidden. With KeepUnworkedBand also
                         // set, it is kept while the country is still unworked on its band.
                         if (worked && item.CountryWorked && (!KeepUnworkedBand || item.CountryBandWorked)) { continue; }

@@ -1,17 +1,5 @@
 // Namespaces of GalvoTra.Common that the code imports.
 
-namespace GalvoTra.Common.Interfaces
-{
-    /// <summary>
-    /// A geographic position in degrees.
-    /// </summary>
-    public class LatLng
-    {
-        public double Lat { get; set; }
-        public double Lng { get; set; }
-    }
-}
-
 namespace GalvoTra.Common.LogFramework
 {
     // Imported only; its band plan enums are GalvoTra.BE.BandPlanEmissionTypeEnum and

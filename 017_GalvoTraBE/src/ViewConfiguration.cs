@@ -1,0 +1,45 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace GalvoTra.BE
+{
+    /// <summary>
+    /// One column of the QSO grid: the QSO property it shows, its ADIF field, title, width and
+    /// place.
+    /// </summary>
+    [Serializable]
+    [DataContract(Namespace = "http//Log4OM/BE")]
+    public class ViewConfiguration : ICloneable
+    {
+        [DataMember]
+        public string ColumnId { get; set; } = string.Empty;
+
+        [DataMember]
+        public string ColumnName { get; set; } = string.Empty;
+
+        [DataMember]
+        public string ADIFColumn { get; set; } = string.Empty;
+
+        [DataMember]
+        public int ColumnWidth { get; set; } = 100;
+
+        [DataMember]
+        public int Order { get; set; }
+
+        [DataMember]
+        public bool Selectable { get; set; } = true;
+
+        [DataMember]
+        public ItemType ConfigType { get; set; }
+
+        public ViewConfiguration Clone()
+        {
+            return (ViewConfiguration)MemberwiseClone();
+        }
+
+        object ICloneable.Clone()
+        {
+            return Clone();
+        }
+    }
+}
