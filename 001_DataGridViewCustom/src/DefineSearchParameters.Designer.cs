@@ -152,7 +152,7 @@ namespace DataGridViewCustom
 
                     switch (viewConfiguration.ConfigType)
                     {
-                        case ItemType.BooleanType:
+                        case ItemType.Boolean:
                             {
                                 YesNoValue.Visible = true;
                                 BeginDate.Visible = false;
@@ -183,7 +183,7 @@ namespace DataGridViewCustom
                                 break;
                             }
 
-                        case ItemType.StringType:
+                        case ItemType.String:
                             {
                                 YesNoValue.Visible = false;
                                 BeginDate.Visible = false;
@@ -247,7 +247,7 @@ namespace DataGridViewCustom
                 {
                     switch (viewConfiguration.ConfigType)
                     {
-                        case ItemType.BooleanType:
+                        case ItemType.Boolean:
                             {
                                 parameter.ParamName = viewConfiguration.ColumnId;
                                 parameter.TableColumn = viewConfiguration.ColumnId;
@@ -287,7 +287,7 @@ namespace DataGridViewCustom
                                 break;
                             }
 
-                        case ItemType.StringType:
+                        case ItemType.String:
                             {
                                 parameter.ParamName = viewConfiguration.ColumnId;
                                 parameter.TableColumn = viewConfiguration.ColumnId;

@@ -495,10 +495,10 @@ namespace DataGridViewCustom
                 // 14:05".
                 switch (viewConfig.ConfigType)
                 {
-                    case ItemType.TextType:
+                    case ItemType.String:
                         param.Add(viewConfig.ColumnId, dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString().Trim());
                         break;
-                    case ItemType.DateType:
+                    case ItemType.Date:
                         String strDate = dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString().Trim();
                         DateTime myDate = DateTime.MinValue;
                         if (DateTime.TryParse(strDate, out myDate))
@@ -506,7 +506,7 @@ namespace DataGridViewCustom
                         else
                             return;
                         break;
-                    case ItemType.UTCType:
+                    case ItemType.Time:
                         String strUtcDate = dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].Value.ToString().Trim();
                         DateTime myUtcDate = DateTime.MinValue;
                         if (DateTime.TryParse(strUtcDate, out myUtcDate))
@@ -514,7 +514,7 @@ namespace DataGridViewCustom
                         else
                             return;
                         break;
-                    case ItemType.NumberInt:
+                    case ItemType.Integer:
                         string strNum = dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString().Trim();
                         int num = 0;
                         if (int.TryParse(strNum, out num))
@@ -522,7 +522,7 @@ namespace DataGridViewCustom
                         else
                             return;
                         break;
-                    case ItemType.NumberDecimal:
+                    case ItemType.Decimal:
                         string strNumDevCol = dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].FormattedValue.ToString().Trim();
                         decimal numDecCol = (decimal)0.0;
                         if (decimal.TryParse(strNumDevCol, out numDecCol))
@@ -543,17 +543,17 @@ namespace DataGridViewCustom
                 // int, decimal), so an edited cell sorts and formats like a loaded one.
                 switch (viewConfig.ConfigType)
                 {
-                    case ItemType.TextType:
+                    case ItemType.String:
                         dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = param[viewConfig.ColumnId].ToString();
                         break;
-                    case ItemType.DateType:
+                    case ItemType.Date:
                         DateTime dtDate = DateTime.MinValue;
                         if (DateTime.TryParse(GalvoTra.Common.Functions.ConvertDate(param[viewConfig.ColumnId].ToString()), out dtDate))
                             dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = dtDate;
                         else
                             dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = GalvoTra.Common.Functions.ConvertDate(param[viewConfig.ColumnId].ToString());
                         break;
-                    case ItemType.UTCType:
+                    case ItemType.Time:
                         DateTime dtUTC = DateTime.MinValue;
                         if (DateTime.TryParse(GalvoTra.Common.Functions.ConvertTime(param[viewConfig.ColumnId].ToString()), out dtUTC))
                             dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = dtUTC;
@@ -561,7 +561,7 @@ namespace DataGridViewCustom
                             dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = GalvoTra.Common.Functions.ConvertTime(param[viewConfig.ColumnId].ToString());
 
                         break;
-                    case ItemType.NumberInt:
+                    case ItemType.Integer:
                         int intnum = 0;
                         if (int.TryParse(param[viewConfig.ColumnId].ToString(), out intnum))
                             dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = intnum;
@@ -569,7 +569,7 @@ namespace DataGridViewCustom
                             dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = param[viewConfig.ColumnId].ToString();
 
                         break;
-                    case ItemType.NumberDecimal:
+                    case ItemType.Decimal:
                         decimal decnum = 0;
                         if (decimal.TryParse(param[viewConfig.ColumnId].ToString(), out decnum))
                             dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = decnum;
@@ -696,21 +696,21 @@ namespace DataGridViewCustom
                     if (viewConfig.ColumnWidth > 0)
                         dataGridViewMain.Columns[viewConfig.ColumnId].Width = viewConfig.ColumnWidth;
                     dataGridViewMain.Columns[viewConfig.ColumnId].Tag = viewConfig;
-                    if (viewConfig.ConfigType == ItemType.DateType)
+                    if (viewConfig.ConfigType == ItemType.Date)
                     {
                         dataGridViewMain.Columns[viewConfig.ColumnId].ValueType = System.Type.GetType("System.String");
                     }
-                    if (viewConfig.ConfigType == ItemType.UTCType )
+                    if (viewConfig.ConfigType == ItemType.Time )
                     {
                         dataGridViewMain.Columns[viewConfig.ColumnId].ValueType = System.Type.GetType("System.String");
                         dataGridViewMain.Columns[viewConfig.ColumnId].DefaultCellStyle.Format = "HH:mm";
                     }
-                    if (viewConfig.ConfigType == ItemType.NumberInt)
+                    if (viewConfig.ConfigType == ItemType.Integer)
                     {
                         dataGridViewMain.Columns[viewConfig.ColumnId].ValueType = System.Type.GetType(StringResources.ResourceNameLookup(-890297491));
                     }
                         
-                    if (viewConfig.ConfigType == ItemType.NumberDecimal)
+                    if (viewConfig.ConfigType == ItemType.Decimal)
                     {
                         dataGridViewMain.Columns[viewConfig.ColumnId].ValueType = System.Type.GetType(StringResources.ResourceNameLookup(-890297488));
                         dataGridViewMain.Columns[viewConfig.ColumnId].DefaultCellStyle.Format = "#,##0.00";
@@ -808,32 +808,32 @@ namespace DataGridViewCustom
                         PropertyInfo pQso = typeof(GalvoTra.BE.QSO).GetProperty(viewConfig.ColumnId);
                         switch (viewConfig.ConfigType)
                         {
-                            case ItemType.TextType:
+                            case ItemType.String:
                                 if (pQso != null)
                                     dataGridViewMain.Rows[rowPos].Cells[viewConfig.ColumnId].Value = pQso.GetValue(qso, null).ToString();
                                 break;
-                            case ItemType.DateType:
+                            case ItemType.Date:
                                 DateTime dtDate = DateTime.MinValue;
                                 if (DateTime.TryParse(GalvoTra.Common.Functions.ConvertDate(pQso.GetValue(qso, null).ToString()), out dtDate))
                                     dataGridViewMain.Rows[rowPos].Cells[viewConfig.ColumnId].Value = dtDate;
                                 else
                                     dataGridViewMain.Rows[rowPos].Cells[viewConfig.ColumnId].Value = null;
                                 break;
-                            case ItemType.UTCType:
+                            case ItemType.Time:
                                 DateTime dtUTC = DateTime.MinValue;
                                 if (DateTime.TryParse(GalvoTra.Common.Functions.ConvertTime(pQso.GetValue(qso, null).ToString()), out dtUTC))
                                     dataGridViewMain.Rows[rowPos].Cells[viewConfig.ColumnId].Value = dtUTC;
                                 else
                                     dataGridViewMain.Rows[rowPos].Cells[viewConfig.ColumnId].Value = null;
                                 break;
-                            case ItemType.NumberInt:
+                            case ItemType.Integer:
                                 int intnum = 0;
                                 if (int.TryParse(pQso.GetValue(qso, null).ToString(), out intnum))
                                     dataGridViewMain.Rows[rowPos].Cells[viewConfig.ColumnId].Value = intnum;
                                 else
                                     dataGridViewMain.Rows[rowPos].Cells[viewConfig.ColumnId].Value = null;
                                 break;
-                            case ItemType.NumberDecimal:
+                            case ItemType.Decimal:
                                 decimal decnum = 0;
                                 // Commas are turned into the current decimal separator before
                                 // parsing. Example: with "." as the separator, "14,074" becomes
@@ -1029,31 +1029,31 @@ namespace DataGridViewCustom
                             PropertyInfo pQso = typeof(GalvoTra.BE.QSO).GetProperty(viewConfig.ColumnId);
                             switch (viewConfig.ConfigType)
                             {
-                                case ItemType.TextType:
+                                case ItemType.String:
                                     dataGridViewMain.Rows[0].Cells[viewConfig.ColumnId].Value = pQso.GetValue(qso, null).ToString();
                                     break;
-                                case ItemType.DateType:
+                                case ItemType.Date:
                                     DateTime dtDate = DateTime.MinValue;
                                     if (DateTime.TryParse(GalvoTra.Common.Functions.ConvertDate(pQso.GetValue(qso, null).ToString()), out dtDate))
                                         dataGridViewMain.Rows[0].Cells[viewConfig.ColumnId].Value = dtDate;
                                     else
                                         dataGridViewMain.Rows[0].Cells[viewConfig.ColumnId].Value = null;
                                     break;
-                                case ItemType.UTCType:
+                                case ItemType.Time:
                                     DateTime dtUTC = DateTime.MinValue;
                                     if (DateTime.TryParse(GalvoTra.Common.Functions.ConvertTime(pQso.GetValue(qso, null).ToString()), out dtUTC))
                                         dataGridViewMain.Rows[0].Cells[viewConfig.ColumnId].Value = dtUTC;
                                     else
                                         dataGridViewMain.Rows[0].Cells[viewConfig.ColumnId].Value = null;
                                     break;
-                                case ItemType.NumberInt:
+                                case ItemType.Integer:
                                     int intnum = 0;
                                     if (int.TryParse(pQso.GetValue(qso, null).ToString(), out intnum))
                                         dataGridViewMain.Rows[0].Cells[viewConfig.ColumnId].Value = intnum;
                                     else
                                         dataGridViewMain.Rows[0].Cells[viewConfig.ColumnId].Value = null;
                                     break;
-                                case ItemType.NumberDecimal:
+                                case ItemType.Decimal:
                                     decimal decnum = 0;
                                     if (decimal.TryParse(pQso.GetValue(qso, null).ToString().Replace(",", NumberFormatInfo.CurrentInfo.NumberDecimalSeparator), out decnum))
                                         dataGridViewMain.Rows[0].Cells[viewConfig.ColumnId].Value = decnum;

@@ -173,7 +173,7 @@ namespace GalvoTra.BL
 
                                     // Hack to clean mode after conversion. It should be done inside the conversion code.
                                     qso.SubMode = string.Empty;
-                                    qso.Action = QsoAction.NEW;
+                                    qso.Action = QsoAction.Insert;
 
                                     // ADIF 3 has them pretty sure
                                     SetQSODefaults(qso);
@@ -386,7 +386,7 @@ namespace GalvoTra.BL
                             if (!string.IsNullOrEmpty(qso.Srx) || !string.IsNullOrEmpty(qso.SrxString) || !string.IsNullOrEmpty(qso.Stx) || !string.IsNullOrEmpty(qso.StxString) || !string.IsNullOrEmpty(qso.ContestId))
                                 qso.Contest = true;
 
-                            qso.Action = QsoAction.NEW;
+                            qso.Action = QsoAction.Insert;
                             // This runs after the conversion tables, so it also sees a mode that
                             // was restored to its original text.
                             qso.Mode = Common.Functions.FixModeToInternal(qso.Mode);

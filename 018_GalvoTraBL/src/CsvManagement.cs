@@ -62,7 +62,7 @@ namespace GalvoTra.BL
 
                                 switch (component.ConfigType)
                                 {
-                                    case ItemType.Comment:
+                                    case ItemType.String:
                                         // Newlines and the separator are replaced by spaces,
                                         // because no quoting is applied and either one would break
                                         // the column layout.
@@ -606,7 +606,7 @@ namespace GalvoTra.BL
                             }
                             if (qso.Dirty)
                             {
-                                qso.Action = QsoAction.UPDATE;
+                                qso.Action = QsoAction.Update;
                                 DatabaseManagement.CurrentDatabase.SaveQso(qso);
                                 if (Storage.Storage.DebugMode && WorkedEvent != null)
                                 {
@@ -654,7 +654,7 @@ namespace GalvoTra.BL
                                     // because the file does not carry it.
                                     SharedFunctionsManagement.CheckQSOCountry(qso);
 
-                                    qso.Action = QsoAction.INSERT;
+                                    qso.Action = QsoAction.Insert;
                                     notFoundQso.Add(qso);
                                     if (Storage.Storage.DebugMode && WorkedEvent != null)
                                     {

@@ -27,7 +27,7 @@ namespace GalvoTra.BL
         {
             // Any type other than SQLite, including values added later, falls through to the MySQL
             // implementation.
-            if (Storage.Storage.TheUserConfiguration.DbConfiguration.DatabaseType == DatabaseTypes.SQLite)
+            if (Storage.Storage.TheUserConfiguration.DbConfiguration.DatabaseType == DatabaseTypes.SqlLite)
                 return new SQLiteDatabaseManagement();
             return new MySQLDatabaseManagement();
         }
@@ -91,7 +91,7 @@ namespace GalvoTra.BL
                 // is run.
                 DatabaseChangedEvent?.Invoke(Storage.Storage.Connected, false,
                     Storage.Storage.TheUserConfiguration.DbConfiguration.DatabaseType);
-                if (databaseType == DatabaseTypes.Mysql)
+                if (databaseType == DatabaseTypes.MySql)
                 {
                     if (!TestConnection(dbConfiguration))
                     {

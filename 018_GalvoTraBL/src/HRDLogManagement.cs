@@ -503,7 +503,7 @@ namespace GalvoTra.BL
 
                         string band1 = "";
                         BandPlanEmissionTypeEnum band2 = BandPlanEmissionTypeEnum.none;
-                        BandPlanModulationTypeEnum band3 = BandPlanModulationTypeEnum.none;
+                        BandPlanModulationTypeEnum band3 = BandPlanModulationTypeEnum.UNDEFINED;
 
                         // Band lookup uses si.Frequency, which for an updated spot without a valid
                         // new frequency is the old value.

@@ -239,7 +239,7 @@ namespace GalvoTra.BL
                                             else
                                                 thePage.addText(selectedLabelSet.TheQSLOperators[0].Manager, x + (labelWidth / 2), y - (baseFontSize * (5 + selectedLabelSet.TheQSODataList.Count)) - 5, predefinedFont.csHelvetica, baseFontSize + 3, new pdfColor(predefinedColor.csRed));
                                             break;
-                                        case QslRoute.Buro:
+                                        case QslRoute.Bureau:
                                             thePage.addText("To: Local Buro", x + 10, y - (baseFontSize * (5 + selectedLabelSet.TheQSODataList.Count)) - 5, predefinedFont.csHelvetica, baseFontSize);
                                             break;
                                         case QslRoute.Manager:
@@ -297,19 +297,19 @@ namespace GalvoTra.BL
                                     // and only if it is non-empty.
                                     switch (messageType)
                                     {
-                                        case QslMessage.Qslmsg:
+                                        case QslMessage.UseQslMsg:
                                             if (!string.IsNullOrEmpty(selectedLabelSet.TheQSLOperators[0].Qslmsg))
                                             {
                                                 thePage.addText(selectedLabelSet.TheQSLOperators[0].Qslmsg, x + 10, y - (baseFontSize * (8 + selectedLabelSet.TheQSODataList.Count)) - 5, predefinedFont.csHelvetica, baseFontSize);
                                             }
                                             break;
-                                        case QslMessage.Comment:
+                                        case QslMessage.UseComment:
                                             if (!string.IsNullOrEmpty(selectedLabelSet.TheQSLOperators[0].Comment))
                                             {
                                                 thePage.addText(selectedLabelSet.TheQSLOperators[0].Comment, x + 10, y - (baseFontSize * (8 + selectedLabelSet.TheQSODataList.Count)) - 5, predefinedFont.csHelvetica, baseFontSize);
                                             }
                                             break;
-                                        case QslMessage.Note:
+                                        case QslMessage.UseNotes:
                                             if (!string.IsNullOrEmpty(selectedLabelSet.TheQSLOperators[0].Note))
                                             {
                                                 thePage.addText(selectedLabelSet.TheQSLOperators[0].Note, x + 10, y - (baseFontSize * (8 + selectedLabelSet.TheQSODataList.Count)) - 5, predefinedFont.csHelvetica, baseFontSize);
@@ -406,7 +406,7 @@ namespace GalvoTra.BL
                             // cards leave the address empty, so no address label follows them.
                             switch (qslOperator.Routing)
                             {
-                                case QslRoute.Buro:
+                                case QslRoute.Bureau:
                                     // The name is put on its own first line and removed from the
                                     // address text so it does not appear twice. A blank name
                                     // leaves the address unchanged.
@@ -442,9 +442,9 @@ namespace GalvoTra.BL
                                     // Because && binds tighter than ||, !qslRequested applies only
                                     // to the AllSelected alternative. The other two alternatives
                                     // are tested on every contact.
-                                    if (!qslRequested && Storage.Storage.TheUserConfiguration.QslRequestLabelStatus == QslRequestLabelStatusEnum.AllSelected && qsoList[i].QslRcvd.Trim() == "N" ||
-                                        (Storage.Storage.TheUserConfiguration.QslRequestLabelStatus == QslRequestLabelStatusEnum.OnlyQslrequest && qsoList[i].QslRcvd.Trim() == "R") ||
-                                        (Storage.Storage.TheUserConfiguration.QslRequestLabelStatus == QslRequestLabelStatusEnum.QslRequestAndAllSelected && (qsoList[i].QslRcvd.Trim() == "N" || qsoList[i].QslRcvd.Trim() == "R")))
+                                    if (!qslRequested && Storage.Storage.TheUserConfiguration.QslRequestLabelStatus == QslRequestLabelStatusEnum.No && qsoList[i].QslRcvd.Trim() == "N" ||
+                                        (Storage.Storage.TheUserConfiguration.QslRequestLabelStatus == QslRequestLabelStatusEnum.Requested && qsoList[i].QslRcvd.Trim() == "R") ||
+                                        (Storage.Storage.TheUserConfiguration.QslRequestLabelStatus == QslRequestLabelStatusEnum.Both && (qsoList[i].QslRcvd.Trim() == "N" || qsoList[i].QslRcvd.Trim() == "R")))
                                     {
                                         selectedLabelSet.TheQSLOperators[0].RequestQSL = true;
                                         qslRequested = true;
@@ -457,9 +457,9 @@ namespace GalvoTra.BL
                             {
                                 foreach (QSOData qso in qsoList)
                                 {
-                                    if (!qslRequested && Storage.Storage.TheUserConfiguration.QslRequestLabelStatus == QslRequestLabelStatusEnum.AllSelected && qso.QslRcvd.Trim() == "N" ||
-                                        (Storage.Storage.TheUserConfiguration.QslRequestLabelStatus == QslRequestLabelStatusEnum.OnlyQslrequest && qso.QslRcvd.Trim() == "R") ||
-                                        (Storage.Storage.TheUserConfiguration.QslRequestLabelStatus == QslRequestLabelStatusEnum.QslRequestAndAllSelected && (qso.QslRcvd.Trim() == "N" || qso.QslRcvd.Trim() == "R")))
+                                    if (!qslRequested && Storage.Storage.TheUserConfiguration.QslRequestLabelStatus == QslRequestLabelStatusEnum.No && qso.QslRcvd.Trim() == "N" ||
+                                        (Storage.Storage.TheUserConfiguration.QslRequestLabelStatus == QslRequestLabelStatusEnum.Requested && qso.QslRcvd.Trim() == "R") ||
+                                        (Storage.Storage.TheUserConfiguration.QslRequestLabelStatus == QslRequestLabelStatusEnum.Both && (qso.QslRcvd.Trim() == "N" || qso.QslRcvd.Trim() == "R")))
                                     {
                                         selectedLabelSet.TheQSLOperators[0].RequestQSL = true;
                                         qslRequested = true;

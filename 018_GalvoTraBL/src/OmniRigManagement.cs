@@ -102,7 +102,7 @@ namespace GalvoTra.BL
         {
             // Another CAT program is selected and already connected, so OmniRig is not started.
             // Two programs driving the same radio would compete for it.
-            if (Storage.Storage.TheUserConfiguration.SelectedCat != CatSoftwareEnum.OMNIRIG && Storage.Storage.Connected)
+            if (Storage.Storage.TheUserConfiguration.SelectedCat != CatSoftwareEnum.OmniRig && Storage.Storage.Connected)
             {
                 Common.LogWriter.Write(Log4OMStrings.STARTING_CAT_MANDATORY, Common.LogWriter.Log4OmLogLevel.Warn);
                 return;

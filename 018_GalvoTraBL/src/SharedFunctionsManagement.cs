@@ -568,12 +568,12 @@ namespace GalvoTra.BL
                 }
                 else
                 {
-                    return SubmissionStatusEnum.Not_Submmitted;
+                    return SubmissionStatusEnum.NotSent;
                 }
             }
             catch
             {
-                return SubmissionStatusEnum.Not_Submmitted;
+                return SubmissionStatusEnum.NotSent;
             }
         }
 

@@ -51,7 +51,7 @@ namespace ClusterViewControl
                     // pass the type test regardless of the checkboxes. cbCFM gates DIGI, cbEQSL
                     // gates PHONE and cbLOTW gates CW, so the checkbox names do not match the
                     // types they control.
-                    if ((theItem.EmissionType != BE.BandPlanEmissionTypeEnum.DIGI || cbCFM.Checked) && (theItem.EmissionType != BE.BandPlanEmissionTypeEnum.PHONE || cbEQSL.Checked) && (theItem.EmissionType != BE.BandPlanEmissionTypeEnum.CW || cbLOTW.Checked) && Storage.Storage.TheUserConfiguration.SelectedClusterBand.Contains(theItem.Band))
+                    if ((theItem.EmissionType != BE.BandPlanEmissionTypeEnum.DIGITAL || cbCFM.Checked) && (theItem.EmissionType != BE.BandPlanEmissionTypeEnum.PHONE || cbEQSL.Checked) && (theItem.EmissionType != BE.BandPlanEmissionTypeEnum.CW || cbLOTW.Checked) && Storage.Storage.TheUserConfiguration.SelectedClusterBand.Contains(theItem.Band))
                     {
                         // The list grows until it holds 31 rows; once Count exceeds 30 every
                         // further match is inserted at the top and the bottom row is dropped, so

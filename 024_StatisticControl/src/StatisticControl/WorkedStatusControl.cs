@@ -376,7 +376,7 @@ namespace StatisticControl
                 // is returned with nothing drawn on it.
                 switch (mode)
                 {
-                    case BandPlanEmissionTypeEnum.Phone:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         {
                             // A width of 47 makes the outline span pixels 0 through 47, the full
                             // bitmap width. The text at x 18 sits roughly in the middle of that
@@ -431,7 +431,7 @@ namespace StatisticControl
 
                 switch (mode)
                 {
-                    case BandPlanEmissionTypeEnum.Phone:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         {
                             Rectangle r = new Rectangle(0, 0, 47, 15);
                             g.FillRectangle((new SolidBrush(PhoneM.BackColor)), r);
@@ -484,7 +484,7 @@ namespace StatisticControl
 
                 switch (mode)
                 {
-                    case BandPlanEmissionTypeEnum.Phone:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         {
                             // Received
                             Rectangle r = new Rectangle(0, 0, 47, 15);
