@@ -154,7 +154,7 @@ namespace AwardControl
                             Color colorBk = Color.White;
                             Color colorFk = Color.Black;
                             string keyCell = string.Empty;
-                            BandStatus band1 = key.TheBands.GetBand(band);
+                            Band band1 = key.TheBands.GetBand(band);
                             if (band1.Worked)
                             {
                                 WorkedCount++;

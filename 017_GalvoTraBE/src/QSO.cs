@@ -2436,5 +2436,18 @@ namespace GalvoTra.BE
             public string Name { get; set; }
             public string Description { get; set; }
         }
+
+        /// <summary>
+        /// Log table columns that queries name (ADIF field names).
+        /// </summary>
+        public static class Columns
+        {
+            public const string QSL_RCVD = "QSL_RCVD";
+            public const string QSL_SENT = "QSL_SENT";
+            public const string EQSL_QSL_RCVD = "EQSL_QSL_RCVD";
+            public const string EQSL_QSL_SENT = "EQSL_QSL_SENT";
+            public const string LOTW_QSL_RCVD = "LOTW_QSL_RCVD";
+            public const string LOTW_QSL_SENT = "LOTW_QSL_SENT";
+        }
     }
 }
