@@ -77,6 +77,11 @@ namespace GalvoTra.Common
             Write(message + " " + ex, level);
         }
 
+        public static void Write(string message, Log4OmLogLevel level, Exception ex)
+        {
+            Write(message + " " + ex, level);
+        }
+
         public static void Write(string message, Log4OmLogLevel level)
         {
             if (level > CurrentLogLevel)
