@@ -15,9 +15,9 @@ namespace GalvoTra.BE
             /// </summary>
             public static string GetBaseCallsign(string callsign)
             {
-                string baseCallsign;
-                if (Functions.SimplifiedExtractCallsign(callsign, out baseCallsign))
-                    return baseCallsign;
+                string simpleCallsign;
+                if (Functions.SimplifiedExtractCallsign(callsign, out simpleCallsign))
+                    return simpleCallsign.Substring(simpleCallsign.LastIndexOf('/') + 1);
                 return (callsign ?? string.Empty).Trim().ToUpperInvariant();
             }
         }

@@ -235,10 +235,11 @@ namespace GalvoTra.Common
         private static readonly string[] PortableSuffixes = { "P", "M", "MM", "AM", "QRP", "QRPP", "A", "LH" };
 
         /// <summary>
-        /// Splits a callsign into the station's own callsign and the prefix it operates under,
-        /// without the country list: portable suffixes (/P, /M, /QRP, /digit ...) are dropped,
-        /// the longer part is the callsign and the shorter one the prefix ("EA8/G4ABC/P" ->
-        /// "G4ABC", "EA8"). Returns false when no callsign is found (it needs a letter and a digit).
+        /// Simplifies a callsign for country and station lookups, without the country list:
+        /// portable suffixes (/P, /M, /QRP, /digit ...) are dropped and a prefix the station works
+        /// under is put in front ("G4ABC/EA8/P" -> "EA8/G4ABC"); prefix gets that prefix alone
+        /// ("EA8"), the shorter of the two parts. Returns false when the station's own part holds
+        /// no callsign (it needs a letter and a digit).
         /// </summary>
         public static bool SimplifiedExtractCallsign(string value, out string callsign, out string prefix)
         {
@@ -249,13 +250,14 @@ namespace GalvoTra.Common
                 .ToList();
             if (parts.Count == 0)
                 return false;
-            callsign = parts.OrderByDescending(p => p.Length).First();
+            string own = parts.OrderByDescending(p => p.Length).First();
+            callsign = own;
             if (parts.Count > 1)
             {
-                string longest = callsign;
-                prefix = parts.First(p => !ReferenceEquals(p, longest));
+                prefix = parts.First(p => !ReferenceEquals(p, own));
+                callsign = prefix + "/" + own;
             }
-            return Regex.IsMatch(callsign, "^[A-Z0-9]*[0-9][A-Z0-9]*$") && callsign.Any(char.IsLetter);
+            return Regex.IsMatch(own, "^[A-Z0-9]*[0-9][A-Z0-9]*$") && own.Any(char.IsLetter);
         }
 
         public static bool SimplifiedExtractCallsign(string value, out string callsign)
