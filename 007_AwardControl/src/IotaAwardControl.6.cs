@@ -123,7 +123,7 @@ namespace AwardControl
                             {
                                 if (selectedAward.AwardCode == "WDXC_CW")
                                 {
-                                    if (iotaStatistic.WorkedStatus.Cw.QslRcvdStatus <= StatusEnum.Requested)
+                                    if (iotaStatistic.WorkedStatus.Cw.QslRcvdStatus <= ReceivedStatusEnum.Requested)
                                     {
                                         ToolStripMenuItem mi1 =
                                             new ToolStripMenuItem();
@@ -135,7 +135,7 @@ namespace AwardControl
                                 }
                                 else if (selectedAward.AwardCode == "WDXC_Digital")
                                 {
-                                    if (iotaStatistic.WorkedStatus.Digital.QslRcvdStatus <= StatusEnum.Requested)
+                                    if (iotaStatistic.WorkedStatus.Digital.QslRcvdStatus <= ReceivedStatusEnum.Requested)
                                     {
                                         ToolStripMenuItem mi1 =
                                             new ToolStripMenuItem();
@@ -147,7 +147,7 @@ namespace AwardControl
                                 }
                                 else if (selectedAward.AwardCode == "WDXC_Phone")
                                 {
-                                    if (iotaStatistic.WorkedStatus.Phone.QslRcvdStatus <= StatusEnum.Requested)
+                                    if (iotaStatistic.WorkedStatus.Phone.QslRcvdStatus <= ReceivedStatusEnum.Requested)
                                     {
                                         ToolStripMenuItem mi1 =
                                             new ToolStripMenuItem();
@@ -161,7 +161,7 @@ namespace AwardControl
                                 {
                                     // Overall awards read the status across all modes rather than
                                     // one mode.
-                                    if (iotaStatistic.WorkedStatus.QslRcvdStatus <= StatusEnum.Requested)
+                                    if (iotaStatistic.WorkedStatus.QslRcvdStatus <= ReceivedStatusEnum.Requested)
                                     {
                                         ToolStripMenuItem mi1 =
                                             new ToolStripMenuItem();
@@ -172,7 +172,7 @@ namespace AwardControl
                                     }
                                 }
                                 else
-                                    if (iotaStatistic.GetBand(selectedAward.Band).WorkedStatus.QslRcvdStatus <= StatusEnum.Requested)
+                                    if (iotaStatistic.GetBand(selectedAward.Band).WorkedStatus.QslRcvdStatus <= ReceivedStatusEnum.Requested)
                                 {
                                     ToolStripMenuItem mi1 =
                                         new ToolStripMenuItem();

@@ -108,7 +108,7 @@ namespace AwardControl
                         string lotwQslSent = currentQso.LotwQslSent;
                         int cqz = currentQso.Cqz;
                         string cqzString = cqz.ToString();
-                        SubmissionEnum submissionStatus = currentQso.GetSubmissionStatus(SubmissionTypeEnum.Waz);
+                        SubmissionStatusEnum submissionStatus = currentQso.GetSubmissionStatus(SubmissionTypeEnum.Waz);
 
                         statistics.AddKeyBand(band, mode, qslRcvd, eqslQslRcvd, lotwQslRcvd, qslSent, eqslQslSent, lotwQslSent, cqzString, submissionStatus, Descriptions);
                     }
