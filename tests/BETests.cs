@@ -1,5 +1,7 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Runtime.Serialization.Formatters.Binary;
 using GalvoTra.BE;
 using Xunit;
 
@@ -104,6 +106,25 @@ namespace Tests
         {
             var log = new Log { new QSO { Call = "G4ABC/P", Band = "20M" } };
             Assert.Equal(worked, log.Worked(callsign, band));
+        }
+
+        [Fact]
+        public void ProgramConfiguration_KeepsTheUserProfileThroughTheConfigFile()
+        {
+            var config = new ProgramConfiguration();
+            UserConfiguration profile = config.GetActualUserConfiguration();
+            profile.Station_callsign = "G4ABC";
+            profile.SelectedStatisticBand.Add("20M");
+
+            var stream = new MemoryStream();
+            new BinaryFormatter().Serialize(stream, config);
+            stream.Position = 0;
+            var loaded = (ProgramConfiguration)new BinaryFormatter().Deserialize(stream);
+
+            UserConfiguration loadedProfile = loaded.GetUserConfiguration(profile.UserConfigId);
+            Assert.Equal("G4ABC", loadedProfile.Station_callsign);
+            Assert.Equal(new List<string> { "20M" }, loadedProfile.SelectedStatisticBand);
+            Assert.Equal("default", loadedProfile.UserConfigDescription);
         }
     }
 }
