@@ -223,9 +223,9 @@ namespace GalvoTra.Common
             return File.ReadAllLines(fileName).Select(l => l.Trim()).Where(l => l.Length > 0).ToList();
         }
 
-        public static object[] loadTxtDataIntoArray(string fileName)
+        public static string[] loadTxtDataIntoArray(string fileName)
         {
-            return loadTxtDataIntoList(fileName).Cast<object>().ToArray();
+            return loadTxtDataIntoList(fileName).ToArray();
         }
 
         #endregion
