@@ -10,7 +10,7 @@ using GalvoTra.BE;
 using GalvoTra.BL;
 using GalvoTra.Common;
 using GalvoTra.Storage;
-using GalvoTra.Storage.Notifications;
+using static GalvoTra.Storage.Notifications;
 using LogOMUI.Properties;
 
 namespace LogOMUI

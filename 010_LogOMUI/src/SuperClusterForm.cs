@@ -3,7 +3,7 @@ using GalvoTra.BE;
 using GalvoTra.BL;
 using GalvoTra.Common;
 using GalvoTra.Storage;
-using GalvoTra.Storage.Notifications;
+using static GalvoTra.Storage.Notifications;
 using LogOMUI.Properties;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,7 @@
 using GalvoTra.BE;
 using GalvoTra.Common;
 using GalvoTra.Storage;
-using GalvoTra.Storage.Notifications;
+using static GalvoTra.Storage.Notifications;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

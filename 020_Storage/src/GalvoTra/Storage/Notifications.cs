@@ -10,7 +10,8 @@ namespace GalvoTra.Storage
         public enum NotificationSource
         {
             Cluster,
-            SuperCluster
+            SuperCluster,
+            HRD
         }
     }
 

@@ -92,6 +92,20 @@ namespace GalvoTra.Storage
         public static decimal OffsetVfoA = 0;
         public static decimal OffsetVfoB = 0;
 
+        /// <summary>
+        /// Mode families of the report lists (the keys of RSTModes, as the rst modes file names them).
+        /// </summary>
+        public const string PHONE = "PHONE";
+        public const string CW = "CW";
+        public const string DIGITAL = "DIGITAL";
+        public const string JT = "JT";
+
+        /// <summary>
+        /// Log query conditions on the eQSL received flag (log columns are ADIF field names).
+        /// </summary>
+        public static string SwitchForEQSLReceived = "(" + QSO.Columns.EQSL_QSL_RCVD + " = 'Y')";
+        public static string SwitchForEQSLNotReceivedQSO = "(" + QSO.Columns.EQSL_QSL_RCVD + " <> 'Y')";
+
         private static bool _internetConnected = false;
         public static bool InternetConnected
         {
