@@ -14,7 +14,7 @@ namespace GalvoTra.BL
             try
             {
                 LogWriter.Write("AdifManagement: ImportAdif", LogWriter.Log4OmLogLevel.Info);
-                if (adif.Contains("EOH"))
+                if (!adif.ToUpper().Contains("EOH"))
                 {
                     LogWriter.Write("AdifManagement: e) Error importing ADIF. File don't have header", LogWriter.Log4OmLogLevel.Info);
                     throw new Exception("Error importing ADIF file");
@@ -39,7 +39,7 @@ namespace GalvoTra.BL
                 string l_PartialTag = string.Empty;
 
                 var recordNumber = 0;
-                adif = adif.Replace("<EOR>", string.Empty);
+                adif = adif.Replace("<eor>", "<EOR>");
                 adif = adif.Replace("<EOH>", "<EOH>\r\n");
                 var l_adif = string.Empty;
 
@@ -104,7 +104,7 @@ namespace GalvoTra.BL
                                 }
                                 catch (Exception e)
                                 {
-                                    dje_qLS4KSZCGNKF8U6B8B7P5JJ3HBA_ejd?.Invoke(recordNumber, "Cannot parse QSO with call: " + qso.Call.ToString() + " in entry [" + l_entry + "]");
+                                    WorkedEvent?.Invoke(recordNumber, "Cannot parse QSO with call: " + qso.Call.ToString() + " in entry [" + l_entry + "]");
                                     LogWriter.Write("ImportADIF: Cannot parse QSO with call: " + qso.Call.ToString() + " in entry [" + l_entry + "]", e);
                                     continue;
                                 }
@@ -189,12 +189,12 @@ namespace GalvoTra.BL
                                         // Get external information
                                         SharedFunctionsManagement.GetExternalInformation(qso, qso.Call, qso.QsoDate, fullChecks, fullChecks, fullChecks, historic);
                                         if (prefix != qso.Dxcc)
-                                            dje_qLS4KSZCGNKF8U6B8B7P5JJ3HBA_ejd?.Invoke(recordNumber, qso.LogInformation() + " updated " + prefix + " instead of " + qso.Dxcc);
+                                            WorkedEvent?.Invoke(recordNumber, qso.LogInformation() + " updated " + prefix + " instead of " + qso.Dxcc);
                                         // A country change is reported only when the DXCC is
                                         // unchanged, so a record whose prefix changed produces one
                                         // message, not two.
                                         if (country != qso.Country && prefix == qso.Dxcc)
-                                            dje_qLS4KSZCGNKF8U6B8B7P5JJ3HBA_ejd?.Invoke(recordNumber, qso.LogInformation() + " updated country " + country + " instead of " + qso.Country);
+                                            WorkedEvent?.Invoke(recordNumber, qso.LogInformation() + " updated country " + country + " instead of " + qso.Country);
                                     }
 
                                     try
@@ -203,7 +203,7 @@ namespace GalvoTra.BL
                                         // record counter advances only here, once per committed
                                         // record. A throwing listener is ignored so the record is
                                         // still added.
-                                        dje_qLS4KSZCGNKF8U6B8B7P5JJ3HBA_ejd?.Invoke(recordNumber++, string.Empty);
+                                        WorkedEvent?.Invoke(recordNumber++, string.Empty);
                                     }
                                     catch
                                     {
@@ -233,9 +233,9 @@ namespace GalvoTra.BL
                                     // type. A failure while storing a single field is swallowed,
                                     // and the rest of the record is still read.
                                     var logInformation = string.Empty;
-                                    ParseQso(qso, l_PartialTag, l_DataType, out logInformation);
+                                    SetEntityValue(qso, l_PartialTag, l_DataType, out logInformation);
                                     if (!string.IsNullOrEmpty(logInformation))
-                                        dje_qLS4KSZCGNKF8U6B8B7P5JJ3HBA_ejd?.Invoke(recordNumber, qso.LogInformation() + logInformation);
+                                        WorkedEvent?.Invoke(recordNumber, qso.LogInformation() + logInformation);
                                 }
                                 catch
                                 {
@@ -249,7 +249,7 @@ namespace GalvoTra.BL
                         // A failure inside one record skips only that record. The import carries
                         // on with the next one.
                         LogWriter.Write("AdifManagement: [" + s.Trim(), e);
-                        dje_qLS4KSZCGNKF8U6B8B7P5JJ3HBA_ejd?.Invoke(recordNumber, qso.LogInformation() + "AdifManagement: [" + s.Trim());
+                        WorkedEvent?.Invoke(recordNumber, qso.LogInformation() + "AdifManagement: [" + s.Trim());
                         continue;
                     }
                     finally
@@ -328,7 +328,7 @@ namespace GalvoTra.BL
                             }
                             catch (Exception e)
                             {
-                                dje_qLS4KSZCGNKF8U6B8B7P5JJ3HBA_ejd?.Invoke(recordNumber, "Cannot parse QSO with call: " + qso.Call.ToString() + " in entry [" + entry + "]");
+                                WorkedEvent?.Invoke(recordNumber, "Cannot parse QSO with call: " + qso.Call.ToString() + " in entry [" + entry + "]");
                                 LogWriter.Write("ImportADIF: Cannot parse QSO with call: " + qso.Call.ToString() + " in entry [" + entry + "]", e);
                                 continue;
                             }
@@ -395,7 +395,7 @@ namespace GalvoTra.BL
                             {
                                 // The progress notice is sent once per "<EOR>". A throwing
                                 // listener does not stop the record from being returned.
-                                dje_qLS4KSZCGNKF8U6B8B7P5JJ3HBA_ejd?.Invoke(recordNumber++, string.Empty);
+                                WorkedEvent?.Invoke(recordNumber++, string.Empty);
                             }
                             catch
                             {
@@ -408,9 +408,9 @@ namespace GalvoTra.BL
                             try
                             {
                                 var logInformation = string.Empty;
-                                ParseQso(qso, l_PartialTag, dataType, out logInformation);
+                                SetEntityValue(qso, l_PartialTag, dataType, out logInformation);
                                 if (!string.IsNullOrEmpty(logInformation))
-                                    dje_qLS4KSZCGNKF8U6B8B7P5JJ3HBA_ejd?.Invoke(recordNumber, qso.LogInformation() + logInformation);
+                                    WorkedEvent?.Invoke(recordNumber, qso.LogInformation() + logInformation);
                             }
                             catch
                             {

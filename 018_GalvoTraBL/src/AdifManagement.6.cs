@@ -145,29 +145,29 @@ namespace GalvoTra.BL
             {
                 // The user name and password go ahead of the first line break, apart from the QSO
                 // fields after it. This order must stay.
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146560324), userName, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146560308), password, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146560324), userName, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146560308), password, string.Empty));
                 adifRow.AppendLine(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146571182));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146560292), home, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563165), qso.QsoDate, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563448), qso.TimeOn, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570674), qso.Call, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146560292), home, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563165), qso.QsoDate, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563448), qso.TimeOn, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570674), qso.Call, string.Empty));
                 // Assigned only by InternalToV3 on the next line. The mode must be appended before
                 // the submode field that reads it.
                 string submode;
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563622), Storage.Storage.TheModeConversionList.InternalToV3(qso.Mode, out submode), string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146564130), submode, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570715), qso.Band, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563622), Storage.Storage.TheModeConversionList.InternalToV3(qso.Mode, out submode), string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146564130), submode, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570715), qso.Band, string.Empty));
                 // Frequency goes through a two-argument helper, not the three-argument one the
                 // other fields use. ToString formats with the current culture.
-                adifRow.Append(dje_q4VGTUPVKXMXTKRLHHA9JJP8NHQ_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563779), qso.Freq.ToString()));
+                adifRow.Append(GetAdifFrequencyField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563779), qso.Freq.ToString()));
                 // Throws if SatMode is null, and the whole row is then returned as empty.
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563574), qso.SatMode.ToUpper(), string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146564777), qso.PropMode, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563098), qso.RstSent, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563309), qso.Qslmsg, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570687), qso.Comment, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146571224), c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146571208), string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563574), qso.SatMode.ToUpper(), string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146564777), qso.PropMode, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563098), qso.RstSent, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563309), qso.Qslmsg, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570687), qso.Comment, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146571224), c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146571208), string.Empty));
                 // Closes the QSO record. Every row ends with the same terminator and a line break,
                 // in all three builders.
                 adifRow.AppendLine(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146564150));
@@ -194,28 +194,28 @@ namespace GalvoTra.BL
             try
             {
 
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563165), qso.QsoDate, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563448), qso.TimeOn, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570674), qso.Call, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563622), Storage.Storage.TheModeConversionList.InternalToV2(qso.Mode), string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570715), qso.Band, string.Empty));
-                adifRow.Append(dje_q4VGTUPVKXMXTKRLHHA9JJP8NHQ_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563779), qso.Freq.ToString()));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563098), qso.RstSent, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563113), qso.RstRcvd, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563224), qso.QslSent, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563258), qso.QslRcvd, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563209), qso.QslSentVia, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563835), qso.EqslQslRcvd, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563823), qso.EqslQslSent, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563678), qso.LotwQslRcvd, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563634), qso.LotwQslSent, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563165), qso.QsoDate, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563448), qso.TimeOn, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570674), qso.Call, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563622), Storage.Storage.TheModeConversionList.InternalToV2(qso.Mode), string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570715), qso.Band, string.Empty));
+                adifRow.Append(GetAdifFrequencyField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563779), qso.Freq.ToString()));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563098), qso.RstSent, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563113), qso.RstRcvd, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563224), qso.QslSent, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563258), qso.QslRcvd, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563209), qso.QslSentVia, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563835), qso.EqslQslRcvd, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563823), qso.EqslQslSent, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563678), qso.LotwQslRcvd, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563634), qso.LotwQslSent, string.Empty));
                 // Distance is written with ToString even when zero, unlike the fields that can be
                 // null or empty.
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570591), qso.Distance.ToString(), string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570687), qso.Comment, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563316), qso.StationCallsign, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563770), qso.Gridsquare, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570568), qso.Dxcc, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570591), qso.Distance.ToString(), string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570687), qso.Comment, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563316), qso.StationCallsign, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563770), qso.Gridsquare, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570568), qso.Dxcc, string.Empty));
                 // Ends this QSO's record.
                 adifRow.AppendLine(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146564150));
             }
@@ -240,51 +240,51 @@ namespace GalvoTra.BL
             var adifRow = new StringBuilder();
             try
             {
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563165), qso.QsoDate, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563448), qso.TimeOn, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563471), qso.TimeOff, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570674), qso.Call, string.Empty));
-                adifRow.Append(dje_q4VGTUPVKXMXTKRLHHA9JJP8NHQ_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563779), qso.Freq.ToString()));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563622), Storage.Storage.TheModeConversionList.InternalToV2(qso.Mode), string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570715), qso.Band, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563165), qso.QsoDate, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563448), qso.TimeOn, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563471), qso.TimeOff, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570674), qso.Call, string.Empty));
+                adifRow.Append(GetAdifFrequencyField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563779), qso.Freq.ToString()));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563622), Storage.Storage.TheModeConversionList.InternalToV2(qso.Mode), string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570715), qso.Band, string.Empty));
                 // RST sent and received use name keys different from the HRDLog row, so the two
                 // builders' keys are not interchangeable.
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146561592), qso.RstSent, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146561572), qso.RstRcvd, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563883), qso.Name, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563107), qso.Qth, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563224), qso.QslSent, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563273), qso.Qslsdate, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563258), qso.QslRcvd, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563288), qso.Qslrdate, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146561592), qso.RstSent, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146561572), qso.RstRcvd, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563883), qso.Name, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563107), qso.Qth, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563224), qso.QslSent, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563273), qso.Qslsdate, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563258), qso.QslRcvd, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563288), qso.Qslrdate, string.Empty));
                 // The QSL via field also uses a different name key from the HRDLog row.
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563198), qso.QslSentVia, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563753), qso.Iota, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563198), qso.QslSentVia, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563753), qso.Iota, string.Empty));
                 // TxPwrDecimal, Ituz and Cqz are converted with ToString, which uses the current
                 // culture for decimals. Zero is written as a value, not left out.
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563434), qso.TxPwrDecimal.ToString(), string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563721), qso.Ituz.ToString(), string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570577), qso.Cqz.ToString(), string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570665), qso.Cont, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563316), qso.StationCallsign, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563770), qso.Gridsquare, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146564062), qso.MyGridsquare, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146561552), qso.State, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570596), qso.Cnty, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570687), qso.Comment, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563434), qso.TxPwrDecimal.ToString(), string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563721), qso.Ituz.ToString(), string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570577), qso.Cqz.ToString(), string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570665), qso.Cont, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563316), qso.StationCallsign, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146563770), qso.Gridsquare, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146564062), qso.MyGridsquare, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146561552), qso.State, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570596), qso.Cnty, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570687), qso.Comment, string.Empty));
                 // The LoTW and eQSL states and dates are written in pairs, each sent or received
                 // state followed by its date.
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559544), qso.LotwQslSent, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559568), qso.LotwQslsdate, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559556), qso.LotwQslRcvd, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559612), qso.LotwQslrdate, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559624), qso.EqslQslSent, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559648), qso.EqslQslsdate, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559636), qso.EqslQslRcvd, string.Empty));
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559692), qso.EqslQslrdate, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559544), qso.LotwQslSent, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559568), qso.LotwQslsdate, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559556), qso.LotwQslRcvd, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559612), qso.LotwQslrdate, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559624), qso.EqslQslSent, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559648), qso.EqslQslsdate, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559636), qso.EqslQslRcvd, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146559692), qso.EqslQslrdate, string.Empty));
                 // This row has no explicit terminator after the last field, unlike the eQSL and
                 // HRDLog rows.
-                adifRow.Append(dje_qR4R94PBCEJ3ZAGZE5H7D6XX58A_ejd(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570568), qso.Dxcc, string.Empty));
+                adifRow.Append(GetAdifField(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146570568), qso.Dxcc, string.Empty));
             }
             catch (Exception ex)
             {

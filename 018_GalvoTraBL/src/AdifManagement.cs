@@ -74,10 +74,10 @@ namespace GalvoTra.BL
                     buffer.AppendLine("---------------------------------------------");
                     buffer.AppendLine();
 
-                    buffer.Append(AddFieldString("ADIF_VER", Version, string.Empty));
+                    buffer.Append(AppendADIFString("ADIF_VER", Version, string.Empty));
 
-                    buffer.Append(AddFieldString("PROGRAMID", "LogOMv3", string.Empty));
-                    buffer.Append(AddFieldString("PROGRAMVERSION", Assembly.GetExecutingAssembly().GetName().Version.ToString(), string.Empty));
+                    buffer.Append(AppendADIFString("PROGRAMID", "LogOMv3", string.Empty));
+                    buffer.Append(AppendADIFString("PROGRAMVERSION", Assembly.GetExecutingAssembly().GetName().Version.ToString(), string.Empty));
 
                     buffer.AppendLine("<EOH>");
 
@@ -97,11 +97,11 @@ namespace GalvoTra.BL
                         {
                             if (!shortADIF)
                             {
-                                WriteQSO(pureAdif, buffer, qso, adifVersion);
+                                AppendQSOADIF2X(pureAdif, buffer, qso, adifVersion);
                             }
                             else
                             {
-                                WriteQSOShort(pureAdif, buffer, qso, adifVersion);
+                                GenerateAdifRecord(pureAdif, buffer, qso, adifVersion);
                             }
 
                             writer.WriteLine(buffer.ToString());
@@ -209,10 +209,10 @@ namespace GalvoTra.BL
                 text.AppendLine("---------------------------------------------");
                 text.AppendLine();
 
-                text.Append(AddFieldString("ADIF_VER", Version, string.Empty));
+                text.Append(AppendADIFString("ADIF_VER", Version, string.Empty));
 
-                text.Append(AddFieldString("PROGRAMID", "LogOMv3", string.Empty));
-                text.Append(AddFieldString("PROGRAMVERSION", Assembly.GetExecutingAssembly().GetName().Version.ToString(), string.Empty));
+                text.Append(AppendADIFString("PROGRAMID", "LogOMv3", string.Empty));
+                text.Append(AppendADIFString("PROGRAMVERSION", Assembly.GetExecutingAssembly().GetName().Version.ToString(), string.Empty));
 
                 text.AppendLine("<EOH>");
 
@@ -226,11 +226,11 @@ namespace GalvoTra.BL
                     {
                         if (!shortADIF)
                         {
-                            WriteQSO(pureAdif, text, qso, adifVersion);
+                            AppendQSOADIF2X(pureAdif, text, qso, adifVersion);
                         }
                         else
                         {
-                            WriteQSOShort(pureAdif, text, qso, adifVersion);
+                            GenerateAdifRecord(pureAdif, text, qso, adifVersion);
                         }
 
                         try
@@ -295,11 +295,11 @@ namespace GalvoTra.BL
 
                 if (!shortADIF)
                 {
-                    WriteQSO(pureAdif, buffer, qso, adifVersion);
+                    AppendQSOADIF2X(pureAdif, buffer, qso, adifVersion);
                 }
                 else
                 {
-                    WriteQSOShort(pureAdif, buffer, qso, adifVersion);
+                    GenerateAdifRecord(pureAdif, buffer, qso, adifVersion);
                 }
 
                 LogWriter.Write("Fin de l'écriture", LogWriter.Log4OmLogLevel.Info);

@@ -24,7 +24,7 @@ namespace GalvoTra.BL
                     break;
 
                 case CatSoftwareEnum.OmniRig:
-                    OmniRigManagement.SetPTT(on);
+                    OmniRigManagement.UpdateSatelliteUp(on);
                     break;
             }
         }
@@ -38,7 +38,7 @@ namespace GalvoTra.BL
                     break;
 
                 case CatSoftwareEnum.OmniRig:
-                    OmniRigManagement.SetFrequency(frequency);
+                    OmniRigManagement.UpdateFrequency(frequency);
                     break;
             }
         }
@@ -63,7 +63,7 @@ namespace GalvoTra.BL
                     break;
 
                 case CatSoftwareEnum.OmniRig:
-                    OmniRigManagement.SetMode(modulationType, emissionType);
+                    OmniRigManagement.UpdateRigMode(modulationType, emissionType);
                     break;
             }
         }

@@ -55,7 +55,7 @@ namespace GalvoTra.BL
                             qso.ClubLogQsoUploadDate = System.DateTime.UtcNow.ToString(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555594));
                             qso.ClubLogQsoUploadStatus = c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146560394);
                             qso.Dirty = true;
-                            qso.Action = QsoAction.Modified;
+                            qso.Action = QsoAction.Update;
                             DatabaseManagement.CurrentDatabase.SaveQso(qso);
                         }
                         catch (Exception saveException)
@@ -161,7 +161,7 @@ namespace GalvoTra.BL
                         qso.ClubLogQsoUploadDate = string.Empty;
                         qso.ClubLogQsoUploadStatus = c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555835);
                         qso.Dirty = true;
-                        qso.Action = QsoAction.Modified;
+                        qso.Action = QsoAction.Update;
                         DatabaseManagement.CurrentDatabase.SaveQso(qso);
                     }
                     catch (Exception saveException)
@@ -345,7 +345,7 @@ namespace GalvoTra.BL
                         // different upload dates.
                         qso.ClubLogQsoUploadDate = System.DateTime.UtcNow.ToString(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555594));
                         qso.ClubLogQsoUploadStatus = c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146560394);
-                        qso.Action = QsoAction.Modified;
+                        qso.Action = QsoAction.Update;
                         qso.Dirty = true;
                         DatabaseManagement.CurrentDatabase.SaveQso(qso);
                         LogWriter.Write(

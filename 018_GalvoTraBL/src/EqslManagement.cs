@@ -278,7 +278,7 @@ namespace GalvoTra.BL
                                         LogWriter.Write(Resources.StationCallDifferent, Log4OmLogLevel.Debug);
                                     qso.EqslQslSent = "Y";
                                     qso.EqslQslsdate = DateTime.UtcNow.ToString("yyyyMMdd");
-                                    qso.Action = QsoAction.Edited;
+                                    qso.Action = QsoAction.Update;
                                     qso.Dirty = true;
                                 }
                             }
@@ -317,7 +317,7 @@ namespace GalvoTra.BL
                             {
                                 qso.EqslQslSent = "Y";
                                 qso.EqslQslsdate = DateTime.UtcNow.ToString("yyyyMMdd");
-                                qso.Action = QsoAction.Edited;
+                                qso.Action = QsoAction.Update;
                                 qso.Dirty = true;
                             }
 
@@ -685,7 +685,7 @@ namespace GalvoTra.BL
                 // fetched twice.
                 for (int i = log.Count - 1; i >= 0; i--)
                 {
-                    if (QSLDocumentManagement.GetQSLFileCount(log[i], AttachmentType.Image2) > 0)
+                    if (QSLDocumentManagement.GetQSLFileCount(log[i], AttachmentType.EQSL) > 0)
                         log.RemoveAt(i);
                 }
 
@@ -742,7 +742,7 @@ namespace GalvoTra.BL
                     {
                         foreach (QSO qso2 in log)
                         {
-                            string fileName = QSLDocumentManagement.GetQSLFileName(qso2, AttachmentType.Image2, Resources.DotAttachment + ext);
+                            string fileName = QSLDocumentManagement.GetQSLFileName(qso2, AttachmentType.EQSL, Resources.DotAttachment + ext);
                             // One download is copied to every matching QSO still without an image.
                             // File.Copy does not overwrite, so an existing target throws and the
                             // catch returns false.

@@ -1944,7 +1944,7 @@ namespace GalvoTra.BL
                         // A part that does not parse as two integers is skipped without logging.
                         tempMostWantedRank.Ranking = int.Parse(array[0].ToString());
                         tempMostWantedRank.Dxcc = int.Parse(array[1].ToString());
-                        tempMostWantedRank.Emission = BandPlanEmissionTypeEnum.Unknow;
+                        tempMostWantedRank.Emission = BandPlanEmissionTypeEnum.UNDEFINED;
                         Storage.Storage.MostWantedRanking.Add(tempMostWantedRank);
                     }
                     catch

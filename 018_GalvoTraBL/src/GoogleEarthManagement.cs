@@ -63,7 +63,7 @@ namespace GalvoTra.BL {
 						if (gridList.Stats.GetKey(currentMaiden).Key == string.Empty)
 							gridList.Stats.Add(new AwardStatistic(currentMaiden, currentMaiden));
 
-						gridList.Stats.AddKeyBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, currentMaiden);
+						gridList.Stats.AddKeyBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, currentMaiden, SubmissionStatusEnum.NotSent);
 					}
 				}
 

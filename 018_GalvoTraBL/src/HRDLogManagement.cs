@@ -130,7 +130,7 @@ namespace GalvoTra.BL
                         // to identify the remote record even after the local QSO has been edited.
                         newRec.OriginalQsoDate = qso.QsoDate;
                         newRec.OriginalTimeOn = qso.TimeOn;
-                        DatabaseManagement.CurrentDatabase.SaveHrdLog(newRec);
+                        DatabaseManagement.CurrentDatabase.SaveHrdLog(newRec, true);
 
                         if (_save)
                         {
@@ -138,7 +138,7 @@ namespace GalvoTra.BL
                             qso.HrdlogQsoUploadDate = DateTime.UtcNow.ToString("yyyyMMdd");
                             qso.HrdlogQsoUploadStatus = "Y";
                             qso.Dirty = true;
-                            qso.Action = QsoAction.Changed;
+                            qso.Action = QsoAction.Update;
                             DatabaseManagement.CurrentDatabase.SaveQso(qso);
                             LogWriter.Write("saving the QSO", LogWriter.Log4OmLogLevel.Debug);
                         }
@@ -207,7 +207,7 @@ namespace GalvoTra.BL
                         qso.HrdlogQsoUploadDate = DateTime.UtcNow.ToString("yyyyMMdd");
                         qso.HrdlogQsoUploadStatus = "Y";
                         qso.Dirty = true;
-                        qso.Action = QsoAction.Changed;
+                        qso.Action = QsoAction.Update;
                         DatabaseManagement.CurrentDatabase.SaveQso(qso);
                         LogWriter.Write("saving the QSO", LogWriter.Log4OmLogLevel.Debug);
                     }
@@ -467,7 +467,7 @@ namespace GalvoTra.BL
                                 // 0.5 and 5 lowers the quality. A change of 0.5 or less, or
                                 // exactly 5, raises it.
                                 if (Math.Abs(freq_new - si.Frequency) > 5m)
-                                    si.InformationDataQuality = DataQuality.suspect;
+                                    si.InformationDataQuality = DataQuality.Undefined;
                                 else if (Math.Abs(freq_new - si.Frequency) < 5m && Math.Abs(freq_new - si.Frequency) > 0.5m)
                                     si.DecreaseQuality(suspectOperator);
                                 else
@@ -476,7 +476,7 @@ namespace GalvoTra.BL
                             else
                             {
                                 // A spot with no earlier frequency always starts as suspect.
-                                si.InformationDataQuality = DataQuality.suspect;
+                                si.InformationDataQuality = DataQuality.Undefined;
                             }
                             si.Frequency = freq_new;
 
@@ -502,7 +502,7 @@ namespace GalvoTra.BL
                         }
 
                         string band1 = "";
-                        BandPlanEmissionTypeEnum band2 = BandPlanEmissionTypeEnum.none;
+                        BandPlanEmissionTypeEnum band2 = BandPlanEmissionTypeEnum.UNDEFINED;
                         BandPlanModulationTypeEnum band3 = BandPlanModulationTypeEnum.UNDEFINED;
 
                         // Band lookup uses si.Frequency, which for an updated spot without a valid
@@ -534,7 +534,7 @@ namespace GalvoTra.BL
 
                                 switch (band2)
                                 {
-                                    case BandPlanEmissionTypeEnum.cw:
+                                    case BandPlanEmissionTypeEnum.CW:
                                         si.CountryModeWorked = stat.WorkedStatus.Cw.Worked;
                                         si.QslConfirmedOnMode = stat.WorkedStatus.Cw.QslConfirmed;
                                         si.EqslConfirmedOnMode = stat.WorkedStatus.Cw.EqslConfirmed;
@@ -544,7 +544,7 @@ namespace GalvoTra.BL
                                         si.EqslConfirmedModeOnBand = sBand.WorkedStatus.Cw.EqslConfirmed;
                                         si.LotwConfirmedModeOnBand = sBand.WorkedStatus.Cw.LotwConfirmed;
                                         break;
-                                    case BandPlanEmissionTypeEnum.digital:
+                                    case BandPlanEmissionTypeEnum.DIGITAL:
                                         si.CountryModeWorked = stat.WorkedStatus.Digital.Worked;
                                         si.QslConfirmedOnMode = stat.WorkedStatus.Digital.QslConfirmed;
                                         si.EqslConfirmedOnMode = stat.WorkedStatus.Digital.EqslConfirmed;
@@ -554,7 +554,7 @@ namespace GalvoTra.BL
                                         si.EqslConfirmedModeOnBand = sBand.WorkedStatus.Digital.EqslConfirmed;
                                         si.LotwConfirmedModeOnBand = sBand.WorkedStatus.Digital.LotwConfirmed;
                                         break;
-                                    case BandPlanEmissionTypeEnum.phone:
+                                    case BandPlanEmissionTypeEnum.PHONE:
                                         si.CountryModeWorked = stat.WorkedStatus.Phone.Worked;
                                         si.QslConfirmedOnMode = stat.WorkedStatus.Phone.QslConfirmed;
                                         si.EqslConfirmedOnMode = stat.WorkedStatus.Phone.EqslConfirmed;

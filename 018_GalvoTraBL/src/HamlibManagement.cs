@@ -400,8 +400,8 @@ namespace GalvoTra.BL
 						radioInformation.VfoA = 0.0m;
 						radioInformation.VfoB = 0.0m;
 						radioInformation.VfoUndefined = num;
-						radioInformation.TxVfo = RadioInformation.VFO.VFOA;
-						radioInformation.RxVfo = RadioInformation.VFO.VFOA;
+						radioInformation.TxVfo = RadioInformation.VFO.VfoA;
+						radioInformation.RxVfo = RadioInformation.VFO.VfoA;
 						radioInformation.Updated = true;
 					}
 					return;

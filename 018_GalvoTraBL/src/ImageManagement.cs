@@ -529,7 +529,7 @@ namespace GalvoTra.BL
 							case QSLType.LOTW:
 							flag = stat.WorkedStatus.LotwConfirmed;
 							break;
-							case QSLType.Paper_LoTW:
+							case QSLType.DXCC:
 							if (stat.WorkedStatus.QslConfirmed || stat.WorkedStatus.LotwConfirmed)
 							{
 								flag = true;
@@ -617,7 +617,7 @@ namespace GalvoTra.BL
 								flag = true;
 							}
 							break;
-							case QSLType.Paper_LoTW:
+							case QSLType.DXCC:
 							if (item.QslRcvd == "Y" || item.LotwQslRcvd == "Y" || item.QslRcvd == "F" || item.LotwQslRcvd == "F")
 							{
 								flag = true;

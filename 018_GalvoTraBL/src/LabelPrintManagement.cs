@@ -239,9 +239,6 @@ namespace GalvoTra.BL
                                             else
                                                 thePage.addText(selectedLabelSet.TheQSLOperators[0].Manager, x + (labelWidth / 2), y - (baseFontSize * (5 + selectedLabelSet.TheQSODataList.Count)) - 5, predefinedFont.csHelvetica, baseFontSize + 3, new pdfColor(predefinedColor.csRed));
                                             break;
-                                        case QslRoute.Bureau:
-                                            thePage.addText("To: Local Buro", x + 10, y - (baseFontSize * (5 + selectedLabelSet.TheQSODataList.Count)) - 5, predefinedFont.csHelvetica, baseFontSize);
-                                            break;
                                         case QslRoute.Manager:
                                             thePage.addText("To: MANAGER", x + 10, y - (baseFontSize * (5 + selectedLabelSet.TheQSODataList.Count)) - 5, predefinedFont.csHelvetica, baseFontSize);
                                             if (blackWhite)
@@ -396,7 +393,7 @@ namespace GalvoTra.BL
             {
                 foreach (QSLOperator qslOperator in m_workingLabelSet.TheQSLOperators)
                 {
-                    if (qslOperator.Routing != QslRoute.Unknown)
+                    if (qslOperator.Routing != QslRoute.NoSend)
                     {
                         QSODataList qsoList = m_workingLabelSet.GetPrintableQSLByCallsign(qslOperator.Call);
                         if (qsoList.Count != 0)
@@ -613,9 +610,9 @@ namespace GalvoTra.BL
         /// 72 points per inch and 2.54 cm per inch. For example, 21 cm is 595.27 pt, truncated to
         /// 595.
         /// </summary>
-        private int CentimeterToPoint(double value)
+        private int CentimeterToPoint(decimal value)
         {
-            return (int)(value * 72d / 2.54d);
+            return (int)(value * 72m / 2.54m);
         }
 
         /// <summary>

@@ -757,7 +757,7 @@ namespace GalvoTra.BL
                         break;
                     // For the SSB modulation, the sideband used without inversion is the lower
                     // one: CW_L, SSB_L and DIG_L. The inversion flag moves it to the upper one.
-                    case BandPlanModulationTypeEnum.SSB:
+                    case BandPlanModulationTypeEnum.LSB:
                         switch (emissionType)
                         {
                             case BandPlanEmissionTypeEnum.CW:
@@ -821,7 +821,7 @@ namespace GalvoTra.BL
 
                                 Thread.Sleep(_delayBetweenCommands);
                                 break;
-                            case BandPlanEmissionTypeEnum.Undefined:
+                            case BandPlanEmissionTypeEnum.UNDEFINED:
                                 if (Storage.Storage.TheUserConfiguration.InvertSSBSideUndefined)
                                 {
                                     LogWriter.Write(Log4OMStrings.UPDATING_RIG_MODE_TO_SSB_INVERTED_LSB + SelectedRig.ToString(), LogWriter.Log4OmLogLevel.Debug);
@@ -854,7 +854,7 @@ namespace GalvoTra.BL
                                 break;
                             // DATA becomes a DIG mode only when CatChangeToDigitalOnSpot is on.
                             // Otherwise the rig is set to plain SSB on the same side.
-                            case BandPlanEmissionTypeEnum.DATA:
+                            case BandPlanEmissionTypeEnum.DIGITAL:
                                 if( Storage.Storage.TheUserConfiguration.CatChangeToDigitalOnSpot)
                                 {
                                     if (Storage.Storage.TheUserConfiguration.InvertSSBSideDigital)
@@ -987,7 +987,7 @@ namespace GalvoTra.BL
 
                                 Thread.Sleep(_delayBetweenCommands);
                                 break;
-                            case BandPlanEmissionTypeEnum.Undefined:
+                            case BandPlanEmissionTypeEnum.UNDEFINED:
                                 if (Storage.Storage.TheUserConfiguration.InvertSSBSideUndefined)
                                 {
                                     LogWriter.Write(Log4OMStrings.UPDATING_RIG_MODE_TO_SSB_INVERTED_USB + SelectedRig.ToString(), LogWriter.Log4OmLogLevel.Debug);
@@ -1018,7 +1018,7 @@ namespace GalvoTra.BL
                                 Thread.Sleep(_delayBetweenCommands);
 
                                 break;
-                            case BandPlanEmissionTypeEnum.DATA:
+                            case BandPlanEmissionTypeEnum.DIGITAL:
                                 if (Storage.Storage.TheUserConfiguration.CatChangeToDigitalOnSpot)
                                 {
                                     if (Storage.Storage.TheUserConfiguration.InvertSSBSideDigital)
@@ -1161,14 +1161,14 @@ namespace GalvoTra.BL
                                 {
                                     if (Rig1.Split == RigParamX.PM_SPLITOFF)
                                     {
-                                        ri.RxVfo = RadioInformation.VFO.VFOA;
-                                        ri.TxVfo = RadioInformation.VFO.VFOA;
+                                        ri.RxVfo = RadioInformation.VFO.VfoA;
+                                        ri.TxVfo = RadioInformation.VFO.VfoA;
                                         LogWriter.Write(Log4OMStrings.RIG1_VFOA_SIMPLE + Rig1.FreqA.ToString() + Log4OMStrings.RIG1_SPLIT + Rig1.Split.ToString() + Log4OMStrings.RIG1_RXVFO_RXVFO + ri.RxVfo.ToString() + Log4OMStrings.RIG1_RXVFO_TXVFO + ri.TxVfo.ToString(), LogWriter.Log4OmLogLevel.Debug);
                                     }
                                     else
                                     {
-                                        ri.RxVfo = RadioInformation.VFO.VFOB;
-                                        ri.TxVfo = RadioInformation.VFO.VFOA;
+                                        ri.RxVfo = RadioInformation.VFO.VfoB;
+                                        ri.TxVfo = RadioInformation.VFO.VfoA;
                                         LogWriter.Write(Log4OMStrings.RIG1_VFOA_SPLIT + Rig1.FreqA.ToString() + Log4OMStrings.RIG1_SPLIT + Rig1.Split.ToString() + Log4OMStrings.RIG1_RXVFO_RXVFO + ri.RxVfo.ToString() + Log4OMStrings.RIG1_RXVFO_TXVFO + ri.TxVfo.ToString(), LogWriter.Log4OmLogLevel.Debug);
                                     }
                                 }
@@ -1178,14 +1178,14 @@ namespace GalvoTra.BL
                                 {
                                     if (Rig1.Split == RigParamX.PM_SPLITOFF)
                                     {
-                                        ri.RxVfo = RadioInformation.VFO.VFOB;
-                                        ri.TxVfo = RadioInformation.VFO.VFOB;
+                                        ri.RxVfo = RadioInformation.VFO.VfoB;
+                                        ri.TxVfo = RadioInformation.VFO.VfoB;
                                         LogWriter.Write(Log4OMStrings.RIG1_VFOB_SIMPLE + Rig1.FreqB.ToString() + Log4OMStrings.RIG1_SPLIT + Rig1.Split.ToString() + Log4OMStrings.RIG1_RXVFO_RXVFO + ri.RxVfo.ToString() + Log4OMStrings.RIG1_RXVFO_TXVFO + ri.TxVfo.ToString(), LogWriter.Log4OmLogLevel.Debug);
                                     }
                                     else
                                     {
-                                        ri.RxVfo = RadioInformation.VFO.VFOA;
-                                        ri.TxVfo = RadioInformation.VFO.VFOB;
+                                        ri.RxVfo = RadioInformation.VFO.VfoA;
+                                        ri.TxVfo = RadioInformation.VFO.VfoB;
                                         LogWriter.Write(Log4OMStrings.RIG1_VFOB_SPLIT + Rig1.FreqB.ToString() + Log4OMStrings.RIG1_SPLIT + Rig1.Split.ToString() + Log4OMStrings.RIG1_RXVFO_RXVFO + ri.RxVfo.ToString() + Log4OMStrings.RIG1_RXVFO_TXVFO + ri.TxVfo.ToString(), LogWriter.Log4OmLogLevel.Debug);
                                     }
                                 }
@@ -1195,14 +1195,14 @@ namespace GalvoTra.BL
                             // are both taken to be that VFO.
                             if (ri.VfoA > 0 && ri.VfoB == 0 && (Rig1.FreqA == Rig1.Freq))
                             {
-                                ri.RxVfo = RadioInformation.VFO.VFOA;
-                                ri.TxVfo = RadioInformation.VFO.VFOA;
+                                ri.RxVfo = RadioInformation.VFO.VfoA;
+                                ri.TxVfo = RadioInformation.VFO.VfoA;
                                 LogWriter.Write(Log4OMStrings.RIG1_VFOAA_SIMPLE + Rig1.FreqA.ToString() + Log4OMStrings.RIG1_SPLIT + Rig1.Split.ToString() + Log4OMStrings.RIG1_RXVFO_RXVFO + ri.RxVfo.ToString() + Log4OMStrings.RIG1_RXVFO_TXVFO + ri.TxVfo.ToString(), LogWriter.Log4OmLogLevel.Debug);
                             }
                             if (ri.VfoB > 0 && ri.VfoA == 0 && (Rig1.FreqB == Rig1.Freq))
                             {
-                                ri.RxVfo = RadioInformation.VFO.VFOB;
-                                ri.TxVfo = RadioInformation.VFO.VFOB;
+                                ri.RxVfo = RadioInformation.VFO.VfoB;
+                                ri.TxVfo = RadioInformation.VFO.VfoB;
                                 LogWriter.Write(Log4OMStrings.RIG1_VFOBB_SIMPLE + Rig1.FreqB.ToString() + Log4OMStrings.RIG1_SPLIT + Rig1.Split.ToString() + Log4OMStrings.RIG1_RXVFO_RXVFO + ri.RxVfo.ToString() + Log4OMStrings.RIG1_RXVFO_TXVFO + ri.TxVfo.ToString(), LogWriter.Log4OmLogLevel.Debug);
                             }
                             // Neither VFO reports a frequency. The reading falls back to Freq,
@@ -1211,8 +1211,8 @@ namespace GalvoTra.BL
                             if (ri.VfoA == 0 && ri.VfoB == 0)
                             {
                                 ri.VfoUndefined = (decimal)(Rig1.Freq / 1000.0);
-                                ri.RxVfo = RadioInformation.VFO.VFOUndefined;
-                                ri.TxVfo = RadioInformation.VFO.VFOUndefined;
+                                ri.RxVfo = RadioInformation.VFO.VfoUndefined;
+                                ri.TxVfo = RadioInformation.VFO.VfoUndefined;
                                 if (ri.VfoUndefined == 0)
                                 {
                                     ri.VfoUndefined = (decimal)(Rig1.GetRxFrequency() / 1000.0);
@@ -1234,15 +1234,15 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig1.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig1.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            ri.RxVfo = RadioInformation.VFO.VFOA;
-                            ri.TxVfo = RadioInformation.VFO.VFOA;
+                            ri.RxVfo = RadioInformation.VFO.VfoA;
+                            ri.TxVfo = RadioInformation.VFO.VfoA;
                             // With split on and a non-zero B frequency, transmit is on B while
                             // receive stays on A.
                             if (Rig1.Split == RigParamX.PM_SPLITON)
                             {
                                 if(Rig1.FreqB > 0)
                                 {
-                                    ri.TxVfo = RadioInformation.VFO.VFOB;
+                                    ri.TxVfo = RadioInformation.VFO.VfoB;
                                 }
                             }
                             
@@ -1266,8 +1266,8 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig1.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig1.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            ri.RxVfo = RadioInformation.VFO.VFOA;
-                            ri.TxVfo = RadioInformation.VFO.VFOA;
+                            ri.RxVfo = RadioInformation.VFO.VfoA;
+                            ri.TxVfo = RadioInformation.VFO.VfoA;
                             if (ri.VfoA == 0)
                             {
                                 ri.VfoA = (decimal)(Rig1.GetRxFrequency() / 1000.0);
@@ -1289,8 +1289,8 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig1.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig1.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            ri.RxVfo = RadioInformation.VFO.VFOA;
-                            ri.TxVfo = RadioInformation.VFO.VFOB;
+                            ri.RxVfo = RadioInformation.VFO.VfoA;
+                            ri.TxVfo = RadioInformation.VFO.VfoB;
                             if (ri.VfoA == 0)
                             {
                                 ri.VfoA = (decimal)(Rig1.GetRxFrequency() / 1000.0);
@@ -1314,13 +1314,13 @@ namespace GalvoTra.BL
                             ri.VfoUndefined = 0;
                             // When the rig reports VFO B, RX and TX are still set to A here. Split
                             // with a non-zero B frequency moves only TX to B.
-                            ri.RxVfo = RadioInformation.VFO.VFOA;
-                            ri.TxVfo = RadioInformation.VFO.VFOA;
+                            ri.RxVfo = RadioInformation.VFO.VfoA;
+                            ri.TxVfo = RadioInformation.VFO.VfoA;
                             if (Rig1.Split == RigParamX.PM_SPLITON)
                             {
                                 if (Rig1.FreqB > 0)
                                 {
-                                    ri.TxVfo = RadioInformation.VFO.VFOB;
+                                    ri.TxVfo = RadioInformation.VFO.VfoB;
                                 }
                             }
                             
@@ -1342,8 +1342,8 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig1.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig1.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            ri.RxVfo = RadioInformation.VFO.VFOB;
-                            ri.TxVfo = RadioInformation.VFO.VFOB;
+                            ri.RxVfo = RadioInformation.VFO.VfoB;
+                            ri.TxVfo = RadioInformation.VFO.VfoB;
                             if (ri.VfoB == 0)
                             {
                                 ri.VfoB = (decimal)(Rig1.GetRxFrequency() / 1000.0);
@@ -1364,8 +1364,8 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig1.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig1.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            ri.RxVfo = RadioInformation.VFO.VFOB;
-                            ri.TxVfo = RadioInformation.VFO.VFOA;
+                            ri.RxVfo = RadioInformation.VFO.VfoB;
+                            ri.TxVfo = RadioInformation.VFO.VfoA;
                             if (ri.VfoA == 0)
                             {
                                 ri.VfoA = (decimal)(Rig1.GetTxFrequency() / 1000.0);
@@ -1405,14 +1405,14 @@ namespace GalvoTra.BL
                                 {
                                     if (Rig2.Split == RigParamX.PM_SPLITOFF)
                                     {
-                                        ri.RxVfo = RadioInformation.VFO.VFOA;
-                                        ri.TxVfo = RadioInformation.VFO.VFOA;
+                                        ri.RxVfo = RadioInformation.VFO.VfoA;
+                                        ri.TxVfo = RadioInformation.VFO.VfoA;
                                         LogWriter.Write(Log4OMStrings.RIG1_VFOA_SIMPLE + Rig2.FreqA.ToString() + Log4OMStrings.RIG1_SPLIT + Rig2.Split.ToString() + Log4OMStrings.RIG1_RXVFO_RXVFO + ri.RxVfo.ToString() + Log4OMStrings.RIG1_RXVFO_TXVFO + ri.TxVfo.ToString(), LogWriter.Log4OmLogLevel.Debug);
                                     }
                                     else
                                     {
-                                        ri.RxVfo = RadioInformation.VFO.VFOB;
-                                        ri.TxVfo = RadioInformation.VFO.VFOA;
+                                        ri.RxVfo = RadioInformation.VFO.VfoB;
+                                        ri.TxVfo = RadioInformation.VFO.VfoA;
                                         LogWriter.Write(Log4OMStrings.RIG1_VFOA_SPLIT + Rig2.FreqA.ToString() + Log4OMStrings.RIG1_SPLIT + Rig2.Split.ToString() + Log4OMStrings.RIG1_RXVFO_RXVFO + ri.RxVfo.ToString() + Log4OMStrings.RIG1_RXVFO_TXVFO + ri.TxVfo.ToString(), LogWriter.Log4OmLogLevel.Debug);
                                     }
                                 }
@@ -1420,14 +1420,14 @@ namespace GalvoTra.BL
                                 {
                                     if (Rig2.Split == RigParamX.PM_SPLITOFF)
                                     {
-                                        ri.RxVfo = RadioInformation.VFO.VFOB;
-                                        ri.TxVfo = RadioInformation.VFO.VFOB;
+                                        ri.RxVfo = RadioInformation.VFO.VfoB;
+                                        ri.TxVfo = RadioInformation.VFO.VfoB;
                                         LogWriter.Write(Log4OMStrings.RIG1_VFOB_SIMPLE + Rig2.FreqB.ToString() + Log4OMStrings.RIG1_SPLIT + Rig2.Split.ToString() + Log4OMStrings.RIG1_RXVFO_RXVFO + ri.RxVfo.ToString() + Log4OMStrings.RIG1_RXVFO_TXVFO + ri.TxVfo.ToString(), LogWriter.Log4OmLogLevel.Debug);
                                     }
                                     else
                                     {
-                                        ri.RxVfo = RadioInformation.VFO.VFOA;
-                                        ri.TxVfo = RadioInformation.VFO.VFOB;
+                                        ri.RxVfo = RadioInformation.VFO.VfoA;
+                                        ri.TxVfo = RadioInformation.VFO.VfoB;
                                         LogWriter.Write(Log4OMStrings.RIG1_VFOB_SPLIT + Rig2.FreqB.ToString() + Log4OMStrings.RIG1_SPLIT + Rig2.Split.ToString() + Log4OMStrings.RIG1_RXVFO_RXVFO + ri.RxVfo.ToString() + Log4OMStrings.RIG1_RXVFO_TXVFO + ri.TxVfo.ToString(), LogWriter.Log4OmLogLevel.Debug);
                                     }
                                 }
@@ -1435,21 +1435,21 @@ namespace GalvoTra.BL
                             }
                             if (ri.VfoA > 0 && ri.VfoB == 0 && (Rig2.FreqA == Rig2.Freq))
                             {
-                                ri.RxVfo = RadioInformation.VFO.VFOA;
-                                ri.TxVfo = RadioInformation.VFO.VFOA;
+                                ri.RxVfo = RadioInformation.VFO.VfoA;
+                                ri.TxVfo = RadioInformation.VFO.VfoA;
                                 LogWriter.Write(Log4OMStrings.RIG1_VFOAA_SIMPLE + Rig2.FreqA.ToString() + Log4OMStrings.RIG1_SPLIT + Rig2.Split.ToString() + Log4OMStrings.RIG1_RXVFO_RXVFO + ri.RxVfo.ToString() + Log4OMStrings.RIG1_RXVFO_TXVFO + ri.TxVfo.ToString(), LogWriter.Log4OmLogLevel.Debug);
                             }
                             if (ri.VfoB > 0 && ri.VfoA == 0 && (Rig2.FreqB == Rig2.Freq))
                             {
-                                ri.RxVfo = RadioInformation.VFO.VFOB;
-                                ri.TxVfo = RadioInformation.VFO.VFOB;
+                                ri.RxVfo = RadioInformation.VFO.VfoB;
+                                ri.TxVfo = RadioInformation.VFO.VfoB;
                                 LogWriter.Write(Log4OMStrings.RIG1_VFOBB_SIMPLE + Rig2.FreqB.ToString() + Log4OMStrings.RIG1_SPLIT + Rig2.Split.ToString() + Log4OMStrings.RIG1_RXVFO_RXVFO + ri.RxVfo.ToString() + Log4OMStrings.RIG1_RXVFO_TXVFO + ri.TxVfo.ToString(), LogWriter.Log4OmLogLevel.Debug);
                             }
                             if (ri.VfoA == 0 && ri.VfoB == 0)
                             {
                                 ri.VfoUndefined = (decimal)(Rig2.Freq / 1000.0);
-                                ri.RxVfo = RadioInformation.VFO.VFOUndefined;
-                                ri.TxVfo = RadioInformation.VFO.VFOUndefined;
+                                ri.RxVfo = RadioInformation.VFO.VfoUndefined;
+                                ri.TxVfo = RadioInformation.VFO.VfoUndefined;
                                 if (ri.VfoUndefined == 0)
                                 {
                                     ri.VfoUndefined = (decimal)(Rig2.GetRxFrequency() / 1000.0);
@@ -1471,13 +1471,13 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig2.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig2.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            ri.RxVfo = RadioInformation.VFO.VFOA;
-                            ri.TxVfo = RadioInformation.VFO.VFOA;
+                            ri.RxVfo = RadioInformation.VFO.VfoA;
+                            ri.TxVfo = RadioInformation.VFO.VfoA;
                             if (Rig2.Split == RigParamX.PM_SPLITON)
                             {
                                 if (Rig2.FreqB > 0)
                                 {
-                                    ri.TxVfo = RadioInformation.VFO.VFOB;
+                                    ri.TxVfo = RadioInformation.VFO.VfoB;
                                 }
                             }
                             if (ri.VfoA == 0)
@@ -1498,8 +1498,8 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig2.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig2.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            ri.RxVfo = RadioInformation.VFO.VFOA;
-                            ri.TxVfo = RadioInformation.VFO.VFOA;
+                            ri.RxVfo = RadioInformation.VFO.VfoA;
+                            ri.TxVfo = RadioInformation.VFO.VfoA;
                             if (ri.VfoA == 0)
                             {
                                 ri.VfoA = (decimal)(Rig2.GetRxFrequency() / 1000.0);
@@ -1518,8 +1518,8 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig2.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig2.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            ri.RxVfo = RadioInformation.VFO.VFOA;
-                            ri.TxVfo = RadioInformation.VFO.VFOB;
+                            ri.RxVfo = RadioInformation.VFO.VfoA;
+                            ri.TxVfo = RadioInformation.VFO.VfoB;
                             if (ri.VfoA == 0)
                             {
                                 ri.VfoA = (decimal)(Rig2.GetRxFrequency() / 1000.0);
@@ -1541,13 +1541,13 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig2.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig2.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            ri.RxVfo = RadioInformation.VFO.VFOA;
-                            ri.TxVfo = RadioInformation.VFO.VFOA;
+                            ri.RxVfo = RadioInformation.VFO.VfoA;
+                            ri.TxVfo = RadioInformation.VFO.VfoA;
                             if (Rig2.Split == RigParamX.PM_SPLITON)
                             {
                                 if (Rig2.FreqB > 0)
                                 {
-                                    ri.TxVfo = RadioInformation.VFO.VFOB;
+                                    ri.TxVfo = RadioInformation.VFO.VfoB;
                                 }
                             }
                             if (ri.VfoB == 0)
@@ -1568,8 +1568,8 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig2.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig2.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            ri.RxVfo = RadioInformation.VFO.VFOB;
-                            ri.TxVfo = RadioInformation.VFO.VFOB;
+                            ri.RxVfo = RadioInformation.VFO.VfoB;
+                            ri.TxVfo = RadioInformation.VFO.VfoB;
                             if (ri.VfoB == 0)
                             {
                                 ri.VfoB = (decimal)(Rig2.GetRxFrequency() / 1000.0);
@@ -1588,8 +1588,8 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig2.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig2.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            ri.RxVfo = RadioInformation.VFO.VFOB;
-                            ri.TxVfo = RadioInformation.VFO.VFOA;
+                            ri.RxVfo = RadioInformation.VFO.VfoB;
+                            ri.TxVfo = RadioInformation.VFO.VfoA;
                             if (ri.VfoA == 0)
                             {
                                 ri.VfoA = (decimal)(Rig2.GetTxFrequency() / 1000.0);

@@ -383,7 +383,7 @@ namespace GalvoTra.BL
                 var tempCallsign = string.Empty;
                 bool ignoreStationInformation = false;
 
-                if (SharedFunctionsManagement.ExtractCallsign(inputQSO.Call, out tempCallsign, out var club))
+                if (SharedFunctionsManagement.ExtractCallsign(inputQSO.Call, out tempCallsign, out string club))
                 {
                     // A callsign that parses but yields no base callsign leaves the QSO unchanged.
                     if (tempCallsign.Length == 0)

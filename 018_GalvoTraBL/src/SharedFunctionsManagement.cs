@@ -825,14 +825,14 @@ namespace GalvoTra.BL
         {
             try
             {
-                if (Storage.Storage.TheProgramConfig.InternetStatus == InternetStatusEnum.Online)
+                if (Storage.Storage.TheProgramConfig.InternetStatus == InternetStatusEnum.ForceConnected)
                 {
                     Storage.Storage.InternetConnected = true;
                     LogWriter.Write("QRZ: Online mode forced", Common.LogWriter.Log4OmLogLevel.Info);
                     return true;
                 }
 
-                if (Storage.Storage.TheProgramConfig.InternetStatus == InternetStatusEnum.Offline)
+                if (Storage.Storage.TheProgramConfig.InternetStatus == InternetStatusEnum.ForceDisconnected)
                 {
                     Storage.Storage.InternetConnected = false;
                     LogWriter.Write("QRZ: Offline mode forced", Common.LogWriter.Log4OmLogLevel.Info);

@@ -16,3 +16,9 @@ namespace GalvoTra.Common.Components
 {
     internal static class NamespaceMarker { }
 }
+
+namespace GalvoTra.Resources
+{
+    // Imported only (018 EqslManagement.cs); its Resources.X are GalvoTra.BL.Resources.
+    internal static class NamespaceMarker { }
+}
