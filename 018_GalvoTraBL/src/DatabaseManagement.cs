@@ -200,7 +200,7 @@ namespace GalvoTra.BL
             return Connect(databaseType, Storage.Storage.TheUserConfiguration.DbConfiguration);
         }
 
-        private static string getConnString(string sqlFileName)
+        internal static string getConnString(string sqlFileName)
         {
             // The filename is inserted as is. For example, "C:\log.sqlite" gives "Data
             // Source=C:\log.sqlite;Version=3;...".
@@ -214,9 +214,14 @@ namespace GalvoTra.BL
             try
             {
                 LogWriter.Write("Deploying database [" + fileName, LogWriter.Log4OmLogLevel.Info);
-                // Passing true overwrites an existing file, so deploying onto an existing log
-                // replaces it with the empty template.
-                File.Copy(Constants.Log4OMFolder + @"\Log4OM2.sqlite", fileName, true);
+                // The new log is created from the schema script shipped in place of an empty
+                // template; an existing file of that name is replaced.
+                File.Delete(fileName);
+                using (var con = new SQLiteConnection(getConnString(fileName)))
+                {
+                    con.Open();
+                    new SQLiteCommand(File.ReadAllText(Constants.Log4OMFolder + @"\Log4OM2.sql"), con).ExecuteNonQuery();
+                }
                 LogWriter.Write("Database correctly deployed", LogWriter.Log4OmLogLevel.Info);
             }
             catch (Exception ex)
