@@ -64,7 +64,7 @@ namespace GalvoTra.Common
     /// </summary>
     public static class ConstantsDb
     {
-        public const string Call = "CALL";
+        public const string Call = "CALLSIGN";
         public const string StationCallsign = "STATION_CALLSIGN";
         public const string QsoDate = "QSO_DATE";
         public const string TimeOn = "TIME_ON";
