@@ -22,7 +22,7 @@ internal sealed class ImageResources
     {
         if (resourceMan == null)
         {
-            resourceMan = new ResourceManager(StringTable.ec(1076329510), typeof(ImageResources).Assembly);
+            resourceMan = new BlankImageResourceManager(StringTable.ec(1076329510), typeof(ImageResources).Assembly);
         }
         return resourceMan;
     }
