@@ -36,7 +36,7 @@ namespace LogOMUI
             {
                 LogWriter.Write("Edit: show edit window for " + oQso.LogInformation() + "...", LogWriter.Log4OmLogLevel.Info);
                 var oForm = new UpdateQSOForm();
-                oForm.OpenQSO(oQso);
+                oForm.LoadQso(oQso);
                 if (oForm.ShowDialog() == DialogResult.OK)
                 {
                     // Statistics are recalculated before the grids refresh, so the alerts and

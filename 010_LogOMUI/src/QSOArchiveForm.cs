@@ -141,7 +141,7 @@ namespace LogOMUI
                                     // user edits.
                                     using (AbstractDatabase database = DatabaseManagement.GetCurrentDatabase())
                                     {
-                                        updateForm.LoadQSO(database.GetQsoById(qsoId));
+                                        updateForm.LoadQso(database.GetQsoById(qsoId));
                                     }
                                     if (updateForm.ShowDialog() == DialogResult.OK)
                                     {
