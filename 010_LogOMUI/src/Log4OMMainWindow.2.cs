@@ -16,14 +16,13 @@ using System.Windows.Forms;
 using Storage = GalvoTra.Storage;
 using TCPServer = GalvoTra.TCPServer;
 using Timer = System.Timers.Timer;
+using FormBase = GalvoTra.Common.FormBase;
 
 namespace LogOMUI
 {
     public sealed partial class Log4OMMainWindow : FormBase
     {
         #region private properties
-
-        private RSTControl.DistanceControl distanceControl;
 
         /// <summary>
         /// Runs the whole startup sequence in order. Reference data that fails to load is reported
@@ -273,7 +272,7 @@ namespace LogOMUI
             // globals API
             HamQthManagement.HamQTHSearchLink = Properties.Settings.Default.HamQTHSearchLink;
             HamQthManagement.HamQTHSearchNamespace = Properties.Settings.Default.HamQTHSearchNamespace;
-            HamQthManagement.VALDEVEXManagerUrl = Properties.Settings.Default.VALDEVEXManagerUrl;
+            HamQthManagement.IK3QARManagerUrl = Properties.Settings.Default.VALDEVEXManagerUrl;
 
             QrzComManagement.QRZSearchLink = Properties.Settings.Default.QRZSearchLink;
             QrzComManagement.QRZSearchNamespace = Properties.Settings.Default.QRZSearchNamespace;
@@ -281,7 +280,7 @@ namespace LogOMUI
 
             QrzCQManagement.QRZSearchLink = Properties.Settings.Default.QRZCQSearchLink;
             QrzCQManagement.QRZSearchNamespace = Properties.Settings.Default.QRZCQSearchNamespace;
-            QrzCQManagement.VALDEVEXManagerUrl = Properties.Settings.Default.VALDEVEXManagerUrl;
+            QrzCQManagement.IK3QARManagerUrl = Properties.Settings.Default.VALDEVEXManagerUrl;
 
             LogWriter.Write("Loading Activation list", LogWriter.Log4OmLogLevel.Info);
             var activations = new ActivationManagement();

@@ -305,7 +305,7 @@ namespace LogOMUI
 			ClusterSpotContext clusterSpotContext = new ClusterSpotContext();
 			clusterSpotContext.ClusterItem = clusterItem;
 			clusterSpotContext.NotificationOrigin = source;
-			clusterSpotContext.dir = this;
+			clusterSpotContext.MainWindow = this;
 			try
 			{
 				Invoke(new EventHandler(clusterSpotContext.OnSpotNotification));

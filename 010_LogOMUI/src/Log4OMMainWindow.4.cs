@@ -96,7 +96,7 @@ namespace LogOMUI
 
                 zoomUpDown.Value = 0;
                 spotCommentTextBox.Text = string.Empty;
-                brwMap.Navigate("about:blank");
+                spotWebBrowser.Navigate("about:blank");
 
                 commentComboBox.Items.Clear();
 
@@ -198,8 +198,8 @@ namespace LogOMUI
 
         private void ClearStatusFields()
         {
-            distanceDisplay.Value = 0;
-            distanceDisplay.BoxColor = SystemColors.Control;
+            distanceControl.Value = 0;
+            distanceControl.BoxColor = SystemColors.Control;
 
             commentTextBox.Text = string.Empty;
             antennaAzimuthNumeric.Value = 0;
@@ -705,7 +705,7 @@ namespace LogOMUI
                 else
                 {
                     // calc distance
-                    distanceDisplay.Value = MaidenheadLocator.Distance(
+                    distanceControl.Value = MaidenheadLocator.Distance(
                         Storage.TheUserConfiguration.My_gridsquare, strLocator);
                     double dblBearing = MaidenheadLocator.Azimuth(Storage.TheUserConfiguration.My_gridsquare, strLocator);
 

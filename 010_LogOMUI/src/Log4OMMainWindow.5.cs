@@ -15,6 +15,7 @@ using ComboBox = System.Windows.Forms.ComboBox;
 using Control = System.Windows.Forms.Control;
 using Font = System.Drawing.Font;
 using TextBox = System.Windows.Forms.TextBox;
+using FormBase = GalvoTra.Common.FormBase;
 
 namespace LogOMUI
 {

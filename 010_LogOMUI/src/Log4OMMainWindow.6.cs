@@ -168,7 +168,7 @@ namespace LogOMUI
                   // box first so the box shows the same address that is opened.
                   mainTabs.SelectedIndex = 4;
                   spotCommentTextBox.Text = url;
-                  col.Navigate(spotCommentTextBox.Text);
+                  spotWebBrowser.Navigate(spotCommentTextBox.Text);
                 }
               } // end check of url not null
 
@@ -306,7 +306,7 @@ namespace LogOMUI
               AlertBox alertBox = new AlertBox();
               // The new box is shown before its callback and text are set.
               alertBox.Show();
-              alertBox.xa(new AlertBox.ak(dir.dda));
+              alertBox.xa(new AlertBox.ak(MainWindow.dda));
               alertBox.xc(alertText, ClusterItem);
             }
 

@@ -11,6 +11,19 @@ namespace LogOMUI
             base.Dispose(disposing);
         }
 
+        // Menu items of jobs that no declared item stands for.
+        private System.Windows.Forms.ToolStripMenuItem qslMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem eqslUploadMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem eqslDownloadMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem lotwUploadMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem lotwDownloadMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem csvExportMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem winKeyerMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem memoryMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem tuneReminderMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem netControlMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem supportMenuItem;
+
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
@@ -1360,6 +1373,89 @@ namespace LogOMUI
             this.Controls.Add(this.mainMenu);
             this.MainMenuStrip = this.mainMenu;
             this.Name = "Log4OMMainWindow";
+            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.OnMainWindowClosing);
+            // Jobs without a declared menu item get their own items.
+            this.qslMenuItem = new System.Windows.Forms.ToolStripMenuItem("QSL");
+            this.eqslUploadMenuItem = new System.Windows.Forms.ToolStripMenuItem("eQSL upload");
+            this.eqslDownloadMenuItem = new System.Windows.Forms.ToolStripMenuItem("eQSL download");
+            this.lotwUploadMenuItem = new System.Windows.Forms.ToolStripMenuItem("LoTW upload");
+            this.lotwDownloadMenuItem = new System.Windows.Forms.ToolStripMenuItem("LoTW download");
+            this.csvExportMenuItem = new System.Windows.Forms.ToolStripMenuItem("CSV export");
+            this.winKeyerMenuItem = new System.Windows.Forms.ToolStripMenuItem("WinKeyer");
+            this.memoryMenuItem = new System.Windows.Forms.ToolStripMenuItem("Frequency memories");
+            this.tuneReminderMenuItem = new System.Windows.Forms.ToolStripMenuItem("Tune reminders");
+            this.netControlMenuItem = new System.Windows.Forms.ToolStripMenuItem("Net control");
+            this.supportMenuItem = new System.Windows.Forms.ToolStripMenuItem("Support");
+            this.qslMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.eqslUploadMenuItem, this.eqslDownloadMenuItem, this.lotwUploadMenuItem, this.lotwDownloadMenuItem });
+            this.logMenuItem.DropDownItems.Add(this.qslMenuItem);
+            this.fileMenuItem.DropDownItems.Insert(2, this.csvExportMenuItem);
+            this.toolsMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.winKeyerMenuItem, this.memoryMenuItem, this.tuneReminderMenuItem, this.netControlMenuItem });
+            this.helpMenuItem.DropDownItems.Add(this.supportMenuItem);
+            // QSO entry
+            this.newQsoToolButton.Click += (s, e) => this.ResetEntryForm(true);
+            this.clearButton.Click += (s, e) => this.ResetEntryForm(true);
+            this.saveToolButton.Click += (s, e) => this.LogQso();
+            this.closeButton.Click += (s, e) => this.Close();
+            this.saveButton.Click += new System.EventHandler(this.OpenButtonLink);
+            this.ExternalLookupButton.Click += new System.EventHandler(this.OpenButtonLink);
+            this.clusterTimer.Tick += new System.EventHandler(this.OnLookupTimerTick);
+            // File
+            this.importMenuItem.Click += (s, e) => this.OpenDialog(new FormImport());
+            this.adifImportMenuItem.Click += (s, e) => this.OpenDialog(new FormImport());
+            this.exportMenuItem.Click += (s, e) => this.OpenDialog(new FormExport());
+            this.adifExportMenuItem.Click += (s, e) => this.OpenDialog(new FormExport());
+            this.csvExportMenuItem.Click += (s, e) => this.OpenDialog(new FormExportCSV(this.logGridSecondary.GetCurrentLog()));
+            this.gridExportMenuItem.Click += (s, e) => this.OpenDialog(new FormExportCSV(this.logGridSecondary.GetCurrentLog()));
+            this.printMenuItem.Click += (s, e) => this.OpenDialog(new PrintLogbookForm());
+            this.gridPrintMenuItem.Click += (s, e) => this.OpenDialog(new PrintLogbookForm(this.logGridSecondary.GetCurrentLog(), string.Empty));
+            this.backupMenuItem.Click += new System.EventHandler(this.RunBackup);
+            this.exitMenuItem.Click += (s, e) => this.Close();
+            // Log and view
+            this.viewLogMenuItem.Click += (s, e) => ShowForm(() => new QSOArchiveForm());
+            this.viewStatsMenuItem.Click += (s, e) => ShowForm(() => new FormStatistics());
+            this.viewAwardsMenuItem.Click += (s, e) => ShowForm(() => new FormStatistics());
+            this.chartMenuItem.Click += (s, e) => ShowForm(() => new FormStatistics());
+            this.findMenuItem.Click += new System.EventHandler(this.DefineLogSearch);
+            this.searchToolButton.Click += new System.EventHandler(this.DefineLogSearch);
+            this.filterMenuItem.Click += (s, e) => this.ApplyLogFilter(true);
+            this.filterToolButton.Click += (s, e) => this.ApplyLogFilter(true);
+            this.filterClearMenuItem.Click += (s, e) => this.ApplyLogFilter(false);
+            this.refreshButton.Click += (s, e) => this.RefreshAfterSave();
+            this.gridRefreshMenuItem.Click += (s, e) => this.RefreshAfterSave();
+            this.gridColumnsMenuItem.Click += new System.EventHandler(this.ConfigureLogColumns);
+            this.logFormatMenuItem.Click += new System.EventHandler(this.ConfigureLogColumns);
+            this.mapMenuItem.Click += (s, e) => ShowForm(() => { var plotKmlForm = new LogOMUI.KML.PlotKmlForm(); plotKmlForm.SetLog(this.logGridSecondary.GetCurrentLog()); return plotKmlForm; });
+            this.mapToolButton.Click += (s, e) => this.mapMenuItem.PerformClick();
+            this.viewMapMenuItem.Click += (s, e) => this.mapMenuItem.PerformClick();
+            this.activationMenuItem.Click += (s, e) => this.detailTabs.SelectedTab = this.awardsTab;
+            this.activationToolButton.Click += (s, e) => this.detailTabs.SelectedTab = this.awardsTab;
+            this.bratavexMenuItem.Click += (s, e) => this.mainTabs.SelectedTab = this.bratavexTab;
+            this.eqslUploadMenuItem.Click += (s, e) => this.OpenDialog(new LogOMUI.QSL.FormUploadEQSL());
+            this.eqslDownloadMenuItem.Click += (s, e) => this.OpenDialog(new LogOMUI.QSL.FormDownloadEQSL());
+            this.lotwUploadMenuItem.Click += (s, e) => this.OpenDialog(new LogOMUI.QSL.FormUploadLOTW());
+            this.lotwDownloadMenuItem.Click += (s, e) => this.OpenDialog(new LogOMUI.QSL.FormDownloadLOTW());
+            // Cluster and rig
+            this.clusterShowMenuItem.Click += (s, e) => this.RunCluster();
+            this.clusterToolButton.Click += (s, e) => this.RunCluster();
+            this.clusterConnectButton.Click += (s, e) => this.RunCluster();
+            this.propagationMenuItem.Click += (s, e) => this.RunCluster();
+            this.smallClusterListView.SpotSelectedEvent += new ClusterViewControl.SmallListView.SpotSelectedHandler(this.dda);
+            this.rigConnectMenuItem.Click += (s, e) => this.RunCAT();
+            this.rigDisconnectMenuItem.Click += (s, e) => this.StopCAT();
+            this.hamlibMenuItem.Click += (s, e) => this.SelectCat(GalvoTra.BE.CatSoftwareEnum.Hamlib);
+            this.flrigMenuItem.Click += (s, e) => this.SelectCat(GalvoTra.BE.CatSoftwareEnum.FLRig);
+            this.rigLogMenuItem.Click += (s, e) => ShowForm(() => new DebugLogScreen());
+            this.TcpMenuItem.Click += new System.EventHandler(this.RestartServices);
+            this.WcfMenuItem.Click += new System.EventHandler(this.RestartServices);
+            // Tools
+            this.settingsMenuItem.Click += (s, e) => ShowForm(() => new FormSettings());
+            this.radioSettingsMenuItem.Click += (s, e) => ShowForm(() => new FormSettings());
+            this.updateMenuItem.Click += (s, e) => { this.ImportCountries(true); this.ImportIotaDatabase(true); this.ImportClubLogDatabase(true); this.UpdateSpecialCallsigns(true); this.StartBackgroundTask(true); this.UpdateAwardList(true); this.UpdateBratavexData(true); };
+            this.winKeyerMenuItem.Click += (s, e) => ShowForm(() => new GalvoTra.WinKeyer.WinKeyerUI());
+            this.memoryMenuItem.Click += (s, e) => ShowForm(() => { var memoryForm = new System.Windows.Forms.Form { Text = "Frequency memories", ClientSize = new System.Drawing.Size(420, 360) }; memoryForm.Controls.Add(new GalvoTra.Memory.MemoryReminder { Dock = System.Windows.Forms.DockStyle.Fill }); return memoryForm; });
+            this.tuneReminderMenuItem.Click += (s, e) => ShowForm(() => new LogOMUI.TR.TuneReminderForm());
+            this.netControlMenuItem.Click += (s, e) => ShowForm(() => new LogOMUI.NetControl.NetCallEntry());
+            this.supportMenuItem.Click += (s, e) => this.OpenDialog(new SupportForm());
             this.Load += new System.EventHandler(this.InitializeApplication);
             ((System.ComponentModel.ISupportInitialize)(this.autoUpDownTwo)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.autoUpDownOne)).EndInit();

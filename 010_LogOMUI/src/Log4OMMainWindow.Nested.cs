@@ -48,7 +48,7 @@ namespace LogOMUI
             internal void ClearFields()
             {
                 MainWindow.LookupProgressPicture.Visible = false;
-                MainWindow.distanceDisplay.Value = 0d;
+                MainWindow.distanceControl.Value = 0d;
                 MainWindow.commentTextBox.Text = string.Empty;
                 MainWindow.antennaAzimuthNumeric.Value = decimal.Zero;
                 MainWindow.statsTextBox.Text = string.Empty;
@@ -210,7 +210,7 @@ namespace LogOMUI
 
             private void SetLocationColors(Color color)
             {
-                MainWindow.distanceDisplay.BoxColor = color;
+                MainWindow.distanceControl.BoxColor = color;
                 MainWindow.commentTextBox.BackColor = color;
                 MainWindow.statsTextBox.BackColor = color;
                 MainWindow.qthTextBox.BackColor = color;

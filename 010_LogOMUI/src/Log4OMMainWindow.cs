@@ -306,7 +306,9 @@ namespace LogOMUI
 
                 LogWriter.Write("Finish running external applications", LogWriter.Log4OmLogLevel.Info);
 
+                CopyShippedDataFiles();
                 LoadApplicationState();
+                ConnectLog();
                 LoadBrowserOnStart(false);
             }
             catch (Exception ex)
@@ -326,9 +328,9 @@ namespace LogOMUI
             if (Storage.TheUserConfiguration.RunCATatStartup)
                 RunCAT();
 
-            // The band selector is shown only for the N1MM CAT choice, and it is reset to the
+            // The rig selector is shown only for the OmniRig CAT choice, and it is reset to the
             // first entry.
-            if (Storage.TheUserConfiguration.SelectedCat == CatSoftwareEnum.N1MM)
+            if (Storage.TheUserConfiguration.SelectedCat == CatSoftwareEnum.OmniRig)
             {
                 catLabel.Visible = true;
                 BandComboBox.Visible = true;
@@ -343,7 +345,7 @@ namespace LogOMUI
             if (Storage.TheUserConfiguration.RunClusterAtStartup)
                 RunCluster();
 
-            InitializeBrowser(webBrowser);
+            InitializeBrowser(spotWebBrowser);
             #endregion
 
             #region Update Check
