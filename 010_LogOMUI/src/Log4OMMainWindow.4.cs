@@ -646,7 +646,7 @@ namespace LogOMUI
                     case BandPlanEmissionTypeEnum.CW:
                         modeValueLabel.Visible = (oLocStatistic.WorkedStatus.Cw.Worked == false);
                         break;
-                    case BandPlanEmissionTypeEnum.DIG:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         modeValueLabel.Visible = (oLocStatistic.WorkedStatus.Digital.Worked == false);
                         break;
                     case BandPlanEmissionTypeEnum.PHONE:

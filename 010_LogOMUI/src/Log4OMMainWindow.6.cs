@@ -2,6 +2,7 @@ using GalvoTra.BE;
 using GalvoTra.BL;
 using GalvoTra.Common;
 using GalvoTra.Storage;
+using Storage = GalvoTra.Storage;
 using GalvoTra.TCPServer;
 using LogOMUI.Properties;
 using System;

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using GalvoTra.Storage;
+using Storage = GalvoTra.Storage;
 using GalvoTra.BE;
 using GalvoTra.Common;
 
