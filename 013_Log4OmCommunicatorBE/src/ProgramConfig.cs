@@ -84,6 +84,10 @@ namespace Log4OmCommunicator.BE
         /// </summary>
         private int flDigiPort = 7362;
         private string flDigiAdifPath = string.Empty;
+        /// <summary>
+        /// fldigi's log file, looked for inside FlDigiAdifPath when that names a folder.
+        /// </summary>
+        private string flDigiAdifFileName = "logbook.adif";
         private bool flDigiSendFreq;
         private bool flDigiReceiveFreq;
         /// <summary>
@@ -555,6 +559,20 @@ namespace Log4OmCommunicator.BE
             set
             {
                 flDigiAdifPath = value;
+            }
+        }
+
+        [DataMember]
+        public string FlDigiAdifFileName
+        {
+            get
+            {
+                return flDigiAdifFileName;
+            }
+
+            set
+            {
+                flDigiAdifFileName = value;
             }
         }
 

@@ -1,0 +1,30 @@
+using Log4OmCommunicator.Storage;
+
+namespace Log4OmCommunicator.BL
+{
+    /// <summary>
+    /// The three UDP listeners, each on its configured port with the message type that the form
+    /// routes: QAR-Test contact XML, N1MM XML and plain ADIF text.
+    /// </summary>
+    public static class UDPManagement
+    {
+        public const string QarTestServiceName = "QarTest";
+        public const string N1MMServiceName = "N1MM";
+        public const string AdifServiceName = "ADIF";
+
+        public static void QarTestListenerService()
+        {
+            UDPListener.UDPService(StorageFile.TheProgramConfig.UdpQarIncomingPort, QarTestServiceName, "CqData");
+        }
+
+        public static void N1MMListenerService()
+        {
+            UDPListener.UDPService(StorageFile.TheProgramConfig.UdpN1MMIncomingPort, N1MMServiceName, "IncomingXml");
+        }
+
+        public static void AdifListenerService()
+        {
+            UDPListener.UDPService(StorageFile.TheProgramConfig.UdpAdifIncomingPort, AdifServiceName, "AdifString");
+        }
+    }
+}
