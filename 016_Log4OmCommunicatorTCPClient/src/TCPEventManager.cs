@@ -31,25 +31,25 @@ namespace Log4OmCommunicator.TCPClient
 
                 switch (message.MessageType)
                 {
-                    case GalvoTra.Shared.MessageTypeEnum.Ping:
+                    case GalvoTra.Shared.MessageTypeEnum.RigStatusMessage:
                         switch (message.MessageAction)
                         {
-                            case "Ping":
+                            case "CAT_INFO_UPDATE":
                                 // Each rig value is only overwritten when its item is valid, so a
-                                // ping that leaves a field out keeps the previous value.
-                                GalvoTra.Shared.TCPMessageItem valFrequency = message.Items.GetByKey("Frequency");
+                                // rig status that leaves a field out keeps the previous value.
+                                GalvoTra.Shared.TCPMessageItem valFrequency = message.Items.GetByKey("VFO_RX_FREQUENCY");
                                 if (valFrequency.Valid)
                                     StorageFile.Frequency = valFrequency.ValueDecimal;
-                                GalvoTra.Shared.TCPMessageItem valBand = message.Items.GetByKey("Band");
+                                GalvoTra.Shared.TCPMessageItem valBand = message.Items.GetByKey("BAND");
                                 if (valBand.Valid)
                                     StorageFile.Band = valBand.ValueString;
-                                GalvoTra.Shared.TCPMessageItem valMode = message.Items.GetByKey("Mode");
+                                GalvoTra.Shared.TCPMessageItem valMode = message.Items.GetByKey("MODE");
                                 if (valMode.Valid)
                                     StorageFile.Mode = valMode.ValueString;
-                                GalvoTra.Shared.TCPMessageItem valModeForLog = message.Items.GetByKey("ModeForLog");
+                                GalvoTra.Shared.TCPMessageItem valModeForLog = message.Items.GetByKey("MODE_FOR_LOG");
                                 if (valModeForLog.Valid)
                                     StorageFile.ModeForLog = valModeForLog.ValueString;
-                                GalvoTra.Shared.TCPMessageItem valCatConnected = message.Items.GetByKey("CatConnected");
+                                GalvoTra.Shared.TCPMessageItem valCatConnected = message.Items.GetByKey("CAT_RUNNING");
                                 if (valCatConnected.Valid)
                                     StorageFile.CatConnected = valCatConnected.ValueBoolean;
 
@@ -57,12 +57,12 @@ namespace Log4OmCommunicator.TCPClient
                                 // listeners see a consistent set of rig values.
                                 StorageFile.RigInformationUpdated();
                                 break;
-                            case "UpdateQso":
-                                GalvoTra.Shared.TCPMessageItem valCallsignUpdate = message.Items.GetByKey("Callsign");
+                            case "QSO_INFO_UPDATE":
+                                GalvoTra.Shared.TCPMessageItem valCallsignUpdate = message.Items.GetByKey("DX_CALL");
                                 if (valCallsignUpdate.Valid)
                                     StorageFile.SelectedCallsign = valCallsignUpdate.ValueString;
 
-                                GalvoTra.Shared.TCPMessageItem valFrequencyUpdate = message.Items.GetByKey("Frequency");
+                                GalvoTra.Shared.TCPMessageItem valFrequencyUpdate = message.Items.GetByKey("VFO_RX_FREQUENCY");
                                 if (valFrequencyUpdate.Valid)
                                     StorageFile.Frequency = valFrequencyUpdate.ValueDecimal;
 
@@ -74,42 +74,42 @@ namespace Log4OmCommunicator.TCPClient
                                 break;
                         }
                         break;
-                    case GalvoTra.Shared.MessageTypeEnum.ClientDisconnect:
-                        if (message.MessageAction == "Disconnect")
+                    case GalvoTra.Shared.MessageTypeEnum.CommunicatorControl:
+                        if (message.MessageAction == "CLOSE_CONNECTION")
                             StorageFile.CallShutdownEvent();
                         break;
-                    case GalvoTra.Shared.MessageTypeEnum.Rotator:
+                    case GalvoTra.Shared.MessageTypeEnum.RotatorMessage:
                         switch (message.MessageAction)
                         {
-                            case "Frequency":
+                            case "VFO_RX_FREQUENCY":
                                 // Unlike the ping branch, rotator items are used without checking
                                 // Valid, so a missing item passes whatever value it holds.
-                                TCPManagement.SendFrequency(message.Items.GetByKey("Frequency").ValueDecimal);
+                                TCPManagement.SendFrequency(message.Items.GetByKey("VFO_RX_FREQUENCY").ValueDecimal);
                                 break;
-                            case "AzimuthToStation":
+                            case "POINT_TO_DX":
                                 // Casting to int drops the fractional part of the azimuth, so
                                 // 123.7 becomes 123.
-                                TCPManagement.SendRotatorMessage((int)message.Items.GetByKey("Azimuth").ValueDecimal, message.Items.GetByKey("Callsign").ValueString, message.Items.GetByKey("Frequency").ValueDecimal);
+                                TCPManagement.SendRotatorMessage((int)message.Items.GetByKey("AZIMUTH").ValueDecimal, message.Items.GetByKey("DX_CALL").ValueString, message.Items.GetByKey("VFO_RX_FREQUENCY").ValueDecimal);
                                 break;
-                            case "StopRotator":
+                            case "STOP":
                                 TCPManagement.StopRotator();
                                 break;
-                            case "ParkRotator":
+                            case "PARK":
                                 TCPManagement.ParkAntenna();
                                 break;
                         }
                         break;
                     // Email and push have their own try blocks, so a malformed item is logged here
                     // and nothing is queued.
-                    case GalvoTra.Shared.MessageTypeEnum.Email:
+                    case GalvoTra.Shared.MessageTypeEnum.EmailMessage:
                         try
                         {
                             EmailQueue email = new EmailQueue();
-                            email.Header = message.Items.GetByKey("Header").ValueString;
-                            email.Body = message.Items.GetByKey("Body").ValueString;
-                            // Addresses are split on commas with no trimming and no removal of
-                            // empty entries. "a@x, b@y" gives "a@x" and " b@y".
-                            email.Addresses = message.Items.GetByKey("Addresses").ValueString.Split(',').ToList();
+                            email.Header = message.Items.GetByKey("EMAIL_SUBJECT").ValueString;
+                            email.Body = message.Items.GetByKey("EMAIL_BODY").ValueString;
+                            // The server joins the addresses with ';'; they are split with no
+                            // trimming and no removal of empty entries. "a@x; b@y" gives "a@x" and " b@y".
+                            email.Addresses = message.Items.GetByKey("EMAIL_ADDRESS_LIST").ValueString.Split(';').ToList();
                             StorageFile.EmailList.Add(email);
                         }
                         catch (Exception ex)
@@ -117,17 +117,17 @@ namespace Log4OmCommunicator.TCPClient
                             LogWriter.Write(ex);
                         }
                         break;
-                    case GalvoTra.Shared.MessageTypeEnum.Push:
+                    case GalvoTra.Shared.MessageTypeEnum.PushMessage:
                         if (message.MessageAction == "Spot")
                         {
                             try
                             {
                                 PushQueue push = new PushQueue();
-                                push.Header = message.Items.GetByKey("Header").ValueString;
-                                push.Body = message.Items.GetByKey("Body").ValueString;
+                                push.Header = message.Items.GetByKey("EMAIL_SUBJECT").ValueString;
+                                push.Body = message.Items.GetByKey("EMAIL_BODY").ValueString;
                                 // Enum.Parse is case-sensitive and throws when the name does not
                                 // match a Priority member, which leaves the push unqueued.
-                                push.NotificationPriority = (Priority)Enum.Parse(typeof(Priority), message.Items.GetByKey("Priority").ValueString);
+                                push.NotificationPriority = (Priority)Enum.Parse(typeof(Priority), message.Items.GetByKey("NOTIFICATION_PRIORITY").ValueString);
                                 push.NotificationType = NotificationManagement.SpotNotificationType;
                                 StorageFile.PushList.Add(push);
                             }
@@ -137,9 +137,9 @@ namespace Log4OmCommunicator.TCPClient
                             }
                         }
                         break;
-                    case GalvoTra.Shared.MessageTypeEnum.ServerShutdown:
-                        // This fires for every ServerShutdown message whatever its action, while
-                        // ClientDisconnect acts only on "Disconnect".
+                    case GalvoTra.Shared.MessageTypeEnum.ShutDown:
+                        // This fires for every ShutDown message whatever its action, while
+                        // CommunicatorControl acts only on "CLOSE_CONNECTION".
                         StorageFile.CallShutdownApplicationEvent();
                         break;
                 }
