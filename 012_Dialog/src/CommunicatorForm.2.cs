@@ -1,5 +1,6 @@
 using Log4OmCommunicator.BL;
 using Log4OmCommunicator.Common;
+using Log4OmCommunicator.Dialog;
 using Log4OmCommunicator.Storage;
 using Log4OmCommunicator.TCPClient;
 using System;
@@ -217,9 +218,9 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             // This runs in finally so the buttons and the running flag return to the stopped state
             // even when one of the shutdown steps throws.
             startButton.Enabled = true;
-            dje_qRMEMBY2PE5NXPXPK39Z8H2G66A_ejd.Enabled = false;
+            shutdownButton.Enabled = false;
 
-            dje_q5KJCETUK66JK44JVCAE4TTEXJS_ejd.Visible = false;
+            reconnectTcpButton.Visible = false;
             FlDigiReceiveButton.Visible = false;
             FlDigiSendButton.Visible = false;
 
@@ -367,7 +368,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                                 flDigiWorker.WorkerSupportsCancellation = true;
                                 flDigiWorker.DoWork += BackgroundWorkerFldigiLog4OM_DoWork;
                                 flDigiWorker.WorkerReportsProgress = true;
-                                flDigiWorker.ProgressChanged += BackgroundWorkerFldigiLog4OM_ProgressChanged;
+                                flDigiWorker.ProgressChanged += fldigiTx_TxOrRx;
                                 flDigiWorker.RunWorkerCompleted += BackgroundWorkerFldigiLog4OM_RunWorkerCompleted;
                                 // RunWorkerAsync returns at once. A success here only means the
                                 // worker was started, not that FlDigi is reachable.
@@ -412,7 +413,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 // set even when a service failed to start. If the outer catch then runs
                 // StopCommunicator, that method resets both again.
                 startButton.Enabled = false;
-                dje_qRMEMBY2PE5NXPXPK39Z8H2G66A_ejd.Enabled = true;
+                shutdownButton.Enabled = true;
 
                 StorageFile.CommunicatorRunning = true;
             }

@@ -55,12 +55,12 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             }
             LogWriter.Write("NewlyRead: " + adifLog, LogWriter.Log4OmLogLevel.Debug);
 
-            // Every sender in this class builds the same LogAdif message. Only the AdifCommand
+            // Every sender in this class builds the same add-QSO message. Only the SOURCE
             // value tells the receiver where the ADIF came from: monitored file, FlDigi log,
             // contest data or forwarded text.
-            TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.Log4OmShared, MessageAction = "LogAdif" };
-            txMessage.Items.Add(new TCPMessageItem("AdifString", adifLog));
-            txMessage.Items.Add(new TCPMessageItem("AdifCommand", "TxAdifToOmnirig"));
+            TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = MessageActionCatalog.AddQso };
+            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", adifLog));
+            txMessage.Items.Add(new TCPMessageItem("SOURCE", "TxAdifToOmnirig"));
             TCPClientManager.SendMessage(txMessage);
         }
         catch (Exception ex)
@@ -149,9 +149,9 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 return;
             }
             LogWriter.Write("NewlyRead: " + adifLog, LogWriter.Log4OmLogLevel.Debug);
-            TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.Log4OmShared, MessageAction = "LogAdif" };
-            txMessage.Items.Add(new TCPMessageItem("AdifString", adifLog));
-            txMessage.Items.Add(new TCPMessageItem("AdifCommand", "TxAdifToFlDigi"));
+            TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = MessageActionCatalog.AddQso };
+            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", adifLog));
+            txMessage.Items.Add(new TCPMessageItem("SOURCE", "TxAdifToFlDigi"));
             TCPClientManager.SendMessage(txMessage);
         }
         catch (Exception ex)
@@ -169,9 +169,9 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 return;
             }
             LogWriter.Write("CabrilloMessage: " + adifString, LogWriter.Log4OmLogLevel.Debug);
-            TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.Log4OmShared, MessageAction = "LogAdif" };
-            txMessage.Items.Add(new TCPMessageItem("AdifString", adifString));
-            txMessage.Items.Add(new TCPMessageItem("AdifCommand", "SendAdif"));
+            TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = MessageActionCatalog.AddQso };
+            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", adifString));
+            txMessage.Items.Add(new TCPMessageItem("SOURCE", "SendAdif"));
             TCPClientManager.SendMessage(txMessage);
         }
         catch (Exception ex)
@@ -259,10 +259,10 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             }
 
             //convert QSO object to ADIF string
-            var adifWriteMsg = new AdifManagement().WriteToADIF(qso, true);
-            TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.Log4OmShared, MessageAction = "LogAdif" };
-            txMessage.Items.Add(new TCPMessageItem("AdifString", adifWriteMsg));
-            txMessage.Items.Add(new TCPMessageItem("AdifCommand", "CqData"));
+            var adifWriteMsg = new AdifManagement().WriteToADIF(qso, true, AdifManagement.AdifVersion.Version2x);
+            TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = MessageActionCatalog.AddQso };
+            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", adifWriteMsg));
+            txMessage.Items.Add(new TCPMessageItem("SOURCE", "CqData"));
             TCPClientManager.SendMessage(txMessage);
         }
         catch (Exception ex)
@@ -280,9 +280,9 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 return;
             }
             LogWriter.Write("CabrilloMessage: " + msg, LogWriter.Log4OmLogLevel.Debug);
-            TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.Log4OmShared, MessageAction = "LogAdif" };
-            txMessage.Items.Add(new TCPMessageItem("AdifString", msg));
-            txMessage.Items.Add(new TCPMessageItem("AdifCommand", "ForwardText"));
+            TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = MessageActionCatalog.AddQso };
+            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", msg));
+            txMessage.Items.Add(new TCPMessageItem("SOURCE", "ForwardText"));
             TCPClientManager.SendMessage(txMessage);
         }
         catch (Exception ex)

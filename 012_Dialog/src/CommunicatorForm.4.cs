@@ -122,13 +122,13 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 }
 
                 // Output is written as ADIF version 2 for the logbook client.
-                theAdifString = new AdifManagement().WriteToADIF(theQso, true, AdifManagement.AdifVersion.Adif2, false);
+                theAdifString = new AdifManagement().WriteToADIF(theQso, true, AdifManagement.AdifVersion.Version2x, false);
 
                 var theTcpSend = new TCPMessage();
-                theTcpSend.MessageType = MessageTypeEnum.TcpDataicLogMessage;
+                theTcpSend.MessageType = MessageTypeEnum.QsoMessage;
                 theTcpSend.MessageAction = MessageActionCatalog.AddQso;
-                theTcpSend.Items.Add(new TCPMessageItem("QsoRecord", theAdifString));
-                theTcpSend.Items.Add(new TCPMessageItem("TransMode", "FT8"));
+                theTcpSend.Items.Add(new TCPMessageItem("ADIF_STRING", theAdifString));
+                theTcpSend.Items.Add(new TCPMessageItem("SOURCE", "FT8"));
                 TCPClientManager.SendMessage(theTcpSend);
             }
 
@@ -150,14 +150,14 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 theQso2.QsoDate = theTime.ToString("yyyyMMdd");
                 theQso2.TimeOn = theTime.ToString("HHmmss");
                 theQso2.Call = Functions.GetXMLKey(theQso2Node, "callsign");
-                theAdif2String = new AdifManagement().WriteToADIF(theQso2, true, AdifManagement.AdifVersion.Adif2, false);
+                theAdif2String = new AdifManagement().WriteToADIF(theQso2, true, AdifManagement.AdifVersion.Version2x, false);
 
                 var theTcpSend = new TCPMessage();
-                theTcpSend.MessageType = MessageTypeEnum.TcpDataicLogMessage;
+                theTcpSend.MessageType = MessageTypeEnum.QsoMessage;
                 // The logged notice goes out as RandomMessage, unlike the AddQso action used for
                 // added or modified contacts.
                 theTcpSend.MessageAction = MessageActionCatalog.RandomMessage;
-                theTcpSend.Items.Add(new TCPMessageItem("QsoRecord", theAdif2String));
+                theTcpSend.Items.Add(new TCPMessageItem("ADIF_STRING", theAdif2String));
                 theTcpSend.Items.Add(new TCPMessageItem("TransMode", "FT8"));
                 TCPClientManager.SendMessage(theTcpSend);
             }
@@ -171,7 +171,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 theQso3Node = Functions.GetXmlNode(theXmlDoc.DocumentElement, "decode");
 
                 var theTcpSend = new TCPMessage();
-                theTcpSend.MessageType = MessageTypeEnum.BandScopeFileUpdate;
+                theTcpSend.MessageType = MessageTypeEnum.QsoMessage;
                 theTcpSend.MessageAction = MessageActionCatalog.DisplayBandScopeData;
 
                 // The division happens on ints before the cast to decimal, so the fraction is
@@ -419,7 +419,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             }
 
             if (selectedDevice != null)
-                selectedDevice.ShowWindow(webcamPictureBox);
+                selectedDevice.ShowWindow(pictureBox2);
 
             uploadTimer.Interval = 30000;
             // This subscription is paired with the unsubscribe in StopCapture.

@@ -64,7 +64,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             {
                 // TCP is active, show it.
                 TcpIcon.Image = ImageResources.dje_qEMLD7333V6Q9FUT2LM6E5P7MTS_ejd();
-                dje_q5KJCETUK66JK44JVCAE4TTEXJS_ejd.Visible = false;
+                reconnectTcpButton.Visible = false;
             }
             else
             {
@@ -73,7 +73,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 // The button is only shown while the communicator runs. When it is not running,
                 // the button keeps whatever visibility it already had.
                 if (Storage.StorageFile.CommunicatorRunning)
-                    dje_q5KJCETUK66JK44JVCAE4TTEXJS_ejd.Visible = true;
+                    reconnectTcpButton.Visible = true;
             }
 
             if (Storage.StorageFile.Log4OM2FlDigiRunning)
@@ -228,12 +228,12 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             // Send message to all connected to Log4OM
             var theMessage = new Shared.TCPMessage
             {
-                MessageType = Shared.MessageTypeEnum.ProgramMessage,
-                MessageAction = "Fldigi Tx"
+                MessageType = Shared.MessageTypeEnum.RigStatusMessage,
+                MessageAction = "CAT_INFO_UPDATE"
             };
 
             // Clients receive the new squelch flag together with the name of the sending program.
-            theMessage.Items.Add(new Shared.TCPMessageItem("Squelch", squelchFlag));
+            theMessage.Items.Add(new Shared.TCPMessageItem("TX_ENABLED", squelchFlag));
             theMessage.Items.Add(new Shared.TCPMessageItem("Program", "Communicator"));
 
             // This is sent to every client connected through the TCP client manager, and only on a

@@ -457,7 +457,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
         // adifMonitorTimer
         // 
         this.adifMonitorTimer.Interval = 15000;
-        this.adifMonitorTimer.Tick += new System.EventHandler(this.OnAdifMonitorTick);
+        this.adifMonitorTimer.Tick += new System.EventHandler(this.Log4OmADIFMonitorTimer_Tick);
         // 
         // statusStrip
         // 
@@ -497,7 +497,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
         // 
         this.trayExitMenuItem.Name = "exitToolStripMenuItem";
         resources.ApplyResources(this.trayExitMenuItem, "exitToolStripMenuItem");
-        this.trayExitMenuItem.Click += new System.EventHandler(this.OnTrayExitClick);
+        this.trayExitMenuItem.Click += new System.EventHandler(this.CloseFromMenu);
         // 
         // mainMenu
         // 
@@ -521,7 +521,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
         // 
         this.settingsMenuItem.Name = "settings";
         resources.ApplyResources(this.settingsMenuItem, "settings");
-        this.settingsMenuItem.Click += new System.EventHandler(this.OpenSettingsDialog);
+        this.settingsMenuItem.Click += new System.EventHandler(this.SaveFromMenu);
         // 
         // optionsSeparator
         // 
@@ -608,7 +608,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
         // 
         this.queueMenuItem.Name = "setQueueToolStripMenuItem";
         resources.ApplyResources(this.queueMenuItem, "setQueueToolStripMenuItem");
-        this.queueMenuItem.Click += new System.EventHandler(this.OpenQueueSettings);
+        this.queueMenuItem.Click += new System.EventHandler(this.OpenLogFile);
         // 
         // logItemSeparator
         // 
@@ -619,7 +619,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
         // 
         this.mappingMenuItem.Name = "MappingToolStripMenuItem";
         resources.ApplyResources(this.mappingMenuItem, "MappingToolStripMenuItem");
-        this.mappingMenuItem.Click += new System.EventHandler(this.OpenMappingSettings);
+        this.mappingMenuItem.Click += new System.EventHandler(this.ShowInfoForm);
         // 
         // fldigiTimer
         // 

@@ -22,7 +22,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
         try
         {
             Common.LogWriter.DebugLogUpdatedEvent += OnDebugLogUpdated;
-            StorageFile.ShutdownEvent += Shutdown;
+            StorageFile.ShutdownEvent += StopCommunicator;
             StorageFile.RigInformationUpdatedEvent += OnRigInformationUpdated;
             StorageFile.QsoInformationUpdatedEvent += OnQsoInformationUpdated;
             StorageFile.PollerStatusUpdatedEvent += OnPollerStatusUpdated;
@@ -284,7 +284,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             { }
 
             //Do the shutdown
-            Shutdown();
+            StopCommunicator();
 
             //Remove Event handlers for Incoming ADIF Message
             TCPManagement.TcpIncomingAddMessageEvent -= SendAdifText;
@@ -299,7 +299,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             // Handlers are removed after Shutdown so events raised while shutting down are still
             // handled, and removed before the form goes away so static events do not keep calling
             // into a disposed form.
-            StorageFile.ShutdownEvent -= Shutdown;
+            StorageFile.ShutdownEvent -= StopCommunicator;
             StorageFile.RigInformationUpdatedEvent -= OnRigInformationUpdated;
             StorageFile.QsoInformationUpdatedEvent -= OnQsoInformationUpdated;
             StorageFile.PollerStatusUpdatedEvent -= OnPollerStatusUpdated;
@@ -332,7 +332,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
         {
             // Shutdown runs before Application.Exit; exiting this way does not go through the
             // confirmation in ConfirmAndShutdown.
-            Shutdown();
+            StopCommunicator();
             Application.Exit();
         }
         catch (Exception)
@@ -383,7 +383,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
     }
     private void OnShutdownRequested(object sender, EventArgs e)
     {
-        Shutdown();
+        StopCommunicator();
     }
 
     private void RestoreFromTray(object sender, EventArgs e)

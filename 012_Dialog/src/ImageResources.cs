@@ -4,7 +4,7 @@ using System.Resources;
 
 [System.CodeDom.Compiler.GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "17.0.0.0")]
 [System.Diagnostics.DebuggerNonUserCode]
-internal sealed class ImageResources
+internal sealed partial class ImageResources
 {
     private static ResourceManager resourceManager;
     private static CultureInfo resourceCulture;

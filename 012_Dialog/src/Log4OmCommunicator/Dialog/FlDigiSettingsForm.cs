@@ -2,7 +2,7 @@ using System;
 using System.Windows.Forms;
 using Log4OmCommunicator.Common;
 using Log4OmCommunicator.Storage;
-using INIFileParser;
+using IniParser;
 using Log4OmCommunicator.BE;
 using Log4Om.Shared;
 
