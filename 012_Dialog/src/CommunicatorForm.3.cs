@@ -216,7 +216,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             // Marked as a new, unsaved contest contact, so the receiver adds it instead of
             // updating an existing record.
             QSO qso = new QSO();
-            qso.Action = QsoAction.Add;
+            qso.Action = QsoAction.Insert;
             qso.Dirty = true;
 
             //create QSO object

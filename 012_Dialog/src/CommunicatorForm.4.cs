@@ -67,7 +67,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
 
                 theQsoNode = Functions.GetXmlNode(theRootNode, theNodeName);
                 theQso = new QSO();
-                theQso.Action = QsoAction.Add;
+                theQso.Action = QsoAction.Insert;
                 theQso.Dirty = true;
                 theQso.ContestId = Functions.GetXMLKey(theQsoNode, "contest_name");
                 DateTime theTime = DateTime.MinValue;
@@ -140,7 +140,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 theXmlDoc.LoadXml(tcpMessage);
                 theQso2Node = Functions.GetXmlNode(theXmlDoc.DocumentElement, "qso_logged_record");
                 theQso2 = new QSO();
-                theQso2.Action = QsoAction.Logged;
+                theQso2.Action = QsoAction.Insert;
                 theQso2.Dirty = true;
                 DateTime theTime = DateTime.MinValue;
                 if (!DateTime.TryParseExact(Functions.GetXMLKey(theQso2Node, "qso_date"), "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out theTime))
