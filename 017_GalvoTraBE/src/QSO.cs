@@ -2414,5 +2414,40 @@ namespace GalvoTra.BE
                 this.SetCreditGranted(award);
             }
         }
+
+        /// <summary>
+        /// A grid column key and the QSO property it shows: Description is the property's name
+        /// (the key matched without underscores, ignoring case), Name the key. A key that names
+        /// no property is kept as it is.
+        /// </summary>
+        public ColumnProperty GetProperty(string key)
+        {
+            string wanted = key.Replace("_", string.Empty);
+            foreach (var property in GetType().GetProperties())
+            {
+                if (string.Equals(property.Name, wanted, StringComparison.OrdinalIgnoreCase))
+                    return new ColumnProperty { Name = key, Description = property.Name };
+            }
+            return new ColumnProperty { Name = key, Description = key };
+        }
+
+        public class ColumnProperty
+        {
+            public string Name { get; set; }
+            public string Description { get; set; }
+        }
+
+        /// <summary>
+        /// Log table columns that queries name (ADIF field names).
+        /// </summary>
+        public static class Columns
+        {
+            public const string QSL_RCVD = "QSL_RCVD";
+            public const string QSL_SENT = "QSL_SENT";
+            public const string EQSL_QSL_RCVD = "EQSL_QSL_RCVD";
+            public const string EQSL_QSL_SENT = "EQSL_QSL_SENT";
+            public const string LOTW_QSL_RCVD = "LOTW_QSL_RCVD";
+            public const string LOTW_QSL_SENT = "LOTW_QSL_SENT";
+        }
     }
 }
