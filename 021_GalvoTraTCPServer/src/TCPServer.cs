@@ -498,9 +498,9 @@ namespace GalvoTra.TCPServer
                 {
                     System.Diagnostics.ProcessStartInfo startInfo = new System.Diagnostics.ProcessStartInfo();
                     startInfo.FileName = communicatorApplication;
-                    startInfo.Arguments += @" -p " + Storage.Storage.TheUserConfiguration.WcfConfiguration.TcpPort.ToString();
-                    startInfo.Arguments += @" -u " + QuoteArgument(Storage.Storage.TheUserConfiguration.HrdLogUser);
-                    startInfo.Arguments += @" -c " + QuoteArgument(Storage.Storage.TheUserConfiguration.HrdUploadCode);
+                    startInfo.Arguments += @" -p:" + Storage.Storage.TheUserConfiguration.WcfConfiguration.TcpPort.ToString();
+                    startInfo.Arguments += @" -u:" + QuoteArgument(Storage.Storage.TheUserConfiguration.HrdLogUser);
+                    startInfo.Arguments += @" -c:" + QuoteArgument(Storage.Storage.TheUserConfiguration.HrdUploadCode);
                     startInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Normal;
                     startInfo.UseShellExecute = true;
 
