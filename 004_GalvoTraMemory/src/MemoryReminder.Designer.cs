@@ -223,7 +223,8 @@ namespace GalvoTra.Memory
       // 
       // imageList2
       // 
-      this.imageList2.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("imageList2.ImageStream")));
+      // The tree images (Memory, Folder, Radio) are missing art: blank placeholders.
+      this.imageList2.Images.AddRange(new System.Drawing.Image[] { new System.Drawing.Bitmap(16, 16), new System.Drawing.Bitmap(16, 16), new System.Drawing.Bitmap(16, 16) });
       this.imageList2.TransparentColor = System.Drawing.Color.Transparent;
       this.imageList2.Images.SetKeyName(0, "Memory.bmp");
       this.imageList2.Images.SetKeyName(1, "Folder.bmp");
