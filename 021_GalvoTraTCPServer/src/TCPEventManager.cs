@@ -43,7 +43,7 @@ namespace GalvoTra.TCPServer
                 switch (message.MessageType)
                 {
                     // Control Message
-                    case MessageTypeEnum.CONTROL_MESSAGE:
+                    case MessageTypeEnum.RigStatusMessage:
                         switch (message.MessageAction)
                         {
                             case "CAT_INFO_UPDATE":
@@ -61,7 +61,7 @@ namespace GalvoTra.TCPServer
 
                                 // Rig readings are only taken from JTDX. For any other selected
                                 // CAT software this message is dropped without a log entry.
-                                if (Storage.TheUserConfiguration.SelectedCat == CatSoftwareEnum.JTDX)
+                                if (Storage.TheUserConfiguration.SelectedCat == CatSoftwareEnum.External)
                                 {
                                     var radioInformation = new RadioInformation();
                                     // Mode and ModeForLog are both set from the same MODE item.
@@ -69,9 +69,9 @@ namespace GalvoTra.TCPServer
                                     radioInformation.ModeForLog = new Mode(message.Items.GetByKey("MODE").ValueString).RadioModeName;
                                     // JTDX data is mapped as a split pair: receive on VFO A with
                                     // the RX frequency, transmit on VFO B with the TX frequency.
-                                    radioInformation.RxVfo = RadioInformation.VFO.VFO_A;
+                                    radioInformation.RxVfo = RadioInformation.VFO.VfoA;
                                     radioInformation.VfoA = message.Items.GetByKey("VFO_RX_FREQUENCY").ValueDecimal;
-                                    radioInformation.TxVfo = RadioInformation.VFO.VFO_B;
+                                    radioInformation.TxVfo = RadioInformation.VFO.VfoB;
                                     radioInformation.VfoB = message.Items.GetByKey("VFO_TX_FREQUENCY").ValueDecimal;
 
                                     CatInformationUpdatedEvent?.Invoke(radioInformation);
@@ -83,7 +83,7 @@ namespace GalvoTra.TCPServer
                         break;
 
                     // QSO Message
-                    case MessageTypeEnum.QSO_MESSAGE:
+                    case MessageTypeEnum.QsoMessage:
                         switch (message.MessageAction)
                         {
                             case "ADD_ADIF":
@@ -130,7 +130,7 @@ namespace GalvoTra.TCPServer
             try
             {
                 var message = new TCPMessage();
-                message.MessageType = MessageTypeEnum.CONTROL_MESSAGE;
+                message.MessageType = MessageTypeEnum.RigStatusMessage;
                 message.MessageAction = "CAT_INFO_UPDATE";
 
                 message.Items.Add(new TCPMessageItem("VFO_TX_FREQUENCY", radioInformation.GetTxFreq()));
@@ -160,7 +160,7 @@ namespace GalvoTra.TCPServer
             try
             {
                 var message = new TCPMessage();
-                message.MessageType = MessageTypeEnum.CONTROL_MESSAGE;
+                message.MessageType = MessageTypeEnum.RigStatusMessage;
                 message.MessageAction = "QSO_INFO_UPDATE";
 
                 // The call is upper-cased in the current culture and trimmed. A null call throws,
@@ -187,7 +187,7 @@ namespace GalvoTra.TCPServer
             try
             {
                 var message = new TCPMessage();
-                message.MessageType = MessageTypeEnum.CONTROL_MESSAGE;
+                message.MessageType = MessageTypeEnum.RigStatusMessage;
                 // This uses the same action as UpdatedRigInformation but carries only CAT_RUNNING,
                 // so receivers get no frequency, band or mode items with it.
                 message.MessageAction = "CAT_INFO_UPDATE";
@@ -215,7 +215,7 @@ namespace GalvoTra.TCPServer
                 var message = new TCPMessage();
                 // This is the only outgoing message of type CLOSE_MESSAGE, and it carries no
                 // items.
-                message.MessageType = MessageTypeEnum.CLOSE_MESSAGE;
+                message.MessageType = MessageTypeEnum.CommunicatorControl;
                 message.MessageAction = "CLOSE_CONNECTION";
 
                 TCPServer.SendMessage(message);
@@ -237,7 +237,7 @@ namespace GalvoTra.TCPServer
             try
             {
                 var message = new TCPMessage();
-                message.MessageType = MessageTypeEnum.ROTATOR_MESSAGE;
+                message.MessageType = MessageTypeEnum.RotatorMessage;
                 message.MessageAction = "POINT_TO_DX";
 
                 // The azimuth is sent as a decimal item.
@@ -264,7 +264,7 @@ namespace GalvoTra.TCPServer
             try
             {
                 var message = new TCPMessage();
-                message.MessageType = MessageTypeEnum.ROTATOR_MESSAGE;
+                message.MessageType = MessageTypeEnum.RotatorMessage;
                 message.MessageAction = "PARK";
 
                 TCPServer.SendMessage(message);
@@ -286,7 +286,7 @@ namespace GalvoTra.TCPServer
             try
             {
                 var message = new TCPMessage();
-                message.MessageType = MessageTypeEnum.ROTATOR_MESSAGE;
+                message.MessageType = MessageTypeEnum.RotatorMessage;
                 message.MessageAction = "VFO_RX_FREQUENCY";
 
                 message.Items.Add(new TCPMessageItem("VFO_RX_FREQUENCY", freq));
@@ -312,7 +312,7 @@ namespace GalvoTra.TCPServer
             try
             {
                 var message = new TCPMessage();
-                message.MessageType = MessageTypeEnum.ROTATOR_MESSAGE;
+                message.MessageType = MessageTypeEnum.RotatorMessage;
                 message.MessageAction = "STOP";
 
                 TCPServer.SendMessage(message);
@@ -349,7 +349,7 @@ namespace GalvoTra.TCPServer
                 }
 
                 var message = new TCPMessage();
-                message.MessageType = MessageTypeEnum.NOTIFICATION;
+                message.MessageType = MessageTypeEnum.EmailMessage;
                 message.MessageAction = "SEND_EMAIL";
 
                 message.Items.Add(new TCPMessageItem("EMAIL_ADDRESS_LIST", addAddresses));
@@ -377,7 +377,7 @@ namespace GalvoTra.TCPServer
             try
             {
                 var message = new TCPMessage();
-                message.MessageType = MessageTypeEnum.INTERNET_POST;
+                message.MessageType = MessageTypeEnum.PushMessage;
                 // The caller supplies the action, so the message type is fixed and the action is
                 // free text.
                 message.MessageAction = messageAction;

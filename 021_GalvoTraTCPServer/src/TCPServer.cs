@@ -553,7 +553,7 @@ namespace GalvoTra.TCPServer
                 //Send the comunicator
                 SendMessage(new TCPMessage()
                 {
-                    MessageType = MessageTypeEnum.MSG_SHUTDOWN
+                    MessageType = MessageTypeEnum.ShutDown
                 });
             }
             catch (Exception exp)

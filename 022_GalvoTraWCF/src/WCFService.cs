@@ -221,7 +221,7 @@ namespace GalvoTra.WCF
                 adifManagement = new AdifManagement();
                 // The page is written as ADIF 3 text. On any error the method returns an empty
                 // string, so a client cannot tell a failure from an empty page.
-                str = adifManagement.WriteToADIF(mergedLog, true, AdifManagement.AdifVersion.Adif3, false);
+                str = adifManagement.WriteToADIF(mergedLog, true, AdifManagement.AdifVersion.Version3x, false);
             }
             catch (Exception ex)
             {
