@@ -150,7 +150,7 @@ namespace GalvoTra.WCF
                         if (!Storage.Storage.TheUserConfiguration.WcfConfiguration.UseTCP) // no mex for TCP
                         {
                             Host.AddServiceEndpoint(
-                                "IExchange",
+                                "IMetadataExchange",
                                 System.ServiceModel.Description.MetadataExchangeBindings.CreateMexHttpBinding(),
                                 "mex");
                             // The binding is built from a named configuration entry. If
