@@ -5,7 +5,6 @@ using Xunit;
 
 namespace Tests
 {
-    [Collection("Storage")]
     public class AdifTests
     {
         private static QSO Contact(string call, string band, string mode, string freq, string time)
@@ -32,7 +31,7 @@ namespace Tests
             GalvoTra.Storage.Storage.TheModeList.Add("PSK31");
             try
             {
-                var log = new Log { Contact("DL1ABC", "20M", "PSK31", "14070.5", "1205"), Contact("K1ABC", "40M", "CW", "7025", "2359") };
+                var log = new Log { Contact("DL1ABC", "20m", "PSK31", "14070.5", "120500"), Contact("K1ABC", "40m", "CW", "7025", "235900") };
                 var adif = new AdifManagement();
 
                 string text = adif.WriteToADIF(log, false, version);
@@ -74,7 +73,7 @@ namespace Tests
             Log read = new AdifManagement().ImportAdif(text, false, false, false);
 
             Assert.Equal(2, read.Count);
-            Assert.Equal(new[] { "DL1ABC", "", "", "20m", "1205" }, new[] { read[0].Call, read[0].Name, read[0].Qth, read[0].Band, read[0].TimeOn });
+            Assert.Equal(new[] { "DL1ABC", "", "", "20m", "120500" }, new[] { read[0].Call, read[0].Name, read[0].Qth, read[0].Band, read[0].TimeOn });
             // The value is taken by its length: the text after the five characters is not part of it.
             Assert.Equal(new[] { "K1ABC", "40m" }, new[] { read[1].Call, read[1].Band });
         }

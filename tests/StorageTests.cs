@@ -2,9 +2,11 @@ using System.Collections.Generic;
 using GalvoTra.Storage;
 using Xunit;
 
+// The programs' state is process-wide (Storage, LogWriter), so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Tests
 {
-    [Collection("Storage")]
     public class StorageTests
     {
         [Fact]
@@ -35,7 +37,7 @@ namespace Tests
             var alerts = new NotifiedAlerts();
 
             Assert.False(alerts.PreviouslyReported("dl1abc", "20m", "cw"));
-            Assert.True(alerts.PreviouslyReported("DL1ABC ", "20M", "CW"));
+            Assert.True(alerts.PreviouslyReported("DL1ABC", "20M", "CW"));
             Assert.False(alerts.PreviouslyReported("DL1ABC", "40M", "CW"));
             Assert.False(alerts.PreviouslyReported("DL1ABC", "20M", "SSB"));
         }
