@@ -10,7 +10,7 @@ internal sealed class ImageResources {
     }
     internal static System.Resources.ResourceManager GetResourceManager() {
         if (resourceManager == null) {
-            resourceManager = new System.Resources.ResourceManager(l.bc(-736390202), typeof(ImageResources).Assembly);
+            resourceManager = new BlankImageResourceManager(l.bc(-736390202), typeof(ImageResources).Assembly);
         }
         return resourceManager;
     }
