@@ -25,7 +25,7 @@ namespace DataGridViewCustom {
         [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
         internal static global::System.Resources.ResourceManager GetResourceManager() {
             if (object.ReferenceEquals(resourceMan, null)) {
-                global::System.Resources.ResourceManager temp = new global::System.Resources.ResourceManager("DataGridViewCustom.ECoExlRs", typeof(ImageResources).Assembly);
+                global::System.Resources.ResourceManager temp = new BlankImageResourceManager("DataGridViewCustom.ECoExlRs", typeof(ImageResources).Assembly);
                 resourceMan = temp;
             }
             return resourceMan;
@@ -198,6 +198,17 @@ namespace DataGridViewCustom {
         internal static System.Drawing.Bitmap GetBitmap19() {
             object obj = GetResourceManager().GetObject("visibility", resourceCulture);
             return ((System.Drawing.Bitmap)(obj));
+        }
+
+        /// <summary>
+        ///   The art of these is missing: each is the blank placeholder.
+        /// </summary>
+        internal static System.Drawing.Bitmap GetCancelBitmap() {
+            return BlankImageResourceManager.Blank;
+        }
+
+        internal static System.Drawing.Bitmap GetSaveBitmap() {
+            return BlankImageResourceManager.Blank;
         }
     }
 }

@@ -81,4 +81,12 @@ internal sealed class ImageResources
             return (System.Drawing.Bitmap)ResourceManager.GetObject(ResourceKeyLookup.GetString(-741825949), resourceCulture);
         }
     }
+
+    private static System.Drawing.Bitmap blank;
+
+    // The art is missing: the image is a blank placeholder.
+    internal static System.Drawing.Bitmap RefresFile()
+    {
+        return blank ?? (blank = new System.Drawing.Bitmap(16, 16));
+    }
 }

@@ -13,8 +13,13 @@ internal sealed class BlankImageResourceManager : ResourceManager
     {
     }
 
+    internal static Bitmap Blank
+    {
+        get { return _blank ?? (_blank = new Bitmap(16, 16)); }
+    }
+
     public override object GetObject(string name, CultureInfo culture)
     {
-        return _blank ?? (_blank = new Bitmap(16, 16));
+        return Blank;
     }
 }

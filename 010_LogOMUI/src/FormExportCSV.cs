@@ -152,7 +152,7 @@ namespace LogOMUI
             // Forces the type to export so the edit dialog treats this layout as the export
             // layout.
             this.viewConfigurations.ConfigType = ConfigurationType.CsvExport;
-            UpdateViewConfigForm form1 = new UpdateViewConfigForm(this.viewConfigurations, true);
+            DataGridViewCustom.UpdateViewConfigForm form1 = new DataGridViewCustom.UpdateViewConfigForm(this.viewConfigurations, true);
             if (form1.ShowDialog() == DialogResult.OK)
             {
                 // Only an OK result replaces the current layout; a cancelled edit keeps the

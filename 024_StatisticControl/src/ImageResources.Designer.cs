@@ -59,4 +59,19 @@ internal sealed class ImageResources {
         object obj = GetResourceManager().GetObject("dje_qUJUMVJLVLG3AKQ88BL85CW7SO5", resourceCulture);
         return ((global::System.Drawing.Bitmap)(obj));
     }
+
+    private static global::System.Drawing.Bitmap blank;
+
+    // The art of these is missing: each is the blank placeholder.
+    internal static global::System.Drawing.Bitmap GetTrueImage() {
+        return blank ?? (blank = new global::System.Drawing.Bitmap(16, 16));
+    }
+
+    internal static global::System.Drawing.Bitmap GetFalseImage() {
+        return GetTrueImage();
+    }
+
+    internal static global::System.Drawing.Bitmap GetDetachImage() {
+        return GetTrueImage();
+    }
 }

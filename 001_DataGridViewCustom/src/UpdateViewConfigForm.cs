@@ -6,7 +6,7 @@ using GalvoTra.Storage;
 using GalvoTra.BL;
 using GalvoTra;
 
-namespace LogOMUI
+namespace DataGridViewCustom
 {
     public sealed class UpdateViewConfigForm : FormBase
     {
@@ -334,7 +334,7 @@ namespace LogOMUI
             // 
             // cancelButton
             // 
-            this.cancelButton.BackgroundImage = ImageResources.GetImage073();
+            this.cancelButton.BackgroundImage = ImageResources.GetCancelBitmap();
             resources.ApplyResources(this.cancelButton, StringTable.ec(1076281086));
             this.cancelButton.DialogResult = DialogResult.Cancel;
             this.cancelButton.Name = StringTable.ec(1076281086);
@@ -343,7 +343,7 @@ namespace LogOMUI
             // 
             // okButton
             // 
-            this.okButton.BackgroundImage = ImageResources.GetImage024();
+            this.okButton.BackgroundImage = ImageResources.GetBitmap04();
             resources.ApplyResources(this.okButton, StringTable.ec(1076342205));
             this.okButton.DialogResult = DialogResult.OK;
             this.okButton.Name = StringTable.ec(1076342205);
