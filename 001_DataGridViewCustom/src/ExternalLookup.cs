@@ -190,7 +190,7 @@ namespace DataGridViewCustom
             this.dataGridView1.AllowUserToDeleteRows = false;
             this.dataGridView1.AutonomousSearch = true;
             this.dataGridView1.CheckboxName = "";
-            this.dataGridView1.ConfigType = GalvoTra.BE.ConfigurationType.Log;
+            this.dataGridView1.ConfigType = GalvoTra.BE.ConfigurationType.QSO;
             this.dataGridView1.Cursor = System.Windows.Forms.Cursors.Default;
             resources.ApplyResources(this.dataGridView1, "dataGridView1");
             this.dataGridView1.GridName = "";

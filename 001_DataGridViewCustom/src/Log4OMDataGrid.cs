@@ -51,7 +51,7 @@ namespace DataGridViewCustom
         private ViewConfigurations mActualViewConfigurations = new ViewConfigurations();
         private QueryParameters mParameters = new QueryParameters();
         private bool mReadOnly = true;
-        private ConfigurationType mConfigType = ConfigurationType.Log;
+        private ConfigurationType mConfigType = ConfigurationType.QSO;
         private int mMaxItems = 5000;
         private QueryParameters mExternalParameters = new QueryParameters();
         private Log mExternalLog = new Log();

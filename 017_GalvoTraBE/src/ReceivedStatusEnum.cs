@@ -14,6 +14,8 @@ namespace GalvoTra.BE
         Requested = 3,
         Worked = 4,
         Unworked = 5,
-        Invalid = 6
+        Invalid = 6,
+        Needed = 7,
+        BackToNeeded = 8
     }
 }

@@ -13,6 +13,8 @@ namespace GalvoTra.BE
         Requested = 2,
         NotSent = 3,
         Unworked = 4,
-        Undefined = 5
+        Undefined = 5,
+        Bypassed = 6,
+        Deleted = 7
     }
 }

@@ -81,7 +81,7 @@ namespace StatisticControl
                 // counting the ARRL confirmed contacts separately
                 if ((contSum.ContainsKey(qso.QslRcvd)))
                 {
-                    if ((qso.QslRcvd == "Y") && (qso.GetSubmissionStatus(SubmissionTypeEnum.ARRL) == SubmissionStatusEnum.CONFIRM))
+                    if ((qso.QslRcvd == "Y") && (qso.GetSubmissionStatus(SubmissionTypeEnum.ARRL) == SubmissionStatusEnum.Submitted))
                     {
                         if (contSum.ContainsKey("R"))
                         {
@@ -102,7 +102,7 @@ namespace StatisticControl
                         contSum[key] = amount;
                     }
                 }
-                else if ((qso.QslRcvd == "Y") && (qso.GetSubmissionStatus(SubmissionTypeEnum.ARRL) == SubmissionStatusEnum.CONFIRM))
+                else if ((qso.QslRcvd == "Y") && (qso.GetSubmissionStatus(SubmissionTypeEnum.ARRL) == SubmissionStatusEnum.Submitted))
                 {
                     if (contSum.ContainsKey("R"))
                     {
@@ -1098,7 +1098,7 @@ namespace StatisticControl
             this.dataGridContacts.AllowUserToDeleteRows = false;
             this.dataGridContacts.AutonomousSearch = true;
             this.dataGridContacts.CheckboxName = "";
-            this.dataGridContacts.ConfigType = GalvoTra.BE.ConfigurationType.FormShowContacts;
+            this.dataGridContacts.ConfigType = GalvoTra.BE.ConfigurationType.Statistics;
             resources.ApplyResources(this.dataGridContacts, "dataGridContacts");
             this.dataGridContacts.GridName = "";
             this.dataGridContacts.MaxItems = 5000;
@@ -1112,7 +1112,7 @@ namespace StatisticControl
             this.dataGridContacts.ShowHamQth = false;
             this.dataGridContacts.ShowHrdLog = false;
             this.dataGridContacts.ShowQrzCom = false;
-            this.dataGridContacts.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.FILTERED;
+            this.dataGridContacts.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.UseQueryParameters;
             // 
             // FormShowContacts
             // 

@@ -245,21 +245,21 @@ namespace StatisticControl
       {
         switch (qsl)
         {
-          case ReceivedStatusEnum.Unknown:
+          case ReceivedStatusEnum.Unworked:
             colorBackground = Color.LightBlue;
             QslMessage = "Home_Qsl_Uninformed";
             break;
-          case ReceivedStatusEnum.LotwConfirmed:
+          case ReceivedStatusEnum.Verified:
             colorBackground = Color.Gold;
             QslMessage = "Qsl_Lotw";
             break;
-          case ReceivedStatusEnum.QslConfirmed:
+          case ReceivedStatusEnum.Confirmed:
             colorBackground = Color.Green;
             colorStatus = Color.White;
             QslMessage = "Qsl_Confirmed";
             break;
-          case ReceivedStatusEnum.InformationPending:
-          case ReceivedStatusEnum.NeedConfirmation:
+          case ReceivedStatusEnum.Requested:
+          case ReceivedStatusEnum.Submitted:
             colorBackground = Color.Red;
             colorStatus = Color.White;
             QslMessage = "Qsl_Requested";

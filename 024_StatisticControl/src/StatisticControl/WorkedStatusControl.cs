@@ -88,13 +88,13 @@ namespace StatisticControl
                 // keep white text on a light background.
                 switch (e)
                 {
-                    case ReceivedStatusEnum.NotWorked:
+                    case ReceivedStatusEnum.Unworked:
                         {
                             l.BackColor = Color.LightBlue;
                             l.Text = "";
                         }
                         break;
-                    case ReceivedStatusEnum.NotVerified:
+                    case ReceivedStatusEnum.Verified:
                         {
                             l.BackColor = Color.Gold;
                             l.Text = "L";
@@ -107,7 +107,7 @@ namespace StatisticControl
                             l.Text = "X";
                         }
                         break;
-                    case ReceivedStatusEnum.WorkedByOtherSource:
+                    case ReceivedStatusEnum.Requested:
                         {
                             l.BackColor = Color.Red;
                             l.ForeColor = Color.White;
@@ -122,7 +122,7 @@ namespace StatisticControl
                         break;
                     // Removing the border makes the cell blend into a white background. No case
                     // shown here sets BorderStyle back to FixedSingle.
-                    case ReceivedStatusEnum.Deleted:
+                    case ReceivedStatusEnum.Invalid:
                         {
                             l.BackColor = Color.White;
                             l.BorderStyle = BorderStyle.None;
@@ -162,14 +162,14 @@ namespace StatisticControl
                 // was. The initial designer text is "-".
                 switch (e)
                 {
-                    case SentStatusEnum.Worked:
+                    case SentStatusEnum.Sent:
                         {
                             l.BackColor = Color.Green;
                             l.ForeColor = Color.White;
                             l.Text = "X";
                         }
                         break;
-                    case SentStatusEnum.NotVerified:
+                    case SentStatusEnum.Queued:
                         {
                             l.BackColor = Color.Gold;
                             l.Text = "L";
@@ -188,14 +188,14 @@ namespace StatisticControl
                             l.Text = "D";
                         }
                         break;
-                    // NotApplicable and NotConfirmed look identical, as a blank white cell.
-                    case SentStatusEnum.NotApplicable:
+                    // Undefined and NotSent look identical, as a blank white cell.
+                    case SentStatusEnum.Undefined:
                         {
                             l.BackColor = Color.White;
                             l.Text = "";
                         }
                         break;
-                    case SentStatusEnum.NotConfirmed:
+                    case SentStatusEnum.NotSent:
                         {
                             l.BackColor = Color.White;
                             l.Text = "";
@@ -395,7 +395,7 @@ namespace StatisticControl
                             g.DrawRectangle(pCorners, r);
                         }
                         break;
-                    case BandPlanEmissionTypeEnum.RealTimeDigital:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         {
                             Rectangle r = new Rectangle(0, 0, 47, 15);
                             g.FillRectangle((new SolidBrush(DigitalF.BackColor)), r);
@@ -447,7 +447,7 @@ namespace StatisticControl
                             g.DrawRectangle(pCorners, r);
                         }
                         break;
-                    case BandPlanEmissionTypeEnum.RealTimeDigital:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         {
                             Rectangle r = new Rectangle(0, 0, 47, 15);
                             g.FillRectangle((new SolidBrush(DigitalM.BackColor)), r);
@@ -512,7 +512,7 @@ namespace StatisticControl
                             g.DrawRectangle(pCorners, r);
                         }
                         break;
-                    case BandPlanEmissionTypeEnum.RealTimeDigital:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         {
                             // Received
                             Rectangle r = new Rectangle(0, 0, 47, 15);
