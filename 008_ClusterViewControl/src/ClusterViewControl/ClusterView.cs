@@ -30,7 +30,7 @@ namespace ClusterViewControl
                     // InvalidOperationException falls back to an empty filter set without logging.
                     // Any other exception is logged first. Either way the refresh continues with
                     // no note-colouring rules.
-                    theRegularExpressionFilters = TheRegularExpressionFiltersProvider.GetValues();
+                    theRegularExpressionFilters = regularExpressionControlCallsign.GetValues();
                 }
                 catch (InvalidOperationException)
                 {
@@ -58,17 +58,17 @@ namespace ClusterViewControl
                 {
                     // When the grid has no displayed cell, FirstDisplayedCell is null. The empty
                     // catch then leaves both positions at 0 and skips capturing the selection.
-                    oldFirstDisplayedRow = dgvCluster.FirstDisplayedCell.RowIndex;
-                    oldFirstDisplayedColumn = dgvCluster.FirstDisplayedCell.ColumnIndex;
+                    oldFirstDisplayedRow = dataGridViewCluster.FirstDisplayedCell.RowIndex;
+                    oldFirstDisplayedColumn = dataGridViewCluster.FirstDisplayedCell.ColumnIndex;
 
-                    if (dgvCluster.SelectedRows.Count > 0)
+                    if (dataGridViewCluster.SelectedRows.Count > 0)
                     {
                         try
                         {
                             // The spot's ReceivedDateTime is used as the row identity for
                             // restoring the selection after the rows are rebuilt. A value of 0
                             // means there is nothing to restore.
-                            receivedDateTime = ((ClusterItem)dgvCluster.SelectedRows[0].Tag).ReceivedDateTime;
+                            receivedDateTime = ((ClusterItem)dataGridViewCluster.SelectedRows[0].Tag).ReceivedDateTime;
                         }
                         catch
                         {
@@ -82,8 +82,8 @@ namespace ClusterViewControl
 
                 // Paired with ResumeLayout in the finally block, so layout is resumed even if the
                 // rebuild throws.
-                dgvCluster.SuspendLayout();
-                dgvCluster.Rows.Clear();
+                dataGridViewCluster.SuspendLayout();
+                dataGridViewCluster.Rows.Clear();
 
                 //filters :
                 List<BandPlanEmissionTypeEnum> modeFilters = new List<BandPlanEmissionTypeEnum>();
@@ -98,11 +98,11 @@ namespace ClusterViewControl
                     }
                     else if (theSearchMode.IsPhone)
                     {
-                        modeFilters.Add(BandPlanEmissionTypeEnum.Phone);
+                        modeFilters.Add(BandPlanEmissionTypeEnum.PHONE);
                     }
                     else if (theSearchMode.IsDigital)
                     {
-                        modeFilters.Add(BandPlanEmissionTypeEnum.Digital);
+                        modeFilters.Add(BandPlanEmissionTypeEnum.DIGITAL);
                     }
                 }
                 else
@@ -113,11 +113,11 @@ namespace ClusterViewControl
                     }
                     if (cbPhone.Checked)
                     {
-                        modeFilters.Add(BandPlanEmissionTypeEnum.Phone);
+                        modeFilters.Add(BandPlanEmissionTypeEnum.PHONE);
                     }
                     if (cbDigital.Checked)
                     {
-                        modeFilters.Add(BandPlanEmissionTypeEnum.Digital);
+                        modeFilters.Add(BandPlanEmissionTypeEnum.DIGITAL);
                     }
                 }
                 // This is reached when no check box is ticked, or when the current mode is not CW,
@@ -125,7 +125,7 @@ namespace ClusterViewControl
                 // spot.
                 if (modeFilters.Count == 0)
                 {
-                    modeFilters.Add(BandPlanEmissionTypeEnum.Undefined);   //nothing is displayed
+                    modeFilters.Add(BandPlanEmissionTypeEnum.UNDEFINED);   //nothing is displayed
                 }
 
                 // Flags are set on every spot in the cluster before filtering, because GetFiltered
@@ -167,7 +167,7 @@ namespace ClusterViewControl
                                         clusterItem.LotwConfirmedModeOnBand = band.WorkedStatus.Cw.LotwConfirmed;
                                     }
                                     break;
-                                case BandPlanEmissionTypeEnum.Digital:
+                                case BandPlanEmissionTypeEnum.DIGITAL:
                                     {
                                         clusterItem.CountryModeWorked = statisticThe.WorkedStatus.Digital.Worked;
                                         clusterItem.QslConfirmedOnMode = statisticThe.WorkedStatus.Digital.QslConfirmed;
@@ -180,7 +180,7 @@ namespace ClusterViewControl
                                         clusterItem.LotwConfirmedModeOnBand = band.WorkedStatus.Digital.LotwConfirmed;
                                     }
                                     break;
-                                case BandPlanEmissionTypeEnum.Phone:
+                                case BandPlanEmissionTypeEnum.PHONE:
                                     {
                                         clusterItem.CountryModeWorked = statisticThe.WorkedStatus.Phone.Worked;
                                         clusterItem.QslConfirmedOnMode = statisticThe.WorkedStatus.Phone.QslConfirmed;
@@ -238,7 +238,7 @@ namespace ClusterViewControl
                         cbFilterUnworked.Checked,
                         cbFilterNoSubscriber.Checked,
                         filteredBand,
-                        tbCallsign.Text,
+                        textBoxCallsign.Text,
                         cbFilterContinent.Checked,
                         Storage.TheUserConfiguration.SelectedClusterBand,
                         WorkedDisplayMode);
@@ -255,318 +255,318 @@ namespace ClusterViewControl
                         int i = 0;
                         RowTemplateInitialized = true;
 
-                        dgvCluster.Rows.Clear();
-                        dgvCluster.Columns.Clear();
+                        dataGridViewCluster.Rows.Clear();
+                        dataGridViewCluster.Columns.Clear();
 
                         // The column's Name and key both come from the resource string. The width
                         // comes from the saved configuration, with the current width used as the
                         // default.
-                        dgvCluster.Columns.Add(Resources.TXTImport, Resources.TXTImport);
-                        dgvCluster.Columns[Resources.TXTImport].Visible = true;
-                        dgvCluster.Columns[Resources.TXTImport].HeaderText = Resources.TXTImport;
+                        dataGridViewCluster.Columns.Add(Resources.TXTImport, Resources.TXTImport);
+                        dataGridViewCluster.Columns[Resources.TXTImport].Visible = true;
+                        dataGridViewCluster.Columns[Resources.TXTImport].HeaderText = Resources.TXTImport;
                         // DisplayIndex follows creation order through i, so the column order here
                         // is the on-screen order.
-                        dgvCluster.Columns[Resources.TXTImport].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTImport].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTImport, dgvCluster.Columns[Resources.TXTImport].Width);
+                        dataGridViewCluster.Columns[Resources.TXTImport].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTImport].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTImport, dataGridViewCluster.Columns[Resources.TXTImport].Width);
 
                         DataGridViewCellStyle headerStyle = new DataGridViewCellStyle();
                         // One style object is shared by the callsign and QTE columns, so changing
                         // it affects both.
                         headerStyle.Font = new Font("Arial", 8.25F, FontStyle.Bold);
 
-                        dgvCluster.Columns.Add(Resources.TXTCallsign, Resources.TXTCallsign);
-                        dgvCluster.Columns[Resources.TXTCallsign].Visible = true;
-                        dgvCluster.Columns[Resources.TXTCallsign].HeaderText = Resources.TXTCallsign;
-                        dgvCluster.Columns[Resources.TXTCallsign].DefaultCellStyle = headerStyle;
-                        dgvCluster.Columns[Resources.TXTCallsign].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTCallsign].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCallsign, dgvCluster.Columns[Resources.TXTCallsign].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTCallsign, Resources.TXTCallsign);
+                        dataGridViewCluster.Columns[Resources.TXTCallsign].Visible = true;
+                        dataGridViewCluster.Columns[Resources.TXTCallsign].HeaderText = Resources.TXTCallsign;
+                        dataGridViewCluster.Columns[Resources.TXTCallsign].DefaultCellStyle = headerStyle;
+                        dataGridViewCluster.Columns[Resources.TXTCallsign].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTCallsign].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCallsign, dataGridViewCluster.Columns[Resources.TXTCallsign].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTCL_COUNTRY, Resources.TXTCL_COUNTRY);
-                        dgvCluster.Columns[Resources.TXTCL_COUNTRY].Visible = true;
-                        dgvCluster.Columns[Resources.TXTCL_COUNTRY].HeaderText = Resources.TXTCL_COUNTRY;
-                        dgvCluster.Columns[Resources.TXTCL_COUNTRY].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTCL_COUNTRY].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCL_COUNTRY, dgvCluster.Columns[Resources.TXTCL_COUNTRY].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTCL_COUNTRY, Resources.TXTCL_COUNTRY);
+                        dataGridViewCluster.Columns[Resources.TXTCL_COUNTRY].Visible = true;
+                        dataGridViewCluster.Columns[Resources.TXTCL_COUNTRY].HeaderText = Resources.TXTCL_COUNTRY;
+                        dataGridViewCluster.Columns[Resources.TXTCL_COUNTRY].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTCL_COUNTRY].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCL_COUNTRY, dataGridViewCluster.Columns[Resources.TXTCL_COUNTRY].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTFrequency, Resources.TXTFrequency);
-                        dgvCluster.Columns[Resources.TXTFrequency].Visible = true;
-                        dgvCluster.Columns[Resources.TXTFrequency].HeaderText = Resources.TXTFrequency;
-                        dgvCluster.Columns[Resources.TXTFrequency].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTFrequency].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTFrequency, dgvCluster.Columns[Resources.TXTFrequency].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTFrequency, Resources.TXTFrequency);
+                        dataGridViewCluster.Columns[Resources.TXTFrequency].Visible = true;
+                        dataGridViewCluster.Columns[Resources.TXTFrequency].HeaderText = Resources.TXTFrequency;
+                        dataGridViewCluster.Columns[Resources.TXTFrequency].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTFrequency].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTFrequency, dataGridViewCluster.Columns[Resources.TXTFrequency].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTCL_NOTE, Resources.TXTCL_NOTE);
-                        dgvCluster.Columns[Resources.TXTCL_NOTE].Visible = true;
-                        dgvCluster.Columns[Resources.TXTCL_NOTE].HeaderText = Resources.TXTCL_NOTE;
-                        dgvCluster.Columns[Resources.TXTCL_NOTE].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTCL_NOTE].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCL_NOTE, dgvCluster.Columns[Resources.TXTCL_NOTE].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTCL_NOTE, Resources.TXTCL_NOTE);
+                        dataGridViewCluster.Columns[Resources.TXTCL_NOTE].Visible = true;
+                        dataGridViewCluster.Columns[Resources.TXTCL_NOTE].HeaderText = Resources.TXTCL_NOTE;
+                        dataGridViewCluster.Columns[Resources.TXTCL_NOTE].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTCL_NOTE].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCL_NOTE, dataGridViewCluster.Columns[Resources.TXTCL_NOTE].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTCL_BAND, Resources.TXTCL_BAND);
-                        dgvCluster.Columns[Resources.TXTCL_BAND].Visible = true;
-                        dgvCluster.Columns[Resources.TXTCL_BAND].HeaderText = Resources.TXTCL_BAND;
-                        dgvCluster.Columns[Resources.TXTCL_BAND].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTCL_BAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCL_BAND, dgvCluster.Columns[Resources.TXTCL_BAND].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTCL_BAND, Resources.TXTCL_BAND);
+                        dataGridViewCluster.Columns[Resources.TXTCL_BAND].Visible = true;
+                        dataGridViewCluster.Columns[Resources.TXTCL_BAND].HeaderText = Resources.TXTCL_BAND;
+                        dataGridViewCluster.Columns[Resources.TXTCL_BAND].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTCL_BAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCL_BAND, dataGridViewCluster.Columns[Resources.TXTCL_BAND].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTcmbEmission, Resources.TXTcmbEmissionHeader);
-                        dgvCluster.Columns[Resources.TXTcmbEmission].Visible = true;
-                        dgvCluster.Columns[Resources.TXTcmbEmission].HeaderText = Resources.TXTcmbEmissionHeader;
-                        dgvCluster.Columns[Resources.TXTcmbEmission].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTcmbEmission].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTcmbEmission, dgvCluster.Columns[Resources.TXTcmbEmission].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTcmbEmission, Resources.TXTcmbEmissionHeader);
+                        dataGridViewCluster.Columns[Resources.TXTcmbEmission].Visible = true;
+                        dataGridViewCluster.Columns[Resources.TXTcmbEmission].HeaderText = Resources.TXTcmbEmissionHeader;
+                        dataGridViewCluster.Columns[Resources.TXTcmbEmission].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTcmbEmission].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTcmbEmission, dataGridViewCluster.Columns[Resources.TXTcmbEmission].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTUser, Resources.TXTUser);
-                        dgvCluster.Columns[Resources.TXTUser].Visible = true;
-                        dgvCluster.Columns[Resources.TXTUser].HeaderText = Resources.TXTUser;
-                        dgvCluster.Columns[Resources.TXTUser].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTUser].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTUser, dgvCluster.Columns[Resources.TXTUser].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTUser, Resources.TXTUser);
+                        dataGridViewCluster.Columns[Resources.TXTUser].Visible = true;
+                        dataGridViewCluster.Columns[Resources.TXTUser].HeaderText = Resources.TXTUser;
+                        dataGridViewCluster.Columns[Resources.TXTUser].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTUser].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTUser, dataGridViewCluster.Columns[Resources.TXTUser].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTQTE, Resources.TXTQTEHeader);
-                        dgvCluster.Columns[Resources.TXTQTE].Visible = true;
-                        dgvCluster.Columns[Resources.TXTQTE].HeaderText = Resources.TXTQTEHeader;
-                        dgvCluster.Columns[Resources.TXTQTE].DefaultCellStyle = headerStyle;
+                        dataGridViewCluster.Columns.Add(Resources.TXTQTE, Resources.TXTQTEHeader);
+                        dataGridViewCluster.Columns[Resources.TXTQTE].Visible = true;
+                        dataGridViewCluster.Columns[Resources.TXTQTE].HeaderText = Resources.TXTQTEHeader;
+                        dataGridViewCluster.Columns[Resources.TXTQTE].DefaultCellStyle = headerStyle;
                         // The int value type lets the QTE column hold ranking numbers rather than
                         // text.
-                        dgvCluster.Columns[Resources.TXTQTE].CellTemplate.ValueType = typeof(int);
-                        dgvCluster.Columns[Resources.TXTQTE].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTQTE].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTQTE, dgvCluster.Columns[Resources.TXTQTE].Width);
+                        dataGridViewCluster.Columns[Resources.TXTQTE].CellTemplate.ValueType = typeof(int);
+                        dataGridViewCluster.Columns[Resources.TXTQTE].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTQTE].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTQTE, dataGridViewCluster.Columns[Resources.TXTQTE].Width);
 
-                        dgvCluster.Columns.Add(Resources.TxtNoteExt, Resources.TxtNoteExt);
-                        dgvCluster.Columns[Resources.TxtNoteExt].Visible = true;
-                        dgvCluster.Columns[Resources.TxtNoteExt].HeaderText = Resources.TxtNoteExtHeader;
-                        dgvCluster.Columns[Resources.TxtNoteExt].DisplayIndex = i++;
+                        dataGridViewCluster.Columns.Add(Resources.TxtNoteExt, Resources.TxtNoteExt);
+                        dataGridViewCluster.Columns[Resources.TxtNoteExt].Visible = true;
+                        dataGridViewCluster.Columns[Resources.TxtNoteExt].HeaderText = Resources.TxtNoteExtHeader;
+                        dataGridViewCluster.Columns[Resources.TxtNoteExt].DisplayIndex = i++;
                         // Wrapping lets long extended notes use several lines.
-                        dgvCluster.Columns[Resources.TxtNoteExt].DefaultCellStyle.WrapMode = DataGridViewTriState.True;
-                        dgvCluster.Columns[Resources.TxtNoteExt].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TxtNoteExt, dgvCluster.Columns[Resources.TxtNoteExt].Width);
+                        dataGridViewCluster.Columns[Resources.TxtNoteExt].DefaultCellStyle.WrapMode = DataGridViewTriState.True;
+                        dataGridViewCluster.Columns[Resources.TxtNoteExt].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TxtNoteExt, dataGridViewCluster.Columns[Resources.TxtNoteExt].Width);
 
-                        dgvCluster.Columns.Add(Resources.TxtDirection, Resources.TxtDirection);
-                        dgvCluster.Columns[Resources.TxtDirection].Visible = true;
-                        dgvCluster.Columns[Resources.TxtDirection].HeaderText = Resources.TxtDirection;
-                        dgvCluster.Columns[Resources.TxtDirection].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TxtDirection].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TxtDirection, dgvCluster.Columns[Resources.TxtDirection].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TxtDirection, Resources.TxtDirection);
+                        dataGridViewCluster.Columns[Resources.TxtDirection].Visible = true;
+                        dataGridViewCluster.Columns[Resources.TxtDirection].HeaderText = Resources.TxtDirection;
+                        dataGridViewCluster.Columns[Resources.TxtDirection].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TxtDirection].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TxtDirection, dataGridViewCluster.Columns[Resources.TxtDirection].Width);
 
                         // Check-box columns hold bool values. The colouring code reads them back
                         // with bool.Parse on ToString, which relies on the text "True" or "False".
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTDXCCISWORKED });
-                        dgvCluster.Columns[Resources.TXTDXCCISWORKED].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTDXCCISWORKED].HeaderText = Resources.TXTDXCCISWORKED;
-                        dgvCluster.Columns[Resources.TXTDXCCISWORKED].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTDXCCISWORKED].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTDXCCISWORKED, dgvCluster.Columns[Resources.TXTDXCCISWORKED].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTDXCCISWORKED });
+                        dataGridViewCluster.Columns[Resources.TXTDXCCISWORKED].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTDXCCISWORKED].HeaderText = Resources.TXTDXCCISWORKED;
+                        dataGridViewCluster.Columns[Resources.TXTDXCCISWORKED].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTDXCCISWORKED].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTDXCCISWORKED, dataGridViewCluster.Columns[Resources.TXTDXCCISWORKED].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTCL_DXCC, Resources.TXTCL_DXCC);
-                        dgvCluster.Columns[Resources.TXTCL_DXCC].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTCL_DXCC].HeaderText = Resources.TXTCL_DXCC;
-                        dgvCluster.Columns[Resources.TXTCL_DXCC].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTCL_DXCC].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCL_DXCC, dgvCluster.Columns[Resources.TXTCL_DXCC].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTCL_DXCC, Resources.TXTCL_DXCC);
+                        dataGridViewCluster.Columns[Resources.TXTCL_DXCC].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTCL_DXCC].HeaderText = Resources.TXTCL_DXCC;
+                        dataGridViewCluster.Columns[Resources.TXTCL_DXCC].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTCL_DXCC].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCL_DXCC, dataGridViewCluster.Columns[Resources.TXTCL_DXCC].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTSTATIONWORKED });
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTSTATIONWORKED });
                         // This column is hidden but still filled. The callsign colouring reads it,
                         // as it does the hidden LoTW column.
-                        dgvCluster.Columns[Resources.TXTSTATIONWORKED].Visible = false;
-                        dgvCluster.Columns[Resources.TXTSTATIONWORKED].HeaderText = Resources.TXTSTATIONWORKEDHeader;
-                        dgvCluster.Columns[Resources.TXTSTATIONWORKED].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTSTATIONWORKED].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTSTATIONWORKED, dgvCluster.Columns[Resources.TXTSTATIONWORKED].Width);
+                        dataGridViewCluster.Columns[Resources.TXTSTATIONWORKED].Visible = false;
+                        dataGridViewCluster.Columns[Resources.TXTSTATIONWORKED].HeaderText = Resources.TXTSTATIONWORKEDHeader;
+                        dataGridViewCluster.Columns[Resources.TXTSTATIONWORKED].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTSTATIONWORKED].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTSTATIONWORKED, dataGridViewCluster.Columns[Resources.TXTSTATIONWORKED].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTCALLSIGNLOCATION, Resources.TXTCALLSIGNLOCATION);
-                        dgvCluster.Columns[Resources.TXTCALLSIGNLOCATION].Visible = false;
-                        dgvCluster.Columns[Resources.TXTCALLSIGNLOCATION].HeaderText = Resources.TXTCALLSIGNLOCATION;
-                        dgvCluster.Columns[Resources.TXTCALLSIGNLOCATION].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTCALLSIGNLOCATION].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCALLSIGNLOCATION, dgvCluster.Columns[Resources.TXTCALLSIGNLOCATION].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTCALLSIGNLOCATION, Resources.TXTCALLSIGNLOCATION);
+                        dataGridViewCluster.Columns[Resources.TXTCALLSIGNLOCATION].Visible = false;
+                        dataGridViewCluster.Columns[Resources.TXTCALLSIGNLOCATION].HeaderText = Resources.TXTCALLSIGNLOCATION;
+                        dataGridViewCluster.Columns[Resources.TXTCALLSIGNLOCATION].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTCALLSIGNLOCATION].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCALLSIGNLOCATION, dataGridViewCluster.Columns[Resources.TXTCALLSIGNLOCATION].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTCONTINENT, Resources.TXTCONTINENT);
-                        dgvCluster.Columns[Resources.TXTCONTINENT].Visible = false;
-                        dgvCluster.Columns[Resources.TXTCONTINENT].HeaderText = Resources.TXTCONTINENT;
-                        dgvCluster.Columns[Resources.TXTCONTINENT].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTCONTINENT].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCONTINENT, dgvCluster.Columns[Resources.TXTCONTINENT].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTCONTINENT, Resources.TXTCONTINENT);
+                        dataGridViewCluster.Columns[Resources.TXTCONTINENT].Visible = false;
+                        dataGridViewCluster.Columns[Resources.TXTCONTINENT].HeaderText = Resources.TXTCONTINENT;
+                        dataGridViewCluster.Columns[Resources.TXTCONTINENT].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTCONTINENT].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTCONTINENT, dataGridViewCluster.Columns[Resources.TXTCONTINENT].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTHighlighted });
-                        dgvCluster.Columns[Resources.TXTHighlighted].Visible = false;
-                        dgvCluster.Columns[Resources.TXTHighlighted].HeaderText = Resources.TXTHighlighted;
-                        dgvCluster.Columns[Resources.TXTHighlighted].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTHighlighted].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTHighlighted, dgvCluster.Columns[Resources.TXTHighlighted].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTHighlighted });
+                        dataGridViewCluster.Columns[Resources.TXTHighlighted].Visible = false;
+                        dataGridViewCluster.Columns[Resources.TXTHighlighted].HeaderText = Resources.TXTHighlighted;
+                        dataGridViewCluster.Columns[Resources.TXTHighlighted].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTHighlighted].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTHighlighted, dataGridViewCluster.Columns[Resources.TXTHighlighted].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTLOCATOR, Resources.TXTLOCATOR);
-                        dgvCluster.Columns[Resources.TXTLOCATOR].Visible = false;
-                        dgvCluster.Columns[Resources.TXTLOCATOR].HeaderText = Resources.TXTLOCATOR;
-                        dgvCluster.Columns[Resources.TXTLOCATOR].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTLOCATOR].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTLOCATOR, dgvCluster.Columns[Resources.TXTLOCATOR].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTLOCATOR, Resources.TXTLOCATOR);
+                        dataGridViewCluster.Columns[Resources.TXTLOCATOR].Visible = false;
+                        dataGridViewCluster.Columns[Resources.TXTLOCATOR].HeaderText = Resources.TXTLOCATOR;
+                        dataGridViewCluster.Columns[Resources.TXTLOCATOR].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTLOCATOR].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTLOCATOR, dataGridViewCluster.Columns[Resources.TXTLOCATOR].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTRECEIVEDDATETIME, Resources.TXTRECEIVEDDATETIME);
-                        dgvCluster.Columns[Resources.TXTRECEIVEDDATETIME].Visible = false;
-                        dgvCluster.Columns[Resources.TXTRECEIVEDDATETIME].HeaderText = Resources.TXTRECEIVEDDATETIME;
-                        dgvCluster.Columns[Resources.TXTRECEIVEDDATETIME].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTRECEIVEDDATETIME].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTRECEIVEDDATETIME, dgvCluster.Columns[Resources.TXTRECEIVEDDATETIME].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTRECEIVEDDATETIME, Resources.TXTRECEIVEDDATETIME);
+                        dataGridViewCluster.Columns[Resources.TXTRECEIVEDDATETIME].Visible = false;
+                        dataGridViewCluster.Columns[Resources.TXTRECEIVEDDATETIME].HeaderText = Resources.TXTRECEIVEDDATETIME;
+                        dataGridViewCluster.Columns[Resources.TXTRECEIVEDDATETIME].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTRECEIVEDDATETIME].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTRECEIVEDDATETIME, dataGridViewCluster.Columns[Resources.TXTRECEIVEDDATETIME].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTREPORTERCONTINENT, Resources.TXTREPORTERCONTINENT);
-                        dgvCluster.Columns[Resources.TXTREPORTERCONTINENT].Visible = false;
-                        dgvCluster.Columns[Resources.TXTREPORTERCONTINENT].HeaderText = Resources.TXTREPORTERCONTINENT;
-                        dgvCluster.Columns[Resources.TXTREPORTERCONTINENT].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTREPORTERCONTINENT].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTREPORTERCONTINENT, dgvCluster.Columns[Resources.TXTREPORTERCONTINENT].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTREPORTERCONTINENT, Resources.TXTREPORTERCONTINENT);
+                        dataGridViewCluster.Columns[Resources.TXTREPORTERCONTINENT].Visible = false;
+                        dataGridViewCluster.Columns[Resources.TXTREPORTERCONTINENT].HeaderText = Resources.TXTREPORTERCONTINENT;
+                        dataGridViewCluster.Columns[Resources.TXTREPORTERCONTINENT].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTREPORTERCONTINENT].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTREPORTERCONTINENT, dataGridViewCluster.Columns[Resources.TXTREPORTERCONTINENT].Width);
 
-                        dgvCluster.Columns.Add(Resources.TXTREPORTERLOCATOR, Resources.TXTREPORTERLOCATOR);
-                        dgvCluster.Columns[Resources.TXTREPORTERLOCATOR].Visible = false;
-                        dgvCluster.Columns[Resources.TXTREPORTERLOCATOR].HeaderText = Resources.TXTREPORTERLOCATOR;
-                        dgvCluster.Columns[Resources.TXTREPORTERLOCATOR].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTREPORTERLOCATOR].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTREPORTERLOCATOR, dgvCluster.Columns[Resources.TXTREPORTERLOCATOR].Width);
+                        dataGridViewCluster.Columns.Add(Resources.TXTREPORTERLOCATOR, Resources.TXTREPORTERLOCATOR);
+                        dataGridViewCluster.Columns[Resources.TXTREPORTERLOCATOR].Visible = false;
+                        dataGridViewCluster.Columns[Resources.TXTREPORTERLOCATOR].HeaderText = Resources.TXTREPORTERLOCATOR;
+                        dataGridViewCluster.Columns[Resources.TXTREPORTERLOCATOR].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTREPORTERLOCATOR].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTREPORTERLOCATOR, dataGridViewCluster.Columns[Resources.TXTREPORTERLOCATOR].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTDXCCBAND });
-                        dgvCluster.Columns[Resources.TXTDXCCBAND].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTDXCCBAND].HeaderText = Resources.TXTNEWOLD;
-                        dgvCluster.Columns[Resources.TXTDXCCBAND].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTDXCCBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTDXCCBAND, dgvCluster.Columns[Resources.TXTDXCCBAND].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTDXCCBAND });
+                        dataGridViewCluster.Columns[Resources.TXTDXCCBAND].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTDXCCBAND].HeaderText = Resources.TXTNEWOLD;
+                        dataGridViewCluster.Columns[Resources.TXTDXCCBAND].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTDXCCBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTDXCCBAND, dataGridViewCluster.Columns[Resources.TXTDXCCBAND].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTNEWDXCCMODE });
-                        dgvCluster.Columns[Resources.TXTNEWDXCCMODE].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTNEWDXCCMODE].HeaderText = Resources.TXTNEWDXCCMODEHeader;
-                        dgvCluster.Columns[Resources.TXTNEWDXCCMODE].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTNEWDXCCMODE].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTNEWDXCCMODE, dgvCluster.Columns[Resources.TXTNEWDXCCMODE].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTNEWDXCCMODE });
+                        dataGridViewCluster.Columns[Resources.TXTNEWDXCCMODE].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTNEWDXCCMODE].HeaderText = Resources.TXTNEWDXCCMODEHeader;
+                        dataGridViewCluster.Columns[Resources.TXTNEWDXCCMODE].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTNEWDXCCMODE].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTNEWDXCCMODE, dataGridViewCluster.Columns[Resources.TXTNEWDXCCMODE].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTNEWDXCCMODEONBAND });
-                        dgvCluster.Columns[Resources.TXTNEWDXCCMODEONBAND].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTNEWDXCCMODEONBAND].HeaderText = Resources.TXTNEWDXCCMODEONBANDHeader;
-                        dgvCluster.Columns[Resources.TXTNEWDXCCMODEONBAND].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTNEWDXCCMODEONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTNEWDXCCMODEONBAND, dgvCluster.Columns[Resources.TXTNEWDXCCMODEONBAND].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTNEWDXCCMODEONBAND });
+                        dataGridViewCluster.Columns[Resources.TXTNEWDXCCMODEONBAND].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTNEWDXCCMODEONBAND].HeaderText = Resources.TXTNEWDXCCMODEONBANDHeader;
+                        dataGridViewCluster.Columns[Resources.TXTNEWDXCCMODEONBAND].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTNEWDXCCMODEONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTNEWDXCCMODEONBAND, dataGridViewCluster.Columns[Resources.TXTNEWDXCCMODEONBAND].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTcmbLOTW });
-                        dgvCluster.Columns[Resources.TXTcmbLOTW].Visible = false;
-                        dgvCluster.Columns[Resources.TXTcmbLOTW].HeaderText = Resources.TXTcmbLOTWHeader;
-                        dgvCluster.Columns[Resources.TXTcmbLOTW].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTcmbLOTW].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTcmbLOTW, dgvCluster.Columns[Resources.TXTcmbLOTW].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTcmbLOTW });
+                        dataGridViewCluster.Columns[Resources.TXTcmbLOTW].Visible = false;
+                        dataGridViewCluster.Columns[Resources.TXTcmbLOTW].HeaderText = Resources.TXTcmbLOTWHeader;
+                        dataGridViewCluster.Columns[Resources.TXTcmbLOTW].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTcmbLOTW].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTcmbLOTW, dataGridViewCluster.Columns[Resources.TXTcmbLOTW].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTQSLCONFIRMED });
-                        dgvCluster.Columns[Resources.TXTQSLCONFIRMED].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTQSLCONFIRMED].HeaderText = Resources.TXTQSLCONFIRMEDHeader;
-                        dgvCluster.Columns[Resources.TXTQSLCONFIRMED].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTQSLCONFIRMED].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTQSLCONFIRMED, dgvCluster.Columns[Resources.TXTQSLCONFIRMED].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTQSLCONFIRMED });
+                        dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMED].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMED].HeaderText = Resources.TXTQSLCONFIRMEDHeader;
+                        dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMED].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMED].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTQSLCONFIRMED, dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMED].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTEQSLCONFIRMED });
-                        dgvCluster.Columns[Resources.TXTEQSLCONFIRMED].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTEQSLCONFIRMED].HeaderText = Resources.TXTEQSLCONFIRMEDHeader;
-                        dgvCluster.Columns[Resources.TXTEQSLCONFIRMED].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTEQSLCONFIRMED].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTEQSLCONFIRMED, dgvCluster.Columns[Resources.TXTEQSLCONFIRMED].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTEQSLCONFIRMED });
+                        dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMED].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMED].HeaderText = Resources.TXTEQSLCONFIRMEDHeader;
+                        dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMED].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMED].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTEQSLCONFIRMED, dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMED].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTLOTWCONFIRMED });
-                        dgvCluster.Columns[Resources.TXTLOTWCONFIRMED].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTLOTWCONFIRMED].HeaderText = Resources.TXTLOTWCONFIRMEDHeader;
-                        dgvCluster.Columns[Resources.TXTLOTWCONFIRMED].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTLOTWCONFIRMED].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTLOTWCONFIRMED, dgvCluster.Columns[Resources.TXTLOTWCONFIRMED].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTLOTWCONFIRMED });
+                        dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMED].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMED].HeaderText = Resources.TXTLOTWCONFIRMEDHeader;
+                        dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMED].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMED].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTLOTWCONFIRMED, dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMED].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTQSLONBAND });
-                        dgvCluster.Columns[Resources.TXTQSLONBAND].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTQSLONBAND].HeaderText = Resources.TXTQSLONBANDHeader;
-                        dgvCluster.Columns[Resources.TXTQSLONBAND].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTQSLONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTQSLONBAND, dgvCluster.Columns[Resources.TXTQSLONBAND].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTQSLONBAND });
+                        dataGridViewCluster.Columns[Resources.TXTQSLONBAND].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTQSLONBAND].HeaderText = Resources.TXTQSLONBANDHeader;
+                        dataGridViewCluster.Columns[Resources.TXTQSLONBAND].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTQSLONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTQSLONBAND, dataGridViewCluster.Columns[Resources.TXTQSLONBAND].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTEQSLONBAND });
-                        dgvCluster.Columns[Resources.TXTEQSLONBAND].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTEQSLONBAND].HeaderText = Resources.TXTEQSLONBANDHeader;
-                        dgvCluster.Columns[Resources.TXTEQSLONBAND].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTEQSLONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTEQSLONBAND, dgvCluster.Columns[Resources.TXTEQSLONBAND].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTEQSLONBAND });
+                        dataGridViewCluster.Columns[Resources.TXTEQSLONBAND].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTEQSLONBAND].HeaderText = Resources.TXTEQSLONBANDHeader;
+                        dataGridViewCluster.Columns[Resources.TXTEQSLONBAND].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTEQSLONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTEQSLONBAND, dataGridViewCluster.Columns[Resources.TXTEQSLONBAND].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTLOTWONBAND });
-                        dgvCluster.Columns[Resources.TXTLOTWONBAND].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTLOTWONBAND].HeaderText = Resources.TXTLOTWONBANDHeader;
-                        dgvCluster.Columns[Resources.TXTLOTWONBAND].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTLOTWONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTLOTWONBAND, dgvCluster.Columns[Resources.TXTLOTWONBAND].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTLOTWONBAND });
+                        dataGridViewCluster.Columns[Resources.TXTLOTWONBAND].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTLOTWONBAND].HeaderText = Resources.TXTLOTWONBANDHeader;
+                        dataGridViewCluster.Columns[Resources.TXTLOTWONBAND].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTLOTWONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTLOTWONBAND, dataGridViewCluster.Columns[Resources.TXTLOTWONBAND].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTQSLCONFIRMEDONMODE });
-                        dgvCluster.Columns[Resources.TXTQSLCONFIRMEDONMODE].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTQSLCONFIRMEDONMODE].HeaderText = Resources.TXTQSLCONFIRMEDONMODEHeader;
-                        dgvCluster.Columns[Resources.TXTQSLCONFIRMEDONMODE].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTQSLCONFIRMEDONMODE].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTQSLCONFIRMEDONMODE, dgvCluster.Columns[Resources.TXTQSLCONFIRMEDONMODE].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTQSLCONFIRMEDONMODE });
+                        dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMEDONMODE].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMEDONMODE].HeaderText = Resources.TXTQSLCONFIRMEDONMODEHeader;
+                        dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMEDONMODE].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMEDONMODE].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTQSLCONFIRMEDONMODE, dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMEDONMODE].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTEQSLCONFIRMEDONMODE });
-                        dgvCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODE].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODE].HeaderText = Resources.TXTEQSLCONFIRMEDONMODEHeader;
-                        dgvCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODE].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODE].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTEQSLCONFIRMEDONMODE, dgvCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODE].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTEQSLCONFIRMEDONMODE });
+                        dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODE].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODE].HeaderText = Resources.TXTEQSLCONFIRMEDONMODEHeader;
+                        dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODE].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODE].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTEQSLCONFIRMEDONMODE, dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODE].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTLOTWCONFIRMEDONMODE });
-                        dgvCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODE].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODE].HeaderText = Resources.TXTLOTWCONFIRMEDONMODEHeader;
-                        dgvCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODE].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODE].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTLOTWCONFIRMEDONMODE, dgvCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODE].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTLOTWCONFIRMEDONMODE });
+                        dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODE].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODE].HeaderText = Resources.TXTLOTWCONFIRMEDONMODEHeader;
+                        dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODE].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODE].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTLOTWCONFIRMEDONMODE, dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODE].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTQSLCONFIRMEDONMODEONBAND });
-                        dgvCluster.Columns[Resources.TXTQSLCONFIRMEDONMODEONBAND].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTQSLCONFIRMEDONMODEONBAND].HeaderText = Resources.TXTQSLCONFIRMEDONMODEONBANDHeader;
-                        dgvCluster.Columns[Resources.TXTQSLCONFIRMEDONMODEONBAND].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTQSLCONFIRMEDONMODEONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTQSLCONFIRMEDONMODEONBAND, dgvCluster.Columns[Resources.TXTQSLCONFIRMEDONMODEONBAND].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTQSLCONFIRMEDONMODEONBAND });
+                        dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMEDONMODEONBAND].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMEDONMODEONBAND].HeaderText = Resources.TXTQSLCONFIRMEDONMODEONBANDHeader;
+                        dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMEDONMODEONBAND].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMEDONMODEONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTQSLCONFIRMEDONMODEONBAND, dataGridViewCluster.Columns[Resources.TXTQSLCONFIRMEDONMODEONBAND].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTEQSLCONFIRMEDONMODEONBAND });
-                        dgvCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODEONBAND].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODEONBAND].HeaderText = Resources.TXTEQSLCONFIRMEDONMODEONBANDHeader;
-                        dgvCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODEONBAND].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODEONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTEQSLCONFIRMEDONMODEONBAND, dgvCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODEONBAND].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTEQSLCONFIRMEDONMODEONBAND });
+                        dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODEONBAND].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODEONBAND].HeaderText = Resources.TXTEQSLCONFIRMEDONMODEONBANDHeader;
+                        dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODEONBAND].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODEONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTEQSLCONFIRMEDONMODEONBAND, dataGridViewCluster.Columns[Resources.TXTEQSLCONFIRMEDONMODEONBAND].Width);
 
-                        dgvCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTLOTWCONFIRMEDONMODEONBAND });
-                        dgvCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODEONBAND].Visible = cbShowDetails.Checked;
-                        dgvCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODEONBAND].HeaderText = Resources.TXTLOTWCONFIRMEDONMODEONBANDHeader;
-                        dgvCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODEONBAND].DisplayIndex = i++;
-                        dgvCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODEONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTLOTWCONFIRMEDONMODEONBAND, dgvCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODEONBAND].Width);
+                        dataGridViewCluster.Columns.Add(new DataGridViewCheckBoxColumn { Name = Resources.TXTLOTWCONFIRMEDONMODEONBAND });
+                        dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODEONBAND].Visible = cbShowDetails.Checked;
+                        dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODEONBAND].HeaderText = Resources.TXTLOTWCONFIRMEDONMODEONBANDHeader;
+                        dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODEONBAND].DisplayIndex = i++;
+                        dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODEONBAND].Width = Storage.TheUserConfiguration.ClusterConfig.GetWidth(Resources.TXTLOTWCONFIRMEDONMODEONBAND, dataGridViewCluster.Columns[Resources.TXTLOTWCONFIRMEDONMODEONBAND].Width);
                     }
 
                     foreach (ClusterItem clusterItem in clusterItems)
                     {
                         // The row Tag holds the ClusterItem. The selection restore below reads it
                         // and expects every row to have one.
-                        int index = dgvCluster.Rows.Add();
-                        dgvCluster.Rows[index].Tag = clusterItem;
+                        int index = dataGridViewCluster.Rows.Add();
+                        dataGridViewCluster.Rows[index].Tag = clusterItem;
 
-                        dgvCluster.Rows[index].Cells[Resources.TXTImport].Value = clusterItem.Time;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTImport].Value = clusterItem.Time;
                         // A Ranking of -1 or less leaves the QTE cell null. The QTE highlight loop
                         // checks for null before parsing.
                         if (clusterItem.Ranking > -1)
                         {
-                            dgvCluster.Rows[index].Cells[Resources.TXTQTE].Value = clusterItem.Ranking;
+                            dataGridViewCluster.Rows[index].Cells[Resources.TXTQTE].Value = clusterItem.Ranking;
                         }
-                        dgvCluster.Rows[index].Cells[Resources.TXTCallsign].Value = clusterItem.Callsign;
-                        dgvCluster.Rows[index].Cells[Resources.TXTCL_COUNTRY].Value = clusterItem.Country;
-                        dgvCluster.Rows[index].Cells[Resources.TXTCL_DXCC].Value = clusterItem.Dxcc;
-                        dgvCluster.Rows[index].Cells[Resources.TXTFrequency].Value = clusterItem.Frequency;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTCallsign].Value = clusterItem.Callsign;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTCL_COUNTRY].Value = clusterItem.Country;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTCL_DXCC].Value = clusterItem.Dxcc;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTFrequency].Value = clusterItem.Frequency;
 
-                        dgvCluster.Rows[index].Cells[Resources.TXTCL_NOTE].Value = clusterItem.Note;
-                        dgvCluster.Rows[index].Cells[Resources.TXTUser].Value = clusterItem.Reporter;
-                        dgvCluster.Rows[index].Cells[Resources.TXTCL_BAND].Value = clusterItem.Band;
-                        dgvCluster.Rows[index].Cells[Resources.TXTcmbEmission].Value = clusterItem.EmissionType.ToString();
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTCL_NOTE].Value = clusterItem.Note;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTUser].Value = clusterItem.Reporter;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTCL_BAND].Value = clusterItem.Band;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTcmbEmission].Value = clusterItem.EmissionType.ToString();
 
-                        dgvCluster.Rows[index].Cells[Resources.TXTDXCCISWORKED].Value = clusterItem.CountryWorked;
-                        dgvCluster.Rows[index].Cells[Resources.TXTSTATIONWORKED].Value = clusterItem.StationWorked;
-                        dgvCluster.Rows[index].Cells[Resources.TXTCALLSIGNLOCATION].Value = clusterItem.CallsignLocator;
-                        dgvCluster.Rows[index].Cells[Resources.TXTCONTINENT].Value = clusterItem.Continent;
-                        dgvCluster.Rows[index].Cells[Resources.TXTHighlighted].Value = clusterItem.Highlighted;
-                        dgvCluster.Rows[index].Cells[Resources.TXTLOCATOR].Value = clusterItem.Locator;
-                        dgvCluster.Rows[index].Cells[Resources.TXTRECEIVEDDATETIME].Value = clusterItem.ReceivedDateTime;
-                        dgvCluster.Rows[index].Cells[Resources.TXTREPORTERCONTINENT].Value = clusterItem.ReporterContinent;
-                        dgvCluster.Rows[index].Cells[Resources.TXTREPORTERLOCATOR].Value = clusterItem.Reporterlocator;
-                        dgvCluster.Rows[index].Cells[Resources.TXTDXCCBAND].Value = clusterItem.CountryBandWorked;
-                        dgvCluster.Rows[index].Cells[Resources.TxtNoteExt].Value = clusterItem.ExtendedNote;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTDXCCISWORKED].Value = clusterItem.CountryWorked;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTSTATIONWORKED].Value = clusterItem.StationWorked;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTCALLSIGNLOCATION].Value = clusterItem.CallsignLocator;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTCONTINENT].Value = clusterItem.Continent;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTHighlighted].Value = clusterItem.Highlighted;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTLOCATOR].Value = clusterItem.Locator;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTRECEIVEDDATETIME].Value = clusterItem.ReceivedDateTime;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTREPORTERCONTINENT].Value = clusterItem.ReporterContinent;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTREPORTERLOCATOR].Value = clusterItem.Reporterlocator;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTDXCCBAND].Value = clusterItem.CountryBandWorked;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TxtNoteExt].Value = clusterItem.ExtendedNote;
                         // The cell Tag carries the note list alongside the joined text.
-                        dgvCluster.Rows[index].Cells[Resources.TxtNoteExt].Tag = clusterItem.NoteList;
-                        dgvCluster.Rows[index].Cells[Resources.TXTcmbLOTW].Value = clusterItem.LotwUser;
-                        dgvCluster.Rows[index].Cells[Resources.TXTQSLCONFIRMED].Value = clusterItem.QslConfirmed;
-                        dgvCluster.Rows[index].Cells[Resources.TXTEQSLCONFIRMED].Value = clusterItem.EqslConfirmed;
-                        dgvCluster.Rows[index].Cells[Resources.TXTLOTWCONFIRMED].Value = clusterItem.LotwConfirmed;
-                        dgvCluster.Rows[index].Cells[Resources.TXTQSLONBAND].Value = clusterItem.QslConfirmedOnBand;
-                        dgvCluster.Rows[index].Cells[Resources.TXTEQSLONBAND].Value = clusterItem.EqslConfirmedOnBand;
-                        dgvCluster.Rows[index].Cells[Resources.TXTLOTWONBAND].Value = clusterItem.LotwConfirmedOnBand;
-                        dgvCluster.Rows[index].Cells[Resources.TXTNEWDXCCMODEONBAND].Value = clusterItem.CountryModeOnBandWorked;
-                        dgvCluster.Rows[index].Cells[Resources.TXTNEWDXCCMODE].Value = clusterItem.CountryModeWorked;
-                        dgvCluster.Rows[index].Cells[Resources.TXTQSLCONFIRMEDONMODEONBAND].Value = clusterItem.QslConfirmedModeOnBand;
-                        dgvCluster.Rows[index].Cells[Resources.TXTEQSLCONFIRMEDONMODEONBAND].Value = clusterItem.EqslConfirmedModeOnBand;
-                        dgvCluster.Rows[index].Cells[Resources.TXTLOTWCONFIRMEDONMODEONBAND].Value = clusterItem.LotwConfirmedModeOnBand;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TxtNoteExt].Tag = clusterItem.NoteList;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTcmbLOTW].Value = clusterItem.LotwUser;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTQSLCONFIRMED].Value = clusterItem.QslConfirmed;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTEQSLCONFIRMED].Value = clusterItem.EqslConfirmed;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTLOTWCONFIRMED].Value = clusterItem.LotwConfirmed;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTQSLONBAND].Value = clusterItem.QslConfirmedOnBand;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTEQSLONBAND].Value = clusterItem.EqslConfirmedOnBand;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTLOTWONBAND].Value = clusterItem.LotwConfirmedOnBand;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTNEWDXCCMODEONBAND].Value = clusterItem.CountryModeOnBandWorked;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTNEWDXCCMODE].Value = clusterItem.CountryModeWorked;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTQSLCONFIRMEDONMODEONBAND].Value = clusterItem.QslConfirmedModeOnBand;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTEQSLCONFIRMEDONMODEONBAND].Value = clusterItem.EqslConfirmedModeOnBand;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTLOTWCONFIRMEDONMODEONBAND].Value = clusterItem.LotwConfirmedModeOnBand;
 
-                        dgvCluster.Rows[index].Cells[Resources.TXTQSLCONFIRMEDONMODE].Value = clusterItem.QslConfirmedOnMode;
-                        dgvCluster.Rows[index].Cells[Resources.TXTEQSLCONFIRMEDONMODE].Value = clusterItem.EqslConfirmedOnMode;
-                        dgvCluster.Rows[index].Cells[Resources.TXTLOTWCONFIRMEDONMODE].Value = clusterItem.LotwConfirmedOnMode;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTQSLCONFIRMEDONMODE].Value = clusterItem.QslConfirmedOnMode;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTEQSLCONFIRMEDONMODE].Value = clusterItem.EqslConfirmedOnMode;
+                        dataGridViewCluster.Rows[index].Cells[Resources.TXTLOTWCONFIRMEDONMODE].Value = clusterItem.LotwConfirmedOnMode;
 
                         // Short and long path bearings in one cell. For example, 45 and 225 give
                         // "45°/225°".
-                        dgvCluster.Rows[index].Cells[Resources.TxtDirection].Value = clusterItem.BearingShortPath.ToString() + "°/" + clusterItem.BearingLongPath.ToString() + "°";
+                        dataGridViewCluster.Rows[index].Cells[Resources.TxtDirection].Value = clusterItem.BearingShortPath.ToString() + "°/" + clusterItem.BearingLongPath.ToString() + "°";
 
                     }
 
                     // The selection is cleared first so that at most the spot with the saved
                     // ReceivedDateTime ends up selected. The loop stops at the first match.
-                    dgvCluster.ClearSelection();
+                    dataGridViewCluster.ClearSelection();
 
-                    foreach (DataGridViewRow row in dgvCluster.Rows)
+                    foreach (DataGridViewRow row in dataGridViewCluster.Rows)
                     {
                         if (row.Tag.GetType() == typeof(ClusterItem))
                         {
@@ -584,7 +584,7 @@ namespace ClusterViewControl
 
                     int stationsHighlighted = 0;
 
-                    foreach (DataGridViewRow row in dgvCluster.Rows)
+                    foreach (DataGridViewRow row in dataGridViewCluster.Rows)
                     {
                         try
                         {
@@ -667,7 +667,7 @@ namespace ClusterViewControl
                     // uncoloured.
                     int spotCountHighlight = -1;
 
-                    foreach (DataGridViewRow row in dgvCluster.Rows)
+                    foreach (DataGridViewRow row in dataGridViewCluster.Rows)
                     {
                         try
                         {
@@ -689,7 +689,7 @@ namespace ClusterViewControl
                             // BandExtended uses LoTW, and Qsls uses LoTW or QSL. Within each mode,
                             // the subscriber option switches the emission colour between the
                             // mode-on-band flag and the mode flag.
-                            if (WorkedDisplayMode == ClusterVisualization.Standard)
+                            if (WorkedDisplayMode == ClusterVisualization.Country)
                             {
                                 // bool.Parse throws on a null or non-boolean value. The per-row
                                 // catch logs it and leaves the rest of this row uncoloured.
@@ -742,7 +742,7 @@ namespace ClusterViewControl
                                 }
                             }
 
-                            if (WorkedDisplayMode == ClusterVisualization.StandardExtended)
+                            if (WorkedDisplayMode == ClusterVisualization.QSL)
                             {
                                 if (bool.Parse(row.Cells[Resources.TXTQSLCONFIRMED].Value.ToString()))
                                 {
@@ -793,7 +793,7 @@ namespace ClusterViewControl
                                 }
                             }
 
-                            if (WorkedDisplayMode == ClusterVisualization.Band)
+                            if (WorkedDisplayMode == ClusterVisualization.EQSL)
                             {
                                 if (bool.Parse(row.Cells[Resources.TXTEQSLCONFIRMED].Value.ToString()))
                                 {
@@ -844,7 +844,7 @@ namespace ClusterViewControl
                                 }
                             }
 
-                            if (WorkedDisplayMode == ClusterVisualization.BandExtended)
+                            if (WorkedDisplayMode == ClusterVisualization.LOTW)
                             {
                                 if (bool.Parse(row.Cells[Resources.TXTLOTWCONFIRMED].Value.ToString()))
                                 {
@@ -895,7 +895,7 @@ namespace ClusterViewControl
                                 }
                             }
 
-                            if (WorkedDisplayMode == ClusterVisualization.Qsls)
+                            if (WorkedDisplayMode == ClusterVisualization.LOTW_QSL)
                             {
                                 if (bool.Parse(row.Cells[Resources.TXTLOTWCONFIRMED].Value.ToString()) ||
                                     bool.Parse(row.Cells[Resources.TXTQSLCONFIRMED].Value.ToString()))
@@ -997,7 +997,7 @@ namespace ClusterViewControl
                     {
                         // Restores the previous scroll position. If there are now fewer rows or
                         // columns, the exception is swallowed and the grid stays where it is.
-                        dgvCluster.FirstDisplayedCell = dgvCluster.Rows[oldFirstDisplayedRow].Cells[oldFirstDisplayedColumn];
+                        dataGridViewCluster.FirstDisplayedCell = dataGridViewCluster.Rows[oldFirstDisplayedRow].Cells[oldFirstDisplayedColumn];
                     }
                     catch
                     {
@@ -1018,7 +1018,7 @@ namespace ClusterViewControl
             }
             finally
             {
-                dgvCluster.ResumeLayout();
+                dataGridViewCluster.ResumeLayout();
                 IsRefreshingView = false;
             }
         }
