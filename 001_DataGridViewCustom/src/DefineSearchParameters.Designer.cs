@@ -162,7 +162,7 @@ namespace DataGridViewCustom
                                 break;
                             }
 
-                        case ItemType.DateTimeType:
+                        case ItemType.Date:
                             {
                                 YesNoValue.Visible = false;
                                 BeginDate.Visible = true;
@@ -172,8 +172,8 @@ namespace DataGridViewCustom
                                 break;
                             }
 
-                        case ItemType.NumberType:
-                        case ItemType.PrimaryKeyType:
+                        case ItemType.Integer:
+                        case ItemType.Decimal:
                             {
                                 YesNoValue.Visible = false;
                                 BeginDate.Visible = false;
@@ -193,7 +193,7 @@ namespace DataGridViewCustom
                                 break;
                             }
 
-                        case ItemType.TimeSpanType:
+                        case ItemType.Time:
                             {
                                 YesNoValue.Visible = false;
                                 BeginDate.Visible = false;
@@ -257,7 +257,7 @@ namespace DataGridViewCustom
                                 break;
                             }
 
-                        case ItemType.DateTimeType:
+                        case ItemType.Date:
                             {
                                 parameter.ParamName = viewConfiguration.ColumnId;
                                 parameter.TableColumn = viewConfiguration.ColumnId;
@@ -267,7 +267,7 @@ namespace DataGridViewCustom
                                 break;
                             }
 
-                        case ItemType.NumberType:
+                        case ItemType.Integer:
                             {
                                 parameter.ParamName = viewConfiguration.ColumnId;
                                 parameter.TableColumn = viewConfiguration.ColumnId;
@@ -277,7 +277,7 @@ namespace DataGridViewCustom
                                 break;
                             }
 
-                        case ItemType.PrimaryKeyType:
+                        case ItemType.Decimal:
                             {
                                 parameter.ParamName = viewConfiguration.ColumnId;
                                 parameter.TableColumn = viewConfiguration.ColumnId;
@@ -297,7 +297,7 @@ namespace DataGridViewCustom
                                 break;
                             }
 
-                        case ItemType.TimeSpanType:
+                        case ItemType.Time:
                             {
                                 parameter.ParamName = viewConfiguration.ColumnId;
                                 parameter.TableColumn = viewConfiguration.ColumnId;

@@ -531,7 +531,7 @@ namespace DataGridViewCustom
                             return;
                         break;
                 }
-                // Column types with no case above (such as DropDown) leave param empty, so nothing
+                // Column types with no case above (such as Boolean) leave param empty, so nothing
                 // is sent to the database.
                 if (param.Count == 0)
                     return;
@@ -576,7 +576,7 @@ namespace DataGridViewCustom
                         else
                             dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = param[viewConfig.ColumnId].ToString();
                         break;
-                    case ItemType.DropDown:
+                    case ItemType.Undefined:
                         dataGridViewMain.Rows[e.RowIndex].Cells[e.ColumnIndex].Value = param[viewConfig.ColumnId].ToString();
                         break;
 
@@ -1178,7 +1178,7 @@ namespace DataGridViewCustom
                             // contexMenuStrip_ItemClicked reads the id from this Tag, and the item
                             // Name becomes the action string.
                             tsHrd.Tag = (QSO)qso.Clone();
-                            tsHrd.Name = QsoAction.SendToLogbook.ToString();
+                            tsHrd.Name = Constants.cjj;
                             contextMenuStrip.Items.Add(tsHrd);
                             contextMenuStrip.Show(dataGridViewMain, cords);
                         }
@@ -1187,7 +1187,7 @@ namespace DataGridViewCustom
                             ToolStripMenuItem tsClub = new ToolStripMenuItem();
                             tsClub.Text = StringResources.ResourceNameLookup(-890298349) + qso.Call + StringResources.ResourceNameLookup(-890298357);
                             tsClub.Tag = (QSO)qso.Clone();
-                            tsClub.Name = QsoAction.SendToClublog.ToString();
+                            tsClub.Name = Constants.cjl;
                             contextMenuStrip.Items.Add(tsClub);
                             contextMenuStrip.Show(dataGridViewMain, cords);
                         }
@@ -1196,7 +1196,7 @@ namespace DataGridViewCustom
                             ToolStripMenuItem tsHamQth = new ToolStripMenuItem();
                             tsHamQth.Text = StringResources.ResourceNameLookup(-890298303) + qso.Call + StringResources.ResourceNameLookup(-890298357);
                             tsHamQth.Tag = (QSO)qso.Clone();
-                            tsHamQth.Name = QsoAction.SendToHamqth.ToString();
+                            tsHamQth.Name = Constants.cjn;
                             contextMenuStrip.Items.Add(tsHamQth);
                             contextMenuStrip.Show(dataGridViewMain, cords);
                         }
@@ -1205,7 +1205,7 @@ namespace DataGridViewCustom
                             ToolStripMenuItem tsQrzCom = new ToolStripMenuItem();
                             tsQrzCom.Text = StringResources.ResourceNameLookup(-890298266) + qso.Call + StringResources.ResourceNameLookup(-890298357);
                             tsQrzCom.Tag = (QSO)qso.Clone();
-                            tsQrzCom.Name = QsoAction.SendToQrzCom.ToString();
+                            tsQrzCom.Name = Constants.cjm;
                             contextMenuStrip.Items.Add(tsQrzCom);
                             contextMenuStrip.Show(dataGridViewMain, cords);
                         }
@@ -1223,7 +1223,7 @@ namespace DataGridViewCustom
                             ToolStripMenuItem tsLookup = new ToolStripMenuItem();
                             tsLookup.Text = "Lookup: " + qso.Call;
                             tsLookup.Tag = (QSO)qso.Clone();
-                            tsLookup.Name = QsoAction.Lookup.ToString();
+                            tsLookup.Name = Constants.cjo;
                             contextMenuStrip.Items.Add(tsLookup);
                             contextMenuStrip.Show(dataGridViewMain, cords);
                         }
