@@ -79,4 +79,15 @@ internal sealed class ImageResources {
         object obj = GetResourceManager().GetObject("dje_KQ9BRSDN3FNG77FBDS46SU23HQAAE2T4T7FSWDKPL287WPMFSDZA_ejd", resourceCulture);
         return ((global::System.Drawing.Bitmap)(obj));
     }
+
+    private static global::System.Drawing.Bitmap blank;
+
+    // The art of these is missing: each is the blank placeholder.
+    internal static global::System.Drawing.Bitmap Eraser {
+        get { return blank ?? (blank = new global::System.Drawing.Bitmap(16, 16)); }
+    }
+
+    internal static global::System.Drawing.Bitmap PlusBar {
+        get { return Eraser; }
+    }
 }
