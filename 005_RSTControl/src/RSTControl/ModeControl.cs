@@ -178,7 +178,7 @@ namespace RSTControl
                                 SetMode("FM");
                                 break;
                             case BandPlanModulationTypeEnum.AM:
-                                SetMode("FM");
+                                SetMode("AM");
                                 break;
                             // Any modulation without a case of its own selects FM.
                             default:

@@ -66,11 +66,11 @@ namespace ClusterViewControl
         private CheckBox cbActualSearch = new CheckBox { Text = "Current mode", AutoSize = true };
         private CheckBox cbActualBand = new CheckBox { Text = "Current band", AutoSize = true };
         private ComboBox cmbBand = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 70 };
-        private CheckBox cbFilterSentByMe = new CheckBox { Text = "Sent by me", AutoSize = true };
-        private CheckBox cbFilterReceivedByMe = new CheckBox { Text = "Received by me", AutoSize = true };
-        private CheckBox cbFilterUnworked = new CheckBox { Text = "Unworked", AutoSize = true };
-        private CheckBox cbFilterNoSubscriber = new CheckBox { Text = "No subscriber", AutoSize = true };
-        private CheckBox cbFilterContinent = new CheckBox { Text = "My continent", AutoSize = true };
+        private CheckBox cbFilterSentByMe = new CheckBox { Text = "Hide worked", AutoSize = true };
+        private CheckBox cbFilterReceivedByMe = new CheckBox { Text = "Keep new mode", AutoSize = true };
+        private CheckBox cbFilterUnworked = new CheckBox { Text = "Keep new band", AutoSize = true };
+        private CheckBox cbFilterNoSubscriber = new CheckBox { Text = "Mode on band", AutoSize = true };
+        private CheckBox cbFilterContinent = new CheckBox { Text = "LoTW users", AutoSize = true };
         private CheckBox cbShowDetails = new CheckBox { Text = "Details", AutoSize = true };
         private TextBox tbBalise = new TextBox { Width = 80 };
         private TextBox tbComments = new TextBox { Width = 80 };
