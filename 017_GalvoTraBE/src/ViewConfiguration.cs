@@ -9,7 +9,7 @@ namespace GalvoTra.BE
     /// </summary>
     [Serializable]
     [DataContract(Namespace = "http//Log4OM/BE")]
-    public class ViewConfiguration : ICloneable
+    public class ViewConfiguration : ICloneable, IComparable
     {
         [DataMember]
         public string ColumnId { get; set; } = string.Empty;
@@ -40,6 +40,19 @@ namespace GalvoTra.BE
         object ICloneable.Clone()
         {
             return Clone();
+        }
+
+        /// <summary>
+        /// Columns sort by their place in the grid.
+        /// </summary>
+        public int CompareTo(object obj)
+        {
+            return Order.CompareTo(((ViewConfiguration)obj).Order);
+        }
+
+        public override string ToString()
+        {
+            return ColumnName;
         }
     }
 }
