@@ -11,6 +11,7 @@ using System.Xml.Serialization;
 using GalvoTra.BE;
 using GalvoTra.Shared;
 using GalvoTra.TCPServer;
+using GalvoTra.WinKeyer;
 using Messages;
 using Nito.Async.Sockets;
 using Xunit;
@@ -158,6 +159,45 @@ namespace Tests
             {
                 TCPEventManager.AddQsoEvent -= handler;
             }
+        }
+
+        /// <summary>Expands a macro in a new keyer window as its send paths do.</summary>
+        private static string PopulateBuffer(string macro, bool keyerOpen, string callsign = "dl1xyz", string report = "599")
+        {
+            WinKeyerUI window = new WinKeyerUI();
+            Type type = typeof(WinKeyerUI);
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            ((System.Windows.Forms.TextBox)type.GetField("TextBoxCallsign", flags).GetValue(window)).Text = callsign;
+            RSTUserControl.RSTUserControl sent = (RSTUserControl.RSTUserControl)type.GetField("uiRstTo", flags).GetValue(window);
+            sent.ResetList(new List<string> { "599", "579", "559" }, "CW");
+            sent.SetValue(report);
+            Storage.TheUserConfiguration.Station_callsign = "IK1ABC";
+            Storage.TheUserConfiguration.My_name = "Marco";
+            WinKeyerHardware.CWBuffer = string.Empty;
+            Storage.WinKeyerOpen = keyerOpen;
+            try
+            {
+                type.GetMethod("PopulateBuffer", flags).Invoke(window, new object[] { macro, true });
+                return WinKeyerHardware.CWBuffer;
+            }
+            finally
+            {
+                Storage.WinKeyerOpen = false;
+                window.Dispose();
+            }
+        }
+
+        [Fact]
+        public void WinKeyer_MacroPlaceholdersAreFilledAndUpperCased()
+        {
+            Assert.Equal("  CQ DL1XYZ DE IK1ABC OP MARCO UR 5NN 599",
+                PopulateBuffer("cq {#call#} de {##CALL##} op {##NAME##} ur {##CALLSIGNRST##} {##RST##}", true));
+        }
+
+        [Fact]
+        public void WinKeyer_NothingIsQueuedWhileTheKeyerIsClosed()
+        {
+            Assert.Equal(string.Empty, PopulateBuffer("cq {##CALL##}", false));
         }
     }
 }
