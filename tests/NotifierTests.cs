@@ -9,12 +9,18 @@ using Log4OmCommunicator.BE;
 using Log4OmCommunicator.BL;
 using Log4OmCommunicator.Common;
 using Log4OmCommunicator.Storage;
+using Log4OmCommunicator.TCPClient;
+using GalvoTra.BE;
+using GalvoTra.Shared;
+using GalvoTra.TCPServer;
+using ServerEvents = GalvoTra.TCPServer.TCPEventManager;
 using Xunit;
+using LogbookStorage = GalvoTra.Storage.Storage;
 
 namespace Tests
 {
     /// <summary>
-    /// The notifier's jobs. One class, because they share the static StorageFile.
+    /// The notifier's jobs, and its link with the logbook's TCP server.
     /// </summary>
     public class NotifierTests
     {
@@ -185,6 +191,67 @@ namespace Tests
                 {
                     FldigiManagement.Close();
                 }
+            }
+        }
+
+        [Fact]
+        public void Loopback_RigStatusReachesTheNotifier_AndItsQsoReachesTheLogbook()
+        {
+            var port = FreePort();
+            StorageFile.TheProgramConfig = new ProgramConfig();
+            LogbookStorage.TheBandPlan = new BandPlan { new BandPlanRange { Band = "20m", Start = 14.0m, End = 14.35m } };
+            var connected = new TaskCompletionSource<bool>();
+            var rigStatus = new TaskCompletionSource<bool>();
+            var qso = new TaskCompletionSource<QSO>();
+            TCPClientManager.TcpClientStatusHandler onStatus = state => { if (state.StartsWith("Connected")) connected.TrySetResult(true); };
+            StorageFile.RigInformationUpdatedHandler onRig = () => rigStatus.TrySetResult(true);
+            ServerEvents.AddQsoHandler onQso = q => qso.TrySetResult(q);
+            TCPClientManager.TcpClientStatusEvent += onStatus;
+            StorageFile.RigInformationUpdatedEvent += onRig;
+            ServerEvents.AddQsoEvent += onQso;
+            try
+            {
+                // Without a synchronization context the sockets raise their events on their own
+                // threads, not on the test runner's.
+                Task.Run(() =>
+                {
+                    TCPServer.RunServices(port);
+                    LogbookStorage.TCPRunning = true;
+                    TCPClientManager.Connect("127.0.0.1", port);
+                }).Wait();
+                Assert.True(connected.Task.Wait(5000));
+
+                var radio = new RadioInformation { VfoA = 14.074m, RxVfo = RadioInformation.VFO.VfoA, TxVfo = RadioInformation.VFO.VfoA, Mode = "USB", ModeForLog = "FT8" };
+                LogbookStorage.CATRunning = true;
+                // The server knows the client once its accept handler has run.
+                for (var i = 0; i < 50 && !rigStatus.Task.IsCompleted; i++)
+                {
+                    ServerEvents.UpdatedRigInformation(radio);
+                    rigStatus.Task.Wait(100);
+                }
+                Assert.True(rigStatus.Task.IsCompleted);
+                Assert.Equal(14.074m, StorageFile.Frequency);
+                Assert.Equal("20m", StorageFile.Band);
+                Assert.Equal("USB", StorageFile.Mode);
+                Assert.Equal("FT8", StorageFile.ModeForLog);
+                Assert.True(StorageFile.CatConnected);
+
+                var message = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = MessageActionCatalog.AddQso };
+                message.Items.Add(new TCPMessageItem("ADIF_STRING", "<EOH><call:4>AA1A <qso_date:8>20240315 <time_on:6>123456 <band:3>20m <mode:3>FT8 <freq:6>14.074 <eor>"));
+                message.Items.Add(new TCPMessageItem("SOURCE", "Test"));
+                TCPClientManager.SendMessage(message);
+                Assert.True(qso.Task.Wait(5000));
+                Assert.Equal("AA1A", qso.Task.Result.Call);
+            }
+            finally
+            {
+                TCPClientManager.TcpClientStatusEvent -= onStatus;
+                StorageFile.RigInformationUpdatedEvent -= onRig;
+                ServerEvents.AddQsoEvent -= onQso;
+                TCPClientManager.ForceClose();
+                TCPServer.StopServices();
+                LogbookStorage.TCPRunning = false;
+                LogbookStorage.CATRunning = false;
             }
         }
     }

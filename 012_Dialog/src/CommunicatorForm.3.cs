@@ -59,7 +59,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             // value tells the receiver where the ADIF came from: monitored file, FlDigi log,
             // contest data or forwarded text.
             TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = MessageActionCatalog.AddQso };
-            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", adifLog));
+            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", WithAdifHeader(adifLog)));
             txMessage.Items.Add(new TCPMessageItem("SOURCE", "TxAdifToOmnirig"));
             TCPClientManager.SendMessage(txMessage);
         }
@@ -150,7 +150,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             }
             LogWriter.Write("NewlyRead: " + adifLog, LogWriter.Log4OmLogLevel.Debug);
             TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = MessageActionCatalog.AddQso };
-            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", adifLog));
+            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", WithAdifHeader(adifLog)));
             txMessage.Items.Add(new TCPMessageItem("SOURCE", "TxAdifToFlDigi"));
             TCPClientManager.SendMessage(txMessage);
         }
@@ -170,7 +170,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             }
             LogWriter.Write("CabrilloMessage: " + adifString, LogWriter.Log4OmLogLevel.Debug);
             TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = MessageActionCatalog.AddQso };
-            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", adifString));
+            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", WithAdifHeader(adifString)));
             txMessage.Items.Add(new TCPMessageItem("SOURCE", "SendAdif"));
             TCPClientManager.SendMessage(txMessage);
         }
@@ -261,7 +261,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             //convert QSO object to ADIF string
             var adifWriteMsg = new AdifManagement().WriteToADIF(qso, true, AdifManagement.AdifVersion.Version2x);
             TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = MessageActionCatalog.AddQso };
-            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", adifWriteMsg));
+            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", WithAdifHeader(adifWriteMsg)));
             txMessage.Items.Add(new TCPMessageItem("SOURCE", "CqData"));
             TCPClientManager.SendMessage(txMessage);
         }
@@ -281,7 +281,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             }
             LogWriter.Write("CabrilloMessage: " + msg, LogWriter.Log4OmLogLevel.Debug);
             TCPMessage txMessage = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = MessageActionCatalog.AddQso };
-            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", msg));
+            txMessage.Items.Add(new TCPMessageItem("ADIF_STRING", WithAdifHeader(msg)));
             txMessage.Items.Add(new TCPMessageItem("SOURCE", "ForwardText"));
             TCPClientManager.SendMessage(txMessage);
         }

@@ -127,7 +127,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 var theTcpSend = new TCPMessage();
                 theTcpSend.MessageType = MessageTypeEnum.QsoMessage;
                 theTcpSend.MessageAction = MessageActionCatalog.AddQso;
-                theTcpSend.Items.Add(new TCPMessageItem("ADIF_STRING", theAdifString));
+                theTcpSend.Items.Add(new TCPMessageItem("ADIF_STRING", WithAdifHeader(theAdifString)));
                 theTcpSend.Items.Add(new TCPMessageItem("SOURCE", "FT8"));
                 TCPClientManager.SendMessage(theTcpSend);
             }
@@ -157,7 +157,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 // The logged notice goes out as RandomMessage, unlike the AddQso action used for
                 // added or modified contacts.
                 theTcpSend.MessageAction = MessageActionCatalog.RandomMessage;
-                theTcpSend.Items.Add(new TCPMessageItem("ADIF_STRING", theAdif2String));
+                theTcpSend.Items.Add(new TCPMessageItem("ADIF_STRING", WithAdifHeader(theAdif2String)));
                 theTcpSend.Items.Add(new TCPMessageItem("TransMode", "FT8"));
                 TCPClientManager.SendMessage(theTcpSend);
             }

@@ -145,6 +145,14 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
 
     #endregion
 
+    /// <summary>
+    /// The logbook imports ADIF text only with a header; a single record gets an empty one.
+    /// </summary>
+    private static string WithAdifHeader(string adif)
+    {
+        return adif.ToUpper().Contains("<EOH>") ? adif : "<EOH>" + adif;
+    }
+
     #region fldigi TX state worker
 
     /// <summary>

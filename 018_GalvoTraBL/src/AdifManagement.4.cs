@@ -14,6 +14,12 @@ namespace GalvoTra.BL
             try
             {
                 LogWriter.Write("AdifManagement: ImportAdif", LogWriter.Log4OmLogLevel.Info);
+                if (!adif.ToUpper().Contains("EOH"))
+                {
+                    LogWriter.Write("AdifManagement: e) Error importing ADIF. File don't have header", LogWriter.Log4OmLogLevel.Info);
+                    throw new Exception("Error importing ADIF file");
+                }
+
                 // normalize the adif file
                 var adifversion = "2";
                 if (adif.Contains("<adifver:"))
