@@ -30,7 +30,7 @@ namespace AwardControl
                 // even if the rebuild stops early. The counters other than the row total and
                 // workedCount are not raised in this method, so only GetBandCellStatus or
                 // DisplayData can change them.
-                dje_qV8JW7WT5Y7SKREX9G9SU65TNQS_ejd = 0;
+                totalCount = 0;
                 workedCount = 0;
                 confirmedCount = 0;
                 confirmedCount2 = 0;
@@ -138,7 +138,7 @@ namespace AwardControl
                    
                     // Countries that are not active are skipped unless the retired-countries
                     // checkbox is ticked. Countries not valid for DXCC are always skipped.
-                    if ((countryStatistics.TheCountry.Active == true || this.dje_qNU3GYY6APEFLYWKXKLP28D2WV8HNAXGBKWN8XTERW6QB9UACRZ9A_ejd.Checked))
+                    if ((countryStatistics.TheCountry.Active == true || this.toggleMenuItem.Checked))
                     {
                         if (countryStatistics.TheCountry.ValidForDxcc == true)
                         {
@@ -150,7 +150,7 @@ namespace AwardControl
                             // The total counts every eligible country, including those later
                             // hidden by the worked-only filter, so the summary reads as worked out
                             // of all available countries.
-                            this.dje_qV8JW7WT5Y7SKREX9G9SU65TNQS_ejd++;
+                            this.totalCount++;
 
                             // Each test only filters when its own mode is selected and worked-only
                             // is checked. In that case the row is kept only if the band is worked
@@ -217,7 +217,7 @@ namespace AwardControl
                                                 // reach the data behind a cell.
                                                 this.awardGrid.Rows[rowIndex].Cells[award.Band].Tag = theBand;
 
-                                                this.DisplayData(rowIndex, theLog, columnData);
+                                                this._dataGridViewLogQsoList_AutoAddQsoToGridView(rowIndex, theLog, columnData);
                                             }
                                             if (modeComboBox.Text == Resources.CwCap && theBand.WorkedStatus.Cw.Worked)
                                             {
@@ -230,7 +230,7 @@ namespace AwardControl
                                                 this.awardGrid.Rows[rowIndex].Cells[award.Band].Style.BackColor = backColor;
                                                 this.awardGrid.Rows[rowIndex].Cells[award.Band].Style.ForeColor = foreColor;
                                                 this.awardGrid.Rows[rowIndex].Cells[award.Band].Tag = theBand;
-                                                this.DisplayData(rowIndex, theLog, columnData);
+                                                this._dataGridViewLogQsoList_AutoAddQsoToGridView(rowIndex, theLog, columnData);
                                             }
 
                                             if (modeComboBox.Text == Resources.Phone && theBand.WorkedStatus.Phone.Worked)
@@ -244,7 +244,7 @@ namespace AwardControl
                                                 this.awardGrid.Rows[rowIndex].Cells[award.Band].Style.BackColor = backColor;
                                                 this.awardGrid.Rows[rowIndex].Cells[award.Band].Style.ForeColor = foreColor;
                                                 this.awardGrid.Rows[rowIndex].Cells[award.Band].Tag = theBand;
-                                                this.DisplayData(rowIndex, theLog, columnData);
+                                                this._dataGridViewLogQsoList_AutoAddQsoToGridView(rowIndex, theLog, columnData);
                                             }
 
                                             if (modeComboBox.Text == Resources.Digital && theBand.WorkedStatus.Digital.Worked)
@@ -258,7 +258,7 @@ namespace AwardControl
                                                 this.awardGrid.Rows[rowIndex].Cells[award.Band].Style.BackColor = backColor;
                                                 this.awardGrid.Rows[rowIndex].Cells[award.Band].Style.ForeColor = foreColor;
                                                 this.awardGrid.Rows[rowIndex].Cells[award.Band].Tag = theBand;
-                                                this.DisplayData(rowIndex, theLog, columnData);
+                                                this._dataGridViewLogQsoList_AutoAddQsoToGridView(rowIndex, theLog, columnData);
                                             
                                             }
 
@@ -282,12 +282,12 @@ namespace AwardControl
                 // Each summary reads as a count "out of" a total. Apart from the first line, the
                 // total is always workedCount, the number of rows whose band was worked in the
                 // selected mode.
-                this.summaryLabel.Text = this.workedCount.ToString() + Resources.OutOf + this.dje_qV8JW7WT5Y7SKREX9G9SU65TNQS_ejd.ToString();
+                this.summaryLabel.Text = this.workedCount.ToString() + Resources.OutOf + this.totalCount.ToString();
                 this.confirmedLabel2.Text = this.confirmedCount.ToString() + Resources.OutOf + this.workedCount.ToString();
                 this.confirmedLabel.Text = this.confirmedCount2.ToString() + Resources.OutOf + this.workedCount.ToString();
-                this.dje_qH9TSNUY5SWE5WH93CAGG367M7A_ejd.Text = this.bandCount.ToString() + Resources.OutOf + this.workedCount.ToString();
+                this.neededLabel2.Text = this.bandCount.ToString() + Resources.OutOf + this.workedCount.ToString();
                 this.pendingLabel.Text = this.pendingCount2.ToString() + Resources.OutOf + this.workedCount.ToString();
-                this.dje_qL2PUNNCTCUPG2YWMXYLYJ2EZJRPD6ST7JE5MAWQD4KUN4RSJ53FQ_ejd.Text = this.pendingCount.ToString() + Resources.OutOf + this.workedCount.ToString();
+                this.workedLabel.Text = this.pendingCount.ToString() + Resources.OutOf + this.workedCount.ToString();
                 this.neededLabel.Text = this.modeCount.ToString() + Resources.OutOf + this.workedCount.ToString();
             }
         }

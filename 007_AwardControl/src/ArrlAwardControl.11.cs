@@ -23,7 +23,7 @@ namespace AwardControl
       {
          try
          {      
-            CellColIdx = 0;
+            totalCount = 0;
             bandCount = 0;
             modeCount = 0;
             confirmedCount2 = 0;
@@ -32,7 +32,7 @@ namespace AwardControl
             pendingCount = 0;
             workedCount = 0;
             totalPoints = 0;
-            creditGrantedCount = 0;
+            neededCount = 0;
             selectedIndexCache = 0;
             maxSubmissions = 0;
 
@@ -131,7 +131,7 @@ namespace AwardControl
             {
                // Non-active countries are skipped unless ShowNonActive is ticked; countries not
                // valid for DXCC are always skipped.
-               if (!s.TheCountry.Active && !ShowNonActive.Checked)
+               if (!s.TheCountry.Active && !toggleMenuItem.Checked)
                   continue;
 
                if (!s.TheCountry.ValidForDxcc)
@@ -158,14 +158,14 @@ namespace AwardControl
                selectedIndexCache = 0;
                foreach(string b in CurrentBandList)
                {
-                  CellColIdx++;
+                  totalCount++;
 
                   Color BandForeColor = Color.Black;
                   Color BandBackColor = Color.White;
                   string ConfirmStatus = string.Empty;
                   GalvoTra.BE.Band bs = s.TheBands.GetBand(b);
 
-                  // Unworked bands keep the default cell look and count only toward CellColIdx.
+                  // Unworked bands keep the default cell look and count only toward totalCount.
                   if (bs.Worked)
                   {
                      workedCount++;
@@ -180,13 +180,13 @@ namespace AwardControl
                      this.awardGrid.Rows[newRowIdx].Cells[b].Style.ForeColor = BandForeColor;
                      this.awardGrid.Rows[newRowIdx].Cells[b].Tag = bs;
 
-                     UpdateConfirmationColumns(newRowIdx, Confirmation, ConfirmStatus);
+                     _dataGridViewLogQsoList_AutoAddQsoToGridView(newRowIdx, Confirmation, ConfirmStatus);
 
                      // "W" is credit granted and is the only status that earns a point.
                      if (ConfirmStatus == "W")
                      {
                         totalPoints++;
-                        creditGrantedCount++;
+                        neededCount++;
                         pendingCount++;
                         continue;
                      }
@@ -248,18 +248,18 @@ namespace AwardControl
          finally
          {
             awardGrid.ResumeLayout();
-            // CellColIdx grows once per band cell of every shown row, worked or not, so this is
+            // totalCount grows once per band cell of every shown row, worked or not, so this is
             // worked cells of all cells shown.
-            summaryLabel.Text       = workedCount.ToString()     + " of " + CellColIdx.ToString();
+            summaryLabel.Text       = workedCount.ToString()     + " of " + totalCount.ToString();
             confirmedLabel2.Text    = confirmedCount.ToString()  + " of " + workedCount.ToString();
             confirmedLabel.Text     = confirmedCount2.ToString() + " of " + workedCount.ToString();
-            digitalLabel.Text       = bandCount.ToString()       + " of " + workedCount.ToString();
+            neededLabel2.Text       = bandCount.ToString()       + " of " + workedCount.ToString();
             pendingLabel.Text       = pendingCount2.ToString()   + " of " + workedCount.ToString();
-            creditGrantedLabel.Text = pendingCount.ToString()    + " of " + workedCount.ToString();
+            workedLabel.Text = pendingCount.ToString()    + " of " + workedCount.ToString();
             neededLabel.Text        = modeCount.ToString()       + " of " + workedCount.ToString();
             // Granted of granted plus every other non-empty status, of all band cells looked at.
             // Example: 4 granted, 6 other and 50 cells gives "4 of 10 of 50".
-            awardStatusLabel.Text   = creditGrantedCount.ToString() + " of " + (creditGrantedCount + maxSubmissions).ToString() + " of " + CellColIdx.ToString();
+            awardStatusLabel.Text   = neededCount.ToString() + " of " + (neededCount + maxSubmissions).ToString() + " of " + totalCount.ToString();
          }
       }
 
@@ -321,13 +321,13 @@ namespace AwardControl
          {
             switch(ConfStatus)
             {
-               case ReceivedStatusEnum.LotwRcvd:
+               case ReceivedStatusEnum.Verified:
                   CellBack = Color.Lime;
                   StatusStr = "T";
                   if(CheckCounties)
                      confirmedCount++;
                   break;
-               case ReceivedStatusEnum.QslRcvd:
+               case ReceivedStatusEnum.Confirmed:
                   CellBack = Color.Gold;
                   StatusStr = "Q";
                   if(CheckCounties)
@@ -340,7 +340,7 @@ namespace AwardControl
                         Confirmation = (QSO)q.Clone();
                   }
                   break;
-               case ReceivedStatusEnum.DigitalConfirmationReceived:
+               case ReceivedStatusEnum.Submitted:
                   CellBack = Color.Violet;
                   CellFore  = Color.Black;
                   StatusStr = "D";
@@ -348,8 +348,7 @@ namespace AwardControl
                      bandCount++;            
                   break;
                // Both sent states share one look and one "S" code.
-               case ReceivedStatusEnum.QslSent:
-               case ReceivedStatusEnum.LotwSent:
+               case ReceivedStatusEnum.Requested:
                   CellBack = Color.Gray;
                   CellFore = Color.White;
                   StatusStr = "S";

@@ -21,7 +21,7 @@ namespace AwardControl
                 awardGrid.SuspendLayout();
                 if (DatabaseManagement.CurrentDatabase != null)
                 {
-                    _log = new Log();
+                    log = new Log();
 
                     try
                     {
@@ -55,9 +55,9 @@ namespace AwardControl
                             queryParameters.AddDigitalSearch(Storage.TheModeList);
                         }
 
-                        // If building the query or loading the log throws, _log keeps the empty
+                        // If building the query or loading the log throws, log keeps the empty
                         // log created above. The rows loop then finds nothing instead of failing.
-                        _log = DatabaseManagement.CurrentDatabase.GetLog(queryParameters);
+                        log = DatabaseManagement.CurrentDatabase.GetLog(queryParameters);
                     }
                     catch (Exception ex)
                     {
@@ -79,7 +79,7 @@ namespace AwardControl
                             // confirmation received or requested that already has an ARRL credit
                             // granted. The later passes run only while nothing has been found, so
                             // each one is a lower tier of preference.
-                            foreach (QSO qso in _log)
+                            foreach (QSO qso in log)
                             {
                                 // Contacts are matched to a row by country number only. The first
                                 // matching contact in log order wins within each tier.
@@ -87,7 +87,7 @@ namespace AwardControl
                                 {
                                     if ((qso.LotwQslRcvd == UiLabelKeys.Yes) || (qso.LotwQslRcvd == UiLabelKeys.Requested))
                                     {
-                                        if (qso.GetCreditGranted(AwardSponsorEnum.Arrl, Storage.AwardsList).Count > 0)
+                                        if (qso.GetCreditGranted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0)
                                         {
                                             row.Cells["ColumnCall"].Value = qso.Call;
                                             row.Cells[dataGridViewTextBoxColumnCallUs.Index].Value = qso.ShortLogInformation();
@@ -110,13 +110,13 @@ namespace AwardControl
                             {
                                 // Second choice is an electronically confirmed or requested
                                 // contact that has an ARRL credit submitted but not yet granted.
-                                foreach (QSO qso in _log)
+                                foreach (QSO qso in log)
                                 {
                                     if (qso.Dxcc == statistic.TheCountry.Dxcc)
                                     {
                                         if ((qso.LotwQslRcvd == UiLabelKeys.Yes) || (qso.LotwQslRcvd == UiLabelKeys.Requested))
                                         {
-                                            if (qso.GetCreditSubmitted(AwardSponsorEnum.Arrl, Storage.AwardsList).Count > 0)
+                                            if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0)
                                             {
                                                 row.Cells["ColumnCall"].Value      = qso.Call;
                                                 row.Cells[dataGridViewTextBoxColumnCallUs.Index].Value = qso.ShortLogInformation();
@@ -140,11 +140,11 @@ namespace AwardControl
                             {
                                 // Third choice is any contact for the country with an ARRL credit
                                 // submitted, whatever its confirmation state.
-                                foreach (QSO qso in _log)
+                                foreach (QSO qso in log)
                                 {
                                     if (qso.Dxcc == statistic.TheCountry.Dxcc)
                                     {
-                                        if (qso.GetCreditSubmitted(AwardSponsorEnum.Arrl, Storage.AwardsList).Count > 0)
+                                        if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0)
                                         {
                                             row.Cells["ColumnCall"].Value      = qso.Call;
                                             row.Cells[dataGridViewTextBoxColumnCallUs.Index].Value = qso.ShortLogInformation();
@@ -167,7 +167,7 @@ namespace AwardControl
                             {
                                 // Fourth choice is any electronically confirmed or requested
                                 // contact for the country, with no credit on record.
-                                foreach (QSO qso in _log)
+                                foreach (QSO qso in log)
                                 {
                                     if (qso.Dxcc == statistic.TheCountry.Dxcc)
                                     {
@@ -195,7 +195,7 @@ namespace AwardControl
                                 // Fifth choice is a contact with a received paper card. The
                                 // electronic check box is cleared because this tier is reached
                                 // without an electronic confirmation.
-                                foreach (QSO qso in _log)
+                                foreach (QSO qso in log)
                                 {
                                     if (qso.Dxcc == statistic.TheCountry.Dxcc)
                                     {
@@ -219,7 +219,7 @@ namespace AwardControl
                                 // Last choice is a contact whose paper card is only requested.
                                 // Because this is the final tier, the found flag is not read after
                                 // it.
-                                foreach (QSO qso in _log)
+                                foreach (QSO qso in log)
                                 {
                                     if (qso.Dxcc == statistic.TheCountry.Dxcc)
                                     {
@@ -320,7 +320,7 @@ namespace AwardControl
                 // or digital earn no mode credit.
                 switch (new Mode(qso.Mode).ModeType)
                 {
-                    case BandPlanEmissionTypeEnum.Phone:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         if (!qso.GetCreditSubmitted(UiLabelKeys.LabelArrlMixedMode))
                         {
                             qso.SetCreditSubmitted(UiLabelKeys.LabelArrlMixedMode);
@@ -329,7 +329,7 @@ namespace AwardControl
                         }
 
                         break;
-                    case BandPlanEmissionTypeEnum.Cw:
+                    case BandPlanEmissionTypeEnum.CW:
                         if (!qso.GetCreditSubmitted(UiLabelKeys.LabelArrlCw))
                         {
                             qso.SetCreditSubmitted(UiLabelKeys.LabelArrlCw);
@@ -338,7 +338,7 @@ namespace AwardControl
                         }
 
                         break;
-                    case BandPlanEmissionTypeEnum.Digital:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         if (!qso.GetCreditSubmitted(UiLabelKeys.LabelArrlDigital))
                         {
                             qso.SetCreditSubmitted(UiLabelKeys.LabelArrlDigital);
@@ -392,7 +392,7 @@ namespace AwardControl
                 // credit submitted under a different type stays.
                 switch (new Mode(qso.Mode).ModeType)
                 {
-                    case BandPlanEmissionTypeEnum.Phone:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         if (qso.GetCreditSubmitted(UiLabelKeys.LabelArrlMixedMode))
                         {
                             qso.RemoveCreditSubmitted(UiLabelKeys.LabelArrlMixedMode);
@@ -401,7 +401,7 @@ namespace AwardControl
                         }
 
                         break;
-                    case BandPlanEmissionTypeEnum.Cw:
+                    case BandPlanEmissionTypeEnum.CW:
                         if (qso.GetCreditSubmitted(UiLabelKeys.LabelArrlCw))
                         {
                             qso.RemoveCreditSubmitted(UiLabelKeys.LabelArrlCw);
@@ -410,7 +410,7 @@ namespace AwardControl
                         }
 
                         break;
-                    case BandPlanEmissionTypeEnum.Digital:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         if (qso.GetCreditSubmitted(UiLabelKeys.LabelArrlDigital))
                         {
                             qso.RemoveCreditSubmitted(UiLabelKeys.LabelArrlDigital);
@@ -462,7 +462,7 @@ namespace AwardControl
                 {
                     // Only credits already marked submitted are granted, so a contact that was
                     // never submitted gains nothing.
-                    foreach (string awardCode in qso.GetCreditSubmitted(AwardSponsorEnum.Arrl, Storage.AwardsList))
+                    foreach (string awardCode in qso.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList))
                     {
                         qso.SetCreditGranted(awardCode);
                         qso.Dirty  = true;

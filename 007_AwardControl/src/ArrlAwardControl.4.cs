@@ -11,11 +11,6 @@ namespace AwardControl
 {
     public partial class ArrlAwardControl : BaseControl
     {
-        private ContextMenuClickHandler contextMenuClickCallback;
-        private DataGridView awardGrid;
-        private ContextMenuStrip _MenuContextMenu;
-        private ToolStripButton confirmedOnlyButton;
-        private Award award;
 
         private void _GridAward_CellMouseDown(object sender, DataGridViewCellMouseEventArgs e)
         {
@@ -39,7 +34,7 @@ namespace AwardControl
                     var point = awardGrid.PointToClient(Cursor.Position);
                     // The menu is rebuilt on every right-click, so items added for the previous
                     // row must be removed first.
-                    _MenuContextMenu.Items.Clear();
+                    gridContextMenu.Items.Clear();
 
                     // This is a disabled, black label shown as the first entry, so it reads as a
                     // title rather than an action.
@@ -47,7 +42,7 @@ namespace AwardControl
                     item0.Enabled = false;
                     item0.ForeColor = System.Drawing.Color.Black;
                     item0.Text = "Activated band";
-                    _MenuContextMenu.Items.Add(item0);
+                    gridContextMenu.Items.Add(item0);
 
                     if (e.RowIndex >= 0)
                     {
@@ -65,59 +60,59 @@ namespace AwardControl
                                 // "Show details" is offered only when nothing has been received,
                                 // or when the status is Missing while the confirmed-only filter is
                                 // on.
-                                if (stat.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.None || (stat.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.Missing && this.confirmedOnlyButton.Checked))
+                                if (stat.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (stat.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && this.confirmedOnlyButton.Checked))
                                 {
                                     ToolStripMenuItem item = new ToolStripMenuItem();
                                     item.Text = "Show details";
                                     item.Name = "showStatToolStripMenuItem";
                                     item.Tag = (Statistic)stat;
-                                    _MenuContextMenu.Items.Add(item);
+                                    gridContextMenu.Items.Add(item);
                                 }
                             }
                             else if (award.AwardCode == "WAS-DIGI")
                             {
-                                if (stat.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.None || (stat.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.Missing && this.confirmedOnlyButton.Checked))
+                                if (stat.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (stat.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && this.confirmedOnlyButton.Checked))
                                 {
                                     ToolStripMenuItem item = new ToolStripMenuItem();
                                     item.Text = "Show details";
                                     item.Name = "showStatToolStripMenuItem";
                                     item.Tag = (Statistic)stat;
-                                    _MenuContextMenu.Items.Add(item);
+                                    gridContextMenu.Items.Add(item);
                                 }
                             }
                             else if (award.AwardCode == "WAS-PHONE")
                             {
-                                if (stat.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.None || (stat.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.Missing && this.confirmedOnlyButton.Checked))
+                                if (stat.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (stat.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && this.confirmedOnlyButton.Checked))
                                 {
                                     ToolStripMenuItem item = new ToolStripMenuItem();
                                     item.Text = "Show details";
                                     item.Name = "showStatToolStripMenuItem";
                                     item.Tag = (Statistic)stat;
-                                    _MenuContextMenu.Items.Add(item);
+                                    gridContextMenu.Items.Add(item);
                                 }
                             }
                             else if (award.AwardCode == "WAS-SAT")
                             {
                                 // The satellite and EME awards check the overall worked status
                                 // rather than a per-mode status.
-                                if (stat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.None || (stat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Missing && this.confirmedOnlyButton.Checked))
+                                if (stat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (stat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && this.confirmedOnlyButton.Checked))
                                 {
                                     ToolStripMenuItem item = new ToolStripMenuItem();
                                     item.Text = "Show details";
                                     item.Name = "showStatToolStripMenuItem";
                                     item.Tag = (Statistic)stat;
-                                    _MenuContextMenu.Items.Add(item);
+                                    gridContextMenu.Items.Add(item);
                                 }
                             }
                             else if (award.AwardCode == "WAS-EME")
                             {
-                                if (stat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.None || (stat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Missing && this.confirmedOnlyButton.Checked))
+                                if (stat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (stat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && this.confirmedOnlyButton.Checked))
                                 {
                                     ToolStripMenuItem item = new ToolStripMenuItem();
                                     item.Text = "Show details";
                                     item.Name = "showStatToolStripMenuItem";
                                     item.Tag = (Statistic)stat;
-                                    _MenuContextMenu.Items.Add(item);
+                                    gridContextMenu.Items.Add(item);
                                 }
                             }
                             else
@@ -125,13 +120,13 @@ namespace AwardControl
                                 // Any other award code is judged by the status of the single band
                                 // the award is tied to.
                                 Band band = stat.GetBand(award.Band);
-                                if (band.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.None || (band.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Missing && this.confirmedOnlyButton.Checked))
+                                if (band.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (band.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && this.confirmedOnlyButton.Checked))
                                 {
                                     ToolStripMenuItem item = new ToolStripMenuItem();
                                     item.Text = "Show details";
                                     item.Name = "showStatToolStripMenuItem";
                                     item.Tag = (Statistic)stat;
-                                    _MenuContextMenu.Items.Add(item);
+                                    gridContextMenu.Items.Add(item);
                                 }
                             }
                         }
@@ -147,7 +142,7 @@ namespace AwardControl
                                 // handler do not touch the object stored in the grid's Tag.
                                 item.Tag = (QSO)qso.Clone();
                                 item.Name = "informToolStripMenuItem";
-                                _MenuContextMenu.Items.Add(item);
+                                gridContextMenu.Items.Add(item);
                             }
 
                             var menuItem = new ToolStripMenuItem();
@@ -156,7 +151,7 @@ namespace AwardControl
                             // form to the callback.
                             menuItem.Tag = qso.QsoId;
                             menuItem.Name = "showQsoToolStripMenuItem";
-                            _MenuContextMenu.Items.Add(menuItem);
+                            gridContextMenu.Items.Add(menuItem);
 
                             // Both branches offer the same items under the same conditions.
                             if (award.AutonomousAward)
@@ -176,7 +171,7 @@ namespace AwardControl
                                             item.Text = "Mark this QSO as not verified";
                                             item.Tag = (QSO)qso.Clone();
                                             item.Name = "markAsUnconfirmedToolStripMenuItem";
-                                            _MenuContextMenu.Items.Add(item);
+                                            gridContextMenu.Items.Add(item);
                                         }
                                     }
                                     else if (qso.QslRcvd == "Y" || qso.LotwQslRcvd == "Y" || qso.LotwQslRcvd == "R")
@@ -185,7 +180,7 @@ namespace AwardControl
                                         item.Text = "Mark this QSO as not verified";
                                         item.Tag = (QSO)qso.Clone();
                                         item.Name = "markAsUnconfirmedToolStripMenuItem";
-                                        _MenuContextMenu.Items.Add(item);
+                                        gridContextMenu.Items.Add(item);
                                     }
                                 }
 
@@ -202,7 +197,7 @@ namespace AwardControl
                                             item.Text = "Mark this QSO as verified";
                                             item.Tag = (QSO)qso.Clone();
                                             item.Name = "markAsVerifiedToolStripMenuItem";
-                                            _MenuContextMenu.Items.Add(item);
+                                            gridContextMenu.Items.Add(item);
                                         }
                                     }
                                     else if (qso.QslRcvd == "Y" || qso.LotwQslRcvd == "Y" || qso.LotwQslRcvd == "R")
@@ -211,7 +206,7 @@ namespace AwardControl
                                         item.Text = "Mark this QSO as verified";
                                         item.Tag = (QSO)qso.Clone();
                                         item.Name = "markAsVerifiedToolStripMenuItem";
-                                        _MenuContextMenu.Items.Add(item);
+                                        gridContextMenu.Items.Add(item);
                                     }
                                 }
                             }
@@ -227,7 +222,7 @@ namespace AwardControl
                                             item.Text = "Mark this QSO as not verified";
                                             item.Tag = (QSO)qso.Clone();
                                             item.Name = "markAsUnconfirmedToolStripMenuItem";
-                                            _MenuContextMenu.Items.Add(item);
+                                            gridContextMenu.Items.Add(item);
                                         }
                                     }
                                     else if (qso.QslRcvd == "Y" || qso.LotwQslRcvd == "Y" || qso.LotwQslRcvd == "R")
@@ -236,7 +231,7 @@ namespace AwardControl
                                         item.Text = "Mark this QSO as not verified";
                                         item.Tag = (QSO)qso.Clone();
                                         item.Name = "markAsUnconfirmedToolStripMenuItem";
-                                        _MenuContextMenu.Items.Add(item);
+                                        gridContextMenu.Items.Add(item);
                                     }
                                 }
                                 if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count == 0)
@@ -249,7 +244,7 @@ namespace AwardControl
                                             item.Text = "Mark this QSO as verified";
                                             item.Tag = (QSO)qso.Clone();
                                             item.Name = "markAsVerifiedToolStripMenuItem";
-                                            _MenuContextMenu.Items.Add(item);
+                                            gridContextMenu.Items.Add(item);
                                         }
                                     }
                                     else if (qso.QslRcvd == "Y" || qso.LotwQslRcvd == "Y" || qso.LotwQslRcvd == "R")
@@ -258,7 +253,7 @@ namespace AwardControl
                                         item.Text = "Mark this QSO as verified";
                                         item.Tag = (QSO)qso.Clone();
                                         item.Name = "markAsVerifiedToolStripMenuItem";
-                                        _MenuContextMenu.Items.Add(item);
+                                        gridContextMenu.Items.Add(item);
                                     }
                                 }
                             }
@@ -266,7 +261,7 @@ namespace AwardControl
 
                         // If the row has no qualifying actions, the menu still opens showing only
                         // the disabled header item.
-                        _MenuContextMenu.Show(awardGrid, point);
+                        gridContextMenu.Show(awardGrid, point);
                     }
                 }
             }
@@ -310,7 +305,7 @@ namespace AwardControl
                         // Dirty and Action are set so the save treats the contact as an edit of an
                         // existing record.
                         qso.Dirty = true;
-                        qso.Action = QsoAction.Edit;
+                        qso.Action = QsoAction.Update;
                     }
                     DatabaseManagement.CurrentDatabase.SaveQso(qso);
                     ApplyAwardCodeState();

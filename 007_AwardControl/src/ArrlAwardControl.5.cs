@@ -177,7 +177,7 @@ namespace AwardControl
         {
             try
             {
-                dje_qHW6GJ5JSPLVRESTXLLY76C2GPD9G6MCN35RZ54VW2YBNWH75BHLQ_ejd?.Invoke(theLog);
+                adifExportCallback?.Invoke(theLog);
             }
             catch (Exception ex)
             {
@@ -219,7 +219,7 @@ namespace AwardControl
             // Managed members are released only on an explicit dispose. Base disposal always runs.
             if (disposing)
             {
-                dje_qEVET4WAQC4G8PPLPLV58Y4N22Z_ejd?.Dispose();
+                components?.Dispose();
             }
 
             base.Dispose(disposing);

@@ -126,7 +126,7 @@ namespace AwardControl
                 {
                     // Inactive countries are skipped unless the menu option is checked. Countries
                     // not valid for DXCC never count, even toward the total.
-                    if (stat.TheCountry.Active || showInactiveMenuItem.Checked)
+                    if (stat.TheCountry.Active || toggleMenuItem.Checked)
                     {
                         if (stat.TheCountry.ValidForDxcc)
                         {
@@ -151,7 +151,7 @@ namespace AwardControl
                                 // NULL is the starting worst value, and the lowest status seen
                                 // across the bands replaces it. A country with no recognised band
                                 // status keeps NULL and falls into none of the switch cases.
-                                ReceivedStatusEnum receivedStatus2 = ReceivedStatusEnum.NULL; // Valor máx
+                                ReceivedStatusEnum receivedStatus2 = ReceivedStatusEnum.Invalid; // Valor máx
                                 bool isAnyQSL = false;
                                 bool isNonStandardValue = false;
                                 foreach (string band in selectedBands)
@@ -175,7 +175,7 @@ namespace AwardControl
                                         awardGrid.Rows[rowIndex].Cells[band].Style.ForeColor = bcFore;
                                         awardGrid.Rows[rowIndex].Cells[band].Tag = byBand;
 
-                                        AddNonStandardValue(rowIndex, lastQSO, strReceivedStatus2);
+                                        _dataGridViewLogQsoList_AutoAddQsoToGridView(rowIndex, lastQSO, strReceivedStatus2);
 
                                         // Per-band outcomes have a precedence. Any "N" band puts
                                         // the country in pendingCount. Otherwise any "V" band puts
@@ -191,7 +191,7 @@ namespace AwardControl
                                         }
                                         else
                                         {
-                                            ReceivedStatusEnum receivedStatus = ReceivedStatusEnum.NULL;
+                                            ReceivedStatusEnum receivedStatus = ReceivedStatusEnum.Invalid;
                                             // A string that matches none of the looked-up labels
                                             // stays at NULL, so it never lowers receivedStatus2.
                                             if (strReceivedStatus2 == StringLookup.Get(2136729416))
@@ -200,15 +200,15 @@ namespace AwardControl
                                             }
                                             else if (strReceivedStatus2 == StringLookup.Get(2136731437))
                                             {
-                                                receivedStatus = ReceivedStatusEnum.ConfirmedMinusRST;
+                                                receivedStatus = ReceivedStatusEnum.Requested;
                                             }
                                             else if (strReceivedStatus2 == StringLookup.Get(2136729099))
                                             {
-                                                receivedStatus = ReceivedStatusEnum.NeedToBeConfirmed;
+                                                receivedStatus = ReceivedStatusEnum.Worked;
                                             }
                                             else if (strReceivedStatus2 == StringLookup.Get(2136728051))
                                             {
-                                                receivedStatus = ReceivedStatusEnum.NoConfirmed;
+                                                receivedStatus = ReceivedStatusEnum.Unworked;
                                             }
                                             // Keeps the smallest enum value over all bands. For
                                             // example, if one band gives Confirmed and another
@@ -244,13 +244,13 @@ namespace AwardControl
                                         case ReceivedStatusEnum.Confirmed:
                                             confirmedCount++;
                                             break;
-                                        case ReceivedStatusEnum.ConfirmedMinusRST:
+                                        case ReceivedStatusEnum.Requested:
                                             confirmedCount2++;
                                             break;
-                                        case ReceivedStatusEnum.NeedToBeConfirmed:
+                                        case ReceivedStatusEnum.Worked:
                                             bandCount++;
                                             break;
-                                        case ReceivedStatusEnum.NoConfirmed:
+                                        case ReceivedStatusEnum.Unworked:
                                             modeCount++;
                                             break;
                                     }

@@ -160,7 +160,7 @@ namespace AwardControl
 
                 foreach (Statistic theCountryStatistic in this.countryStatistics)
                 {
-                    if ((theCountryStatistic.TheCountry.Active || this.showInactiveMenuItem.Checked) == false)
+                    if ((theCountryStatistic.TheCountry.Active || this.toggleMenuItem.Checked) == false)
                         continue;
 
                     if (theCountryStatistic.TheCountry.ValidForDxcc == false)
@@ -191,7 +191,7 @@ namespace AwardControl
                         // SetFinals for this row.
                         lastQsoCountry = null;
 
-                        status = ReceivedStatusEnum.Empty;
+                        status = ReceivedStatusEnum.Unworked;
                         swRejected = false;
                         sw = false;
 
@@ -229,7 +229,7 @@ namespace AwardControl
                                 // the query.
                                 this.awardGrid.Rows[rowIndex].Cells[band].Tag = _TheBand;
 
-                                this.SetFinals(rowIndex, lastQsoCountry, text);
+                                this._dataGridViewLogQsoList_AutoAddQsoToGridView(rowIndex, lastQsoCountry, text);
 
                                 // Both flag checks continue before the ranking below, so a flagged
                                 // band never lowers status; it still keeps its cell colouring and
@@ -251,11 +251,11 @@ namespace AwardControl
                                 // Because it starts at Empty and Empty is only replaced when a
                                 // lower value arrives, a country whose bands match none of the
                                 // four texts stays Empty and adds to no confirmation counter.
-                                ReceivedStatusEnum thisStatus = ReceivedStatusEnum.Empty;
+                                ReceivedStatusEnum thisStatus = ReceivedStatusEnum.Unworked;
 
                                 if (text == StringLookup.GetString(2136729416))
                                 {
-                                    thisStatus = ReceivedStatusEnum.ConfirmedEQSL;
+                                    thisStatus = ReceivedStatusEnum.Verified;
                                     if (thisStatus < status)
                                     {
                                         status = thisStatus;
@@ -263,7 +263,7 @@ namespace AwardControl
                                 }
                                 else if (text == StringLookup.GetString(2136731437))
                                 {
-                                    thisStatus = ReceivedStatusEnum.ConfirmedQSL;
+                                    thisStatus = ReceivedStatusEnum.Submitted;
                                     if (thisStatus < status)
                                     {
                                         status = thisStatus;
@@ -271,7 +271,7 @@ namespace AwardControl
                                 }
                                 else if (text == StringLookup.GetString(2136729099))
                                 {
-                                    thisStatus = ReceivedStatusEnum.ConfirmedLoTW;
+                                    thisStatus = ReceivedStatusEnum.Confirmed;
                                     if (thisStatus < status)
                                     {
                                         status = thisStatus;
@@ -315,13 +315,13 @@ namespace AwardControl
 
                         switch (status)
                         {
-                            case ReceivedStatusEnum.ConfirmedQSL:
+                            case ReceivedStatusEnum.Submitted:
                                 this.confirmedCount2++;
                                 break;
-                            case ReceivedStatusEnum.ConfirmedEQSL:
+                            case ReceivedStatusEnum.Verified:
                                 this.confirmedCount++;
                                 break;
-                            case ReceivedStatusEnum.ConfirmedLoTW:
+                            case ReceivedStatusEnum.Confirmed:
                                 this.bandCount++;
                                 break;
                             case ReceivedStatusEnum.Requested:
@@ -351,7 +351,7 @@ namespace AwardControl
                     this.workedCount.ToString();
                 this.pendingLabel.Text = this.pendingCount2.ToString() + StringLookup.GetString(2136731429) +
                     this.workedCount.ToString();
-                this.pendingCountLabel.Text = this.pendingCount.ToString() + StringLookup.GetString(2136731429) +
+                this.pendingLabel2.Text = this.pendingCount.ToString() + StringLookup.GetString(2136731429) +
                     this.workedCount.ToString();
                 this.neededLabel.Text = this.modeCount.ToString() + StringLookup.GetString(2136731429) +
                     this.workedCount.ToString();

@@ -21,7 +21,7 @@ namespace AwardControl
             {
                 // All counters are reset here because the finally block always writes them to the
                 // labels. Without the reset, a second call would add onto the previous totals.
-                dje_qV8JW7WT5Y7SKREX9G9SU65TNQS_ejd = 0;
+                totalCount = 0;
                 bandCount           = 0;
                 modeCount           = 0;
                 confirmedCount2     = 0;
@@ -147,13 +147,13 @@ namespace AwardControl
                 {
                     // Inactive countries are included only when that check box is ticked.
                     // Countries not valid for DXCC never add to the denominator or get a row.
-                    if ((TheStatistic.TheCountry.Active) || (dje_qNU3GYY6APEFLYWKXKLP28D2WV8HNAXGBKWN8XTERW6QB9UACRZ9A_ejd.Checked))
+                    if ((TheStatistic.TheCountry.Active) || (toggleMenuItem.Checked))
                     {
                         if (TheStatistic.TheCountry.ValidForDxcc)
                         {
                             // The denominator counts every eligible country, even one that the
                             // worked-only filter later hides from the grid.
-                            dje_qV8JW7WT5Y7SKREX9G9SU65TNQS_ejd = dje_qV8JW7WT5Y7SKREX9G9SU65TNQS_ejd + 1;
+                            totalCount = totalCount + 1;
                             if ((! workedOnlyButton.Checked) || (TheStatistic.WorkedStatus.Cw.Worked))
                             {
                                 RowIndex=awardGrid .Rows.Add();
@@ -174,7 +174,7 @@ namespace AwardControl
                                 // Unknown is the starting point, and each band can only lower
                                 // ReceivedStatus toward a smaller enum value. The lowest state
                                 // found on any band decides which total the country goes into.
-                                ReceivedStatus                      = ReceivedStatusEnum.Unknown;
+                                ReceivedStatus                      = ReceivedStatusEnum.Invalid;
                                 anySubmittedPending                    = false;
                                 anySubmittedError                       = false;
                                 foreach (String TheBand in TheBands)
@@ -198,7 +198,7 @@ namespace AwardControl
                                         awardGrid .Rows[RowIndex].Cells[TheBand].Style.ForeColor = FonColor;
                                         awardGrid .Rows[RowIndex].Cells[TheBand].Tag = TheCurrentBand;
 
-                                        SetTooltip(RowIndex, TheEmptyQSO, Text);
+                                        _dataGridViewLogQsoList_AutoAddQsoToGridView(RowIndex, TheEmptyQSO, Text);
 
                                         // An error text on any band takes priority over a
                                         // submitted text, and both take priority over the received
@@ -213,10 +213,10 @@ namespace AwardControl
                                         }
                                         else
                                         {
-                                            ReceivedStatusEnum State = ReceivedStatusEnum.Unknown;
+                                            ReceivedStatusEnum State = ReceivedStatusEnum.Invalid;
                                             if (Text == Local.GalvoTra_BL_ArrlAwardControl_GalvoTra_BL_ArrlAwardControl_QueryTexts_NotRequired)
                                             {
-                                                State = ReceivedStatusEnum.ConfirmedOnLine;
+                                                State = ReceivedStatusEnum.Verified;
                                                 // The comparison depends on the declared order of
                                                 // ReceivedStatusEnum. For example, ConfirmedOnLine
                                                 // on one band and Confirmed on another give the
@@ -236,7 +236,7 @@ namespace AwardControl
                                             }
                                             else if (Text == Local.GalvoTra_BL_ArrlAwardControl_Col30)
                                             {
-                                                State = ReceivedStatusEnum.part7Day;
+                                                State = ReceivedStatusEnum.Requested;
                                                 if (State < ReceivedStatus)
                                                 {
                                                     ReceivedStatus = State;
@@ -244,7 +244,7 @@ namespace AwardControl
                                             }
                                             else if (Text == Local.GalvoTra_BL_ArrlAwardControl_Col31)
                                             {
-                                                State = ReceivedStatusEnum.NotWorked;
+                                                State = ReceivedStatusEnum.Unworked;
                                                 if (State < ReceivedStatus)
                                                 {
                                                     ReceivedStatus = State;
@@ -274,16 +274,16 @@ namespace AwardControl
                                 {
                                     switch (ReceivedStatus)
                                     {
-                                        case ReceivedStatusEnum.ConfirmedOnLine:
+                                        case ReceivedStatusEnum.Verified:
                                             confirmedCount  = confirmedCount  + 1;
                                             break;
                                         case  ReceivedStatusEnum.Confirmed:
                                             confirmedCount2 = confirmedCount2+ 1;
                                             break;
-                                        case ReceivedStatusEnum.part7Day:
+                                        case ReceivedStatusEnum.Requested:
                                             bandCount    = bandCount    + 1;
                                             break;
-                                        case ReceivedStatusEnum.NotWorked:
+                                        case ReceivedStatusEnum.Unworked:
                                             modeCount = modeCount + 1;
                                             break;
                                     }
@@ -304,14 +304,14 @@ namespace AwardControl
                 // shown out of all eligible countries. For example, 120 worked of 340 eligible
                 // gives a worked line of 120 with 340 as the total, and a confirmed line of 80
                 // with 120 as the total.
-                summaryLabel.Text  = workedCount.ToString()     + Local.GalvoTra_BL_ArrlAwardControl_Of + dje_qV8JW7WT5Y7SKREX9G9SU65TNQS_ejd.ToString();
+                summaryLabel.Text  = workedCount.ToString()     + Local.GalvoTra_BL_ArrlAwardControl_Of + totalCount.ToString();
                 confirmedLabel2.Text   = confirmedCount.ToString()              + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
                 confirmedLabel.Text  = confirmedCount2.ToString()  + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
                 // The part7Day total is kept in bandCount and the NotWorked total in modeCount.
                 // Their names do not match what they count.
-                dje_qH9TSNUY5SWE5WH93CAGG367M7A_ejd.Text = bandCount.ToString()        + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
+                neededLabel2.Text = bandCount.ToString()        + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
                 pendingLabel.Text = pendingCount2.ToString()       + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
-                dje_qL2PUNNCTCUPG2YWMXYLYJ2EZJRPD6ST7JE5MAWQD4KUN4RSJ53FQ_ejd.Text  = pendingCount.ToString()       + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
+                workedLabel.Text  = pendingCount.ToString()       + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
                 neededLabel.Text  = modeCount.ToString()  + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
             }
         }

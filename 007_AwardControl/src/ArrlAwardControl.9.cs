@@ -21,7 +21,7 @@ namespace AwardControl
         {
             try
             {
-                dje_qV8JW7WT5Y7SKREX9G9SU65TNQS_ejd = 0;
+                totalCount = 0;
                 bandCount = 0;
                 modeCount = 0;
                 confirmedCount2 = 0;
@@ -127,12 +127,12 @@ namespace AwardControl
 
                 foreach (var var in countryStatistics)
                 {
-                    if (var.TheCountry.Active || dje_qNU3GYY6APEFLYWKXKLP28D2WV8HNAXGBKWN8XTERW6QB9UACRZ9A_ejd.Checked)
+                    if (var.TheCountry.Active || toggleMenuItem.Checked)
                     {
                         if (!var.TheCountry.ValidForDxcc) continue;
                         // Counted before the worked-only filter, so this total covers hidden rows
                         // too.
-                        dje_qV8JW7WT5Y7SKREX9G9SU65TNQS_ejd += 1;
+                        totalCount += 1;
 
                         if (workedOnlyButton.Checked && var.WorkedStatus.Digital.Worked == false) continue;
 
@@ -158,7 +158,7 @@ namespace AwardControl
                         var qsoList = new List<string> {@"Emptys"};
 
                         QSO underlineQso = null;
-                        var echeck = ReceivedStatusEnum.Waiting;
+                        var echeck = ReceivedStatusEnum.Unworked;
                         var wereCqwKnown = false;
                         var wereCqwUnknown = false;
                         foreach (var s in bandsList)
@@ -190,7 +190,7 @@ namespace AwardControl
                                 awardGrid.Rows[rownum].Cells[s].Style.ForeColor = foreColorS;
                                 awardGrid.Rows[rownum].Cells[s].Tag = band;
                                 
-                                FillBand(rownum, underlineQso, bandResult);
+                                _dataGridViewLogQsoList_AutoAddQsoToGridView(rownum, underlineQso, bandResult);
 
                                 // A CQ-zone result on any band marks the whole country as pending
                                 // and skips the status ranking for that band; a known zone
@@ -217,10 +217,10 @@ namespace AwardControl
                                         bandStatus = ReceivedStatusEnum.Confirmed;
                                         break;
                                     case Constants.WKEQSL:
-                                        bandStatus = ReceivedStatusEnum.ConfirmedQsl;
+                                        bandStatus = ReceivedStatusEnum.Verified;
                                         break;
                                     case Constants.eWK:
-                                        bandStatus = ReceivedStatusEnum.Underlined;
+                                        bandStatus = ReceivedStatusEnum.Requested;
                                         break;
                                     // Any other cell text leaves the ranking untouched; continue
                                     // here moves on to the next band, not out of the switch.
@@ -258,10 +258,10 @@ namespace AwardControl
                                 case ReceivedStatusEnum.Confirmed:
                                     confirmedCount2 += 1;
                                     break;
-                                case ReceivedStatusEnum.ConfirmedQsl:
+                                case ReceivedStatusEnum.Verified:
                                     bandCount += 1;
                                     break;
-                                case ReceivedStatusEnum.Underlined:
+                                case ReceivedStatusEnum.Requested:
                                     modeCount += 1;
                                     break;
                             }
@@ -280,12 +280,12 @@ namespace AwardControl
                 // Every ratio uses workedCount as its denominator except the first, which is
                 // measured against all countries valid for DXCC that passed the active filter,
                 // including those hidden by the worked-only option.
-                summaryLabel.Text = $@"{workedCount} / {dje_qV8JW7WT5Y7SKREX9G9SU65TNQS_ejd}";
+                summaryLabel.Text = $@"{workedCount} / {totalCount}";
                 confirmedLabel2.Text = $@"{confirmedCount} / {workedCount}";
                 confirmedLabel.Text = $@"{confirmedCount2} / {workedCount}";
-                dje_qH9TSNUY5SWE5WH93CAGG367M7A_ejd.Text = $@"{bandCount} / {workedCount}";
+                neededLabel2.Text = $@"{bandCount} / {workedCount}";
                 pendingLabel.Text = $@"{pendingCount2} / {workedCount}";
-                dje_qL2PUNNCTCUPG2YWMXYLYJ2EZJRPD6ST7JE5MAWQD4KUN4RSJ53FQ_ejd.Text = $@"{pendingCount} / {workedCount}";
+                workedLabel.Text = $@"{pendingCount} / {workedCount}";
                 neededLabel.Text = $@"{modeCount} / {workedCount}";
             }
         }

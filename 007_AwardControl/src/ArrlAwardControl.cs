@@ -89,6 +89,11 @@ namespace AwardControl
         private System.Windows.Forms.ToolStripComboBox modeComboBox;
         private System.Windows.Forms.Label awardStatusLabel;
         private System.Windows.Forms.Label awardDetailLabel;
+        private System.Windows.Forms.SplitContainer awardSplitContainer;
+        private System.Windows.Forms.Label neededLabel2;
+        private System.Windows.Forms.ToolStripMenuItem refreshGridMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem toggleMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem extraMenuItem;
         #endregion
 
         #region Fields
@@ -111,6 +116,20 @@ namespace AwardControl
         private Log log = new Log();
         private Award award = new Award();
         private Log awardLog = new Log();
+        // Column keys of the credit grid; the QSO columns carry the names that
+        // _dataGridViewLogQsoList_AutoAddQsoToGridView fills.
+        private const string PrefixText = "Country";
+        private const string DxccText = "DXCC";
+        private const string ArrlPrefixText = "Prefix";
+        private const string SubmittedText = "CALLSIGN";
+        private const string ConfFormatsText = "QSOINFORMATION";
+        private const string QslMgrText = "AWARDWPX";
+        private const string BandText = "LOTWRECEIVE";
+        private const string PointsText = "Points";
+        private const string LoTWText = "LOTW";
+        private DataGridViewColumn dataGridViewTextBoxColumnCallUs { get { return awardGrid.Columns[Resources.LastContacted]; } }
+        private DataGridViewColumn dataGridViewCheckBoxColumnLotw { get { return awardGrid.Columns[Resources.Worked]; } }
+        private DataGridViewColumn dataGridViewTextBoxColumnCreditsGranted { get { return awardGrid.Columns[Resources.Starred]; } }
         #endregion
 
         #region Public

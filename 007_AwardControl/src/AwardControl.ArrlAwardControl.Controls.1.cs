@@ -271,7 +271,7 @@ namespace AwardControl
             this.awardGrid.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.CellSelect;
             this.awardGrid.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.OnResultCellDoubleClick);
             this.awardGrid.CellMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.ShowCellDetails);
-            this.awardGrid.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.OnResultCellMouseDown);
+            this.awardGrid.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this._GridAward_CellMouseDown);
             // 
             // innerSplitContainer
             // 
@@ -361,13 +361,13 @@ namespace AwardControl
             this.toggleMenuItem.CheckOnClick = true;
             this.toggleMenuItem.Name = "dje_qNU3GYY6APEFLYWKXKLP28D2WV8HNAXGBKWN8XTERW6QB9UACRZ9A_ejd";
             resources.ApplyResources(this.toggleMenuItem, "dje_qNU3GYY6APEFLYWKXKLP28D2WV8HNAXGBKWN8XTERW6QB9UACRZ9A_ejd");
-            this.toggleMenuItem.Click += new System.EventHandler(this.OnToggleMenuItemClick);
+            this.toggleMenuItem.Click += new System.EventHandler(this.MenuItemAuszeichnungZuruecksetzen_Click);
             // 
             // extraMenuItem
             // 
             this.extraMenuItem.Name = "dje_qRSN9EN66CZ3KUSP85W6UJHAZCJCZBY6U32MTUMQXU8EQ6MNRS74A_ejd";
             resources.ApplyResources(this.extraMenuItem, "dje_qRSN9EN66CZ3KUSP85W6UJHAZCJCZBY6U32MTUMQXU8EQ6MNRS74A_ejd");
-            this.extraMenuItem.Click += new System.EventHandler(this.OnExtraMenuItemClick);
+            this.extraMenuItem.Click += new System.EventHandler(this.MenuItemNachberechnen_Click);
             // 
             // workedOnlyButton
             // 
@@ -383,7 +383,7 @@ namespace AwardControl
             this.confirmedOnlyButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             resources.ApplyResources(this.confirmedOnlyButton, "dje_q8GLBZVZPCFBZD2WBSKM6R7QKQ9XYHT98Y5HU9D92EGUPVYZ6A9LA_ejd");
             this.confirmedOnlyButton.Name = "dje_q8GLBZVZPCFBZD2WBSKM6R7QKQ9XYHT98Y5HU9D92EGUPVYZ6A9LA_ejd";
-            this.confirmedOnlyButton.Click += new System.EventHandler(this.OnConfirmedOnlyButtonClick);
+            this.confirmedOnlyButton.Click += new System.EventHandler(this.toolStripSwitch_Click);
             // 
             // importDropDownButton
             // 
@@ -406,7 +406,7 @@ namespace AwardControl
             // 
             this.pasteMenuItem.Name = "dje_qEXAMA4Q5SFT5TQRL5KKSR95LYSS6BTJFNUX26NE8WCA6RQEWMRV8A9YGMUZ6PZ37X2ZH4ZKFXF7M4_ejd";
             resources.ApplyResources(this.pasteMenuItem, "dje_qEXAMA4Q5SFT5TQRL5KKSR95LYSS6BTJFNUX26NE8WCA6RQEWMRV8A9YGMUZ6PZ37X2ZH4ZKFXF7M4_ejd");
-            this.pasteMenuItem.Click += new System.EventHandler(this.OnPasteMenuItemClick);
+            this.pasteMenuItem.Click += new System.EventHandler(this.MenuItemBearbeitet_Click);
             // 
             // clearMenuItem
             // 

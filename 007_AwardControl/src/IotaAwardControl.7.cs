@@ -8,9 +8,6 @@ namespace AwardControl
     public partial class IotaAwardControl : BaseControl
     {
         #region Delegados
-        public delegate void ContextMenuClickHandler(string pCallSign, string pCurrentId);
-        public delegate void ExportToAdifHandler(Log pRegisters);
-        public delegate void ExportToCsvHandler(Log pRegisters);
         #endregion
 
         #region Handlers
