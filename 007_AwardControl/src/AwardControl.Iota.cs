@@ -26,7 +26,7 @@ namespace AwardControl
                 TotalCount = 0;
                 ConfirmedCount = 0;
                 OtherStatusCount = 0;
-                dje_qSNW6SPPF3M9DQFLUMCACV6BWF4TSQL65HBTJ2LVG5GBXAS8UNTAA_ejd = 0;
+                ModeQueuedCount = 0;
                 DxccCount = 0;
                 WorkedCount = 0;
 
@@ -117,7 +117,7 @@ namespace AwardControl
                         List<string> creditColumns = new List<string>();
                         creditColumns.Add("Missing Qsl Info");
                         QSO qso = null;
-                        bestStatus = ReceivedStatusEnum.NotReceived;
+                        bestStatus = ReceivedStatusEnum.Worked;
                         bool isNewOne = false;
                         bool isNewDxcc = false;
                         foreach (string bandName in selectedBands)
@@ -155,14 +155,14 @@ namespace AwardControl
                                 }
                                 else
                                 {
-                                    candidateStatus = ReceivedStatusEnum.NotReceived;
+                                    candidateStatus = ReceivedStatusEnum.Worked;
                                     if (cellText == "QSLSent")
                                     {
-                                        candidateStatus = ReceivedStatusEnum.QSLReceived;
+                                        candidateStatus = ReceivedStatusEnum.Confirmed;
                                     }
                                     else if (cellText == "QSLRequested")
                                     {
-                                        candidateStatus = ReceivedStatusEnum.LotwReceived;
+                                        candidateStatus = ReceivedStatusEnum.Verified;
                                     }
                                     else
                                     {
@@ -193,17 +193,17 @@ namespace AwardControl
                         }
                         else if (isNewOne)
                         {
-                            dje_qSNW6SPPF3M9DQFLUMCACV6BWF4TSQL65HBTJ2LVG5GBXAS8UNTAA_ejd++;
+                            ModeQueuedCount++;
                         }
                         else
                         {
                             // A bestStatus that is still NotReceived adds to neither total.
                             switch (bestStatus)
                             {
-                                case ReceivedStatusEnum.QSLReceived:
+                                case ReceivedStatusEnum.Confirmed:
                                     ConfirmedCount++;
                                     break;
-                                case ReceivedStatusEnum.LotwReceived:
+                                case ReceivedStatusEnum.Verified:
                                     OtherStatusCount++;
                                     break;
                             }
@@ -223,10 +223,10 @@ namespace AwardControl
 
                 // Each label is a count over a base. All except the first are measured against
                 // WorkedCount, for example 5 confirmed of 12 worked shows "5/12".
-                dje_q2BAA9YSXMQSLKG3LEBYY8PCC22_ejd.Text = WorkedCount.ToString() + "/" + TotalCount.ToString();
-                dje_qERWL588MRAD7MGYLYNLTTAMAA3_ejd.Text = ConfirmedCount.ToString() + "/" + WorkedCount.ToString();
-                dje_qL5Q6WAWRZ4VLPST46DEDUKUS2WAKW5TQ6V45ETKCHBAWGATUW2DA_ejd.Text = dje_qSNW6SPPF3M9DQFLUMCACV6BWF4TSQL65HBTJ2LVG5GBXAS8UNTAA_ejd.ToString() + "/" + WorkedCount.ToString();
-                dje_qE4NC9E3NE8VDXW2P2L9WMWEW3DUY2QWBP4HGM2P57SESY6PYNX4A_ejd.Text = DxccCount.ToString() + "/" + WorkedCount.ToString();
+                workedLabel.Text = WorkedCount.ToString() + "/" + TotalCount.ToString();
+                confirmedLabel.Text = ConfirmedCount.ToString() + "/" + WorkedCount.ToString();
+                modeQueuedLabel.Text = ModeQueuedCount.ToString() + "/" + WorkedCount.ToString();
+                queuedLabel.Text = DxccCount.ToString() + "/" + WorkedCount.ToString();
                 OtherStatusLabel.Text = OtherStatusCount.ToString() + "/" + WorkedCount.ToString();
             }
         }
@@ -242,7 +242,7 @@ namespace AwardControl
                 TotalCount = 0;
                 ConfirmedCount = 0;
                 OtherStatusCount = 0;
-                dje_qSNW6SPPF3M9DQFLUMCACV6BWF4TSQL65HBTJ2LVG5GBXAS8UNTAA_ejd = 0;
+                ModeQueuedCount = 0;
                 DxccCount = 0;
                 WorkedCount = 0;
 
@@ -339,10 +339,10 @@ namespace AwardControl
             {
                 awardGrid.ResumeLayout();
 
-                dje_q2BAA9YSXMQSLKG3LEBYY8PCC22_ejd.Text = WorkedCount.ToString() + "/" + TotalCount.ToString();
-                dje_qERWL588MRAD7MGYLYNLTTAMAA3_ejd.Text = ConfirmedCount.ToString() + "/" + WorkedCount.ToString();
-                dje_qL5Q6WAWRZ4VLPST46DEDUKUS2WAKW5TQ6V45ETKCHBAWGATUW2DA_ejd.Text = dje_qSNW6SPPF3M9DQFLUMCACV6BWF4TSQL65HBTJ2LVG5GBXAS8UNTAA_ejd.ToString() + "/" + WorkedCount.ToString();
-                dje_qE4NC9E3NE8VDXW2P2L9WMWEW3DUY2QWBP4HGM2P57SESY6PYNX4A_ejd.Text = DxccCount.ToString() + "/" + WorkedCount.ToString();
+                workedLabel.Text = WorkedCount.ToString() + "/" + TotalCount.ToString();
+                confirmedLabel.Text = ConfirmedCount.ToString() + "/" + WorkedCount.ToString();
+                modeQueuedLabel.Text = ModeQueuedCount.ToString() + "/" + WorkedCount.ToString();
+                queuedLabel.Text = DxccCount.ToString() + "/" + WorkedCount.ToString();
                 OtherStatusLabel.Text = OtherStatusCount.ToString() + "/" + WorkedCount.ToString();
             }
         }

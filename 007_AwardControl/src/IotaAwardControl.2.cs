@@ -24,7 +24,7 @@ namespace AwardControl
                 TotalCount = 0;
                 ConfirmedCount = 0;
                 OtherStatusCount = 0;
-                PclogCount = 0;
+                ModeQueuedCount = 0;
                 DxccCount = 0;
                 WorkedCount = 0;
 
@@ -108,7 +108,7 @@ namespace AwardControl
                     awardGrid.Rows[RowIndex].Cells["Group.Refno"].Value = TempIotaStatistic.Group.Refno;
                     awardGrid.Rows[RowIndex].Cells["Group.Name"].Value = TempIotaStatistic.Group.Name;
                     QSO TempQso = null;
-                    var TotalReceivedStatus = ReceivedStatusEnum.New;
+                    var TotalReceivedStatus = ReceivedStatusEnum.Invalid;
                     var IsPcirEnabled = false;
                     var ThisIsPclog = false;
                     foreach (var TempBand in SelectedBands)
@@ -142,7 +142,7 @@ namespace AwardControl
                                 ThisIsPclog = true;
                                 continue;
                             }
-                            var NewReceivedStatus = ReceivedStatusEnum.New;
+                            var NewReceivedStatus = ReceivedStatusEnum.Invalid;
                             switch (TotalWorkedStatus)
                             {
                                 case "Worked":
@@ -158,7 +158,7 @@ namespace AwardControl
                                     // last statement in the loop.
                                     continue;
                                 case "Rejected":
-                                    NewReceivedStatus = ReceivedStatusEnum.Rejected;
+                                    NewReceivedStatus = ReceivedStatusEnum.Unworked;
                                     if (NewReceivedStatus < TotalReceivedStatus)
                                     {
                                         TotalReceivedStatus = NewReceivedStatus;
@@ -183,7 +183,7 @@ namespace AwardControl
                     }
                     else if (ThisIsPclog)
                     {
-                        PclogCount++;
+                        ModeQueuedCount++;
                     }
                     else
                     {
@@ -194,7 +194,7 @@ namespace AwardControl
                             case ReceivedStatusEnum.Worked:
                                 ConfirmedCount++;
                                 break;
-                            case ReceivedStatusEnum.Rejected:
+                            case ReceivedStatusEnum.Unworked:
                                 OtherStatusCount++;
                                 break;
                         }
@@ -208,12 +208,12 @@ namespace AwardControl
             finally
             {
                 awardGrid.ResumeLayout();
-                LabelTotal.Text = WorkedCount + "/" + TotalCount;
+                workedLabel.Text = WorkedCount + "/" + TotalCount;
                 // Each ratio below is over WorkedCount, for example 12 confirmed among 40 filled
                 // rows shows "12/40".
-                LabelQsl.Text = ConfirmedCount + "/" + WorkedCount;
-                LabelPclog.Text = PclogCount + "/" + WorkedCount;
-                LabelPcir.Text = DxccCount + "/" + WorkedCount;
+                confirmedLabel.Text = ConfirmedCount + "/" + WorkedCount;
+                modeQueuedLabel.Text = ModeQueuedCount + "/" + WorkedCount;
+                queuedLabel.Text = DxccCount + "/" + WorkedCount;
                 OtherStatusLabel.Text = OtherStatusCount + "/" + WorkedCount;
             }
         }

@@ -25,7 +25,7 @@ namespace AwardControl
                 TotalCount = 0;
                 ConfirmedCount = 0;
                 OtherStatusCount = 0;
-                m_NotWorkedOrNotConfirmed = 0;
+                ModeQueuedCount = 0;
                 DxccCount = 0;
                 WorkedCount = 0;
 
@@ -149,9 +149,9 @@ namespace AwardControl
                             {
                                 ReceivedStatusEnum tmpReceivedStatus = ReceivedStatusEnum.Confirmed;
                                 if (lotwQSLStatus == Resources.NotWorkedOrNotConfirmed)
-                                    tmpReceivedStatus = ReceivedStatusEnum.Rejected;
+                                    tmpReceivedStatus = ReceivedStatusEnum.Verified;
                                 else if (lotwQSLStatus == Resources.QueuedOrNotSent)
-                                    tmpReceivedStatus = ReceivedStatusEnum.NotReceieved;
+                                    tmpReceivedStatus = ReceivedStatusEnum.Submitted;
 
                                 // Keeps the lowest ReceivedStatusEnum value seen across this
                                 // group's bands, so the group's summary status depends on how the
@@ -166,23 +166,23 @@ namespace AwardControl
                     if (isWorkedBand)
                         WorkedCount++;
                     // Direct confirmation takes precedence over indirect, so each group adds to at
-                    // most one of DxccCount and m_NotWorkedOrNotConfirmed.
+                    // most one of DxccCount and ModeQueuedCount.
                     if (isDirectCwTransmited)
                         DxccCount++;
                     else if (isIndirectCwTransmited)
-                        m_NotWorkedOrNotConfirmed++;
+                        ModeQueuedCount++;
                     else
                     {
                         // This only runs when no band was confirmed directly or indirectly. A
                         // Rejected status increments ConfirmedCount, which is shown in
-                        // lblRejected. NotReceieved goes to OtherStatusCount. Confirmed, the
+                        // confirmedLabel. NotReceieved goes to OtherStatusCount. Confirmed, the
                         // starting value, adds to no counter.
                         switch (status)
                         {
-                            case ReceivedStatusEnum.Rejected:
+                            case ReceivedStatusEnum.Verified:
                                 ConfirmedCount++;
                                 break;
-                            case ReceivedStatusEnum.NotReceieved:
+                            case ReceivedStatusEnum.Submitted:
                                 OtherStatusCount++;
                                 break;
                             default:
@@ -199,13 +199,13 @@ namespace AwardControl
             {
                 // This runs even after an exception, so layout always resumes and the labels show
                 // whatever counts were reached. For example, 3 worked groups of 10 gives "3/10" in
-                // lblTotal.
+                // workedLabel.
                 awardGrid.ResumeLayout();
-                lblTotal.Text = WorkedCount.ToString() + "/" + TotalCount.ToString();
+                workedLabel.Text = WorkedCount.ToString() + "/" + TotalCount.ToString();
 
-                lblRejected.Text = ConfirmedCount.ToString() + "/" + WorkedCount.ToString();
-                lblNotWorkedOrNotConfirmed.Text = m_NotWorkedOrNotConfirmed.ToString() + "/" + WorkedCount.ToString();
-                lblConfirmed.Text = DxccCount.ToString() + "/" + WorkedCount.ToString();
+                confirmedLabel.Text = ConfirmedCount.ToString() + "/" + WorkedCount.ToString();
+                modeQueuedLabel.Text = ModeQueuedCount.ToString() + "/" + WorkedCount.ToString();
+                queuedLabel.Text = DxccCount.ToString() + "/" + WorkedCount.ToString();
                 OtherStatusLabel.Text = OtherStatusCount.ToString() + "/" + WorkedCount.ToString();
             }
         }

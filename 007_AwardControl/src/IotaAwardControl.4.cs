@@ -57,7 +57,7 @@ namespace AwardControl
                             backColor = Color.DarkOrange;
                             status = Credit.GetName(CreditSubmitted.Submitted);
                             if (countTotals)
-                                dje_qSNW6SPPF3M9DQFLUMCACV6BWF4TSQL65HBTJ2LVG5GBXAS8UNTAA_ejd++;
+                                ModeQueuedCount++;
                             matchedQso = (QSO)qso.Clone();
                             return;
                         }
@@ -70,7 +70,7 @@ namespace AwardControl
             {
                 switch (receivedStatus)
                 {
-                    case ReceivedStatusEnum.Yes:
+                    case ReceivedStatusEnum.Submitted:
                     case ReceivedStatusEnum.Verified:
                     case ReceivedStatusEnum.Confirmed:
                         {
@@ -82,7 +82,7 @@ namespace AwardControl
                             break;
                         }
                     case ReceivedStatusEnum.Requested:
-                    case ReceivedStatusEnum.NotSet:
+                    case ReceivedStatusEnum.Worked:
                         {
                             backColor = Color.Gray;
                             foreColor = Color.White;
@@ -194,12 +194,12 @@ namespace AwardControl
             {
                 ExportToCsvHandler current;
                 ExportToCsvHandler previous;
-                current = this.dje_qL8YN5LYZ8KRPAK9B8HXXAY6TCUMDXE3KEMG4JCTXMWC259M4ZERQ_ejd;
+                current = this.csvExportCallback;
                 do
                 {
                     previous = current;
                     ExportToCsvHandler combined = (ExportToCsvHandler)Delegate.Combine(previous, value);
-                    current = Interlocked.CompareExchange(ref this.dje_qL8YN5LYZ8KRPAK9B8HXXAY6TCUMDXE3KEMG4JCTXMWC259M4ZERQ_ejd, combined, previous);
+                    current = Interlocked.CompareExchange(ref this.csvExportCallback, combined, previous);
                 }
                 while ((object)current != previous);
             }
@@ -207,12 +207,12 @@ namespace AwardControl
             {
                 ExportToCsvHandler current;
                 ExportToCsvHandler previous;
-                current = this.dje_qL8YN5LYZ8KRPAK9B8HXXAY6TCUMDXE3KEMG4JCTXMWC259M4ZERQ_ejd;
+                current = this.csvExportCallback;
                 do
                 {
                     previous = current;
                     ExportToCsvHandler combined = (ExportToCsvHandler)Delegate.Remove(previous, value);
-                    current = Interlocked.CompareExchange(ref this.dje_qL8YN5LYZ8KRPAK9B8HXXAY6TCUMDXE3KEMG4JCTXMWC259M4ZERQ_ejd, combined, previous);
+                    current = Interlocked.CompareExchange(ref this.csvExportCallback, combined, previous);
                 }
                 while ((object)current != previous);
             }
@@ -273,12 +273,12 @@ namespace AwardControl
                     }
                 case "IOTA-THERCCHALLENGE":
                     {
-                        dje_q37NVRMMATEHAR678EAURWS6AMKC9BJQ7HC4GP3YWZBSC7D7NHKDA_ejd();
+                        FillDigitalBandsGrid();
                         break;
                     }
                 default:
                     {
-                        dje_q6L3EVANA4QVKC8WXXSAAG36UF2_ejd();
+                        FillSingleBandGrid();
                         break;
                     }
             }
@@ -328,7 +328,7 @@ namespace AwardControl
                     {
                         if (qso.Iota == statistic.Group.Refno)
                             if (qso.QslRcvd == "Y" || qso.QslRcvd == "V")
-                                if (qso.GetCreditGranted(AwardSponsorEnum.LOTW, Storage.AwardsList).Count > 0)
+                                if (qso.GetCreditGranted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0)
                                 {
                                     row.Cells["Call"].Value = qso.Call;
                                     row.Cells["DetailsInformation"].Value = qso.ShortLogInformation();
@@ -345,7 +345,7 @@ namespace AwardControl
                     {
                         if (qso.Iota == statistic.Group.Refno)
                             if (qso.QslRcvd == "Y" || qso.QslRcvd == "V")
-                                if (qso.GetCreditSubmitted(AwardSponsorEnum.LOTW, Storage.AwardsList).Count > 0)
+                                if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0)
                                 {
                                     row.Cells["Call"].Value = qso.Call;
                                     row.Cells["DetailsInformation"].Value = qso.ShortLogInformation();

@@ -22,37 +22,37 @@ namespace AwardControl
                     // Dirty and Action are set only when a flag actually changes, so re-submitting
                     // an already marked contact leaves them as they were.
                     qso.Dirty = true;
-                    qso.Action = QsoAction.Modified;
+                    qso.Action = QsoAction.Update;
                 }
 
                 // Only CW, SSB and digital map to a mode credit. Any other emission type gets the
                 // general credit alone.
                 switch (new Mode(qso.Mode).ModeType)
                 {
-                    case BandPlanEmissionTypeEnum.Cw:
+                    case BandPlanEmissionTypeEnum.CW:
                         if (!qso.GetCreditSubmitted("IOTA_CECMAG"))
                         {
                             qso.SetCreditSubmitted("IOTA_CECMAG");
                             qso.Dirty = true;
-                            qso.Action = QsoAction.Modified;
+                            qso.Action = QsoAction.Update;
                         }
 
                         break;
-                    case BandPlanEmissionTypeEnum.Ssb:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         if (!qso.GetCreditSubmitted("IOTA_PHCMAG"))
                         {
                             qso.SetCreditSubmitted("IOTA_PHCMAG");
                             qso.Dirty = true;
-                            qso.Action = QsoAction.Modified;
+                            qso.Action = QsoAction.Update;
                         }
 
                         break;
-                    case BandPlanEmissionTypeEnum.Dig:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         if (!qso.GetCreditSubmitted("IOTA_DGCMAG"))
                         {
                             qso.SetCreditSubmitted("IOTA_DGCMAG");
                             qso.Dirty = true;
-                            qso.Action = QsoAction.Modified;
+                            qso.Action = QsoAction.Update;
                         }
 
                         break;
@@ -84,35 +84,35 @@ namespace AwardControl
                 {
                     qso.RemoveCreditSubmitted("IOTA_CQMAG");
                     qso.Dirty = true;
-                    qso.Action = QsoAction.Modified;
+                    qso.Action = QsoAction.Update;
                 }
 
                 switch (new Mode(qso.Mode).ModeType)
                 {
-                    case BandPlanEmissionTypeEnum.Cw:
+                    case BandPlanEmissionTypeEnum.CW:
                         if (qso.GetCreditSubmitted("IOTA_CECMAG"))
                         {
                             qso.RemoveCreditSubmitted("IOTA_CECMAG");
                             qso.Dirty = true;
-                            qso.Action = QsoAction.Modified;
+                            qso.Action = QsoAction.Update;
                         }
 
                         break;
-                    case BandPlanEmissionTypeEnum.Ssb:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         if (qso.GetCreditSubmitted("IOTA_PHCMAG"))
                         {
                             qso.RemoveCreditSubmitted("IOTA_PHCMAG");
                             qso.Dirty = true;
-                            qso.Action = QsoAction.Modified;
+                            qso.Action = QsoAction.Update;
                         }
 
                         break;
-                    case BandPlanEmissionTypeEnum.Dig:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         if (qso.GetCreditSubmitted("IOTA_DGCMAG"))
                         {
                             qso.RemoveCreditSubmitted("IOTA_DGCMAG");
                             qso.Dirty = true;
-                            qso.Action = QsoAction.Modified;
+                            qso.Action = QsoAction.Update;
                         }
 
                         break;
@@ -156,7 +156,7 @@ namespace AwardControl
                     {
                         qso.SetCreditGranted(credit);
                         qso.Dirty = true;
-                        qso.Action = QsoAction.Modified;
+                        qso.Action = QsoAction.Update;
                     }
                 }
                 // All collected contacts go to the database in one call instead of one save per

@@ -187,8 +187,8 @@ namespace AwardControl
                                 // Credit that has been submitted but not yet granted can be
                                 // withdrawn; the Tag holds a clone, so the menu keeps its own copy
                                 // of the contact.
-                                if (qso.GetCreditSubmitted(AwardSponsorEnum.DXCC, Storage.AwardsList).Count > 0
-                                    && qso.GetCreditGranted(AwardSponsorEnum.DXCC, Storage.AwardsList).Count == 0)
+                                if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0
+                                    && qso.GetCreditGranted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count == 0)
                                 {
                                     ToolStripMenuItem mi3 =
                                         new ToolStripMenuItem();
@@ -213,8 +213,8 @@ namespace AwardControl
                                 // not granted. They differ only in how the conditions are nested.
                                 if (selectedAward.AutonomousAward)
                                 {
-                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.DXCC, Storage.AwardsList).Count == 0
-                                        && qso.GetCreditGranted(AwardSponsorEnum.DXCC, Storage.AwardsList).Count == 0)
+                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count == 0
+                                        && qso.GetCreditGranted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count == 0)
                                     {
                                         if (qso.QslRcvd == "Y" || qso.QslRcvd == "G")
                                         {
@@ -227,8 +227,8 @@ namespace AwardControl
                                         }
                                     }
 
-                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.DXCC, Storage.AwardsList).Count > 0
-                                        && qso.GetCreditGranted(AwardSponsorEnum.DXCC, Storage.AwardsList).Count == 0
+                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0
+                                        && qso.GetCreditGranted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count == 0
                                         && (qso.QslRcvd == "Y" || qso.QslRcvd == "G"))
                                     {
                                         ToolStripMenuItem mi6 =
@@ -241,9 +241,9 @@ namespace AwardControl
                                 }
                                 else
                                 {
-                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.DXCC, Storage.AwardsList).Count ==
+                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count ==
                                         0
-                                        && qso.GetCreditGranted(AwardSponsorEnum.DXCC, Storage.AwardsList).Count == 0)
+                                        && qso.GetCreditGranted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count == 0)
                                     {
                                         if (qso.QslRcvd == "Y" || qso.QslRcvd == "G")
                                         {
@@ -256,8 +256,8 @@ namespace AwardControl
                                         }
                                     }
 
-                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.DXCC, Storage.AwardsList).Count > 0
-                                        && qso.GetCreditGranted(AwardSponsorEnum.DXCC, Storage.AwardsList).Count == 0)
+                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0
+                                        && qso.GetCreditGranted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count == 0)
                                     {
                                         if (qso.QslRcvd == "Y" || qso.QslRcvd == "G")
                                         {
@@ -326,11 +326,11 @@ namespace AwardControl
                             // Every award with submitted credit is marked granted on the cloned
                             // contact, which is then saved once. If nothing is submitted, the
                             // clone is still saved, without being flagged dirty or modified.
-                            foreach (var award in qso.GetCreditSubmitted(AwardSponsorEnum.DXCC, Storage.AwardsList))
+                            foreach (var award in qso.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList))
                             {
                                 qso.SetCreditGranted(award);
                                 qso.Dirty = true;
-                                qso.Action = QsoAction.Modified;
+                                qso.Action = QsoAction.Update;
                             }
 
                             DatabaseManagement.CurrentDatabase.SaveQso(qso);

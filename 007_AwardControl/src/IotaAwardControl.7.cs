@@ -106,7 +106,7 @@ namespace AwardControl
         {
             try
             {
-                dje_qL8YN5LYZ8KRPAK9B8HXXAY6TCUMDXE3KEMG4JCTXMWC259M4ZERQ_ejd?.Invoke(pRegisters);
+                csvExportCallback?.Invoke(pRegisters);
             }
             catch (Exception ex)
             {

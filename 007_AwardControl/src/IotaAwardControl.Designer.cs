@@ -7,18 +7,18 @@ namespace AwardControl
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(IotaAwardControl));
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle = new System.Windows.Forms.DataGridViewCellStyle();
-            this._splitContainerGroupFilter = new System.Windows.Forms.SplitContainer();
-            this._uxLabelTotalGroupFilter = new System.Windows.Forms.Label();
-            this._uxLabelTotalGroupFilterCount = new System.Windows.Forms.Label();
-            this._uxLabelUsedColorText = new System.Windows.Forms.Label();
+            this.mainSplit = new System.Windows.Forms.SplitContainer();
+            this.queuedLabel = new System.Windows.Forms.Label();
+            this.infoLabel = new System.Windows.Forms.Label();
+            this.modeQueuedLabel = new System.Windows.Forms.Label();
             this.countLabel = new System.Windows.Forms.Label();
             this.OtherStatusLabel = new System.Windows.Forms.Label();
-            this._uxLabelConfirmedQsosText = new System.Windows.Forms.Label();
-            this._uxLabelDupeColorText = new System.Windows.Forms.Label();
+            this.confirmedLabel = new System.Windows.Forms.Label();
+            this.workedLabel = new System.Windows.Forms.Label();
             this.hintLabel = new System.Windows.Forms.Label();
             this.noteLabel = new System.Windows.Forms.Label();
             this.footerLabel = new System.Windows.Forms.Label();
-            this._uxLabelAwardedColor = new System.Windows.Forms.Label();
+            this.awardLabel = new System.Windows.Forms.Label();
             this.awardSelector = new System.Windows.Forms.ComboBox();
             this.summaryGroup = new System.Windows.Forms.GroupBox();
             this.titleLabel = new System.Windows.Forms.Label();
@@ -26,13 +26,13 @@ namespace AwardControl
             this.bandLabel = new System.Windows.Forms.Label();
             this.statusLabel = new System.Windows.Forms.Label();
             this.awardGrid = new System.Windows.Forms.DataGridView();
-            this._splitContainerAll = new System.Windows.Forms.SplitContainer();
+            this.gridSplit = new System.Windows.Forms.SplitContainer();
             this.mainTabs = new System.Windows.Forms.TabControl();
             this.statisticsTab = new System.Windows.Forms.TabPage();
             this.toolStrip = new System.Windows.Forms.ToolStrip();
             this.optionsDropDown = new System.Windows.Forms.ToolStripDropDownButton();
             this.fileMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this._toolStripSortByMission = new System.Windows.Forms.ToolStripMenuItem();
+            this.exportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.exportAdifMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.exportCsvMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.refreshMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -40,20 +40,20 @@ namespace AwardControl
             this.contextShowItem = new System.Windows.Forms.ToolStripMenuItem();
             this.FilterWorkedButton = new System.Windows.Forms.ToolStripButton();
             this.bandsDropDown = new System.Windows.Forms.ToolStripDropDownButton();
-            this._singleWorkedColorClear = new System.Windows.Forms.ToolStripMenuItem();
+            this.bandSelectionItem = new System.Windows.Forms.ToolStripMenuItem();
             this.bandWorkedItem = new System.Windows.Forms.ToolStripMenuItem();
-            this._toolStripClearAwardedQsos = new System.Windows.Forms.ToolStripMenuItem();
+            this.bandOptionItem = new System.Windows.Forms.ToolStripMenuItem();
             this.contextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
-            ((System.ComponentModel.ISupportInitialize)(this._splitContainerGroupFilter)).BeginInit();
-            this._splitContainerGroupFilter.Panel1.SuspendLayout();
-            this._splitContainerGroupFilter.Panel2.SuspendLayout();
-            this._splitContainerGroupFilter.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.mainSplit)).BeginInit();
+            this.mainSplit.Panel1.SuspendLayout();
+            this.mainSplit.Panel2.SuspendLayout();
+            this.mainSplit.SuspendLayout();
             this.summaryGroup.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.awardGrid)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this._splitContainerAll)).BeginInit();
-            this._splitContainerAll.Panel1.SuspendLayout();
-            this._splitContainerAll.Panel2.SuspendLayout();
-            this._splitContainerAll.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.gridSplit)).BeginInit();
+            this.gridSplit.Panel1.SuspendLayout();
+            this.gridSplit.Panel2.SuspendLayout();
+            this.gridSplit.SuspendLayout();
             this.mainTabs.SuspendLayout();
             this.statisticsTab.SuspendLayout();
             this.toolStrip.SuspendLayout();
@@ -61,44 +61,44 @@ namespace AwardControl
             // 
             // _splitContainerGroupFilter
             // 
-            resources.ApplyResources(this._splitContainerGroupFilter, "_splitContainerGroupFilter");
-            this._splitContainerGroupFilter.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
-            this._splitContainerGroupFilter.Name = "_splitContainerGroupFilter";
+            resources.ApplyResources(this.mainSplit, "_splitContainerGroupFilter");
+            this.mainSplit.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
+            this.mainSplit.Name = "_splitContainerGroupFilter";
             // 
             // _splitContainerGroupFilter.Panel1
             // 
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this._uxLabelTotalGroupFilter);
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this._uxLabelTotalGroupFilterCount);
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this._uxLabelUsedColorText);
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this.countLabel);
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this.OtherStatusLabel);
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this._uxLabelConfirmedQsosText);
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this._uxLabelDupeColorText);
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this.hintLabel);
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this.noteLabel);
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this.footerLabel);
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this._uxLabelAwardedColor);
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this.awardSelector);
-            this._splitContainerGroupFilter.Panel1.Controls.Add(this.summaryGroup);
+            this.mainSplit.Panel1.Controls.Add(this.queuedLabel);
+            this.mainSplit.Panel1.Controls.Add(this.infoLabel);
+            this.mainSplit.Panel1.Controls.Add(this.modeQueuedLabel);
+            this.mainSplit.Panel1.Controls.Add(this.countLabel);
+            this.mainSplit.Panel1.Controls.Add(this.OtherStatusLabel);
+            this.mainSplit.Panel1.Controls.Add(this.confirmedLabel);
+            this.mainSplit.Panel1.Controls.Add(this.workedLabel);
+            this.mainSplit.Panel1.Controls.Add(this.hintLabel);
+            this.mainSplit.Panel1.Controls.Add(this.noteLabel);
+            this.mainSplit.Panel1.Controls.Add(this.footerLabel);
+            this.mainSplit.Panel1.Controls.Add(this.awardLabel);
+            this.mainSplit.Panel1.Controls.Add(this.awardSelector);
+            this.mainSplit.Panel1.Controls.Add(this.summaryGroup);
             // 
             // _splitContainerGroupFilter.Panel2
             // 
-            this._splitContainerGroupFilter.Panel2.Controls.Add(this.awardGrid);
+            this.mainSplit.Panel2.Controls.Add(this.awardGrid);
             // 
             // _uxLabelTotalGroupFilter
             // 
-            resources.ApplyResources(this._uxLabelTotalGroupFilter, "_uxLabelTotalGroupFilter");
-            this._uxLabelTotalGroupFilter.Name = "_uxLabelTotalGroupFilter";
+            resources.ApplyResources(this.queuedLabel, "_uxLabelTotalGroupFilter");
+            this.queuedLabel.Name = "_uxLabelTotalGroupFilter";
             // 
             // _uxLabelTotalGroupFilterCount
             // 
-            resources.ApplyResources(this._uxLabelTotalGroupFilterCount, "_uxLabelTotalGroupFilterCount");
-            this._uxLabelTotalGroupFilterCount.Name = "_uxLabelTotalGroupFilterCount";
+            resources.ApplyResources(this.infoLabel, "_uxLabelTotalGroupFilterCount");
+            this.infoLabel.Name = "_uxLabelTotalGroupFilterCount";
             // 
             // _uxLabelUsedColorText
             // 
-            resources.ApplyResources(this._uxLabelUsedColorText, "_uxLabelUsedColorText");
-            this._uxLabelUsedColorText.Name = "_uxLabelUsedColorText";
+            resources.ApplyResources(this.modeQueuedLabel, "_uxLabelUsedColorText");
+            this.modeQueuedLabel.Name = "_uxLabelUsedColorText";
             // 
             // _uxLabelWorkedQsosText
             // 
@@ -112,13 +112,13 @@ namespace AwardControl
             // 
             // _uxLabelConfirmedQsosText
             // 
-            resources.ApplyResources(this._uxLabelConfirmedQsosText, "_uxLabelConfirmedQsosText");
-            this._uxLabelConfirmedQsosText.Name = "_uxLabelConfirmedQsosText";
+            resources.ApplyResources(this.confirmedLabel, "_uxLabelConfirmedQsosText");
+            this.confirmedLabel.Name = "_uxLabelConfirmedQsosText";
             // 
             // _uxLabelDupeColorText
             // 
-            resources.ApplyResources(this._uxLabelDupeColorText, "_uxLabelDupeColorText");
-            this._uxLabelDupeColorText.Name = "_uxLabelDupeColorText";
+            resources.ApplyResources(this.workedLabel, "_uxLabelDupeColorText");
+            this.workedLabel.Name = "_uxLabelDupeColorText";
             // 
             // _uxLabelDupeColor
             // 
@@ -137,8 +137,8 @@ namespace AwardControl
             // 
             // _uxLabelAwardedColor
             // 
-            resources.ApplyResources(this._uxLabelAwardedColor, "_uxLabelAwardedColor");
-            this._uxLabelAwardedColor.Name = "_uxLabelAwardedColor";
+            resources.ApplyResources(this.awardLabel, "_uxLabelAwardedColor");
+            this.awardLabel.Name = "_uxLabelAwardedColor";
             // 
             // _uxComboBoxGroupFilter
             // 
@@ -208,17 +208,17 @@ namespace AwardControl
             // 
             // _splitContainerAll
             // 
-            resources.ApplyResources(this._splitContainerAll, "_splitContainerAll");
-            this._splitContainerAll.FixedPanel = System.Windows.Forms.FixedPanel.Panel2;
-            this._splitContainerAll.Name = "_splitContainerAll";
+            resources.ApplyResources(this.gridSplit, "_splitContainerAll");
+            this.gridSplit.FixedPanel = System.Windows.Forms.FixedPanel.Panel2;
+            this.gridSplit.Name = "_splitContainerAll";
             // 
             // _splitContainerAll.Panel1
             // 
-            this._splitContainerAll.Panel1.Controls.Add(this.mainTabs);
+            this.gridSplit.Panel1.Controls.Add(this.mainTabs);
             // 
             // _splitContainerAll.Panel2
             // 
-            this._splitContainerAll.Panel2.Controls.Add(this.toolStrip);
+            this.gridSplit.Panel2.Controls.Add(this.toolStrip);
             // 
             // _tabControlFilters
             // 
@@ -229,7 +229,7 @@ namespace AwardControl
             // 
             // _awardSetupTabPage
             // 
-            this.statisticsTab.Controls.Add(this._splitContainerGroupFilter);
+            this.statisticsTab.Controls.Add(this.mainSplit);
             resources.ApplyResources(this.statisticsTab, "_awardSetupTabPage");
             this.statisticsTab.Name = "_awardSetupTabPage";
             this.statisticsTab.UseVisualStyleBackColor = true;
@@ -257,16 +257,16 @@ namespace AwardControl
             // _toolStripSortByCoutnryName
             // 
             this.fileMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this._toolStripSortByMission,
+            this.exportMenuItem,
             this.exportAdifMenuItem});
             this.fileMenuItem.Name = "_toolStripSortByCoutnryName";
             resources.ApplyResources(this.fileMenuItem, "_toolStripSortByCoutnryName");
             // 
             // _toolStripSortByMission
             // 
-            this._toolStripSortByMission.Name = "_toolStripSortByMission";
-            resources.ApplyResources(this._toolStripSortByMission, "_toolStripSortByMission");
-            this._toolStripSortByMission.Click += new System.EventHandler(this.PopulateResultsGrid);
+            this.exportMenuItem.Name = "_toolStripSortByMission";
+            resources.ApplyResources(this.exportMenuItem, "_toolStripSortByMission");
+            this.exportMenuItem.Click += new System.EventHandler(this.PopulateResultsGrid);
             // 
             // _toolStripBandMode
             // 
@@ -312,17 +312,17 @@ namespace AwardControl
             // 
             this.bandsDropDown.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             this.bandsDropDown.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this._singleWorkedColorClear,
+            this.bandSelectionItem,
             this.bandWorkedItem,
-            this._toolStripClearAwardedQsos});
+            this.bandOptionItem});
             resources.ApplyResources(this.bandsDropDown, "_toolStripImportDropDownButton");
             this.bandsDropDown.Name = "_toolStripImportDropDownButton";
             // 
             // _singleWorkedColorClear
             // 
-            this._singleWorkedColorClear.Name = "_singleWorkedColorClear";
-            resources.ApplyResources(this._singleWorkedColorClear, "_singleWorkedColorClear");
-            this._singleWorkedColorClear.Click += new System.EventHandler(this.OnShowSelectedQsos);
+            this.bandSelectionItem.Name = "_singleWorkedColorClear";
+            resources.ApplyResources(this.bandSelectionItem, "_singleWorkedColorClear");
+            this.bandSelectionItem.Click += new System.EventHandler(this.OnShowSelectedQsos);
             // 
             // _uploadLOTWTimestamp
             // 
@@ -332,9 +332,9 @@ namespace AwardControl
             // 
             // _toolStripClearAwardedQsos
             // 
-            this._toolStripClearAwardedQsos.Name = "_toolStripClearAwardedQsos";
-            resources.ApplyResources(this._toolStripClearAwardedQsos, "_toolStripClearAwardedQsos");
-            this._toolStripClearAwardedQsos.Click += new System.EventHandler(this.OnClearAwardedQsos);
+            this.bandOptionItem.Name = "_toolStripClearAwardedQsos";
+            resources.ApplyResources(this.bandOptionItem, "_toolStripClearAwardedQsos");
+            this.bandOptionItem.Click += new System.EventHandler(this.lblTotalWorkQso_Click);
             // 
             // _contextMenu
             // 
@@ -345,22 +345,22 @@ namespace AwardControl
             // MugenControlHost
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
-            this.Controls.Add(this._splitContainerAll);
+            this.Controls.Add(this.gridSplit);
             this.DoubleBuffered = true;
             this.Name = "MugenControlHost";
             resources.ApplyResources(this, "$this");
-            this._splitContainerGroupFilter.Panel1.ResumeLayout(false);
-            this._splitContainerGroupFilter.Panel1.PerformLayout();
-            this._splitContainerGroupFilter.Panel2.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this._splitContainerGroupFilter)).EndInit();
-            this._splitContainerGroupFilter.ResumeLayout(false);
+            this.mainSplit.Panel1.ResumeLayout(false);
+            this.mainSplit.Panel1.PerformLayout();
+            this.mainSplit.Panel2.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.mainSplit)).EndInit();
+            this.mainSplit.ResumeLayout(false);
             this.summaryGroup.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.awardGrid)).EndInit();
-            this._splitContainerAll.Panel1.ResumeLayout(false);
-            this._splitContainerAll.Panel2.ResumeLayout(false);
-            this._splitContainerAll.Panel2.PerformLayout();
-            ((System.ComponentModel.ISupportInitialize)(this._splitContainerAll)).EndInit();
-            this._splitContainerAll.ResumeLayout(false);
+            this.gridSplit.Panel1.ResumeLayout(false);
+            this.gridSplit.Panel2.ResumeLayout(false);
+            this.gridSplit.Panel2.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.gridSplit)).EndInit();
+            this.gridSplit.ResumeLayout(false);
             this.mainTabs.ResumeLayout(false);
             this.statisticsTab.ResumeLayout(false);
             this.toolStrip.ResumeLayout(false);

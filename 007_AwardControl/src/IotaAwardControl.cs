@@ -88,7 +88,7 @@ namespace AwardControl
 
                 foreach (Award award in new FileManagement().LoadAwardList())
                 {
-                    if (award.AwardSponsor == AwardSponsorEnum.Iota)
+                    if (award.AwardSponsor == AwardSponsorEnum.RSGB)
                         awardSelector.Items.Add(award);
                 }
                 // The selection handler is attached only after the list is filled.
@@ -196,7 +196,7 @@ namespace AwardControl
 
                     QSO QSO_bestDistance = null;
                     ReceivedStatusEnum test;
-                    ReceivedStatusEnum BestQSLReceivedStatus = ReceivedStatusEnum.NEEDED;
+                    ReceivedStatusEnum BestQSLReceivedStatus = ReceivedStatusEnum.Worked;
                     bool oneInQueue = false;
                     bool oneIsQueued = false;
                     foreach (var item in SelectedBand)
@@ -230,12 +230,12 @@ namespace AwardControl
                                 oneIsQueued = true;
                             else
                             {
-                                test = ReceivedStatusEnum.NEEDED;
+                                test = ReceivedStatusEnum.Worked;
 
                                 if (Status == SharedColorMethodComponentControl.Received)
-                                    test = ReceivedStatusEnum.RECEIVED;
+                                    test = ReceivedStatusEnum.Confirmed;
                                 else if (Status == SharedColorMethodComponentControl.Confirmed)
-                                    test = ReceivedStatusEnum.CONFIRMED;
+                                    test = ReceivedStatusEnum.Verified;
 
                                 // ReceivedStatusEnum is compared by its numeric order: a smaller
                                 // value counts as the better result. So across all worked bands,
@@ -268,10 +268,10 @@ namespace AwardControl
                             // RECEIVED feeds ConfirmedCount and CONFIRMED feeds OtherStatusCount.
                             // A NEEDED best status, meaning no band received or confirmed, adds to
                             // no count.
-                            case ReceivedStatusEnum.RECEIVED:
+                            case ReceivedStatusEnum.Confirmed:
                                 ConfirmedCount++;
                                 break;
-                            case ReceivedStatusEnum.CONFIRMED:
+                            case ReceivedStatusEnum.Verified:
                                 OtherStatusCount++;
                                 break;
                             default:
