@@ -67,7 +67,7 @@ namespace AwardControl
             this.log4OMDataGrid.AllowUserToDeleteRows = false;
             this.log4OMDataGrid.AutonomousSearch = false;
             this.log4OMDataGrid.CheckboxName = "";
-            this.log4OMDataGrid.ConfigType = GalvoTra.BE.ConfigurationType.GridSelectQSO;
+            this.log4OMDataGrid.ConfigType = GalvoTra.BE.ConfigurationType.QSO;
             resources.ApplyResources(this.log4OMDataGrid, "log4OMDataGrid");
             this.log4OMDataGrid.GridName = "FormSelectQSLGrid";
             this.log4OMDataGrid.MaxItems = 5000;
@@ -82,7 +82,7 @@ namespace AwardControl
             this.log4OMDataGrid.ShowHrdLog = false;
             this.log4OMDataGrid.ShowLookup = false;
             this.log4OMDataGrid.ShowQrzCom = false;
-            this.log4OMDataGrid.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.Qso;
+            this.log4OMDataGrid.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.UseQueryParameters;
             // 
             // FormSelectQSL
             // 

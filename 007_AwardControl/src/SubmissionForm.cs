@@ -88,6 +88,15 @@ namespace AwardControl
             }
         }
 
+        /// <summary>
+        /// The same form for an award key (continent, state ...): its bands and worked status stand
+        /// in for the country statistic.
+        /// </summary>
+        public SubmissionForm(QueryParameters parameters, AwardStatistic awardStatistic, string modeFiltered, string bandFiltered)
+            : this(parameters, new Statistic { TheBands = awardStatistic.TheBands, WorkedStatus = awardStatistic.WorkedStatus }, modeFiltered, bandFiltered)
+        {
+        }
+
         private void HandleFormLoad(object sender, EventArgs e)
         {
             // Restores the saved form position and size on load.
@@ -176,9 +185,9 @@ namespace AwardControl
                     {
                         // Each contact is marked as submitted and saved on its own. A failure is
                         // logged and the loop goes on, so earlier saves stay in place.
-                        qso.SetSubmissionStatus(SubmissionTypeEnum.Lotw, SubmissionStatusEnum.Submitted);
+                        qso.SetSubmissionStatus(SubmissionTypeEnum.ARRL, SubmissionStatusEnum.Submitted);
                         qso.Dirty = true;
-                        qso.Action = QsoAction.Edit;
+                        qso.Action = QsoAction.Update;
                         DatabaseManagement.CurrentDatabase.SaveQso(qso);
                     }
                     catch(Exception ex)
@@ -224,7 +233,7 @@ namespace AwardControl
                 if (_columnsLoaded) return;
 
                 var fileManagement = new FileManagement();
-                _configurations = fileManagement.LoadViewConfiguration(ConfigurationType.SubmissionForm);
+                _configurations = fileManagement.LoadViewConfiguration(ConfigurationType.Submission);
                 _columnsLoaded = true;
 
                 dataGridView.Rows.Clear();
@@ -269,16 +278,16 @@ namespace AwardControl
                     {
                         dataGridView.Columns[configuration.ColumnId].ValueType = Type.GetType("System.Int32");
                     }
-                    if (configuration.ConfigType == ItemType.DateTime)
+                    if (configuration.ConfigType == ItemType.Time)
                     {
                         dataGridView.Columns[configuration.ColumnId].ValueType = Type.GetType("System.Int32");
                         dataGridView.Columns[configuration.ColumnId].DefaultCellStyle.Format = "dd/MM/yyyy hh:mm:ss";
                     }
-                    if (configuration.ConfigType == ItemType.Int)
+                    if (configuration.ConfigType == ItemType.Integer)
                     {
                         dataGridView.Columns[configuration.ColumnId].ValueType = Type.GetType("System.Char[]");
                     }
-                    if (configuration.ConfigType == ItemType.Double)
+                    if (configuration.ConfigType == ItemType.Decimal)
                     {
                         dataGridView.Columns[configuration.ColumnId].ValueType = Type.GetType("System.Double");
                     }
@@ -392,19 +401,19 @@ namespace AwardControl
                                 value = DateTime.TryParse(Functions.ConvertDate(text), out date) ? (object)date : null;
                                 break;
                             }
-                            case ItemType.DateTime:
+                            case ItemType.Time:
                             {
                                 DateTime time;
                                 value = DateTime.TryParse(Functions.ConvertTime(text), out time) ? (object)time : null;
                                 break;
                             }
-                            case ItemType.Int:
+                            case ItemType.Integer:
                             {
                                 int number;
                                 value = int.TryParse(text, out number) ? (object)number : null;
                                 break;
                             }
-                            case ItemType.Double:
+                            case ItemType.Decimal:
                             {
                                 decimal amount;
                                 // The stored decimal separator is swapped for the one in the
@@ -535,7 +544,7 @@ namespace AwardControl
                     // A contact is listed only when its band already has some received status
                     // other than None, or its mode has a status above Requested. Others are read
                     // from the database but never reach the grid.
-                    if (band.WorkedStatus.QslAndLotwRcvdStatus != ReceivedStatusEnum.None || mode.WorkedStatus.QslAndLotwRcvdStatus > ReceivedStatusEnum.Requested)
+                    if (band.WorkedStatus.QslAndLotwRcvdStatus != ReceivedStatusEnum.Unworked || mode.WorkedStatus.QslAndLotwRcvdStatus > ReceivedStatusEnum.Requested)
                     {
                         // The contact goes to the UI thread as UserState, where
                         // loadWorker_ProgressChanged adds it as a row.

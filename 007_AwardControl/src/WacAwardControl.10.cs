@@ -39,9 +39,9 @@ namespace AwardControl
                 TotalSlots = 0;
                 ModeSlots = 0;
                 totalCount = 0;
-                rowConfirmed = 0;
+                counter9 = 0;
                 counter10 = 0;
-                rowOther = 0;
+                counter11 = 0;
                 counter12 = 0;
 
                 #region [Create Table Format]
@@ -113,7 +113,7 @@ namespace AwardControl
                     awardStatistics = new AwardStatistics(descriptions);
                     foreach (QSO q in theLog)
                     {
-                        awardStatistics.AddKeyBand(q.Band, q.Mode, q.QslRcvd, q.EqslQslRcvd, q.LotwQslRcvd, q.QslSent, q.EqslQslSent, q.LotwQslSent, q.Cont.ToString(), q.GetSubmissionStatus(SubmissionTypeEnum.Regular), descriptions);
+                        awardStatistics.AddKeyBand(q.Band, q.Mode, q.QslRcvd, q.EqslQslRcvd, q.LotwQslRcvd, q.QslSent, q.EqslQslSent, q.LotwQslSent, q.Cont.ToString(), q.GetSubmissionStatus(SubmissionTypeEnum.ARRL), descriptions);
                     }
                 }
                 catch (Exception ex)
@@ -147,7 +147,7 @@ namespace AwardControl
                 {
                     // With "only worked" checked, keys that were never worked get no row at all,
                     // and so they are not counted in keyCount either.
-                    if (!toolStripOnlyWorked.Checked || statistic.WorkedStatus.Worked)
+                    if (!toolButton1.Checked || statistic.WorkedStatus.Worked)
                     {
                         int rowIndex = resultsGrid.Rows.Add();
                         resultsGrid.Rows[rowIndex].Tag = statistic;
@@ -165,8 +165,8 @@ namespace AwardControl
                         QSO QsoToShow = null;
                         // The row tallies are reset for each key, while the counter fields keep
                         // adding up across all rows.
-                        rowConfirmed = 0;
-                        rowOther = 0;
+                        counter9 = 0;
+                        counter11 = 0;
                         foreach (string b in bandsWanted)
                         {
                             // Counts every band slot of each shown row, worked or not. Together
@@ -207,37 +207,37 @@ namespace AwardControl
                                 // totalCount but in no row tally.
                                 if (display == Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Received, Language.enumLanguages.Spanish))
                                 {
-                                    rowConfirmed++;
+                                    counter9++;
                                     counter10++;
                                     ModeSlots++;
                                 }
                                 else if (display == Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Requested, Language.enumLanguages.Spanish))
                                 {
-                                    rowOther++;
+                                    counter11++;
                                     counter12++;
                                     TotalSlots++;
                                 }
                                 else if (display == Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.qslSent, Language.enumLanguages.Spanish))
                                 {
-                                    rowOther++;
+                                    counter11++;
                                     counter12++;
                                     confirmedCount++;
                                 }
                                 else if (display == Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.lotwSent, Language.enumLanguages.Spanish))
                                 {
-                                    rowOther++;
+                                    counter11++;
                                     counter12++;
                                     status1Count++;
                                 }
                                 else if (display == Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Worked, Language.enumLanguages.Spanish))
                                 {
-                                    rowOther++;
+                                    counter11++;
                                     counter12++;
                                     requestedCount++;
                                 }
                                 else if (display == Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.NotWorked, Language.enumLanguages.Spanish))
                                 {
-                                    rowOther++;
+                                    counter11++;
                                     counter12++;
                                     unconfirmedCount++;
                                 }
@@ -246,7 +246,7 @@ namespace AwardControl
 
                         // Shows granted bands over all counted bands. For example, 2 granted out
                         // of 5 counted worked bands gives "2/5".
-                        resultsGrid.Rows[rowIndex].Cells[Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Worked, Language.enumLanguages.Spanish)].Value = rowConfirmed.ToString() + Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Slash, Language.enumLanguages.English) + (rowConfirmed + rowOther).ToString();
+                        resultsGrid.Rows[rowIndex].Cells[Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Worked, Language.enumLanguages.Spanish)].Value = counter9.ToString() + Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Slash, Language.enumLanguages.English) + (counter9 + counter11).ToString();
                     }
                 }
             }
@@ -274,8 +274,8 @@ namespace AwardControl
                 TotalSlotsLabel.Text = TotalSlots.ToString() + Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Slash, Language.enumLanguages.English) + totalCount.ToString();
                 unconfirmedLabel.Text = unconfirmedCount.ToString() + Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Slash, Language.enumLanguages.English) + totalCount.ToString();
                 requestedLabel.Text = requestedCount.ToString() + Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Slash, Language.enumLanguages.English) + totalCount.ToString();
-                label2.Text = status1Count.ToString() + Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Slash, Language.enumLanguages.English) + totalCount.ToString();
-                label1.Text = confirmedCount.ToString() + Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Slash, Language.enumLanguages.English) + totalCount.ToString();
+                infoLabel15.Text = status1Count.ToString() + Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Slash, Language.enumLanguages.English) + totalCount.ToString();
+                infoLabel11.Text = confirmedCount.ToString() + Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Slash, Language.enumLanguages.English) + totalCount.ToString();
                 // Granted, then all classified worked slots, then all slots. For example, 3
                 // granted, 10 classified and 42 slots gives "3/10/42".
                 statusLabel.Text = counter10.ToString() + Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Slash, Language.enumLanguages.English) + (counter10 + counter12).ToString() + Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.Slash, Language.enumLanguages.English) + keyCount.ToString();
@@ -378,7 +378,7 @@ namespace AwardControl
                         }
 
                         break;
-                    case ReceivedStatusEnum.NotConfirmed:
+                    case ReceivedStatusEnum.Verified:
                         colour = Color.Gold;
                         display = Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.lotwSent, Language.enumLanguages.Spanish);
                         if (showDxMessage)
@@ -407,9 +407,9 @@ namespace AwardControl
                         }
 
                         break;
-                    case ReceivedStatusEnum.NotWorked:
+                    case ReceivedStatusEnum.Unworked:
                     // Missing data is shown the same way as not worked.
-                    case ReceivedStatusEnum.DataMissing:
+                    case ReceivedStatusEnum.Invalid:
                         colour = Color.Gray;
                         colourFG = Color.White;
                         display = Language.ReturnMessage((ControlLanguageMessagesEnum)ReflectionName.NotWorked, Language.enumLanguages.Spanish);

@@ -36,7 +36,7 @@ namespace AwardControl
                     // The award's own parameters are cloned so the checkbox and mode filters added
                     // here do not accumulate on the award across refreshes.
                     QueryParameters gparams = award.AwardSearchParameters.Clone();
-                    if (dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd.Checked)
+                    if (toolButton2.Checked)
                     {
                         gparams.Add(new QueryParameter(GalvoTra.Storage.Storage.SwitchForEQSLReceived));
                     }
@@ -97,7 +97,7 @@ namespace AwardControl
                             if (q.Cont.ToString().Trim() == aws.Key.ToUpper().Trim() && (q.LotwQslRcvd == "Y" ||
                                 q.LotwQslRcvd == "E"))
                             {
-                                if (q.GetCreditGranted(AwardSponsorEnum.ArrlAwards, GalvoTra.Storage.Storage.AwardsList).Count > 0)
+                                if (q.GetCreditGranted(AwardSponsorEnum.ARRL_WAC, GalvoTra.Storage.Storage.AwardsList).Count > 0)
                                 {
                                     dvr.Cells["QSO Call"].Value = q.Call;
                                     dvr.Cells["QSO Link"].Value = q.ShortLogInformation();
@@ -126,7 +126,7 @@ namespace AwardControl
                                 if (q.Cont.ToString() == aws.Key.ToUpper().Trim() && (q.LotwQslRcvd == "Y" ||
                                     q.LotwQslRcvd == "E"))
                                 {
-                                    if (q.GetCreditSubmitted(AwardSponsorEnum.ArrlAwards, GalvoTra.Storage.Storage.AwardsList).Count > 0)
+                                    if (q.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAC, GalvoTra.Storage.Storage.AwardsList).Count > 0)
                                     {
                                         dvr.Cells["QSO Call"].Value = q.Call;
                                         dvr.Cells["QSO Link"].Value = q.ShortLogInformation();
@@ -152,7 +152,7 @@ namespace AwardControl
                             foreach (GalvoTra.BE.QSO q in matchLog)
                             {
                                 if (q.Cont.ToString() == aws.Key.ToUpper().Trim() &&
-                                    q.GetCreditSubmitted(AwardSponsorEnum.ArrlAwards, GalvoTra.Storage.Storage.AwardsList).Count > 0)
+                                    q.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAC, GalvoTra.Storage.Storage.AwardsList).Count > 0)
                                 {
                                     dvr.Cells["QSO Call"].Value = q.Call;
                                     dvr.Cells["QSO Link"].Value = q.ShortLogInformation();
@@ -304,7 +304,7 @@ namespace AwardControl
                 {
                     q.SetCreditSubmitted("WAC");
                     q.Dirty = true;
-                    q.Action = QsoAction.Modified;
+                    q.Action = QsoAction.Update;
                 }
 
                 // The band lookup has its own catch so a missing award code or band list only logs
@@ -320,7 +320,7 @@ namespace AwardControl
                         {
                             q.SetCreditSubmitted("WASckUbunga");
                             q.Dirty = true;
-                            q.Action = QsoAction.Modified;
+                            q.Action = QsoAction.Update;
                         }
                     }
 
@@ -333,20 +333,20 @@ namespace AwardControl
                 // Emission types other than digital, phone and CW add no DXCC mode credit.
                 switch (new GalvoTra.BE.Mode(q.Mode).ModeType)
                 {
-                    case BandPlanEmissionTypeEnum.Digital:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         if (!q.GetCreditSubmitted("DXCC-Digital"))
                         {
                             q.SetCreditSubmitted("DXCC-Digital");
                             q.Dirty = true;
-                            q.Action = QsoAction.Modified;
+                            q.Action = QsoAction.Update;
                         }
                         break;
-                    case BandPlanEmissionTypeEnum.Phone:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         if (!q.GetCreditSubmitted("DXCC-Phone"))
                         {
                             q.SetCreditSubmitted("DXCC-Phone");
                             q.Dirty = true;
-                            q.Action = QsoAction.Modified;
+                            q.Action = QsoAction.Update;
                         }
                         break;
                     case BandPlanEmissionTypeEnum.CW:
@@ -354,7 +354,7 @@ namespace AwardControl
                         {
                             q.SetCreditSubmitted("DXCC-CW");
                             q.Dirty = true;
-                            q.Action = QsoAction.Modified;
+                            q.Action = QsoAction.Update;
                         }
                         break;
                 }
@@ -387,31 +387,31 @@ namespace AwardControl
                 {
                     q.RemoveCreditSubmitted("WAC");
                     q.Dirty = true;
-                    q.Action = QsoAction.Modified;
+                    q.Action = QsoAction.Update;
                 }
                 if (q.GetCreditSubmitted("WASckUbunga"))
                 {
                     q.RemoveCreditSubmitted("WASckUbunga");
                     q.Dirty = true;
-                    q.Action = QsoAction.Modified;
+                    q.Action = QsoAction.Update;
                 }
 
                 switch (new GalvoTra.BE.Mode(q.Mode).ModeType)
                 {
-                    case BandPlanEmissionTypeEnum.Digital:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         if (q.GetCreditSubmitted("DXCC-Digital"))
                         {
                             q.RemoveCreditSubmitted("DXCC-Digital");
                             q.Dirty = true;
-                            q.Action = QsoAction.Modified;
+                            q.Action = QsoAction.Update;
                         }
                         break;
-                    case BandPlanEmissionTypeEnum.Phone:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         if (q.GetCreditSubmitted("DXCC-Phone"))
                         {
                             q.RemoveCreditSubmitted("DXCC-Phone");
                             q.Dirty = true;
-                            q.Action = QsoAction.Modified;
+                            q.Action = QsoAction.Update;
                         }
                         break;
                     case BandPlanEmissionTypeEnum.CW:
@@ -419,7 +419,7 @@ namespace AwardControl
                         {
                             q.RemoveCreditSubmitted("DXCC-CW");
                             q.Dirty = true;
-                            q.Action = QsoAction.Modified;
+                            q.Action = QsoAction.Update;
                         }
                         break;
                 }
@@ -470,11 +470,11 @@ namespace AwardControl
                 {
                     // Only awards already marked submitted are granted here; a contact with no
                     // submissions is added to the saved log unchanged.
-                    foreach (string sponsor in q.GetCreditSubmitted(AwardSponsorEnum.ArrlAwards, GalvoTra.Storage.Storage.AwardsList))
+                    foreach (string sponsor in q.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAC, GalvoTra.Storage.Storage.AwardsList))
                     {
                         q.SetCreditGranted(sponsor);
                         q.Dirty = true;
-                        q.Action = QsoAction.Modified;
+                        q.Action = QsoAction.Update;
                     }
                 }
 

@@ -49,10 +49,10 @@ namespace AwardControl
             try
             {
                 // Check if the combo box is defined
-                if (dje_qFDKRWY988ERXA6PLEP4JB8JHYS_ejd.SelectedItem != null)
+                if (updFilterDropList.SelectedItem != null)
                 {
                     // Get the Award selected
-                    award = (Award)dje_qFDKRWY988ERXA6PLEP4JB8JHYS_ejd.SelectedItem;
+                    award = (Award)updFilterDropList.SelectedItem;
 
                     // Make a call back to refresh the control based on the one selected by the
                     // user
@@ -107,7 +107,7 @@ namespace AwardControl
                         // together with it.
                         formQsl.ContextMenuClickEvent += RaiseContextMenuClick;
                         formQsl.ExportToAdifEvent += RaiseExportToAdif;
-                        formQsl.ExportToCSVEvent += FormMonitor_ExportToCSVEvent;
+                        formQsl.ExportToCSVEvent += form_ExportToCSVEvent;
                         formQsl.ShowDialog();
                     }
                 }
@@ -156,7 +156,7 @@ namespace AwardControl
 
                             // This form is not wrapped in a using block, unlike the contact forms,
                             // so it is not disposed when the dialog closes.
-                            AwardSubmissionForm formQuick = new AwardSubmissionForm(parameters, statistic, tabCaption, tabToolTip);
+                            SubmissionForm formQuick = new SubmissionForm(parameters, statistic, tabCaption, tabToolTip);
                             formQuick.ContextMenuClickEvent += HandleSubmissionContextMenuClick;
                             // ApplyAwardCodeState runs only after the modal dialog returns, so the
                             // tallies reflect anything submitted in the form.
@@ -202,7 +202,7 @@ namespace AwardControl
                             {
                                 formQsl.ContextMenuClickEvent += RaiseContextMenuClick;
                                 formQsl.ExportToAdifEvent += RaiseExportToAdif;
-                                formQsl.ExportToCSVEvent += FormMonitor_ExportToCSVEvent;
+                                formQsl.ExportToCSVEvent += form_ExportToCSVEvent;
                                 formQsl.ShowDialog();
                             }
                         }

@@ -59,7 +59,7 @@ namespace AwardControl
                                 // checkbox is ticked. The same two-part test repeats per award
                                 // code, each reading a different status: Cw here, Digital, Phone,
                                 // or the overall status for WACRTTY and WACCQSSB.
-                                if (info.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.NotInArReceivedList || (info.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.InRReceivedLogQsLorLotW && dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd.Checked))
+                                if (info.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (info.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && toolButton2.Checked))
                                 {
                                     ToolStripMenuItem mnUpdateStatistic = new ToolStripMenuItem();
                                     mnUpdateStatistic.Text = "QSLM006";
@@ -70,7 +70,7 @@ namespace AwardControl
                             }
                             else if (award.AwardCode == "WACQSL")
                             {
-                                if (info.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.NotInArReceivedList || (info.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.InRReceivedLogQsLorLotW && dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd.Checked))
+                                if (info.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (info.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && toolButton2.Checked))
                                 {
                                     ToolStripMenuItem mnUpdateStatistic = new ToolStripMenuItem();
                                     mnUpdateStatistic.Text = "QSLM006";
@@ -81,7 +81,7 @@ namespace AwardControl
                             }
                             else if (award.AwardCode == "WACSSB")
                             {
-                                if (info.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.NotInArReceivedList || (info.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.InRReceivedLogQsLorLotW && dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd.Checked))
+                                if (info.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (info.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && toolButton2.Checked))
                                 {
                                     ToolStripMenuItem mnUpdateStatistic = new ToolStripMenuItem();
                                     mnUpdateStatistic.Text = "QSLM006";
@@ -92,7 +92,7 @@ namespace AwardControl
                             }
                             else if (award.AwardCode == "WACRTTY")
                             {
-                                if (info.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.NotInArReceivedList || (info.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.InRReceivedLogQsLorLotW && dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd.Checked))
+                                if (info.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (info.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && toolButton2.Checked))
                                 {
                                     ToolStripMenuItem mnUpdateStatistic = new ToolStripMenuItem();
                                     mnUpdateStatistic.Text = "QSLM006";
@@ -103,7 +103,7 @@ namespace AwardControl
                             }
                             else if (award.AwardCode == "WACCQSSB")
                             {
-                                if (info.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.NotInArReceivedList || (info.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.InRReceivedLogQsLorLotW && dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd.Checked))
+                                if (info.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (info.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && toolButton2.Checked))
                                 {
                                     ToolStripMenuItem mnUpdateStatistic = new ToolStripMenuItem();
                                     mnUpdateStatistic.Text = "QSLM006";
@@ -118,7 +118,7 @@ namespace AwardControl
                                 // so GetBand must return a band for award.Band, or the status read
                                 // below throws and is only logged.
                                 Band bandInfo = info.GetBand(award.Band);
-                                if (bandInfo.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.NotInArReceivedList || (bandInfo.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.InRReceivedLogQsLorLotW && dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd.Checked))
+                                if (bandInfo.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (bandInfo.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && toolButton2.Checked))
                                 {
                                     ToolStripMenuItem mnUpdateStatistic = new ToolStripMenuItem();
                                     mnUpdateStatistic.Text = "QSLM006";
@@ -132,7 +132,7 @@ namespace AwardControl
                         {
                             // Revoking is offered only while credit is submitted but not yet
                             // granted. Once it is granted, this entry disappears.
-                            if (qso.GetCreditSubmitted(AwardSponsorEnum.DxAwards, Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.DxAwards, Storage.AwardsList).Count == 0)
+                            if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAC, Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAC, Storage.AwardsList).Count == 0)
                             {
                                 ToolStripMenuItem mnAddConfirmed = new ToolStripMenuItem();
                                 mnAddConfirmed.Text = "QSLM014";
@@ -158,9 +158,9 @@ namespace AwardControl
                                 // Submitting (step 1) is offered only when the QSO has neither
                                 // submitted nor granted credit, so a contact cannot be submitted
                                 // twice.
-                                if (qso.GetCreditSubmitted(AwardSponsorEnum.DxAwards, Storage.AwardsList).Count == 0 && qso.GetCreditGranted(AwardSponsorEnum.DxAwards, Storage.AwardsList).Count == 0)
+                                if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAC, Storage.AwardsList).Count == 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAC, Storage.AwardsList).Count == 0)
                                 {
-                                    if (dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd.Checked)
+                                    if (toolButton2.Checked)
                                     {
                                         // With the checkbox ticked, a paper QSL marked "Y" also
                                         // qualifies. Unticked, paper counts only as "R", while
@@ -189,9 +189,9 @@ namespace AwardControl
 
                                 // Confirming needs the same submitted-but-not-granted state as
                                 // revoking, plus a received QSL or LoTW by the same checkbox rule.
-                                if (qso.GetCreditSubmitted(AwardSponsorEnum.DxAwards, Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.DxAwards, Storage.AwardsList).Count == 0)
+                                if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAC, Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAC, Storage.AwardsList).Count == 0)
                                 {
-                                    if (dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd.Checked)
+                                    if (toolButton2.Checked)
                                     {
                                         if (qso.QslRcvd == "R" || qso.QslRcvd == "Y" || qso.LotwQslRcvd == "R" || qso.LotwQslRcvd == "Y")
                                         {
@@ -217,9 +217,9 @@ namespace AwardControl
                             }
                             else
                             {
-                                if (qso.GetCreditSubmitted(AwardSponsorEnum.DxAwards, Storage.AwardsList).Count == 0 && qso.GetCreditGranted(AwardSponsorEnum.DxAwards, Storage.AwardsList).Count == 0)
+                                if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAC, Storage.AwardsList).Count == 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAC, Storage.AwardsList).Count == 0)
                                 {
-                                    if (dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd.Checked)
+                                    if (toolButton2.Checked)
                                     {
                                         if (qso.QslRcvd == "R" || qso.QslRcvd == "Y" || qso.LotwQslRcvd == "R" || qso.LotwQslRcvd == "Y")
                                         {
@@ -243,9 +243,9 @@ namespace AwardControl
                                     }
                                 }
 
-                                if (qso.GetCreditSubmitted(AwardSponsorEnum.DxAwards, Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.DxAwards, Storage.AwardsList).Count == 0)
+                                if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAC, Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAC, Storage.AwardsList).Count == 0)
                                 {
-                                    if (dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd.Checked)
+                                    if (toolButton2.Checked)
                                     {
                                         if (qso.QslRcvd == "R" || qso.QslRcvd == "Y" || qso.LotwQslRcvd == "R" || qso.LotwQslRcvd == "Y")
                                         {
@@ -295,7 +295,7 @@ namespace AwardControl
                 // stale if the grid was reloaded while the menu was open.
                 if (e.ClickedItem.Tag != null && e.ClickedItem.Name == "mnUpdateStatistic")
                 {
-                    UpdateContextStatistic((AwardStatistic)e.ClickedItem.Tag);
+                    SearchAllQsos((AwardStatistic)e.ClickedItem.Tag);
                 }
 
                 // An exact type check, so a subclass of QSO in Tag would be ignored. Each credit
@@ -320,7 +320,7 @@ namespace AwardControl
                     // Grants every award that currently has submitted credit from this sponsor,
                     // not only the award shown in this control. With no submitted awards the loop
                     // does nothing, but the QSO is still saved below.
-                    foreach (string award in qso.GetCreditSubmitted(AwardSponsorEnum.DxAwards, Storage.AwardsList))
+                    foreach (string award in qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAC, Storage.AwardsList))
                     {
                         qso.SetCreditGranted(award);
                         // Marks the QSO dirty and sets it to update inside the loop, so SaveQso

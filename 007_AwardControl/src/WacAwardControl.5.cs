@@ -18,7 +18,7 @@ namespace AwardControl
                 // search parameters across searches.
                 var search = award.AwardSearchParameters.Clone();
 
-                if (dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd.Checked)
+                if (toolButton2.Checked)
                 {
                     search.Add(new QueryParameter(Labels._1240));
                 }
@@ -241,9 +241,9 @@ namespace AwardControl
         {
             // Only the managed field is disposed, and only on an explicit dispose, not on the
             // finalizer path.
-            if (disposing && dje_qFJXSAG85EK2SDKACHNNG8PA8MS_ejd != null)
+            if (disposing && components != null)
             {
-                dje_qFJXSAG85EK2SDKACHNNG8PA8MS_ejd.Dispose();
+                components.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -80,7 +80,7 @@ namespace AwardControl
 					foreach (var qso in log)
 					{
 						awardStatistics.AddKeyBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd,
-													qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, qso.Cont.ToString(), qso.GetSubmissionStatus(SubmissionTypeEnum.Dxcc),
+													qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, qso.Cont.ToString(), qso.GetSubmissionStatus(SubmissionTypeEnum.ARRL),
 													descriptions);
 					}
 				}
@@ -117,7 +117,7 @@ namespace AwardControl
 					// When the checkbox is ticked, unworked entities get no row, yet keyCount
 					// above has already counted them, so the summary denominator still covers
 					// every entity.
-					if (dje_qP3DNDM5VR4626M7N6YY5NWWNEWEEDMFV8YLEAG24E6TPZMXSF7AA_ejd.Checked && !stat.WorkedStatus.Worked) continue;
+					if (toolButton1.Checked && !stat.WorkedStatus.Worked) continue;
 					var workedBand = false;
 					var rowNbr = resultsGrid.Rows.Add();
 					resultsGrid.Rows[rowNbr].Tag = stat;
@@ -131,7 +131,7 @@ namespace AwardControl
 					QSO qso = null;
 					// Starts at Unknown; if no band yields one of the four recognised texts, the
 					// row reaches the switch with Unknown and adds to none of the status counters.
-					var status = ReceivedStatusEnum.Unknown;
+					var status = ReceivedStatusEnum.Unworked;
 					var worked = false;
 					var tempor = false;
 
@@ -144,7 +144,7 @@ namespace AwardControl
 						if (band1.Worked)
 						{
 							workedBand = true;
-							FillCellWithQslStatus(band1.WorkedStatus.Mixed.QslAndLotwRcvdStatus, log, logQuery, false,
+							FillGrid(band1.WorkedStatus.Mixed.QslAndLotwRcvdStatus, log, logQuery, false,
 													stat.Key, band, qsosIcons, rowNbr,
 													out forecolor,
 													out backcolor, out logfieldfromqslfield, out qso);
@@ -180,7 +180,7 @@ namespace AwardControl
 							}
 							else if (logfieldfromqslfield == Resource.LANG_AwardControl_Eqsl_QslEmailed)
 							{
-								tempstatus = ReceivedStatusEnum.Emailed;
+								tempstatus = ReceivedStatusEnum.Confirmed;
 								if (tempstatus < status) status = tempstatus;
 							}
 							else if (logfieldfromqslfield == Resource.LANG_AwardControl_Eqsl_QsRequested)
@@ -190,7 +190,7 @@ namespace AwardControl
 							}
 							else if (logfieldfromqslfield == Resource.LANG_AwardControl_Eqsl_QslReceived)
 							{
-								tempstatus = ReceivedStatusEnum.Received;
+								tempstatus = ReceivedStatusEnum.Worked;
 								if (tempstatus < status) status = tempstatus;
 							}
 
@@ -219,13 +219,13 @@ namespace AwardControl
 								case ReceivedStatusEnum.Verified:
 									confirmedCount++;
 									break;
-								case ReceivedStatusEnum.Emailed:
+								case ReceivedStatusEnum.Confirmed:
 									status1Count++;
 									break;
 								case ReceivedStatusEnum.Requested:
 									requestedCount++;
 									break;
-								case ReceivedStatusEnum.Received:
+								case ReceivedStatusEnum.Worked:
 									unconfirmedCount++;
 									break;
 							}
@@ -253,8 +253,8 @@ namespace AwardControl
 				{
 					summaryLabel.ForeColor = SystemColors.ControlText;
 				}
-				dje_qCE2Q23EDEKF3JW5TG52KH7HZPS_ejd.Text = confirmedCount + Resource.LANG_AwardControl_From + totalCount;
-				dje_qG8BDJ3ZRPZC9SEKFE8BAPRZULA_ejd.Text = status1Count + Resource.LANG_AwardControl_From + totalCount;
+				infoLabel11.Text = confirmedCount + Resource.LANG_AwardControl_From + totalCount;
+				infoLabel15.Text = status1Count + Resource.LANG_AwardControl_From + totalCount;
 				requestedLabel.Text = requestedCount + Resource.LANG_AwardControl_From + totalCount;
 				TotalSlotsLabel.Text = TotalSlots + Resource.LANG_AwardControl_From + totalCount;
 				ModeSlotsLabel.Text = ModeSlots + Resource.LANG_AwardControl_From + totalCount;

@@ -127,7 +127,7 @@ namespace AwardControl
                     // The filter hides continents with no phone contact, but they were already
                     // counted in keyCount above, so the summary denominator stays the same when
                     // the filter is toggled.
-                    if (dje_qP3DNDM5VR4626M7N6YY5NWWNEWEEDMFV8YLEAG24E6TPZMXSF7AA_ejd.Checked && !aColStatistic.WorkedStatus.Phone.Worked)
+                    if (toolButton1.Checked && !aColStatistic.WorkedStatus.Phone.Worked)
                     {
                         continue;
                     }
@@ -147,7 +147,7 @@ namespace AwardControl
                     }
                     QSO lastContact = null;
 
-                    ReceivedStatusEnum aggregatedReceived = ReceivedStatusEnum.Empty;
+                    ReceivedStatusEnum aggregatedReceived = ReceivedStatusEnum.Unworked;
                     bool worked = false;
                     bool arrlSubmitted = false;
 
@@ -163,7 +163,7 @@ namespace AwardControl
                         {
                             workedThis = true;
 
-                            SetCell(aBand.WorkedStatus.Phone.QslAndLotwRcvdStatus, allQsos, arrlQsos, false, aColStatistic.Key,
+                            FillGrid(aBand.WorkedStatus.Phone.QslAndLotwRcvdStatus, allQsos, arrlQsos, false, aColStatistic.Key,
                                 band, stateNamesForSort, idx, out fc, out hc, out theValue, out lastContact);
 
                             resultsGrid.Rows[idx].Cells[band].Value = theValue;
@@ -195,9 +195,9 @@ namespace AwardControl
                             }
                             else if (theValue == _textInfo.ArrlSent)
                             {
-                                if (ReceivedStatusEnum.ArrlSent < aggregatedReceived)
+                                if (ReceivedStatusEnum.Submitted < aggregatedReceived)
                                 {
-                                    aggregatedReceived = ReceivedStatusEnum.ArrlSent;
+                                    aggregatedReceived = ReceivedStatusEnum.Submitted;
                                 }
                             }
                             else if (theValue == _textInfo.Requested)
@@ -209,9 +209,9 @@ namespace AwardControl
                             }
                             else if (theValue == _textInfo.NotWorked)
                             {
-                                if (ReceivedStatusEnum.NotWorked < aggregatedReceived)
+                                if (ReceivedStatusEnum.Worked < aggregatedReceived)
                                 {
-                                    aggregatedReceived = ReceivedStatusEnum.NotWorked;
+                                    aggregatedReceived = ReceivedStatusEnum.Worked;
                                 }
                             }
                         }
@@ -245,13 +245,13 @@ namespace AwardControl
                                 case ReceivedStatusEnum.Confirmed:
                                     confirmedCount++;
                                     break;
-                                case ReceivedStatusEnum.ArrlSent:
+                                case ReceivedStatusEnum.Submitted:
                                     status1Count++;
                                     break;
                                 case ReceivedStatusEnum.Requested:
                                     requestedCount++;
                                     break;
-                                case ReceivedStatusEnum.NotWorked:
+                                case ReceivedStatusEnum.Worked:
                                     unconfirmedCount++;
                                     break;
                             }
@@ -280,8 +280,8 @@ namespace AwardControl
                     summaryLabel.ForeColor = SystemColors.ControlText;
                 }
 
-                dje_qCE2Q23EDEKF3JW5TG52KH7HZPS_ejd.Text = $"{confirmedCount.ToString()}/{totalCount.ToString()}";
-                dje_qG8BDJ3ZRPZC9SEKFE8BAPRZULA_ejd.Text = $"{status1Count.ToString()}/{totalCount.ToString()}";
+                infoLabel11.Text = $"{confirmedCount.ToString()}/{totalCount.ToString()}";
+                infoLabel15.Text = $"{status1Count.ToString()}/{totalCount.ToString()}";
                 requestedLabel.Text = $"{requestedCount.ToString()}/{totalCount.ToString()}";
                 TotalSlotsLabel.Text = $"{TotalSlots.ToString()}/{totalCount.ToString()}";
                 ModeSlotsLabel.Text = $"{ModeSlots.ToString()}/{totalCount.ToString()}";

@@ -108,7 +108,7 @@ namespace AwardControl
                             qso.EqslQslSent,
                             qso.LotwQslSent,
                             qso.Cont.ToString(),
-                            qso.GetSubmissionStatus(),
+                            qso.GetSubmissionStatus(SubmissionTypeEnum.ARRL),
                             descriptions);
                     }
                 }
@@ -144,7 +144,7 @@ namespace AwardControl
                     }
                     // When this box is checked, only keys with a CW contact are listed. keyCount
                     // is counted before this filter, so it always includes hidden keys.
-                    if ((!dje_qP3DNDM5VR4626M7N6YY5NWWNEWEEDMFV8YLEAG24E6TPZMXSF7AA_ejd.Checked) || (awardStatistics[i].WorkedStatus.Cw.Worked))
+                    if ((!toolButton1.Checked) || (awardStatistics[i].WorkedStatus.Cw.Worked))
                     {
                         int row = resultsGrid.Rows.Add();
                         bool worked = false;
@@ -160,7 +160,7 @@ namespace AwardControl
                         }
 
                         QSO qso = null;
-                        rec = ReceivedStatusEnum.Empty;
+                        rec = ReceivedStatusEnum.Invalid;
                         bool atLeastOneArrlPending = false;
                         bool atLeastOneArrlRejected = false;
                         foreach (string band in valid)
@@ -174,7 +174,7 @@ namespace AwardControl
                             if (wacBand.TheModes.WorkedCW())
                             {
                                 worked = true;
-                                ProcessStats(
+                                FillGrid(
                                     wacBand.WorkedStatus.Cw.QslAndLotwRcvdStatus,
                                     localLogFile,
                                     notConfirmed,
@@ -210,7 +210,7 @@ namespace AwardControl
                                         }
                                     default:
                                         {
-                                            ReceivedStatusEnum tryStatus = ReceivedStatusEnum.Empty;
+                                            ReceivedStatusEnum tryStatus = ReceivedStatusEnum.Invalid;
                                             switch (possible)
                                             {
                                                 case "*":
@@ -229,7 +229,7 @@ namespace AwardControl
                                                     }
                                                 case "x":
                                                     {
-                                                        tryStatus = ReceivedStatusEnum.BothEmailConfirmed;
+                                                        tryStatus = ReceivedStatusEnum.Requested;
                                                         if (tryStatus < rec)
                                                         {
                                                             //Found a better status match, use that instead
@@ -239,7 +239,7 @@ namespace AwardControl
                                                     }
                                                 case "~":
                                                     {
-                                                        tryStatus = ReceivedStatusEnum.EmailConfirmed;
+                                                        tryStatus = ReceivedStatusEnum.Worked;
                                                         if (tryStatus < rec)
                                                         {
                                                             //Found a better status match, use that instead
@@ -249,7 +249,7 @@ namespace AwardControl
                                                     }
                                                 case "-":
                                                     {
-                                                        tryStatus = ReceivedStatusEnum.PendingEmail;
+                                                        tryStatus = ReceivedStatusEnum.Unworked;
                                                         if (tryStatus < rec)
                                                         {
                                                             //Found a better status match, use that instead
@@ -296,13 +296,13 @@ namespace AwardControl
                                         case ReceivedStatusEnum.Confirmed:
                                             confirmedCount++;
                                             break;
-                                        case ReceivedStatusEnum.BothEmailConfirmed:
+                                        case ReceivedStatusEnum.Requested:
                                             status1Count++;
                                             break;
-                                        case ReceivedStatusEnum.EmailConfirmed:
+                                        case ReceivedStatusEnum.Worked:
                                             requestedCount++;
                                             break;
-                                        case ReceivedStatusEnum.PendingEmail:
+                                        case ReceivedStatusEnum.Unworked:
                                             unconfirmedCount++;
                                             break;
                                         default:
@@ -336,8 +336,8 @@ namespace AwardControl
 
                 // Every ratio uses totalCount, the keys worked in CW, as its denominator. With no
                 // CW contacts every label reads "0/0".
-                dje_qCE2Q23EDEKF3JW5TG52KH7HZPS_ejd.Text = confirmedCount.ToString() + "/" + totalCount.ToString();
-                dje_qG8BDJ3ZRPZC9SEKFE8BAPRZULA_ejd.Text = status1Count.ToString() + "/" + totalCount.ToString();
+                infoLabel11.Text = confirmedCount.ToString() + "/" + totalCount.ToString();
+                infoLabel15.Text = status1Count.ToString() + "/" + totalCount.ToString();
                 requestedLabel.Text = requestedCount.ToString() + "/" + totalCount.ToString();
                 TotalSlotsLabel.Text = TotalSlots.ToString() + "/" + totalCount.ToString();
                 ModeSlotsLabel.Text = ModeSlots.ToString() + "/" + totalCount.ToString();

@@ -94,7 +94,7 @@ namespace AwardControl
 
                     awardStatistics = new AwardStatistics(descriptions);
                     foreach (QSO qso in qsoLog)
-                        awardStatistics.AddKeyBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, qso.Cont.ToString(), qso.GetSubmissionStatus(SubmissionTypeEnum.WAC), descriptions);
+                        awardStatistics.AddKeyBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, qso.Cont.ToString(), qso.GetSubmissionStatus(SubmissionTypeEnum.ARRL), descriptions);
                 }
                 catch (Exception ex)
                 {
@@ -140,22 +140,22 @@ namespace AwardControl
                     if (awardEntity.Key != string.Empty)
                         keyCount++;
 
-                    // When toolStripButtonBacklog is checked, a continent that is not worked in
+                    // When toolButton1 is checked, a continent that is not worked in
                     // the selected mode is skipped before its row is added. It is still counted in
                     // keyCount above.
-                    if (ModeSelector.Text == "Cw" && toolStripButtonBacklog.Checked)
+                    if (ModeSelector.Text == "Cw" && toolButton1.Checked)
                         if (!band.WorkedStatus.Cw.Worked)
                             continue;
 
-                    if (ModeSelector.Text == "Phone" && toolStripButtonBacklog.Checked)
+                    if (ModeSelector.Text == "Phone" && toolButton1.Checked)
                         if (!band.WorkedStatus.Phone.Worked)
                             continue;
 
-                    if (ModeSelector.Text == "Digital" && toolStripButtonBacklog.Checked)
+                    if (ModeSelector.Text == "Digital" && toolButton1.Checked)
                         if (!band.WorkedStatus.Digital.Worked)
                             continue;
 
-                    if (ModeSelector.Text == "MIX" && toolStripButtonBacklog.Checked)
+                    if (ModeSelector.Text == "MIX" && toolButton1.Checked)
                         if (!band.Worked)
                             continue;
 
@@ -190,7 +190,7 @@ namespace AwardControl
                         // showConfirmed returns the symbol and colours for the band cell along
                         // with a QSO for PopulateQsoRow. badge starts null, so a null QSO is a
                         // possible input to PopulateQsoRow.
-                        showConfirmed(band.WorkedStatus.Mixed.QslAndLotwRcvdStatus, qsoLog, allConfirmedLotwQSOLogbookLog, true, awardEntity.Key, award.Band, lotwQslStringList, rowIndex, out fontColor, out backColor, out QSLsymbol, out badge);
+                        FillGrid(band.WorkedStatus.Mixed.QslAndLotwRcvdStatus, qsoLog, allConfirmedLotwQSOLogbookLog, true, awardEntity.Key, award.Band, lotwQslStringList, rowIndex, out fontColor, out backColor, out QSLsymbol, out badge);
 
                         resultsGrid.Rows[rowIndex].Cells[award.Band].Value = QSLsymbol;
                         resultsGrid.Rows[rowIndex].Cells[award.Band].Style.BackColor = backColor;
@@ -205,7 +205,7 @@ namespace AwardControl
                         if (awardEntity.Key != string.Empty)
                             totalCount++;
 
-                        showConfirmed(band.WorkedStatus.Cw.QslAndLotwRcvdStatus, qsoLog, allConfirmedLotwQSOLogbookLog, true, awardEntity.Key, award.Band, lotwQslStringList, rowIndex, out fontColor, out backColor, out QSLsymbol, out badge);
+                        FillGrid(band.WorkedStatus.Cw.QslAndLotwRcvdStatus, qsoLog, allConfirmedLotwQSOLogbookLog, true, awardEntity.Key, award.Band, lotwQslStringList, rowIndex, out fontColor, out backColor, out QSLsymbol, out badge);
 
                         resultsGrid.Rows[rowIndex].Cells[award.Band].Value = QSLsymbol;
                         resultsGrid.Rows[rowIndex].Cells[award.Band].Style.BackColor = backColor;
@@ -220,7 +220,7 @@ namespace AwardControl
                         if (awardEntity.Key != string.Empty)
                             totalCount++;
 
-                        showConfirmed(band.WorkedStatus.Phone.QslAndLotwRcvdStatus, qsoLog, allConfirmedLotwQSOLogbookLog, true, awardEntity.Key, award.Band, lotwQslStringList, rowIndex, out fontColor, out backColor, out QSLsymbol, out badge);
+                        FillGrid(band.WorkedStatus.Phone.QslAndLotwRcvdStatus, qsoLog, allConfirmedLotwQSOLogbookLog, true, awardEntity.Key, award.Band, lotwQslStringList, rowIndex, out fontColor, out backColor, out QSLsymbol, out badge);
 
                         resultsGrid.Rows[rowIndex].Cells[award.Band].Value = QSLsymbol;
                         resultsGrid.Rows[rowIndex].Cells[award.Band].Style.BackColor = backColor;
@@ -235,7 +235,7 @@ namespace AwardControl
                         if (awardEntity.Key != string.Empty)
                             totalCount++;
 
-                        showConfirmed(band.WorkedStatus.Digital.QslAndLotwRcvdStatus, qsoLog, allConfirmedLotwQSOLogbookLog, true, awardEntity.Key, award.Band, lotwQslStringList, rowIndex, out fontColor, out backColor, out QSLsymbol, out badge);
+                        FillGrid(band.WorkedStatus.Digital.QslAndLotwRcvdStatus, qsoLog, allConfirmedLotwQSOLogbookLog, true, awardEntity.Key, award.Band, lotwQslStringList, rowIndex, out fontColor, out backColor, out QSLsymbol, out badge);
 
                         resultsGrid.Rows[rowIndex].Cells[award.Band].Value = QSLsymbol;
                         resultsGrid.Rows[rowIndex].Cells[award.Band].Style.BackColor = backColor;
@@ -267,8 +267,8 @@ namespace AwardControl
 
                 // Each status count is shown over worked continents, so with 3 confirmed and 5
                 // worked the label reads "3 / 5".
-                confirmedLabel.Text = confirmedCount.ToString() + " / " + totalCount.ToString();
-                status1Label.Text = status1Count.ToString() + " / " + totalCount.ToString();
+                infoLabel11.Text = confirmedCount.ToString() + " / " + totalCount.ToString();
+                infoLabel15.Text = status1Count.ToString() + " / " + totalCount.ToString();
                 requestedLabel.Text = requestedCount.ToString() + " / " + totalCount.ToString();
                 TotalSlotsLabel.Text = TotalSlots.ToString() + " / " + totalCount.ToString();
                 ModeSlotsLabel.Text = ModeSlots.ToString() + " / " + totalCount.ToString();

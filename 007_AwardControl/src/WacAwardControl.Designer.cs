@@ -19,19 +19,19 @@ namespace AwardControl
             this.ModeSlotsLabel = new System.Windows.Forms.Label();
             this.infoLabel9 = new System.Windows.Forms.Label();
             this.TotalSlotsLabel = new System.Windows.Forms.Label();
-            this.infoLabel8 = new System.Windows.Forms.Label();
+            this.infoLabel14 = new System.Windows.Forms.Label();
             this.unconfirmedLabel = new System.Windows.Forms.Label();
             this.requestedLabel = new System.Windows.Forms.Label();
-            this.infoLabel10 = new System.Windows.Forms.Label();
+            this.infoLabel15 = new System.Windows.Forms.Label();
             this.infoLabel11 = new System.Windows.Forms.Label();
             this.summaryLabel = new System.Windows.Forms.Label();
             this.infoLabel17 = new System.Windows.Forms.Label();
-            this.infoLabel12 = new System.Windows.Forms.Label();
+            this.infoLabel18 = new System.Windows.Forms.Label();
             this.infoLabel19 = new System.Windows.Forms.Label();
-            this.infoLabel13 = new System.Windows.Forms.Label();
+            this.infoLabel20 = new System.Windows.Forms.Label();
             this.infoLabel21 = new System.Windows.Forms.Label();
             this.infoLabel7 = new System.Windows.Forms.Label();
-            this.selectionComboBox = new System.Windows.Forms.ComboBox();
+            this.updFilterDropList = new System.Windows.Forms.ComboBox();
             this.detailsGroup = new System.Windows.Forms.GroupBox();
             this.infoLabel1 = new System.Windows.Forms.Label();
             this.infoLabel2 = new System.Windows.Forms.Label();
@@ -40,7 +40,7 @@ namespace AwardControl
             this.infoLabel5 = new System.Windows.Forms.Label();
             this.infoLabel6 = new System.Windows.Forms.Label();
             this.resultsGrid = new System.Windows.Forms.DataGridView();
-            this.rootSplit = new System.Windows.Forms.SplitContainer();
+            this.innerSplit = new System.Windows.Forms.SplitContainer();
             this.mainTabs = new System.Windows.Forms.TabControl();
             this.submissionTab = new System.Windows.Forms.TabPage();
             this.toolStrip = new System.Windows.Forms.ToolStrip();
@@ -52,8 +52,8 @@ namespace AwardControl
             this.menuItem5 = new System.Windows.Forms.ToolStripMenuItem();
             this.menuItem6 = new System.Windows.Forms.ToolStripMenuItem();
             this.menuItem7 = new System.Windows.Forms.ToolStripMenuItem();
-            this.optionButton = new System.Windows.Forms.ToolStripButton();
-            this.filterButton = new System.Windows.Forms.ToolStripButton();
+            this.toolButton1 = new System.Windows.Forms.ToolStripButton();
+            this.toolButton2 = new System.Windows.Forms.ToolStripButton();
             this.menuDropDown = new System.Windows.Forms.ToolStripDropDownButton();
             this.menuItem8 = new System.Windows.Forms.ToolStripMenuItem();
             this.menuItem9 = new System.Windows.Forms.ToolStripMenuItem();
@@ -67,10 +67,10 @@ namespace AwardControl
             this.outerSplit.SuspendLayout();
             this.detailsGroup.SuspendLayout();
     ((System.ComponentModel.ISupportInitialize)(this.resultsGrid)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.rootSplit)).BeginInit();
-            this.rootSplit.Panel1.SuspendLayout();
-            this.rootSplit.Panel2.SuspendLayout();
-            this.rootSplit.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.innerSplit)).BeginInit();
+            this.innerSplit.Panel1.SuspendLayout();
+            this.innerSplit.Panel2.SuspendLayout();
+            this.innerSplit.SuspendLayout();
             this.mainTabs.SuspendLayout();
             this.submissionTab.SuspendLayout();
             this.toolStrip.SuspendLayout();
@@ -89,19 +89,19 @@ namespace AwardControl
             this.outerSplit.Panel1.Controls.Add(this.ModeSlotsLabel);
             this.outerSplit.Panel1.Controls.Add(this.infoLabel9);
             this.outerSplit.Panel1.Controls.Add(this.TotalSlotsLabel);
-            this.outerSplit.Panel1.Controls.Add(this.infoLabel8);
+            this.outerSplit.Panel1.Controls.Add(this.infoLabel14);
             this.outerSplit.Panel1.Controls.Add(this.unconfirmedLabel);
             this.outerSplit.Panel1.Controls.Add(this.requestedLabel);
-            this.outerSplit.Panel1.Controls.Add(this.infoLabel10);
+            this.outerSplit.Panel1.Controls.Add(this.infoLabel15);
             this.outerSplit.Panel1.Controls.Add(this.infoLabel11);
             this.outerSplit.Panel1.Controls.Add(this.summaryLabel);
             this.outerSplit.Panel1.Controls.Add(this.infoLabel17);
-            this.outerSplit.Panel1.Controls.Add(this.infoLabel12);
+            this.outerSplit.Panel1.Controls.Add(this.infoLabel18);
             this.outerSplit.Panel1.Controls.Add(this.infoLabel19);
-            this.outerSplit.Panel1.Controls.Add(this.infoLabel13);
+            this.outerSplit.Panel1.Controls.Add(this.infoLabel20);
             this.outerSplit.Panel1.Controls.Add(this.infoLabel21);
             this.outerSplit.Panel1.Controls.Add(this.infoLabel7);
-            this.outerSplit.Panel1.Controls.Add(this.selectionComboBox);
+            this.outerSplit.Panel1.Controls.Add(this.updFilterDropList);
             this.outerSplit.Panel1.Controls.Add(this.detailsGroup);
             // 
             // outerSplit.Panel2
@@ -135,8 +135,8 @@ namespace AwardControl
             // 
             // infoLabel8
             // 
-            resources.ApplyResources(this.infoLabel8, "dje_qPUNKAMYD5Q8AWN6V6VW5MN72VZ_ejd");
-            this.infoLabel8.Name = "dje_qPUNKAMYD5Q8AWN6V6VW5MN72VZ_ejd";
+            resources.ApplyResources(this.infoLabel14, "dje_qPUNKAMYD5Q8AWN6V6VW5MN72VZ_ejd");
+            this.infoLabel14.Name = "dje_qPUNKAMYD5Q8AWN6V6VW5MN72VZ_ejd";
             // 
             // unconfirmedLabel
             // 
@@ -150,13 +150,13 @@ namespace AwardControl
             // 
             // infoLabel10
             // 
-            resources.ApplyResources(this.infoLabel10, "dje_qG8BDJ3ZRPZC9SEKFE8BAPRZULA_ejd");
-            this.infoLabel10.Name = "dje_qG8BDJ3ZRPZC9SEKFE8BAPRZULA_ejd";
+            resources.ApplyResources(this.infoLabel15, "infoLabel15");
+            this.infoLabel15.Name = "infoLabel15";
             // 
             // infoLabel11
             // 
-            resources.ApplyResources(this.infoLabel11, "dje_qCE2Q23EDEKF3JW5TG52KH7HZPS_ejd");
-            this.infoLabel11.Name = "dje_qCE2Q23EDEKF3JW5TG52KH7HZPS_ejd";
+            resources.ApplyResources(this.infoLabel11, "infoLabel11");
+            this.infoLabel11.Name = "infoLabel11";
             // 
             // summaryLabel
             // 
@@ -170,8 +170,8 @@ namespace AwardControl
             // 
             // infoLabel12
             // 
-            resources.ApplyResources(this.infoLabel12, "dje_qSUGH3KT3CCVLM343B4RP7HH2VQ_ejd");
-            this.infoLabel12.Name = "dje_qSUGH3KT3CCVLM343B4RP7HH2VQ_ejd";
+            resources.ApplyResources(this.infoLabel18, "dje_qSUGH3KT3CCVLM343B4RP7HH2VQ_ejd");
+            this.infoLabel18.Name = "dje_qSUGH3KT3CCVLM343B4RP7HH2VQ_ejd";
             // 
             // infoLabel19
             // 
@@ -180,8 +180,8 @@ namespace AwardControl
             // 
             // infoLabel13
             // 
-            resources.ApplyResources(this.infoLabel13, "dje_q38N5EAJVE63NZ2PUDRSYJQQEPQ_ejd");
-            this.infoLabel13.Name = "dje_q38N5EAJVE63NZ2PUDRSYJQQEPQ_ejd";
+            resources.ApplyResources(this.infoLabel20, "dje_q38N5EAJVE63NZ2PUDRSYJQQEPQ_ejd");
+            this.infoLabel20.Name = "dje_q38N5EAJVE63NZ2PUDRSYJQQEPQ_ejd";
             // 
             // infoLabel21
             // 
@@ -195,10 +195,10 @@ namespace AwardControl
             // 
             // selectionComboBox
             // 
-            this.selectionComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
-            this.selectionComboBox.FormattingEnabled = true;
-            resources.ApplyResources(this.selectionComboBox, "dje_qFDKRWY988ERXA6PLEP4JB8JHYS_ejd");
-            this.selectionComboBox.Name = "dje_qFDKRWY988ERXA6PLEP4JB8JHYS_ejd";
+            this.updFilterDropList.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.updFilterDropList.FormattingEnabled = true;
+            resources.ApplyResources(this.updFilterDropList, "updFilterDropList");
+            this.updFilterDropList.Name = "updFilterDropList";
 
             // 
             // detailsGroup
@@ -279,17 +279,17 @@ namespace AwardControl
             // 
             // rootSplit
             // 
-            resources.ApplyResources(this.rootSplit, "dje_qSW8RU5WYQGFF8G5HH8GQ4Z7HXSP5DBH4KBX76FE7PPBA4RBMM3DA_ejd");
-            this.rootSplit.FixedPanel = System.Windows.Forms.FixedPanel.Panel2;
-            this.rootSplit.Name = "dje_qSW8RU5WYQGFF8G5HH8GQ4Z7HXSP5DBH4KBX76FE7PPBA4RBMM3DA_ejd";
+            resources.ApplyResources(this.innerSplit, "dje_qSW8RU5WYQGFF8G5HH8GQ4Z7HXSP5DBH4KBX76FE7PPBA4RBMM3DA_ejd");
+            this.innerSplit.FixedPanel = System.Windows.Forms.FixedPanel.Panel2;
+            this.innerSplit.Name = "dje_qSW8RU5WYQGFF8G5HH8GQ4Z7HXSP5DBH4KBX76FE7PPBA4RBMM3DA_ejd";
             // 
             // rootSplit.Panel1
             // 
-            this.rootSplit.Panel1.Controls.Add(this.mainTabs);
+            this.innerSplit.Panel1.Controls.Add(this.mainTabs);
             // 
             // rootSplit.Panel2
             // 
-            this.rootSplit.Panel2.Controls.Add(this.toolStrip);
+            this.innerSplit.Panel2.Controls.Add(this.toolStrip);
             // 
             // mainTabs
             // 
@@ -309,8 +309,8 @@ namespace AwardControl
             // 
             this.toolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.exportDropDown,
-            this.optionButton,
-            this.filterButton,
+            this.toolButton1,
+            this.toolButton2,
             this.menuDropDown,
             this.ModeSelector});
             resources.ApplyResources(this.toolStrip, "dje_qQ4X2VVCQ5AXP7D4UXEVDLFK28Q_ejd");
@@ -375,19 +375,19 @@ namespace AwardControl
             // 
             // optionButton
             // 
-            this.optionButton.CheckOnClick = true;
-            this.optionButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            resources.ApplyResources(this.optionButton, "dje_qP3DNDM5VR4626M7N6YY5NWWNEWEEDMFV8YLEAG24E6TPZMXSF7AA_ejd");
-            this.optionButton.Name = "dje_qP3DNDM5VR4626M7N6YY5NWWNEWEEDMFV8YLEAG24E6TPZMXSF7AA_ejd";
-            this.optionButton.Click += new System.EventHandler(this.OnOptionButtonClick);
+            this.toolButton1.CheckOnClick = true;
+            this.toolButton1.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            resources.ApplyResources(this.toolButton1, "toolButton1");
+            this.toolButton1.Name = "toolButton1";
+            this.toolButton1.Click += new System.EventHandler(this.cboAward_SelectedIndexChanged);
             // 
             // filterButton
             // 
-            this.filterButton.CheckOnClick = true;
-            this.filterButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            resources.ApplyResources(this.filterButton, "dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd");
-            this.filterButton.Name = "dje_qNWJXEL7J26G3GFDUHR5MUFM929M5CB2UAGY3FM82VEXHQR793V5A_ejd";
-            this.filterButton.Click += new System.EventHandler(this.OnFilterButtonClick);
+            this.toolButton2.CheckOnClick = true;
+            this.toolButton2.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            resources.ApplyResources(this.toolButton2, "toolButton2");
+            this.toolButton2.Name = "toolButton2";
+            this.toolButton2.Click += new System.EventHandler(this.OnFilterButtonClick);
             // 
             // menuDropDown
             // 
@@ -404,7 +404,7 @@ namespace AwardControl
             // 
             this.menuItem8.Name = "dje_q25QGPD5E7BXNWEQFKKP2GVKNDN3HDG28JBK32LYGRR8UMBYVP4LQ_ejd";
             resources.ApplyResources(this.menuItem8, "dje_q25QGPD5E7BXNWEQFKKP2GVKNDN3HDG28JBK32LYGRR8UMBYVP4LQ_ejd");
-            this.menuItem8.Click += new System.EventHandler(this.OnMenuItem8Click);
+            this.menuItem8.Click += new System.EventHandler(this.dgvStatistic_CellContentDoubleClick);
             // 
             // menuItem9
             // 
@@ -439,12 +439,12 @@ namespace AwardControl
             // 
             this.cellContextMenu.Name = "dje_q52QSXNDPGB9UZZ58GBVXD7QYJ9J2S3C5SETEVZDGJRTZMMPPGA3Q_ejd";
             resources.ApplyResources(this.cellContextMenu, "dje_q52QSXNDPGB9UZZ58GBVXD7QYJ9J2S3C5SETEVZDGJRTZMMPPGA3Q_ejd");
-            this.cellContextMenu.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.OnCellContextMenuItemClicked);
+            this.cellContextMenu.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.cellContextMenu_ItemClicked);
             // 
             // WacAwardControl
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
-            this.Controls.Add(this.rootSplit);
+            this.Controls.Add(this.innerSplit);
             this.DoubleBuffered = true;
             this.Name = "WacAwardControl";
             resources.ApplyResources(this, "$this");
@@ -456,11 +456,11 @@ namespace AwardControl
             this.outerSplit.ResumeLayout(false);
             this.detailsGroup.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.resultsGrid)).EndInit();
-            this.rootSplit.Panel1.ResumeLayout(false);
-            this.rootSplit.Panel2.ResumeLayout(false);
-            this.rootSplit.Panel2.PerformLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.rootSplit)).EndInit();
-            this.rootSplit.ResumeLayout(false);
+            this.innerSplit.Panel1.ResumeLayout(false);
+            this.innerSplit.Panel2.ResumeLayout(false);
+            this.innerSplit.Panel2.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.innerSplit)).EndInit();
+            this.innerSplit.ResumeLayout(false);
             this.mainTabs.ResumeLayout(false);
             this.submissionTab.ResumeLayout(false);
             this.toolStrip.ResumeLayout(false);

@@ -87,6 +87,31 @@ namespace AwardControl
         private Award award = new Award();
         private Log matchLog = new Log();
 
+        /// <summary>
+        /// Column keys and cell texts of the phone view (RefreshStatistics2). The QSO columns carry
+        /// the names PopulateQsoRow fills; each status text is the one FillGrid writes for the
+        /// bucket it is counted in.
+        /// </summary>
+        private sealed class TextInfo
+        {
+            public readonly string Market = "Key";
+            public readonly string MarketHeader = "Continent";
+            public readonly string Location = "Description";
+            public readonly string Export = "Call";
+            public readonly string Remarks = "QsoInformation";
+            public readonly string ArrlCell = "Status";
+            public readonly string Arrl = "ARRL";
+            public readonly string Edited = "LotW";
+            public readonly string Submitted = Language.ReturnMessage(ControlLanguageMessagesEnum.Received, Language.enumLanguages.Spanish);
+            public readonly string Worked = Language.ReturnMessage(ControlLanguageMessagesEnum.Requested, Language.enumLanguages.Spanish);
+            public readonly string Confirmed = Language.ReturnMessage(ControlLanguageMessagesEnum.qslSent, Language.enumLanguages.Spanish);
+            public readonly string ArrlSent = Language.ReturnMessage(ControlLanguageMessagesEnum.lotwSent, Language.enumLanguages.Spanish);
+            public readonly string Requested = Language.ReturnMessage(ControlLanguageMessagesEnum.Worked, Language.enumLanguages.Spanish);
+            public readonly string NotWorked = Language.ReturnMessage(ControlLanguageMessagesEnum.NotWorked, Language.enumLanguages.Spanish);
+        }
+
+        private readonly TextInfo _textInfo = new TextInfo();
+
         public WacAwardControl()
         {
             InitializeComponent();
@@ -127,7 +152,7 @@ namespace AwardControl
                 // Only WAC-sponsored awards are listed; awards from other sponsors are ignored.
                 foreach (Award award in awardList)
                 {
-                    if (award.AwardSponsor == AwardSponsorEnum.WAC)
+                    if (award.AwardSponsor == AwardSponsorEnum.ARRL_WAC)
                     {
                         updFilterDropList.Items.Add(award);
                     }
@@ -324,7 +349,7 @@ namespace AwardControl
                         statusLabel.Visible = false;
                         statusLabel.Text = StringLookup.Get(2136729174);
                         ModeSelector.Enabled = false;
-                        RefreshStatistics3();
+                        LoadStatistics();
                         break;
                     case "WAC-POTA":
                         detailLabel.Visible = true;

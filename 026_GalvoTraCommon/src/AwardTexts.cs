@@ -253,28 +253,29 @@ namespace GalvoTra.Common
     }
 
     /// <summary>
-    /// Texts of the WAC and WAS award views.
+    /// Texts of the WAC and WAS award views; the status texts are the cell texts that the WAC
+    /// view's FillGrid writes, and the QSO column keys are the ones its PopulateQsoRow fills.
     /// </summary>
     public static class Resource
     {
         public const string LANG_AwardControl_Country = "Country";
-        public const string LANG_AwardControl_Eqsl = "Eqsl";
-        public const string LANG_AwardControl_Eqsl_QsRequested = "Eqsl Qs Requested";
+        public const string LANG_AwardControl_Eqsl = "QsoInformation";
+        public const string LANG_AwardControl_Eqsl_QsRequested = "Trabajado";
         public const string LANG_AwardControl_Eqsl_QslCardNone = "Eqsl Qsl Card None";
-        public const string LANG_AwardControl_Eqsl_QslCardVerified = "Eqsl Qsl Card Verified";
-        public const string LANG_AwardControl_Eqsl_QslEmailed = "Eqsl Qsl Emailed";
-        public const string LANG_AwardControl_Eqsl_QslNotNeeded = "Eqsl Qsl Not Needed";
-        public const string LANG_AwardControl_Eqsl_QslNotNeededNotWorked = "Eqsl Qsl Not Needed Not Worked";
+        public const string LANG_AwardControl_Eqsl_QslCardVerified = "QSL enviada";
+        public const string LANG_AwardControl_Eqsl_QslEmailed = "LoTW enviado";
+        public const string LANG_AwardControl_Eqsl_QslNotNeeded = "Recibido";
+        public const string LANG_AwardControl_Eqsl_QslNotNeededNotWorked = "Solicitado";
         public const string LANG_AwardControl_Eqsl_QslRDate = "Eqsl Qsl RDate";
-        public const string LANG_AwardControl_Eqsl_QslReceived = "Eqsl Qsl Received";
+        public const string LANG_AwardControl_Eqsl_QslReceived = "No trabajado";
         public const string LANG_AwardControl_Error_Database = "Error Database";
         public const string LANG_AwardControl_From = " / ";
         public const string LANG_AwardControl_Key = "Key";
         public const string LANG_AwardControl_KeyHeader = "Key Header";
-        public const string LANG_AwardControl_Lotw = "Lotw";
+        public const string LANG_AwardControl_Lotw = "Status";
         public const string LANG_AwardControl_LotwHeader = "Lotw Header";
-        public const string LANG_AwardControl_QslRcvd = "Qsl Rcvd";
-        public const string LANG_AwardControl_eQsl = "e Qsl";
+        public const string LANG_AwardControl_QslRcvd = "Call";
+        public const string LANG_AwardControl_eQsl = "LotW";
         public const string StatesOf = "States of ";
     }
 
