@@ -32,12 +32,12 @@ namespace AwardControl
                 PhoneWorkedCount = 0;
                 CwWorkedCount = 0;
                 pendingCount = 0;
-                CreditGrantedCount = 0;
+                TotalCount = 0;
                 WorkedCount = 0;
                 RowIndex = 0;
                 ColumnIndex = 0;
                 PageSize = 0;
-                NotGrantedCount = 0;
+                SelectedCount = 0;
 
                 // Column order follows the award's own '|' separated band list, filtered by the
                 // user's selected bands.
@@ -98,7 +98,7 @@ namespace AwardControl
                     {
                         statistics.AddKeyBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd,
                             qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent,
-                            qso.State,qso.GetSubmissionStatus( SubmissionTypeEnum.Lotw), Storage.WasStates);
+                            qso.State,qso.GetSubmissionStatus( SubmissionTypeEnum.ARRL), Storage.WasStates);
                     }
                 }
                 catch (Exception ex1)
@@ -165,45 +165,45 @@ namespace AwardControl
                                 this.ResultsGrid.Rows[r].Cells[band].Style.BackColor = colorBk;
                                 this.ResultsGrid.Rows[r].Cells[band].Style.ForeColor = colorFk;
                                 this.ResultsGrid.Rows[r].Cells[band].Tag = band1;
-                                UpdateRowQso(r, qsoSelected, keyCell);
+                                DataAdditionHelper(r, qsoSelected, keyCell);
 
                                 // Each cell code adds to exactly one status counter. ColumnIndex
-                                // and NotGrantedCount add up across all rows for the summary
+                                // and SelectedCount add up across all rows for the summary
                                 // label.
                                 if (keyCell == "RC")
                                 {
                                     RowIndex++;
                                     ColumnIndex++;
-                                    CreditGrantedCount++;
+                                    TotalCount++;
                                 }
                                 else if (keyCell == "WC")
                                 {
                                     PageSize++;
-                                    NotGrantedCount++;
+                                    SelectedCount++;
                                     pendingCount++;
                                 }
                                 else if (keyCell == "R")
                                 {
                                     PageSize++;
-                                    NotGrantedCount++;
+                                    SelectedCount++;
                                     CwWorkedCount++;
                                 }
                                 else if (keyCell == "WQ")
                                 {
                                     PageSize++;
-                                    NotGrantedCount++;
+                                    SelectedCount++;
                                     PhoneWorkedCount++;
                                 }
                                 else if (keyCell == "ER")
                                 {
                                     PageSize++;
-                                    NotGrantedCount++;
+                                    SelectedCount++;
                                     DigitalWorkedCount++;
                                 }
                                 else if (keyCell == "__")
                                 {
                                     PageSize++;
-                                    NotGrantedCount++;
+                                    SelectedCount++;
                                     ApprovedAwardCount++;
                                 }
                             }
@@ -231,12 +231,12 @@ namespace AwardControl
                 this.DescriptionLabel.Text = PhoneWorkedCount.ToString() + " / " + WorkedCount.ToString();
                 this.DigitalCountLabel.Text = DigitalWorkedCount.ToString() + " / " + WorkedCount.ToString();
                 this.MinimumLabel.Text = pendingCount.ToString() + " / " + WorkedCount.ToString();
-                this.AllWorkedLabel.Text = CreditGrantedCount.ToString() + " / " + WorkedCount.ToString();
-                this.ApprovedLabel.Text = ApprovedAwardCount.ToString() + " / " + WorkedCount.ToString();
+                this.AllWorkedLabel.Text = TotalCount.ToString() + " / " + WorkedCount.ToString();
+                this.TotalWorkedLabel.Text = ApprovedAwardCount.ToString() + " / " + WorkedCount.ToString();
 
                 // Format is "granted / granted plus not granted / all slots". For example, 40 RC
                 // and 60 other codes over 200 slots give "40 / 100 / 200".
-                SummaryLabel.Text = ColumnIndex.ToString() + " / " + (ColumnIndex + NotGrantedCount).ToString() + " / " + keyCount.ToString();
+                PhoneCountLabel.Text = ColumnIndex.ToString() + " / " + (ColumnIndex + SelectedCount).ToString() + " / " + keyCount.ToString();
             }
         }
 
@@ -273,7 +273,7 @@ namespace AwardControl
                             message = "RC";
                             if (processCounters)
                             {
-                                CreditGrantedCount++;
+                                TotalCount++;
                             }
                             selectedQso = (QSO)qso.Clone();
                             return;
@@ -306,7 +306,7 @@ namespace AwardControl
             {
                 switch (qslStatus)
                 {
-                    case ReceivedStatusEnum.Valid:
+                    case ReceivedStatusEnum.Verified:
                         colorBackGround = Color.Lime;
                         message = "R";
                         if (processCounters)
@@ -314,7 +314,7 @@ namespace AwardControl
                             CwWorkedCount++;
                         }
                         break;
-                    case ReceivedStatusEnum.Pending:
+                    case ReceivedStatusEnum.Confirmed:
                         colorBackGround = Color.Gold;
                         message = "WQ";
                         if (processCounters)
@@ -339,8 +339,8 @@ namespace AwardControl
                             DigitalWorkedCount++;
                         }
                         break;
-                    case ReceivedStatusEnum.Empty:
-                    case ReceivedStatusEnum.NotReceived:
+                    case ReceivedStatusEnum.Requested:
+                    case ReceivedStatusEnum.Worked:
                         colorBackGround = Color.Gray;
                         colorFont = Color.White;
                         message = "__";

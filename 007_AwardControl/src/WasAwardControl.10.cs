@@ -150,7 +150,7 @@ namespace AwardControl
 
                     // submissionFormString is still empty here, since nothing in this method
                     // assigns it.
-                    AwardSubmissionForm frm = new AwardSubmissionForm(qp, awardStatistic, awardMode, submissionFormString);
+                    SubmissionForm frm = new SubmissionForm(qp, awardStatistic, awardMode, submissionFormString);
                     frm.ContextMenuClickEvent += RelaySubmissionContextMenuClick;
                     frm.ShowDialog();
                     // The form is modal, so the view is refreshed only after it closes, to show

@@ -51,7 +51,7 @@ namespace AwardControl
 									// A request is offered when nothing has been checked yet. A
 									// Pending status also qualifies, but only while CloseButton is
 									// checked.
-									if (statistic.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.NotChecked || (statistic.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.Pending && CloseButton.Checked))
+									if (statistic.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (statistic.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && CloseButton.Checked))
 									{
 										ToolStripMenuItem menuItem;
 										menuItem = new ToolStripMenuItem();
@@ -63,7 +63,7 @@ namespace AwardControl
 								}
 								else if (award.AwardCode == "WAS_Digital")
 								{
-									if (statistic.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.NotChecked || (statistic.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.Pending && CloseButton.Checked))
+									if (statistic.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (statistic.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && CloseButton.Checked))
 									{
 										ToolStripMenuItem menuItem;
 										menuItem = new ToolStripMenuItem();
@@ -75,7 +75,7 @@ namespace AwardControl
 								}
 								else if (award.AwardCode == "WAS_Phone")
 								{
-									if (statistic.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.NotChecked || (statistic.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.Pending && CloseButton.Checked))
+									if (statistic.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (statistic.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && CloseButton.Checked))
 									{
 										ToolStripMenuItem menuItem;
 										menuItem = new ToolStripMenuItem();
@@ -89,7 +89,7 @@ namespace AwardControl
 								{
 									// WAS and WAS_Mixed read the overall worked status, not a
 									// per-mode one.
-									if (statistic.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.NotChecked || (statistic.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Pending && CloseButton.Checked))
+									if (statistic.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (statistic.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && CloseButton.Checked))
 									{
 										ToolStripMenuItem menuItem;
 										menuItem = new ToolStripMenuItem();
@@ -101,7 +101,7 @@ namespace AwardControl
 								}
 								else if (award.AwardCode == "WAS_Mixed")
 								{
-									if (statistic.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.NotChecked || (statistic.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Pending && CloseButton.Checked))
+									if (statistic.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (statistic.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && CloseButton.Checked))
 									{
 										ToolStripMenuItem menuItem;
 										menuItem = new ToolStripMenuItem();
@@ -116,7 +116,7 @@ namespace AwardControl
 									// Any other award code is read as a band award, so the status
 									// comes from the band named by award.Band.
 									Band band = statistic.GetBand(award.Band);
-									if (band.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.NotChecked || (band.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Pending && CloseButton.Checked))
+									if (band.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked || (band.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed && CloseButton.Checked))
 									{
 										ToolStripMenuItem menuItem;
 										menuItem = new ToolStripMenuItem();
@@ -131,7 +131,7 @@ namespace AwardControl
 							{
 								// Granting is offered only for a contact that has been submitted
 								// to at least one WAS award and granted for none.
-								if (qso.GetCreditSubmitted(AwardSponsorEnum.WAS, GalvoTra.Storage.Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0)
+								if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0)
 								{
 									ToolStripMenuItem menuItem;
 									menuItem = new ToolStripMenuItem();
@@ -158,7 +158,7 @@ namespace AwardControl
 									// The first-time and repeat submission items exclude each
 									// other: one needs zero submissions, the other at least one,
 									// and both need zero grants.
-									if (qso.GetCreditSubmitted(AwardSponsorEnum.WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0 && qso.GetCreditGranted(AwardSponsorEnum.WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0)
+									if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0)
 									{
 										if (CloseButton.Checked)
 										{
@@ -190,7 +190,7 @@ namespace AwardControl
 											}
 										}
 									}
-									if (qso.GetCreditSubmitted(AwardSponsorEnum.WAS, GalvoTra.Storage.Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0)
+									if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0)
 									{
 										if (CloseButton.Checked)
 										{
@@ -220,7 +220,7 @@ namespace AwardControl
 								}
 								else
 								{
-									if (qso.GetCreditSubmitted(AwardSponsorEnum.WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0 && qso.GetCreditGranted(AwardSponsorEnum.WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0)
+									if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0)
 									{
 										if (CloseButton.Checked)
 										{
@@ -247,7 +247,7 @@ namespace AwardControl
 											}
 										}
 									}
-									if (qso.GetCreditSubmitted(AwardSponsorEnum.WAS, GalvoTra.Storage.Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0)
+									if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0)
 									{
 										if (CloseButton.Checked)
 										{
@@ -331,7 +331,7 @@ namespace AwardControl
                             QSO qso = (QSO)e.ClickedItem.Tag;
                             // Dirty and Action are set only inside the loop. With no submitted
                             // award ids nothing is flagged, yet SaveQso is still called.
-                            foreach (string awardId in qso.GetCreditSubmitted(AwardSponsorEnum.WAS, GalvoTra.Storage.Storage.AwardsList))
+                            foreach (string awardId in qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList))
                             {
                                 qso.SetCreditGranted(awardId);
                                 qso.Dirty = true;

@@ -24,15 +24,15 @@ namespace AwardControl
                 // those not yet marked; one of the two filters is always added.
                 if (CloseButton.Checked)
                 {
-                    Query.Add(new QueryParameter("logsubmitted",true));
+                    Query.Add(new QueryParameter("logsubmitted", "logsubmitted", "=", "True"));
                 }
                 else
                 {
-                    Query.Add(new QueryParameter("logsubmitted", false));
+                    Query.Add(new QueryParameter("logsubmitted", "logsubmitted", "=", "False"));
                 }
                 // The statistic key is upper-cased and trimmed before it is compared with the
                 // state value.
-                Query.Add(new QueryParameter("handleusmstate", GalvoTra.BE.QueryParameter.Equality.Equal, true, theStatistic.Key.ToUpper().Trim()));
+                Query.Add(new QueryParameter("handleusmstate", "handleusmstate", "=", theStatistic.Key.ToUpper().Trim()));
                 // Mode filters apply only while the combo box is enabled; a disabled box leaves
                 // every mode in the search, and any other text adds no mode filter.
                 if (ModeComboBox.Text == @"Cw" && ModeComboBox.Enabled) { Query.AddCWSearch(); }
@@ -226,7 +226,7 @@ namespace AwardControl
             {
                 // The null-conditional call makes the export a no-op when no handler is attached;
                 // handler exceptions are logged and not passed to the dialog.
-                dje_qLUX9XE9XYAC9QQZESV74E44ZL5XD83GBAV9RU8FB986PK7Y8PURA_ejd?.Invoke(theLog);
+                ExportAdifCallback?.Invoke(theLog);
             }
             catch (Exception theException)
             {

@@ -24,7 +24,7 @@ namespace AwardControl
 			    PhoneWorkedCount = 0;
 			    CwWorkedCount = 0;
 			    pendingCount = 0;
-			    dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd = 0;
+			    TotalCount = 0;
 			    WorkedCount = 0;
                 
                 List<string> theBands = new List<string>();
@@ -92,7 +92,7 @@ namespace AwardControl
 				    {
 					    statistics.AddKeyBand(thisQSO.Band, thisQSO.Mode, thisQSO.QslRcvd,
 						    thisQSO.EqslQslRcvd, thisQSO.LotwQslRcvd, thisQSO.QslSent, thisQSO.EqslQslSent, thisQSO.LotwQslSent,
-						    thisQSO.State.ToUpper(), thisQSO.GetSubmissionStatus(SubmissionTypeEnum.ARRL_NOTE), 
+						    thisQSO.State.ToUpper(), thisQSO.GetSubmissionStatus(SubmissionTypeEnum.ARRL), 
 							Storage.WasStates);
 				    }
                 }
@@ -144,7 +144,7 @@ namespace AwardControl
 			        }
 
 			        QSO is_was_app = null;
-                    ReceivedStatusEnum allReceivedStatus = ReceivedStatusEnum.NotReceived;
+                    ReceivedStatusEnum allReceivedStatus = ReceivedStatusEnum.Unworked;
                     Boolean wasCredit = false;
                     Boolean wasNote = false;
 			        
@@ -167,7 +167,7 @@ namespace AwardControl
 					        ResultsGrid.Rows[thisRowIndex].Cells[band].Style.ForeColor = cellForeColor;
 					        ResultsGrid.Rows[thisRowIndex].Cells[band].Tag = bandData;
 
-					        this.dje_qHRP4ZQCSMAR7WNWDE3R4YRYSTA_ejd(thisRowIndex, is_was_app, Comment);
+					        this.DataAdditionHelper(thisRowIndex, is_was_app, Comment);
 					        if (Comment == "~")
 					        {
 						        wasCredit = true;
@@ -186,9 +186,9 @@ namespace AwardControl
 						                // result depends on the ReceivedStatusEnum order, so
 						                // reordering that enum changes which counter a state falls
 						                // into.
-						                if ((ReceivedStatusEnum.Received < allReceivedStatus))
+						                if ((ReceivedStatusEnum.Verified < allReceivedStatus))
 						                {
-						                    allReceivedStatus = ReceivedStatusEnum.Received;
+						                    allReceivedStatus = ReceivedStatusEnum.Verified;
 						                }
 
 						                break;
@@ -200,16 +200,16 @@ namespace AwardControl
 
 						                break;
 						            case "#3":
-						                if ((ReceivedStatusEnum.Pending < allReceivedStatus))
+						                if ((ReceivedStatusEnum.Requested < allReceivedStatus))
 						                {
-						                    allReceivedStatus = ReceivedStatusEnum.Pending;
+						                    allReceivedStatus = ReceivedStatusEnum.Requested;
 						                }
 
 						                break;
 						            case "#4":
-						                if ((ReceivedStatusEnum.RequestSent < allReceivedStatus))
+						                if ((ReceivedStatusEnum.Worked < allReceivedStatus))
 						                {
-						                    allReceivedStatus = ReceivedStatusEnum.RequestSent;
+						                    allReceivedStatus = ReceivedStatusEnum.Worked;
 						                }
 
 						                break;
@@ -229,7 +229,7 @@ namespace AwardControl
 					    // its bands carry different marks.
 					    if (wasCredit)
 					    {
-						    dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd++;
+						    TotalCount++;
 					    }
 					    else if (wasNote)
                         {
@@ -238,16 +238,16 @@ namespace AwardControl
 					    else
 						    switch (allReceivedStatus)
 						    {
-							    case ReceivedStatusEnum.Received:
+							    case ReceivedStatusEnum.Verified:
 								    CwWorkedCount++;
 								    break;
 							    case ReceivedStatusEnum.Confirmed:
 								    PhoneWorkedCount++;
 								    break;
-							    case ReceivedStatusEnum.Pending:
+							    case ReceivedStatusEnum.Requested:
 								    DigitalWorkedCount++;
 								    break;
-							    case ReceivedStatusEnum.RequestSent:
+							    case ReceivedStatusEnum.Worked:
 								    ApprovedAwardCount++;
 								    break;
 						    }
@@ -281,8 +281,8 @@ namespace AwardControl
 				DescriptionLabel.Text = PhoneWorkedCount + " of " + WorkedCount;
 				DigitalCountLabel.Text = DigitalWorkedCount + " of " + WorkedCount;
 				MinimumLabel.Text = pendingCount + " of " + WorkedCount;
-				AllWorkedLabel.Text = dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd + " of " + WorkedCount;
-				dje_qW3A8GEXLXAUN7Q9EMELP245N6VUSX9DV5HCBYSTCPVL2353U53WA_ejd.Text = ApprovedAwardCount + " of " + WorkedCount;
+				AllWorkedLabel.Text = TotalCount + " of " + WorkedCount;
+				TotalWorkedLabel.Text = ApprovedAwardCount + " of " + WorkedCount;
 			}
 
 		}

@@ -28,7 +28,7 @@ namespace AwardControl
                 keyCount = 0;
                 pendingCount = 0;
                 WorkedCount = 0;
-                dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd = 0;
+                TotalCount = 0;
                 CwWorkedCount = 0;
                 PhoneWorkedCount = 0;
                 DigitalWorkedCount = 0;
@@ -39,7 +39,7 @@ namespace AwardControl
                 int i;
                 // Lower enum values count as better here: a band's status replaces bestQsl only
                 // when it compares less, so the row keeps the lowest status seen across its bands.
-                ReceivedStatusEnum bestQsl = ReceivedStatusEnum.None;
+                ReceivedStatusEnum bestQsl = ReceivedStatusEnum.Unworked;
                 string upperBands;
                 List<string> bands = new List<string>();
                 // Only bands that are both part of the award and selected in the user
@@ -115,7 +115,7 @@ namespace AwardControl
                                               qso.EqslQslSent,
                                               qso.LotwQslSent,
                                               qso.State,
-                                              qso.GetSubmissionStatus(SubmissionTypeEnum.Lotw),
+                                              qso.GetSubmissionStatus(SubmissionTypeEnum.ARRL),
                                               Storage.WasStates
                                               );
                     }
@@ -182,7 +182,7 @@ namespace AwardControl
                             ResultsGrid.Rows[i].Cells["DXCCName"].Style.ForeColor = Color.White;
                         }
                         bestQso = null;
-                        bestQsl = ReceivedStatusEnum.None;
+                        bestQsl = ReceivedStatusEnum.Unworked;
                         qsled = false;
                         callInBandPlan = false;
 
@@ -209,7 +209,7 @@ namespace AwardControl
                                 ResultsGrid.Rows[i].Cells[bnd].Style.ForeColor = rowForeColor;
                                 ResultsGrid.Rows[i].Cells[bnd].Tag = band;
 
-                                SetSpottedLogbookForeColor(i, bestQso, upperBands);
+                                DataAdditionHelper(i, bestQso, upperBands);
 
                                 // "xxx" and "Qsled" skip the bestQsl comparison, so such bands
                                 // never change the row's best status.
@@ -226,15 +226,15 @@ namespace AwardControl
                                 // Text that matches none of the listed strings leaves rs as None,
                                 // which then competes with the current bestQsl in the comparison
                                 // below.
-                                rs = ReceivedStatusEnum.None;
+                                rs = ReceivedStatusEnum.Unworked;
                                 if (upperBands == "Band")
-                                    rs = ReceivedStatusEnum.All;
+                                    rs = ReceivedStatusEnum.Verified;
                                 if (upperBands == "LoTW")
-                                    rs = ReceivedStatusEnum.Lotw;
+                                    rs = ReceivedStatusEnum.Submitted;
                                 if (upperBands == "EQSL")
-                                    rs = ReceivedStatusEnum.Eqsl;
+                                    rs = ReceivedStatusEnum.Confirmed;
                                 if (upperBands == "QSL")
-                                    rs = ReceivedStatusEnum.Qsl;
+                                    rs = ReceivedStatusEnum.Requested;
                                 if (rs < bestQsl)
                                 {
                                     bestQsl = rs;
@@ -255,7 +255,7 @@ namespace AwardControl
                             // only in the first bucket.
                             if (callInBandPlan)
                             {
-                                dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd++;
+                                TotalCount++;
                             }
                             else if (qsled)
                             {
@@ -268,19 +268,19 @@ namespace AwardControl
                                 // buckets can sum to less than WorkedCount.
                                 switch (bestQsl)
                                 {
-                                    case ReceivedStatusEnum.Qsl:
+                                    case ReceivedStatusEnum.Requested:
                                         ApprovedAwardCount++;
                                         break;
 
-                                    case ReceivedStatusEnum.All:
+                                    case ReceivedStatusEnum.Verified:
                                         CwWorkedCount++;
                                         break;
 
-                                    case ReceivedStatusEnum.Eqsl:
+                                    case ReceivedStatusEnum.Confirmed:
                                         DigitalWorkedCount++;
                                         break;
 
-                                    case ReceivedStatusEnum.Lotw:
+                                    case ReceivedStatusEnum.Submitted:
                                         PhoneWorkedCount++;
                                         break;
                                 }
@@ -317,8 +317,8 @@ namespace AwardControl
                 DescriptionLabel.Text = PhoneWorkedCount.ToString() + Resource.StatesOf + WorkedCount.ToString();
                 DigitalCountLabel.Text = DigitalWorkedCount.ToString() + Resource.StatesOf + WorkedCount.ToString();
                 MinimumLabel.Text = pendingCount.ToString() + Resource.StatesOf + WorkedCount.ToString();
-                AllWorkedLabel.Text = dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd.ToString() + Resource.StatesOf + WorkedCount.ToString();
-                dje_qW3A8GEXLXAUN7Q9EMELP245N6VUSX9DV5HCBYSTCPVL2353U53WA_ejd.Text = ApprovedAwardCount.ToString() + Resource.StatesOf + WorkedCount.ToString();
+                AllWorkedLabel.Text = TotalCount.ToString() + Resource.StatesOf + WorkedCount.ToString();
+                TotalWorkedLabel.Text = ApprovedAwardCount.ToString() + Resource.StatesOf + WorkedCount.ToString();
             }
         }
     }

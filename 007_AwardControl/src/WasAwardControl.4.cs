@@ -25,21 +25,21 @@ namespace AwardControl
 			{
 				// All eight counters restart at zero so a rebuild never adds to the totals from
 				// the previous run.
-				dje_qRUWZGMTJ82C7ADMQJ34ZALLP6X_ejd = 0;
-				dje_qCPF99V9KAAUACSWU8LN9GM46FS_ejd = 0;
-				dje_q5VZSGFY89UX3MVZUBJ3DAVQALW_ejd = 0;
-				dje_q7B5B9WPMNN98A4PJQDJHYAAEGX_ejd = 0;
-				dje_qD2ZSAXXL5J9VDJYHF8DH4F22SX_ejd = 0;
-				dje_qBRLGWVKL92CC723NZVB645LZF9FC8844LJSDFBPC4BY85N9G2MAA_ejd = 0;
-				dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd = 0;
-				dje_qV3N6HN8RWPFLK93HHU68R3JRF2_ejd = 0;
+				keyCount = 0;
+				DigitalWorkedCount = 0;
+				ApprovedAwardCount = 0;
+				PhoneWorkedCount = 0;
+				CwWorkedCount = 0;
+				pendingCount = 0;
+				TotalCount = 0;
+				WorkedCount = 0;
 
 				// Get bands to query
 				List<string> bands = new List<string>();
 				// Columns follow the award's '|'-separated band order, but only bands also in the
 				// user's selected statistic bands are kept. If none match, the grid gets only the
 				// fixed columns.
-				foreach (string theBand in dje_qUYYQ5YFRDWX7UMBBZKKM48D7XA_ejd.Band.Split(new char[] { '|' }))
+				foreach (string theBand in award.Band.Split(new char[] { '|' }))
 				{
 					if (Storage.TheUserConfiguration.SelectedStatisticBand.Contains(theBand))
 						bands.Add(theBand);
@@ -47,21 +47,21 @@ namespace AwardControl
 
 				// Paired with ResumeLayout in the finally block, so layout resumes even when a
 				// query or row fails.
-				dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.SuspendLayout();
-				dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Rows.Clear();
-				dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Columns.Clear();
+				ResultsGrid.SuspendLayout();
+				ResultsGrid.Rows.Clear();
+				ResultsGrid.Columns.Clear();
 
-				dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Columns.Add("abbrev", "abbrev");
-				dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Columns.Add("name", "name");
+				ResultsGrid.Columns.Add("abbrev", "abbrev");
+				ResultsGrid.Columns.Add("name", "name");
 				foreach (string theBand in bands)
 				{
-					dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Columns.Add(theBand, theBand);
-					dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Columns[theBand].Width = 35;
-					dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Columns[theBand].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
+					ResultsGrid.Columns.Add(theBand, theBand);
+					ResultsGrid.Columns[theBand].Width = 35;
+					ResultsGrid.Columns[theBand].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
 				}
-				dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Columns.Add("confirmed", "confirmed");
-				dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Columns.Add("confirmedQSL", "confirmedQSL");
-				dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Columns.Add("confirmedLoTW", "confirmedLoTW");
+				ResultsGrid.Columns.Add("confirmed", "confirmed");
+				ResultsGrid.Columns.Add("confirmedQSL", "confirmedQSL");
+				ResultsGrid.Columns.Add("confirmedLoTW", "confirmedLoTW");
 				DataGridViewCheckBoxColumn checkBoxColumn = new DataGridViewCheckBoxColumn();
 				{
 					checkBoxColumn.HeaderText = "pending";
@@ -74,29 +74,29 @@ namespace AwardControl
 					checkBoxColumn.FalseValue = false;
 					checkBoxColumn.Tag = null;
 					checkBoxColumn.ReadOnly = false;
-					dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Columns.Add(checkBoxColumn);
+					ResultsGrid.Columns.Add(checkBoxColumn);
 				}
-				dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.AutoResizeRows();
+				ResultsGrid.AutoResizeRows();
 
 				// Get the QSOs
 				Log tempLog = new Log();
 				try
 				{
-					QueryParameters qps = dje_qUYYQ5YFRDWX7UMBBZKKM48D7XA_ejd.AwardSearchParameters.Clone();
+					QueryParameters qps = award.AwardSearchParameters.Clone();
 					// The call filter is added only when the box has text; otherwise every QSO the
 					// award parameters match is counted.
-					if (!string.IsNullOrEmpty(dje_qQ97RUE65VDV4XPB2HVAZMX4CXX_ejd.Text))
-						qps.Add(new QueryParameter("CALL", "Contains", StringLookup.dje_qB8W7BR2AMJPYJBDT2FT4ZHTTCX_ejd(2136728178), dje_qQ97RUE65VDV4XPB2HVAZMX4CXX_ejd.Text));
+					if (!string.IsNullOrEmpty(ModeSelector.Text))
+						qps.Add(new QueryParameter("CALL", "Contains", StringLookup.dje_qB8W7BR2AMJPYJBDT2FT4ZHTTCX_ejd(2136728178), ModeSelector.Text));
 					tempLog = DatabaseManagement.CurrentDatabase.GetLog(qps);
 
-					dje_qUB93PB22V8KL9UHTR9HKW4K5HY6NPG7JLXWEDVF3ZCYLC5PUNJGQ_ejd = new AwardStatistics(Storage.WasStates);
+					statistics = new AwardStatistics(Storage.WasStates);
 
 					foreach (QSO aQso in tempLog)
 					{
-						dje_qUB93PB22V8KL9UHTR9HKW4K5HY6NPG7JLXWEDVF3ZCYLC5PUNJGQ_ejd.AddKeyBand(aQso.Band, aQso.Mode,
+						statistics.AddKeyBand(aQso.Band, aQso.Mode,
 								aQso.QslRcvd, aQso.EqslQslRcvd, aQso.LotwQslRcvd,
 								aQso.QslSent, aQso.EqslQslSent, aQso.LotwQslSent, aQso.State,
-								aQso.GetSubmissionStatus(), Storage.WasStates);
+								aQso.GetSubmissionStatus(SubmissionTypeEnum.ARRL), Storage.WasStates);
 					}
 				}
 				catch (Exception ex)
@@ -110,7 +110,7 @@ namespace AwardControl
 				// the query fails, pendingLog stays empty and no band resolves as pending.
 				try
 				{
-					QueryParameters qps = dje_qUYYQ5YFRDWX7UMBBZKKM48D7XA_ejd.AwardSearchParameters.Clone();
+					QueryParameters qps = award.AwardSearchParameters.Clone();
 
 					qps.Add(new QueryParameter("TEXT_1_CHAR"));
 					qps.AddCWSearch(); // CW only
@@ -126,33 +126,33 @@ namespace AwardControl
 				states.Add("");
 
 				// Analyze each request state
-				foreach (AwardStatistic by_state in dje_qUB93PB22V8KL9UHTR9HKW4K5HY6NPG7JLXWEDVF3ZCYLC5PUNJGQ_ejd)
+				foreach (AwardStatistic by_state in statistics)
 				{
 					// A state is counted only when its key is non-empty, and it is counted before
 					// the CW filter below. Hidden states therefore still raise the total shown
 					// after the slash.
 					if (by_state.Key != string.Empty)
-						dje_qRUWZGMTJ82C7ADMQJ34ZALLP6X_ejd++;
+						keyCount++;
 
 					// With the box checked, only states worked in CW get a row.
-					if (!dje_q2LK3678P6ZZ4XQLXW7SLX53BNHRF2TX2ME5LLRXEHMTBHCPXVQQA_ejd.Checked || by_state.WorkedStatus.Cw.Worked)
+					if (!workedOnlyButton.Checked || by_state.WorkedStatus.Cw.Worked)
 					{
-						int rowNumber = dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Rows.Add();
+						int rowNumber = ResultsGrid.Rows.Add();
 						bool oneBandWorked = false;
-						dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Rows[rowNumber].Tag = by_state;
+						ResultsGrid.Rows[rowNumber].Tag = by_state;
 
-						dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Rows[rowNumber].Cells["abbrev"].Value = by_state.Key.ToUpper().Trim();
-						dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Rows[rowNumber].Cells["name"].Value = by_state.Description;
+						ResultsGrid.Rows[rowNumber].Cells["abbrev"].Value = by_state.Key.ToUpper().Trim();
+						ResultsGrid.Rows[rowNumber].Cells["name"].Value = by_state.Description;
 
 						// A description missing from WasStates marks an unknown state in red.
 						if (!Storage.WasStates.ContainsValue(by_state.Description))
 						{
-							dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Rows[rowNumber].Cells["name"].Style.BackColor = Color.Red;
-							dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Rows[rowNumber].Cells["name"].Style.ForeColor = Color.White;
+							ResultsGrid.Rows[rowNumber].Cells["name"].Style.BackColor = Color.Red;
+							ResultsGrid.Rows[rowNumber].Cells["name"].Style.ForeColor = Color.White;
 						}
 
 						QSO SatQSO = null;
-						ReceivedStatusEnum bestMatch = ReceivedStatusEnum.NotSent;
+						ReceivedStatusEnum bestMatch = ReceivedStatusEnum.Invalid;
 
 						bool unconfirmed = false;
 						bool pending = false;
@@ -171,11 +171,11 @@ namespace AwardControl
 									by_state.Key, aBand, states, rowNumber,
 									out cellForeColor, out cellBackColor,
 									out toolTipString, out SatQSO);
-								dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Rows[rowNumber].Cells[aBand].Value = toolTipString;
-								dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Rows[rowNumber].Cells[aBand].Style.BackColor = cellBackColor;
-								dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Rows[rowNumber].Cells[aBand].Style.ForeColor = cellForeColor;
-								dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.Rows[rowNumber].Cells[aBand].Tag = b;
-								satellite(rowNumber, SatQSO, toolTipString);
+								ResultsGrid.Rows[rowNumber].Cells[aBand].Value = toolTipString;
+								ResultsGrid.Rows[rowNumber].Cells[aBand].Style.BackColor = cellBackColor;
+								ResultsGrid.Rows[rowNumber].Cells[aBand].Style.ForeColor = cellForeColor;
+								ResultsGrid.Rows[rowNumber].Cells[aBand].Tag = b;
+								DataAdditionHelper(rowNumber, SatQSO, toolTipString);
 
 								// Each band's status is read back from the display text, so these
 								// comparisons depend on the exact strings ResolveBandStatus
@@ -189,7 +189,7 @@ namespace AwardControl
 									// Each match replaces bestMatch only when it is lower, so the
 									// enum's declared order decides which confirmation kind wins
 									// across the state's bands.
-									ReceivedStatusEnum match = ReceivedStatusEnum.NotSent;
+									ReceivedStatusEnum match = ReceivedStatusEnum.Invalid;
 
 									if (toolTipString == Messages.QSO_RCVD + "&" + Messages.QSL_RCVD + "&" + Messages.LotW_RCVD)
 									{
@@ -201,7 +201,7 @@ namespace AwardControl
 									{
 										if (toolTipString == Messages.QSL_RCVD + "&" + Messages.LotW_RCVD)
 										{
-											match = ReceivedStatusEnum.ConfirmedQSLAndLOTW;
+											match = ReceivedStatusEnum.Requested;
 											if (match < bestMatch)
 												bestMatch = match;
 										}
@@ -209,7 +209,7 @@ namespace AwardControl
 										{
 											if (toolTipString == Messages.LotW_RCVD)
 											{
-												match = ReceivedStatusEnum.ConfirmedLOTW;
+												match = ReceivedStatusEnum.Worked;
 												if (match < bestMatch)
 													bestMatch = match;
 											}
@@ -217,7 +217,7 @@ namespace AwardControl
 											{
 												if (toolTipString == Messages.QSL_RCVD)
 												{
-													match = ReceivedStatusEnum.ConfirmedQSL;
+													match = ReceivedStatusEnum.Unworked;
 													if (match < bestMatch)
 														bestMatch = match;
 												}
@@ -237,26 +237,26 @@ namespace AwardControl
 							// Counts states with at least one CW-worked band; this is the
 							// denominator of every ratio below.
 							if (oneBandWorked)
-								dje_qV3N6HN8RWPFLK93HHU68R3JRF2_ejd++;
+								WorkedCount++;
 							if (pending)
-								dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd++;
+								TotalCount++;
 							else if (unconfirmed)
-								dje_qBRLGWVKL92CC723NZVB645LZF9FC8844LJSDFBPC4BY85N9G2MAA_ejd++;
+								pendingCount++;
 							else
 							{
 								switch (bestMatch)
 								{
 									case ReceivedStatusEnum.Confirmed:
-										dje_qD2ZSAXXL5J9VDJYHF8DH4F22SX_ejd++;
+										CwWorkedCount++;
 										break;
-									case ReceivedStatusEnum.ConfirmedQSLAndLOTW:
-										dje_q7B5B9WPMNN98A4PJQDJHYAAEGX_ejd++;
+									case ReceivedStatusEnum.Requested:
+										PhoneWorkedCount++;
 										break;
-									case ReceivedStatusEnum.ConfirmedLOTW:
-										dje_qCPF99V9KAAUACSWU8LN9GM46FS_ejd++;
+									case ReceivedStatusEnum.Worked:
+										DigitalWorkedCount++;
 										break;
-									case ReceivedStatusEnum.ConfirmedQSL:
-										dje_q5VZSGFY89UX3MVZUBJ3DAVQALW_ejd++;
+									case ReceivedStatusEnum.Unworked:
+										ApprovedAwardCount++;
 										break;
 								}
 							}
@@ -270,23 +270,23 @@ namespace AwardControl
 			}
 			finally
 			{
-				dje_q2XTSHZVRVWG9R5UBRWK225GUEFLCEDSXYDYRQEKMVCJXH8G9J82A_ejd.ResumeLayout();
+				ResultsGrid.ResumeLayout();
 				// Manage the statistics controls.
-				dje_qZJ7LSV9UPZTN7R3YWUWYDCBXWW_ejd.Text = dje_qV3N6HN8RWPFLK93HHU68R3JRF2_ejd.ToString() + "/" + dje_qRUWZGMTJ82C7ADMQJ34ZALLP6X_ejd.ToString();
+				ReferenceLabel.Text = WorkedCount.ToString() + "/" + keyCount.ToString();
 				// More non-empty keys than entries in WasStates means unknown states are present,
 				// so the total turns red.
-				if (dje_qRUWZGMTJ82C7ADMQJ34ZALLP6X_ejd > Storage.WasStates.Count)
-					dje_qZJ7LSV9UPZTN7R3YWUWYDCBXWW_ejd.ForeColor = Color.Red;
+				if (keyCount > Storage.WasStates.Count)
+					ReferenceLabel.ForeColor = Color.Red;
 				else
-					dje_qZJ7LSV9UPZTN7R3YWUWYDCBXWW_ejd.ForeColor = SystemColors.ControlText;
+					ReferenceLabel.ForeColor = SystemColors.ControlText;
 
 				// Each label reads count over worked states, e.g. 30 of 42 worked shows "30/42".
-				dje_q39G3LY3Q4LXA43GSBWGHSNYZK2_ejd.Text = dje_qD2ZSAXXL5J9VDJYHF8DH4F22SX_ejd.ToString() + "/" + dje_qV3N6HN8RWPFLK93HHU68R3JRF2_ejd.ToString();
-				dje_qESWV5Z6G3L8Z9H2TJL4KXZNCQW_ejd.Text = dje_q7B5B9WPMNN98A4PJQDJHYAAEGX_ejd.ToString() + "/" + dje_qV3N6HN8RWPFLK93HHU68R3JRF2_ejd.ToString();
-				dje_q7DWDYMC24N6UR5THTWCECW3C23_ejd.Text = dje_qCPF99V9KAAUACSWU8LN9GM46FS_ejd.ToString() + "/" + dje_qV3N6HN8RWPFLK93HHU68R3JRF2_ejd.ToString();
-				dje_qSVYLMESY2VYU6JVVUYFMCSWT3XKDTHXEFJGXRBMQJLHYQA34WHCA_ejd.Text = dje_qBRLGWVKL92CC723NZVB645LZF9FC8844LJSDFBPC4BY85N9G2MAA_ejd.ToString() + "/" + dje_qV3N6HN8RWPFLK93HHU68R3JRF2_ejd.ToString();
-				dje_qL6HHW7XESFEDMLFKVUDLF6SUSQJ48RWLBUBPYJPM8RDCKRXJBW6A_ejd.Text = dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd.ToString() + "/" + dje_qV3N6HN8RWPFLK93HHU68R3JRF2_ejd.ToString();
-				dje_qW3A8GEXLXAUN7Q9EMELP245N6VUSX9DV5HCBYSTCPVL2353U53WA_ejd.Text = dje_q5VZSGFY89UX3MVZUBJ3DAVQALW_ejd.ToString() + "/" + dje_qV3N6HN8RWPFLK93HHU68R3JRF2_ejd.ToString();
+				CwCountLabel.Text = CwWorkedCount.ToString() + "/" + WorkedCount.ToString();
+				DescriptionLabel.Text = PhoneWorkedCount.ToString() + "/" + WorkedCount.ToString();
+				DigitalCountLabel.Text = DigitalWorkedCount.ToString() + "/" + WorkedCount.ToString();
+				MinimumLabel.Text = pendingCount.ToString() + "/" + WorkedCount.ToString();
+				AllWorkedLabel.Text = TotalCount.ToString() + "/" + WorkedCount.ToString();
+				TotalWorkedLabel.Text = ApprovedAwardCount.ToString() + "/" + WorkedCount.ToString();
 			}
 		}
 

@@ -30,7 +30,7 @@ namespace AwardControl
                 PhoneWorkedCount = 0;
                 CwWorkedCount = 0;
                 pendingCount = 0;
-                dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd = 0;
+                TotalCount = 0;
                 WorkedCount = 0;
 
                 List<string> tmpBands = new List<string>();
@@ -103,7 +103,7 @@ namespace AwardControl
 
                     foreach (var qso in log)
                     {
-                        statistics.AddKeyBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd,qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent,qso.State, qso.GetSubmissionStatus(SubmissionTypeEnum.Was), GalvoTra.Storage.Storage.WasStates);
+                        statistics.AddKeyBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd,qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent,qso.State, qso.GetSubmissionStatus(SubmissionTypeEnum.ARRL), GalvoTra.Storage.Storage.WasStates);
                     }
                 }
                 catch (Exception exception)
@@ -169,7 +169,7 @@ namespace AwardControl
 
                     QSO arrlSubmittedObjectForTag = null;
 
-                    ReceivedStatusEnum bestStatusValue = ReceivedStatusEnum.NotWorked;
+                    ReceivedStatusEnum bestStatusValue = ReceivedStatusEnum.Invalid;
                     var bestStatus = false;
                     var worseStatus = false;
 
@@ -193,7 +193,7 @@ namespace AwardControl
                             ResultsGrid.Rows[rowIndex].Cells[column].Style.ForeColor = foreColor;
                             ResultsGrid.Rows[rowIndex].Cells[column].Tag = tmpBand;
 
-                            ColorARRLSubmittedCell(rowIndex, arrlSubmittedObjectForTag, text);
+                            DataAdditionHelper(rowIndex, arrlSubmittedObjectForTag, text);
 
                             // One band confirmed this way makes the key count as confirmed at line
                             // 234, whatever the other bands show. The continue skips the ranking
@@ -213,7 +213,7 @@ namespace AwardControl
 
                             }
                                                                                                                  //By default Qsl Status is Not Work
-                            ReceivedStatusEnum bandStatus = ReceivedStatusEnum.NotWorked;
+                            ReceivedStatusEnum bandStatus = ReceivedStatusEnum.Invalid;
 
                             if (text == "TextConfirmedLoTW")
                             {
@@ -229,7 +229,7 @@ namespace AwardControl
 
                             else if (text == "TextConfirmEEqslAndLoTW")
                             {
-                                bandStatus = ReceivedStatusEnum.ConfirmedEQslAndConfirmedEqsl;
+                                bandStatus = ReceivedStatusEnum.Requested;
                                 if (bandStatus < bestStatusValue)
                                 {
                                     bestStatusValue = bandStatus;
@@ -237,7 +237,7 @@ namespace AwardControl
                             }
                             else if (text == "TextReceived")
                             {
-                                bandStatus = ReceivedStatusEnum.Received;
+                                bandStatus = ReceivedStatusEnum.Worked;
                                 if (bandStatus < bestStatusValue)
                                 {
                                     bestStatusValue = bandStatus;
@@ -246,7 +246,7 @@ namespace AwardControl
 
                             else if (text == "TextNotConfirmed")
                             {
-                                bandStatus = ReceivedStatusEnum.NotConfirmed;
+                                bandStatus = ReceivedStatusEnum.Unworked;
                                 if (bandStatus < bestStatusValue)
                                 {
                                     bestStatusValue = bandStatus;
@@ -260,7 +260,7 @@ namespace AwardControl
                     if (band.Key != string.Empty)
                     {
                         if (worked) WorkedCount++;
-                        if (bestStatus) dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd++;
+                        if (bestStatus) TotalCount++;
                         else if (worseStatus) pendingCount++;
                         else
                         {
@@ -272,13 +272,13 @@ namespace AwardControl
                                     case ReceivedStatusEnum.Confirmed:
                                     CwWorkedCount++;
                                     break;
-                                    case ReceivedStatusEnum.ConfirmedEQslAndConfirmedEqsl:
+                                    case ReceivedStatusEnum.Requested:
                                     PhoneWorkedCount++;
                                     break;
-                                    case ReceivedStatusEnum.Received:
+                                    case ReceivedStatusEnum.Worked:
                                     DigitalWorkedCount++;
                                     break;
-                                    case ReceivedStatusEnum.NotConfirmed:
+                                    case ReceivedStatusEnum.Unworked:
                                     ApprovedAwardCount++;
                                     break;
                             }
@@ -317,8 +317,8 @@ namespace AwardControl
                 this.DescriptionLabel.Text = PhoneWorkedCount + @" In USA " + WorkedCount;
                 this.DigitalCountLabel.Text = DigitalWorkedCount + @" In USA " + WorkedCount;
                 this.MinimumLabel.Text = pendingCount + @" In USA " + WorkedCount;
-                this.AllWorkedLabel.Text = dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd + @" In USA " + WorkedCount;
-                this.dje_qW3A8GEXLXAUN7Q9EMELP245N6VUSX9DV5HCBYSTCPVL2353U53WA_ejd.Text = ApprovedAwardCount + @" In USA " + WorkedCount;
+                this.AllWorkedLabel.Text = TotalCount + @" In USA " + WorkedCount;
+                this.TotalWorkedLabel.Text = ApprovedAwardCount + @" In USA " + WorkedCount;
                
             }
         }

@@ -30,7 +30,7 @@ namespace AwardControl
                 pendingCount = 0;
                 // The finally block shows this counter on AllWorkedLabel, so it has to be zeroed
                 // with the others or stale totals from the previous load would show.
-                dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd = 0;
+                TotalCount = 0;
                 WorkedCount = 0;
                 // Layout is suspended while columns and rows are rebuilt; the matching
                 // ResumeLayout is in finally so the grid is never left suspended after an
@@ -105,7 +105,7 @@ namespace AwardControl
 
                     foreach (QSO thisQSO in log)
                     {
-                        statistics.AddKeyBand(thisQSO.Band, thisQSO.Mode, thisQSO.QslRcvd, thisQSO.EqslQslRcvd, thisQSO.LotwQslRcvd, thisQSO.QslSent, thisQSO.EqslQslSent, thisQSO.LotwQslSent, thisQSO.State, thisQSO.GetSubmissionStatus(), Storage.WasStates);
+                        statistics.AddKeyBand(thisQSO.Band, thisQSO.Mode, thisQSO.QslRcvd, thisQSO.EqslQslRcvd, thisQSO.LotwQslRcvd, thisQSO.QslSent, thisQSO.EqslQslSent, thisQSO.LotwQslSent, thisQSO.State, thisQSO.GetSubmissionStatus(SubmissionTypeEnum.ARRL), Storage.WasStates);
                     }
                 }
                 catch (Exception ex)
@@ -209,7 +209,7 @@ namespace AwardControl
                         // The band cell's tag keeps the Band object so it can be read back from
                         // the cell later.
                         ResultsGrid.Rows[rowId].Cells[award.Band].Tag = thebandValue;
-                        SetSubmissionStatus(rowId, theQso, theStatusText);
+                        DataAdditionHelper(rowId, theQso, theStatusText);
                     }
 
                     if (ModeComboBox.Text == ModeControl.MODE_CW && thebandValue.WorkedStatus.Cw.Worked == true)
@@ -223,7 +223,7 @@ namespace AwardControl
                         ResultsGrid.Rows[rowId].Cells[award.Band].Style.BackColor = theBackGroundColor;
                         ResultsGrid.Rows[rowId].Cells[award.Band].Style.ForeColor = theForeGroundColor;
                         ResultsGrid.Rows[rowId].Cells[award.Band].Tag = thebandValue;
-                        SetSubmissionStatus(rowId, theQso, theStatusText);
+                        DataAdditionHelper(rowId, theQso, theStatusText);
                     }
 
                     if (ModeComboBox.Text == ModeControl.MODE_PHONE && thebandValue.WorkedStatus.Phone.Worked == true)
@@ -237,7 +237,7 @@ namespace AwardControl
                         ResultsGrid.Rows[rowId].Cells[award.Band].Style.BackColor = theBackGroundColor;
                         ResultsGrid.Rows[rowId].Cells[award.Band].Style.ForeColor = theForeGroundColor;
                         ResultsGrid.Rows[rowId].Cells[award.Band].Tag = thebandValue;
-                        SetSubmissionStatus(rowId, theQso, theStatusText);
+                        DataAdditionHelper(rowId, theQso, theStatusText);
                     }
 
                     if (ModeComboBox.Text == ModeControl.MODE_DIGITAL && thebandValue.WorkedStatus.Digital.Worked == true)
@@ -252,7 +252,7 @@ namespace AwardControl
                         ResultsGrid.Rows[rowId].Cells[award.Band].Style.BackColor = theBackGroundColor;
                         ResultsGrid.Rows[rowId].Cells[award.Band].Style.ForeColor = theForeGroundColor;
                         ResultsGrid.Rows[rowId].Cells[award.Band].Tag = thebandValue;
-                        SetSubmissionStatus(rowId, theQso, theStatusText);
+                        DataAdditionHelper(rowId, theQso, theStatusText);
                     }
                 }
             }
@@ -283,8 +283,8 @@ namespace AwardControl
                 DescriptionLabel.Text = PhoneWorkedCount.ToString() + " worked out of " + WorkedCount.ToString();
                 DigitalCountLabel.Text = DigitalWorkedCount.ToString() + " worked out of " + WorkedCount.ToString();
                 MinimumLabel.Text = pendingCount.ToString() + " worked out of " + WorkedCount.ToString();
-                AllWorkedLabel.Text = dje_qZENTS94CG4EJRMEMXNWUCKCDZ3_ejd.ToString() + " worked out of " + WorkedCount.ToString();
-                dje_qW3A8GEXLXAUN7Q9EMELP245N6VUSX9DV5HCBYSTCPVL2353U53WA_ejd.Text = ApprovedAwardCount.ToString() + " worked out of " + WorkedCount.ToString();
+                AllWorkedLabel.Text = TotalCount.ToString() + " worked out of " + WorkedCount.ToString();
+                TotalWorkedLabel.Text = ApprovedAwardCount.ToString() + " worked out of " + WorkedCount.ToString();
             }
         }
     }

@@ -114,44 +114,44 @@ namespace AwardControl
                 // caller.
                 switch (award.AwardCode) {
                     case "DXCC":
-                        lblDateUploaded.Visible = false;
-                        lblDateUploadedx.Visible = false;
-                        lblDateUploadedx.Text = "Not Available";
+                        TotalCountLabel.Visible = false;
+                        PhoneCountLabel.Visible = false;
+                        PhoneCountLabel.Text = "Not Available";
                         ModeComboBox.Enabled = false;
                         BuildResultsGrid();
                         break;
                     case "WAZ":
-                        lblDateUploaded.Visible = false;
-                        lblDateUploadedx.Visible = false;
-                        lblDateUploadedx.Text = "Not Available";
+                        TotalCountLabel.Visible = false;
+                        PhoneCountLabel.Visible = false;
+                        PhoneCountLabel.Text = "Not Available";
                         ModeComboBox.Enabled = false;
                         RefreshStatistics();
                         break;
                     case "WAS":
-                        lblDateUploaded.Visible = false;
-                        lblDateUploadedx.Visible = false;
-                        lblDateUploadedx.Text = "Not Available";
+                        TotalCountLabel.Visible = false;
+                        PhoneCountLabel.Visible = false;
+                        PhoneCountLabel.Text = "Not Available";
                         ModeComboBox.Enabled = false;
-                        LoadAwardGrid();
+                        initializeStatisticsAreas();
                         break;
                     case "UNKNOWN_AWARD_CODE":
-                        lblDateUploaded.Visible = false;
-                        lblDateUploadedx.Visible = false;
-                        lblDateUploadedx.Text = "Not Available";
+                        TotalCountLabel.Visible = false;
+                        PhoneCountLabel.Visible = false;
+                        PhoneCountLabel.Text = "Not Available";
                         ModeComboBox.Enabled = false;
                         RefreshAwardGrid2();
                         break;
                     case "WWFF":
-                        lblDateUploaded.Visible = true;
-                        lblDateUploadedx.Visible = true;
-                        lblDateUploadedx.Text = "Not Available";
+                        TotalCountLabel.Visible = true;
+                        PhoneCountLabel.Visible = true;
+                        PhoneCountLabel.Text = "Not Available";
                         ModeComboBox.Enabled = false;
                         RefreshAwardGrid();
                         break;
                     default:
-                        lblDateUploaded.Visible = false;
-                        lblDateUploadedx.Visible = false;
-                        lblDateUploadedx.Text = "Not Available";
+                        TotalCountLabel.Visible = false;
+                        PhoneCountLabel.Visible = false;
+                        PhoneCountLabel.Text = "Not Available";
                         ModeComboBox.Enabled = true;
                         LoadAwardResults();
                         break;

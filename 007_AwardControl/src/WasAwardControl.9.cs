@@ -273,7 +273,7 @@ namespace AwardControl
                 // Mode types other than CW, phone and digital get no mode-specific credit.
                 switch (new Mode(question.Mode).ModeType)
                 {
-                    case BandPlanEmissionTypeEnum.Cw:
+                    case BandPlanEmissionTypeEnum.CW:
                         if (!question.GetCreditSubmitted("ARRL-WAS-CW"))
                         {
                             question.SetCreditSubmitted("ARRL-WAS-CW");
@@ -282,7 +282,7 @@ namespace AwardControl
                         }
                         break;
 
-                    case BandPlanEmissionTypeEnum.Phone:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         if (!question.GetCreditSubmitted("ARRL-WAS-PH"))
                         {
                             question.SetCreditSubmitted("ARRL-WAS-PH");
@@ -291,7 +291,7 @@ namespace AwardControl
                         }
                         break;
 
-                    case BandPlanEmissionTypeEnum.Digital:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         if (!question.GetCreditSubmitted("ARRL-WAS-DIG"))
                         {
                             question.SetCreditSubmitted("ARRL-WAS-DIG");
@@ -337,7 +337,7 @@ namespace AwardControl
                 // different mode that the QSO had before stays in place.
                 switch (new Mode(query.Mode).ModeType)
                 {
-                    case BandPlanEmissionTypeEnum.Cw:
+                    case BandPlanEmissionTypeEnum.CW:
                         if (query.GetCreditSubmitted("ARRL-WAS-CW"))
                         {
                             query.RemoveCreditSubmitted("ARRL-WAS-CW");
@@ -346,7 +346,7 @@ namespace AwardControl
                         }
                         break;
 
-                    case BandPlanEmissionTypeEnum.Phone:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         if (query.GetCreditSubmitted("ARRL-WAS-PH"))
                         {
                             query.RemoveCreditSubmitted("ARRL-WAS-PH");
@@ -355,7 +355,7 @@ namespace AwardControl
                         }
                         break;
 
-                    case BandPlanEmissionTypeEnum.Digital:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         if (query.GetCreditSubmitted("ARRL-WAS-DIG"))
                         {
                             query.RemoveCreditSubmitted("ARRL-WAS-DIG");

@@ -6,13 +6,13 @@ namespace AwardControl {
       System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof (WasAwardControl));
       System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
       this.MainSplitter = new System.Windows.Forms.SplitContainer();
-      this.Label3 = new System.Windows.Forms.Label();
-      this.Label4 = new System.Windows.Forms.Label();
+      this.PhoneCountLabel = new System.Windows.Forms.Label();
+      this.TotalCountLabel = new System.Windows.Forms.Label();
       this.AllWorkedLabel = new System.Windows.Forms.Label();
       this.AverageLabel = new System.Windows.Forms.Label();
       this.MinimumLabel = new System.Windows.Forms.Label();
       this.MaximumLabel = new System.Windows.Forms.Label();
-      this.Label10 = new System.Windows.Forms.Label();
+      this.TotalWorkedLabel = new System.Windows.Forms.Label();
       this.DigitalCountLabel = new System.Windows.Forms.Label();
       this.DescriptionLabel = new System.Windows.Forms.Label();
       this.CwCountLabel = new System.Windows.Forms.Label();
@@ -37,8 +37,8 @@ namespace AwardControl {
       this.ReportTab = new System.Windows.Forms.TabPage();
       this.MainToolStrip = new System.Windows.Forms.ToolStrip();
       this.ExportDropDown = new System.Windows.Forms.ToolStripDropDownButton();
-      this.NewMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-      this.DeleteMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+      this.ExportAdifMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+      this.ExportCsvMenuItem = new System.Windows.Forms.ToolStripMenuItem();
       this.PrintMenuItem = new System.Windows.Forms.ToolStripMenuItem();
       this.FileMenuItem = new System.Windows.Forms.ToolStripMenuItem();
       this.ViewMenuItem = new System.Windows.Forms.ToolStripMenuItem();
@@ -72,13 +72,13 @@ namespace AwardControl {
       this.MainSplitter.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
       this.MainSplitter.Name = "splitContainer1";
       this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.ModeSelector);
-      this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.Label3);
-      this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.Label4);
+      this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.PhoneCountLabel);
+      this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.TotalCountLabel);
       this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.AllWorkedLabel);
       this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.AverageLabel);
       this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.MinimumLabel);
       this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.MaximumLabel);
-      this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.Label10);
+      this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.TotalWorkedLabel);
       this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.DigitalCountLabel);
       this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.DescriptionLabel);
       this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.CwCountLabel);
@@ -92,10 +92,10 @@ namespace AwardControl {
       this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.SponsorFilter);
       this.MainSplitter.Panel1.Controls.Add((System.Windows.Forms.Control) this.FilterGroup);
       this.MainSplitter.Panel2.Controls.Add((System.Windows.Forms.Control) this.ResultsGrid);
-      resources.ApplyResources((object) this.Label3, "label3");
-      this.Label3.Name = "label3";
-      resources.ApplyResources((object) this.Label4, "label4");
-      this.Label4.Name = "label4";
+      resources.ApplyResources((object) this.PhoneCountLabel, "label3");
+      this.PhoneCountLabel.Name = "label3";
+      resources.ApplyResources((object) this.TotalCountLabel, "label4");
+      this.TotalCountLabel.Name = "label4";
       resources.ApplyResources((object) this.AllWorkedLabel, "label8");
       this.AllWorkedLabel.Name = "label8";
       resources.ApplyResources((object) this.AverageLabel, "comboBox1");
@@ -104,8 +104,8 @@ namespace AwardControl {
       this.MinimumLabel.Name = "label11";
       resources.ApplyResources((object) this.MaximumLabel, "label1");
       this.MaximumLabel.Name = "label1";
-      resources.ApplyResources((object) this.Label10, "label10");
-      this.Label10.Name = "label10";
+      resources.ApplyResources((object) this.TotalWorkedLabel, "label10");
+      this.TotalWorkedLabel.Name = "label10";
       resources.ApplyResources((object) this.DigitalCountLabel, "label15");
       this.DigitalCountLabel.Name = "label15";
       resources.ApplyResources((object) this.DescriptionLabel, "label14");
@@ -181,7 +181,7 @@ namespace AwardControl {
       this.ResultsGrid.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.CellSelect;
       this.ResultsGrid.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.AwardGridCellDoubleClick);
       this.ResultsGrid.CellMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.AwardGridCellMouseClick);
-      this.ResultsGrid.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.AwardGridCellMouseDown);
+      this.ResultsGrid.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.HandleGridCellMouseClick);
       resources.ApplyResources((object) this.DetailSplitter, "splitContainer2");
       this.DetailSplitter.FixedPanel = System.Windows.Forms.FixedPanel.Panel2;
       this.DetailSplitter.Name = "splitContainer2";
@@ -208,23 +208,23 @@ namespace AwardControl {
       this.ExportDropDown.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
       this.ExportDropDown.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[4]
       {
-        (System.Windows.Forms.ToolStripItem) this.NewMenuItem,
+        (System.Windows.Forms.ToolStripItem) this.ExportAdifMenuItem,
         (System.Windows.Forms.ToolStripItem) this.FileMenuItem,
         (System.Windows.Forms.ToolStripItem) this.ContextExportMenuItem,
         (System.Windows.Forms.ToolStripItem) this.ContextCopyMenuItem
       });
       resources.ApplyResources((object) this.ExportDropDown, "tbnMenu");
       this.ExportDropDown.Name = "tbnMenu";
-      this.NewMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[2]
+      this.ExportAdifMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[2]
       {
-        (System.Windows.Forms.ToolStripItem) this.DeleteMenuItem,
+        (System.Windows.Forms.ToolStripItem) this.ExportCsvMenuItem,
         (System.Windows.Forms.ToolStripItem) this.PrintMenuItem
       });
-      this.NewMenuItem.Name = "newToolStripMenuItem";
-      resources.ApplyResources((object) this.NewMenuItem, "newToolStripMenuItem");
-      this.DeleteMenuItem.Name = "toolStripMenuItemDelete";
-      resources.ApplyResources((object) this.DeleteMenuItem, "toolStripMenuItemDelete");
-      this.DeleteMenuItem.Click += new System.EventHandler(this.OnDeleteClicked);
+      this.ExportAdifMenuItem.Name = "newToolStripMenuItem";
+      resources.ApplyResources((object) this.ExportAdifMenuItem, "newToolStripMenuItem");
+      this.ExportCsvMenuItem.Name = "toolStripMenuItemDelete";
+      resources.ApplyResources((object) this.ExportCsvMenuItem, "toolStripMenuItemDelete");
+      this.ExportCsvMenuItem.Click += new System.EventHandler(this.ChangeType);
       this.PrintMenuItem.Name = "toolStripMenuItem1";
       resources.ApplyResources((object) this.PrintMenuItem, "toolStripMenuItem1");
       this.PrintMenuItem.Click += new System.EventHandler(this.SubmitAllCredits);
@@ -237,7 +237,7 @@ namespace AwardControl {
       this.ContextExportMenuItem.CheckOnClick = true;
       this.ContextExportMenuItem.Name = "mapToolStripMenuItem";
       resources.ApplyResources((object) this.ContextExportMenuItem, "mapToolStripMenuItem");
-      this.ContextExportMenuItem.Click += new System.EventHandler(this.OnMapToggled);
+      this.ContextExportMenuItem.Click += new System.EventHandler(this.OnRefreshClicked);
       this.ContextCopyMenuItem.Name = "chartToolStripMenuItem";
       resources.ApplyResources((object) this.ContextCopyMenuItem, "chartToolStripMenuItem");
       this.ContextCopyMenuItem.Click += new System.EventHandler(this.OnSearchChanged);
@@ -245,7 +245,7 @@ namespace AwardControl {
       this.workedOnlyButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
       resources.ApplyResources((object) this.workedOnlyButton, "tbnExpand");
       this.workedOnlyButton.Name = "tbnExpand";
-      this.workedOnlyButton.Click += new System.EventHandler(this.OnExpandClicked);
+      this.workedOnlyButton.Click += new System.EventHandler(this.SponsorFilterSelectedIndexChanged);
       this.CloseButton.CheckOnClick = true;
       this.CloseButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
       resources.ApplyResources((object) this.CloseButton, "tbnShowAll");

@@ -30,6 +30,25 @@ namespace AwardControl
         private Award award = new Award();
         private Log AuditLog = new Log();
 
+        /// <summary>
+        /// Positions of the QSO columns that DataAdditionHelper fills: the last three text
+        /// columns and the closing check box column, after the band columns of each view.
+        /// </summary>
+        private QsoColumns _columns { get { return new QsoColumns(ResultsGrid.Columns.Count); } }
+
+        private struct QsoColumns
+        {
+            public readonly int qsoid, worked1, statusCode, lotwQsl;
+
+            public QsoColumns(int count)
+            {
+                qsoid = count - 4;
+                worked1 = count - 3;
+                statusCode = count - 2;
+                lotwQsl = count - 1;
+            }
+        }
+
         private System.ComponentModel.IContainer Components;
         private System.Windows.Forms.TabControl MainTabs;
         private System.Windows.Forms.TabPage ReportTab;
@@ -114,7 +133,7 @@ namespace AwardControl
                 {
                     // Only awards from the WAS sponsor go into the filter; other sponsors' awards
                     // are dropped.
-                    if (obj.AwardSponsor == AwardSponsorEnum.WAS)
+                    if (obj.AwardSponsor == AwardSponsorEnum.ARRL_WAS)
                     {
                         SponsorFilter.Items.Add(obj);
                     }
@@ -123,7 +142,7 @@ namespace AwardControl
                 // The sponsor filter and the mode combo both route to OnAwardSelected, so changing
                 // either one refreshes the same view.
                 SponsorFilter.SelectedIndexChanged += OnAwardSelected;
-                ModeSelector.ValueChangedEvent += OnModeChanged;
+                ModeSelector.ValueChangedEvent += gp_clickTimer_Tick;
                 ModeComboBox.SelectedIndexChanged += OnAwardSelected;
 
                 // Selecting the first award after the handlers are attached raises
