@@ -349,6 +349,7 @@ namespace AwardControl
                   break;
                // Both sent states share one look and one "S" code.
                case ReceivedStatusEnum.Requested:
+               case ReceivedStatusEnum.Worked:
                   CellBack = Color.Gray;
                   CellFore = Color.White;
                   StatusStr = "S";

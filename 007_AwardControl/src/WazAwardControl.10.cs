@@ -15,9 +15,9 @@ namespace AwardControl
         /// </summary>
         protected override void Dispose(bool disposing)
         {
-            if (disposing && (dje_qBSTBE5J3QUPYK96534KJXWXHLA_ejd != null))
+            if (disposing && (components != null))
             {
-                dje_qBSTBE5J3QUPYK96534KJXWXHLA_ejd.Dispose();
+                components.Dispose();
             }
             base.Dispose(disposing);
         }
@@ -34,7 +34,7 @@ namespace AwardControl
 
                 // Exactly one of the two alternative parameters is always added, chosen by this
                 // check box.
-                if (dje_qBSFDYP9NSEMG7A8D94DK6JBW5W4B5ZQR46TSSMN4ZVRZP6FVHZ8A_ejd.Checked)
+                if (filterButton.Checked)
                 {
                     theParameters.Add(new QueryParameter(StringLookup.dje_qB8W7BR2AMJPYJBDT2FT4ZHTTCX_ejd(2136729198)));
                 }
@@ -236,7 +236,7 @@ namespace AwardControl
         {
             try
             {
-                this.dje_q6KY4S6PWMR7ULH58EG7EZKUUL222MX3UA6UASN27CZFARLMAA3BA_ejd?.Invoke(theLog);
+                this.exportToCsvHandler?.Invoke(theLog);
             }
             catch (Exception theException)
             {

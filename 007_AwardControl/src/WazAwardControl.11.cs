@@ -31,19 +31,19 @@ namespace AwardControl
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(WazAwardControl));
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
             this.listSplitContainer = new System.Windows.Forms.SplitContainer();
-            this.lblRPartBands = new System.Windows.Forms.Label();
-            this.lblRPartMode = new System.Windows.Forms.Label();
+            this.searchLabel = new System.Windows.Forms.Label();
+            this.legendLabel = new System.Windows.Forms.Label();
             this.ExemptLabel = new System.Windows.Forms.Label();
             this.callSignLabel = new System.Windows.Forms.Label();
             this.workedLabel = new System.Windows.Forms.Label();
             this.zoneNumberLabel = new System.Windows.Forms.Label();
             this.NotReceivedLabel = new System.Windows.Forms.Label();
-            this.lblRpartSatMixed = new System.Windows.Forms.Label();
+            this.receivedLabel = new System.Windows.Forms.Label();
             this.PartialLabel = new System.Windows.Forms.Label();
             this.confirmedLabel = new System.Windows.Forms.Label();
             this.summaryLabel = new System.Windows.Forms.Label();
             this.endorsementLabel = new System.Windows.Forms.Label();
-            this.lblRPartBandMode = new System.Windows.Forms.Label();
+            this.achievedLabel = new System.Windows.Forms.Label();
             this.achievedCountLabel = new System.Windows.Forms.Label();
             this.remainingCountLabel = new System.Windows.Forms.Label();
             this.percentLabel = new System.Windows.Forms.Label();
@@ -54,40 +54,40 @@ namespace AwardControl
             this.subtitleLabel = new System.Windows.Forms.Label();
             this.sponsorLabel = new System.Windows.Forms.Label();
             this.dateLabel = new System.Windows.Forms.Label();
-            this.lblCyan = new System.Windows.Forms.Label();
+            this.infoLabel = new System.Windows.Forms.Label();
             this.zoneLabel = new System.Windows.Forms.Label();
             this.awardGrid = new System.Windows.Forms.DataGridView();
-            this.p_VC = new System.Windows.Forms.SplitContainer();
+            this.mainSplitContainer = new System.Windows.Forms.SplitContainer();
             this.mainTabControl = new System.Windows.Forms.TabControl();
             this.awardListTabPage = new System.Windows.Forms.TabPage();
             this.mainToolStrip = new System.Windows.Forms.ToolStrip();
             this.exportDropDownButton = new System.Windows.Forms.ToolStripDropDownButton();
             this.exportAdifMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.niShowAwardMap = new System.Windows.Forms.ToolStripMenuItem();
+            this.exportCsvMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.printMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.copyMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.refreshMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.contextExportAdifItem = new System.Windows.Forms.ToolStripMenuItem();
             this.contextExportCsvItem = new System.Windows.Forms.ToolStripMenuItem();
             this.workedOnlyButton = new System.Windows.Forms.ToolStripButton();
-            this.tbtnDepMixedHandling = new System.Windows.Forms.ToolStripButton();
+            this.filterButton = new System.Windows.Forms.ToolStripButton();
             this.helpDropDownButton = new System.Windows.Forms.ToolStripDropDownButton();
             this.aboutMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.settingsMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.exitMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.niCopyNotWorked = new System.Windows.Forms.ToolStripMenuItem();
+            this.helpMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.searchModeBox = new System.Windows.Forms.ToolStripComboBox();
-            this.contextMenuStrip1 = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.gridContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
             ((System.ComponentModel.ISupportInitialize)(this.listSplitContainer)).BeginInit();
             this.listSplitContainer.Panel1.SuspendLayout();
             this.listSplitContainer.Panel2.SuspendLayout();
             this.listSplitContainer.SuspendLayout();
             this.filterGroupBox.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.awardGrid)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.p_VC)).BeginInit();
-            this.p_VC.Panel1.SuspendLayout();
-            this.p_VC.Panel2.SuspendLayout();
-            this.p_VC.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.mainSplitContainer)).BeginInit();
+            this.mainSplitContainer.Panel1.SuspendLayout();
+            this.mainSplitContainer.Panel2.SuspendLayout();
+            this.mainSplitContainer.SuspendLayout();
             this.mainTabControl.SuspendLayout();
             this.awardListTabPage.SuspendLayout();
             this.mainToolStrip.SuspendLayout();
@@ -101,19 +101,19 @@ namespace AwardControl
             // 
             // listSplitContainer.Panel1
             // 
-            this.listSplitContainer.Panel1.Controls.Add(this.lblRPartBands);
-            this.listSplitContainer.Panel1.Controls.Add(this.lblRPartMode);
+            this.listSplitContainer.Panel1.Controls.Add(this.searchLabel);
+            this.listSplitContainer.Panel1.Controls.Add(this.legendLabel);
             this.listSplitContainer.Panel1.Controls.Add(this.ExemptLabel);
             this.listSplitContainer.Panel1.Controls.Add(this.callSignLabel);
             this.listSplitContainer.Panel1.Controls.Add(this.workedLabel);
             this.listSplitContainer.Panel1.Controls.Add(this.zoneNumberLabel);
             this.listSplitContainer.Panel1.Controls.Add(this.NotReceivedLabel);
-            this.listSplitContainer.Panel1.Controls.Add(this.lblRpartSatMixed);
+            this.listSplitContainer.Panel1.Controls.Add(this.receivedLabel);
             this.listSplitContainer.Panel1.Controls.Add(this.PartialLabel);
             this.listSplitContainer.Panel1.Controls.Add(this.confirmedLabel);
             this.listSplitContainer.Panel1.Controls.Add(this.summaryLabel);
             this.listSplitContainer.Panel1.Controls.Add(this.endorsementLabel);
-            this.listSplitContainer.Panel1.Controls.Add(this.lblRPartBandMode);
+            this.listSplitContainer.Panel1.Controls.Add(this.achievedLabel);
             this.listSplitContainer.Panel1.Controls.Add(this.achievedCountLabel);
             this.listSplitContainer.Panel1.Controls.Add(this.remainingCountLabel);
             this.listSplitContainer.Panel1.Controls.Add(this.percentLabel);
@@ -127,13 +127,13 @@ namespace AwardControl
             // 
             // lblRPartBands
             // 
-            resources.ApplyResources(this.lblRPartBands, "lblRPartBands");
-            this.lblRPartBands.Name = "lblRPartBands";
+            resources.ApplyResources(this.searchLabel, "lblRPartBands");
+            this.searchLabel.Name = "lblRPartBands";
             // 
             // lblRPartMode
             // 
-            resources.ApplyResources(this.lblRPartMode, "lblRPartMode");
-            this.lblRPartMode.Name = "lblRPartMode";
+            resources.ApplyResources(this.legendLabel, "lblRPartMode");
+            this.legendLabel.Name = "lblRPartMode";
             // 
             // ExemptLabel
             // 
@@ -162,8 +162,8 @@ namespace AwardControl
             // 
             // lblRpartSatMixed
             // 
-            resources.ApplyResources(this.lblRpartSatMixed, "lblRpartSatMixed");
-            this.lblRpartSatMixed.Name = "lblRpartSatMixed";
+            resources.ApplyResources(this.receivedLabel, "lblRpartSatMixed");
+            this.receivedLabel.Name = "lblRpartSatMixed";
             // 
             // PartialLabel
             // 
@@ -187,8 +187,8 @@ namespace AwardControl
             // 
             // lblRPartBandMode
             // 
-            resources.ApplyResources(this.lblRPartBandMode, "lblRPartBandMode");
-            this.lblRPartBandMode.Name = "lblRPartBandMode";
+            resources.ApplyResources(this.achievedLabel, "lblRPartBandMode");
+            this.achievedLabel.Name = "lblRPartBandMode";
             // 
             // achievedCountLabel
             // 
@@ -224,7 +224,7 @@ namespace AwardControl
             this.filterGroupBox.Controls.Add(this.subtitleLabel);
             this.filterGroupBox.Controls.Add(this.sponsorLabel);
             this.filterGroupBox.Controls.Add(this.dateLabel);
-            this.filterGroupBox.Controls.Add(this.lblCyan);
+            this.filterGroupBox.Controls.Add(this.infoLabel);
             this.filterGroupBox.Controls.Add(this.zoneLabel);
             this.filterGroupBox.FlatStyle = System.Windows.Forms.FlatStyle.Popup;
             this.filterGroupBox.Name = "grpbAwardBand";
@@ -262,11 +262,11 @@ namespace AwardControl
             // 
             // lblCyan
             // 
-            this.lblCyan.BackColor = System.Drawing.Color.Cyan;
-            this.lblCyan.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
-            resources.ApplyResources(this.lblCyan, "lblCyan");
-            this.lblCyan.ForeColor = System.Drawing.Color.Black;
-            this.lblCyan.Name = "lblCyan";
+            this.infoLabel.BackColor = System.Drawing.Color.Cyan;
+            this.infoLabel.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
+            resources.ApplyResources(this.infoLabel, "lblCyan");
+            this.infoLabel.ForeColor = System.Drawing.Color.Black;
+            this.infoLabel.Name = "lblCyan";
             // 
             // zoneLabel
             // 
@@ -291,21 +291,21 @@ namespace AwardControl
             this.awardGrid.SelectionMode = System.Windows.Forms.DataGridViewSelectionMode.CellSelect;
             this.awardGrid.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.GridCellDoubleClick);
             this.awardGrid.CellMouseClick += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.ShowCellDetails);
-            this.awardGrid.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dgCounter_OnCellMouseDown);
+            this.awardGrid.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.AwardGrid_CellMouseClick);
             // 
             // p_VC
             // 
-            resources.ApplyResources(this.p_VC, "p_VC");
-            this.p_VC.FixedPanel = System.Windows.Forms.FixedPanel.Panel2;
-            this.p_VC.Name = "p_VC";
+            resources.ApplyResources(this.mainSplitContainer, "p_VC");
+            this.mainSplitContainer.FixedPanel = System.Windows.Forms.FixedPanel.Panel2;
+            this.mainSplitContainer.Name = "p_VC";
             // 
             // p_VC.Panel1
             // 
-            this.p_VC.Panel1.Controls.Add(this.mainTabControl);
+            this.mainSplitContainer.Panel1.Controls.Add(this.mainTabControl);
             // 
             // p_VC.Panel2
             // 
-            this.p_VC.Panel2.Controls.Add(this.mainToolStrip);
+            this.mainSplitContainer.Panel2.Controls.Add(this.mainToolStrip);
             // 
             // mainTabControl
             // 
@@ -326,7 +326,7 @@ namespace AwardControl
             this.mainToolStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.exportDropDownButton,
             this.workedOnlyButton,
-            this.tbtnDepMixedHandling,
+            this.filterButton,
             this.helpDropDownButton,
             this.searchModeBox});
             resources.ApplyResources(this.mainToolStrip, "toolStrip");
@@ -346,22 +346,22 @@ namespace AwardControl
             // exportAdifMenuItem
             // 
             this.exportAdifMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.niShowAwardMap,
+            this.exportCsvMenuItem,
             this.printMenuItem});
             this.exportAdifMenuItem.Name = "tmiChart";
             resources.ApplyResources(this.exportAdifMenuItem, "tmiChart");
             // 
             // niShowAwardMap
             // 
-            this.niShowAwardMap.Name = "niShowAwardMap";
-            resources.ApplyResources(this.niShowAwardMap, "niShowAwardMap");
-            this.niShowAwardMap.Click += new System.EventHandler(this.LoadMatchingQsos);
+            this.exportCsvMenuItem.Name = "niShowAwardMap";
+            resources.ApplyResources(this.exportCsvMenuItem, "niShowAwardMap");
+            this.exportCsvMenuItem.Click += new System.EventHandler(this.LoadMatchingQsos);
             // 
             // printMenuItem
             // 
             this.printMenuItem.Name = "niShowAwardList";
             resources.ApplyResources(this.printMenuItem, "niShowAwardList");
-            this.printMenuItem.Click += new System.EventHandler(this.niShowAwardList_Click);
+            this.printMenuItem.Click += new System.EventHandler(this.BtnSubmitCq_Click);
             // 
             // copyMenuItem
             // 
@@ -374,14 +374,14 @@ namespace AwardControl
             // 
             this.refreshMenuItem.Name = "mapShowCompleteGrid";
             resources.ApplyResources(this.refreshMenuItem, "mapShowCompleteGrid");
-            this.refreshMenuItem.Click += new System.EventHandler(this.mapShowCompleteGrid_Click);
+            this.refreshMenuItem.Click += new System.EventHandler(this.ToolStripButtonApplyChangesToCheckedCwZones_Click);
             // 
             // contextExportAdifItem
             // 
             this.contextExportAdifItem.CheckOnClick = true;
             this.contextExportAdifItem.Name = "tmiNotWorked";
             resources.ApplyResources(this.contextExportAdifItem, "tmiNotWorked");
-            this.contextExportAdifItem.Click += new System.EventHandler(this.niNotWorkedReversed_Click);
+            this.contextExportAdifItem.Click += new System.EventHandler(this.OnConfirmationChanged);
             // 
             // contextExportCsvItem
             // 
@@ -395,15 +395,15 @@ namespace AwardControl
             this.workedOnlyButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             resources.ApplyResources(this.workedOnlyButton, "tbtnShowBuildCountries");
             this.workedOnlyButton.Name = "tbtnShowBuildCountries";
-            this.workedOnlyButton.Click += new System.EventHandler(this.tbtnShowBuildCountries_Click);
+            this.workedOnlyButton.Click += new System.EventHandler(this.OnAwardSelectionChanged);
             // 
             // tbtnDepMixedHandling
             // 
-            this.tbtnDepMixedHandling.CheckOnClick = true;
-            this.tbtnDepMixedHandling.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
-            resources.ApplyResources(this.tbtnDepMixedHandling, "tbtnDepMixedHandling");
-            this.tbtnDepMixedHandling.Name = "tbtnDepMixedHandling";
-            this.tbtnDepMixedHandling.Click += new System.EventHandler(this.OnAwardChanged);
+            this.filterButton.CheckOnClick = true;
+            this.filterButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
+            resources.ApplyResources(this.filterButton, "tbtnDepMixedHandling");
+            this.filterButton.Name = "tbtnDepMixedHandling";
+            this.filterButton.Click += new System.EventHandler(this.OnAwardChanged);
             // 
             // helpDropDownButton
             // 
@@ -412,7 +412,7 @@ namespace AwardControl
             this.aboutMenuItem,
             this.settingsMenuItem,
             this.exitMenuItem,
-            this.niCopyNotWorked});
+            this.helpMenuItem});
             resources.ApplyResources(this.helpDropDownButton, "tbtnAwardsEnhancements");
             this.helpDropDownButton.Name = "tbtnAwardsEnhancements";
             // 
@@ -432,13 +432,13 @@ namespace AwardControl
             // 
             this.exitMenuItem.Name = "niCopyWorked";
             resources.ApplyResources(this.exitMenuItem, "niCopyWorked");
-            this.exitMenuItem.Click += new System.EventHandler(this.niCopyWorked_Click);
+            this.exitMenuItem.Click += new System.EventHandler(this.ShowSubmittedQsos);
             // 
             // niCopyNotWorked
             // 
-            this.niCopyNotWorked.Name = "niCopyNotWorked";
-            resources.ApplyResources(this.niCopyNotWorked, "niCopyNotWorked");
-            this.niCopyNotWorked.Click += new System.EventHandler(this.ShowAllQsos);
+            this.helpMenuItem.Name = "niCopyNotWorked";
+            resources.ApplyResources(this.helpMenuItem, "niCopyNotWorked");
+            this.helpMenuItem.Click += new System.EventHandler(this.ShowAllQsos);
             // 
             // searchModeBox
             // 
@@ -453,14 +453,14 @@ namespace AwardControl
             // 
             // contextMenuStrip1
             // 
-            this.contextMenuStrip1.Name = "contextMenuStrip1";
-            resources.ApplyResources(this.contextMenuStrip1, "contextMenuStrip1");
-            this.contextMenuStrip1.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.contextMenuStrip1_ItemClicked);
+            this.gridContextMenu.Name = "contextMenuStrip1";
+            resources.ApplyResources(this.gridContextMenu, "contextMenuStrip1");
+            this.gridContextMenu.ItemClicked += new System.Windows.Forms.ToolStripItemClickedEventHandler(this.ContextMenu_ItemClicked);
             // 
             // WazAwardControl
             // 
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Inherit;
-            this.Controls.Add(this.p_VC);
+            this.Controls.Add(this.mainSplitContainer);
             this.DoubleBuffered = true;
             this.Name = "WazAwardControl";
             resources.ApplyResources(this, "$this");
@@ -471,11 +471,11 @@ namespace AwardControl
             this.listSplitContainer.ResumeLayout(false);
             this.filterGroupBox.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.awardGrid)).EndInit();
-            this.p_VC.Panel1.ResumeLayout(false);
-            this.p_VC.Panel2.ResumeLayout(false);
-            this.p_VC.Panel2.PerformLayout();
-            ((System.ComponentModel.ISupportInitialize)(this.p_VC)).EndInit();
-            this.p_VC.ResumeLayout(false);
+            this.mainSplitContainer.Panel1.ResumeLayout(false);
+            this.mainSplitContainer.Panel2.ResumeLayout(false);
+            this.mainSplitContainer.Panel2.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.mainSplitContainer)).EndInit();
+            this.mainSplitContainer.ResumeLayout(false);
             this.mainTabControl.ResumeLayout(false);
             this.awardListTabPage.ResumeLayout(false);
             this.mainToolStrip.ResumeLayout(false);

@@ -108,7 +108,7 @@ namespace AwardControl
                         string lotwQslSent = currentQso.LotwQslSent;
                         int cqz = currentQso.Cqz;
                         string cqzString = cqz.ToString();
-                        SubmissionStatusEnum submissionStatus = currentQso.GetSubmissionStatus(SubmissionTypeEnum.Waz);
+                        SubmissionStatusEnum submissionStatus = currentQso.GetSubmissionStatus(SubmissionTypeEnum.ARRL);
 
                         statistics.AddKeyBand(band, mode, qslRcvd, eqslQslRcvd, lotwQslRcvd, qslSent, eqslQslSent, lotwQslSent, cqzString, submissionStatus, Descriptions);
                     }
@@ -172,7 +172,7 @@ namespace AwardControl
                         }
 
                         QSO theQso = null;
-                        ReceivedStatusEnum rowStatus = ReceivedStatusEnum.Unsure;
+                        ReceivedStatusEnum rowStatus = ReceivedStatusEnum.Unworked;
                         bool workedNotVerified = false;
                         bool workedInvalid = false;
 
@@ -213,7 +213,7 @@ namespace AwardControl
                                 }
                                 else
                                 {
-                                    ReceivedStatusEnum mixedStatus = ReceivedStatusEnum.Unsure;
+                                    ReceivedStatusEnum mixedStatus = ReceivedStatusEnum.Unworked;
 
                                     if (text == Resources.Confirmed)
                                     {
@@ -229,7 +229,7 @@ namespace AwardControl
                                     }
                                     else if (text == Resources.Call)
                                     {
-                                        mixedStatus = ReceivedStatusEnum.Unconfirmed;
+                                        mixedStatus = ReceivedStatusEnum.Worked;
                                         if (mixedStatus < rowStatus)
                                         {
                                             rowStatus = mixedStatus;
@@ -245,7 +245,7 @@ namespace AwardControl
                                     }
                                     else if (text == Resources.Eqsl)
                                     {
-                                        mixedStatus = ReceivedStatusEnum.Accepted;
+                                        mixedStatus = ReceivedStatusEnum.Submitted;
                                         if (mixedStatus < rowStatus)
                                         {
                                             rowStatus = mixedStatus;
@@ -282,13 +282,13 @@ namespace AwardControl
                                     case ReceivedStatusEnum.Confirmed:
                                         confirmedCount++;
                                         break;
-                                    case ReceivedStatusEnum.Unconfirmed:
+                                    case ReceivedStatusEnum.Worked:
                                         PartialCount++;
                                         break;
                                     case ReceivedStatusEnum.Verified:
                                         ReceivedBandCount++;
                                         break;
-                                    case ReceivedStatusEnum.Accepted:
+                                    case ReceivedStatusEnum.Submitted:
                                         NotReceivedCount++;
                                         break;
                                     // If no band lowered rowStatus, the zone counts as worked but
@@ -328,7 +328,7 @@ namespace AwardControl
                 // example, 12 confirmed out of 30 worked reads as "12" + Resources.Of + "30".
                 confirmedLabel.Text = confirmedCount.ToString() + Resources.Of + WorkedCount.ToString();
                 PartialLabel.Text = PartialCount.ToString() + Resources.Of + WorkedCount.ToString();
-                ReceivedBandLabel.Text = ReceivedBandCount.ToString() + Resources.Of + WorkedCount.ToString();
+                receivedLabel.Text = ReceivedBandCount.ToString() + Resources.Of + WorkedCount.ToString();
                 // workedLabel shows AwaitingCount, the number of zones with an invalid band.
                 workedLabel.Text = AwaitingCount.ToString() + Resources.Of + WorkedCount.ToString();
                 ExemptLabel.Text = ExemptCount.ToString() + Resources.Of + WorkedCount.ToString();

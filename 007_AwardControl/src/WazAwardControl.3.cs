@@ -86,7 +86,7 @@ namespace AwardControl
 					foreach (QSO q in searchLog)
 						statistics.AddKeyBand(q.Band, q.Mode, q.QslRcvd, q.EqslQslRcvd,
 												q.LotwQslRcvd, q.QslSent, q.EqslQslSent, q.LotwQslSent,
-												q.Cqz.ToString(), q.GetSubmissionStatus(SubmissionTypeEnum.Arrl), Descriptions);
+												q.Cqz.ToString(), q.GetSubmissionStatus(SubmissionTypeEnum.ARRL), Descriptions);
 				}
 				catch (Exception x)
 				{
@@ -142,7 +142,7 @@ namespace AwardControl
 					}
 
 					QSO statQso = null;
-					ReceivedStatusEnum lowestMultiBandQslStatus = ReceivedStatusEnum.Unknown;
+					ReceivedStatusEnum lowestMultiBandQslStatus = ReceivedStatusEnum.Invalid;
 					bool verifyNeedLater = false;
 					bool verifyNeedNow = false;
 
@@ -187,13 +187,13 @@ namespace AwardControl
 								}
 								else if (sqlReceivedStatus == Strings.S("DataGridColumnTextNotWorked"))
 								{
-									if (ReceivedStatusEnum.NotWorked < lowestMultiBandQslStatus)
-										lowestMultiBandQslStatus = ReceivedStatusEnum.NotWorked;
+									if (ReceivedStatusEnum.Unworked < lowestMultiBandQslStatus)
+										lowestMultiBandQslStatus = ReceivedStatusEnum.Unworked;
 								}
 								else if (sqlReceivedStatus == Strings.S("DataGridColumnTextInProcess"))
 								{
-									if (ReceivedStatusEnum.InProcess < lowestMultiBandQslStatus)
-										lowestMultiBandQslStatus = ReceivedStatusEnum.InProcess;
+									if (ReceivedStatusEnum.Requested < lowestMultiBandQslStatus)
+										lowestMultiBandQslStatus = ReceivedStatusEnum.Requested;
 								}
 								else if (sqlReceivedStatus == Strings.S("DataGridColumnTextWorked"))
 								{
@@ -229,11 +229,11 @@ namespace AwardControl
 									confirmedCount++;
 									break;
 
-								case ReceivedStatusEnum.NotWorked:
+								case ReceivedStatusEnum.Unworked:
 									PartialCount++;
 									break;
 
-								case ReceivedStatusEnum.InProcess:
+								case ReceivedStatusEnum.Requested:
 									ReceivedBandCount++;
 									break;
 
@@ -265,7 +265,7 @@ namespace AwardControl
                 // 30.
                 confirmedLabel.Text = confirmedCount.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();
                 PartialLabel.Text = PartialCount.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();
-                ReceivedBandLabel.Text = ReceivedBandCount.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();
+                receivedLabel.Text = ReceivedBandCount.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();
                 workedLabel.Text = AwaitingCount.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();
                 ExemptLabel.Text = ExemptCount.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();
                 NotReceivedLabel.Text = NotReceivedCount.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();

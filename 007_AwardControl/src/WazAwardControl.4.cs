@@ -83,7 +83,7 @@ namespace AwardControl
 
                     statistics = new AwardStatistics(Descriptions);
                     foreach (QSO r in userLog)
-                        statistics.AddKeyBand(r.Band, r.Mode, r.QslRcvd, r.EqslQslRcvd, r.LotwQslRcvd, r.QslSent, r.EqslQslSent, r.LotwQslSent, r.Cqz.ToString(), r.GetSubmissionStatus(SubmissionTypeEnum.Dxcc), Descriptions);
+                        statistics.AddKeyBand(r.Band, r.Mode, r.QslRcvd, r.EqslQslRcvd, r.LotwQslRcvd, r.QslSent, r.EqslQslSent, r.LotwQslSent, r.Cqz.ToString(), r.GetSubmissionStatus(SubmissionTypeEnum.ARRL), Descriptions);
                 }
                 catch (Exception ex)
                 {
@@ -141,7 +141,7 @@ namespace AwardControl
                     }
 
                     QSO qsoMostInformationalOrSpecial = null;
-                    ReceivedStatusEnum statusBestInBand = ReceivedStatusEnum.None;
+                    ReceivedStatusEnum statusBestInBand = ReceivedStatusEnum.Unworked;
 
                     bool containsUnconfirmedInBand = false;
                     bool containsInformationalInBand = false;
@@ -192,16 +192,16 @@ namespace AwardControl
                             continue;
                         }
 
-                        ReceivedStatusEnum tempStatus = ReceivedStatusEnum.None;
+                        ReceivedStatusEnum tempStatus = ReceivedStatusEnum.Unworked;
 
                         if (contentToAdd == "worked")
                             tempStatus = ReceivedStatusEnum.Worked;
                         else if (contentToAdd == "confirmed")
                             tempStatus = ReceivedStatusEnum.Confirmed;
                         else if (contentToAdd == "validated")
-                            tempStatus = ReceivedStatusEnum.Validated;
+                            tempStatus = ReceivedStatusEnum.Verified;
                         else if (contentToAdd == "conflict")
-                            tempStatus = ReceivedStatusEnum.Conflict;
+                            tempStatus = ReceivedStatusEnum.Requested;
 
                         // Only a lower enum value replaces the best status, so across the bands
                         // the row keeps the smallest ReceivedStatusEnum value seen. Anything not
@@ -240,11 +240,11 @@ namespace AwardControl
                                     PartialCount++;
                                     break;
 
-                                case ReceivedStatusEnum.Validated:
+                                case ReceivedStatusEnum.Verified:
                                     ReceivedBandCount++;
                                     break;
 
-                                case ReceivedStatusEnum.Conflict:
+                                case ReceivedStatusEnum.Requested:
                                     NotReceivedCount++;
                                     break;
                             }
@@ -276,7 +276,7 @@ namespace AwardControl
                 // Every status count is shown against WorkedCount as its denominator.
                 confirmedLabel.Text = confirmedCount.ToString() + " of " + WorkedCount.ToString();
                 PartialLabel.Text = PartialCount.ToString() + " of " + WorkedCount.ToString();
-                ReceivedBandLabel.Text = ReceivedBandCount.ToString() + " of " + WorkedCount.ToString();
+                receivedLabel.Text = ReceivedBandCount.ToString() + " of " + WorkedCount.ToString();
                 workedLabel.Text = AwaitingCount.ToString() + " of " + WorkedCount.ToString();
                 ExemptLabel.Text = ExemptCount.ToString() + " of " + WorkedCount.ToString();
                 NotReceivedLabel.Text = NotReceivedCount.ToString() + " of " + WorkedCount.ToString();

@@ -32,7 +32,7 @@ namespace AwardControl
                 ExemptCount = 0;
                 WorkedCount = 0;
 
-                ReceivedStatusEnum bestStatus = ReceivedStatusEnum.Unknown;
+                ReceivedStatusEnum bestStatus = ReceivedStatusEnum.Unworked;
                 List<string> UserConfiugrationBand = new List<string>();
 
                 // Band columns follow the award's own '|' order, filtered to the bands the user
@@ -94,7 +94,7 @@ namespace AwardControl
                     foreach (QSO qso1 in logRaw)
                     {
                         statistics.AddKeyBand(qso1.Band, qso1.Mode, qso1.QslRcvd, qso1.EqslQslRcvd,
-                            qso1.LotwQslRcvd, qso1.QslSent, qso1.EqslQslSent, qso1.LotwQslSent, qso1.Cqz.ToString(), qso1.GetSubmissionStatus(SubmissionTypeEnum.Mixed), Descriptions);
+                            qso1.LotwQslRcvd, qso1.QslSent, qso1.EqslQslSent, qso1.LotwQslSent, qso1.Cqz.ToString(), qso1.GetSubmissionStatus(SubmissionTypeEnum.ARRL), Descriptions);
                     }
                 }
                 catch (Exception ex)
@@ -151,7 +151,7 @@ namespace AwardControl
                         // bands, so the declaration order of ReceivedStatusEnum decides which
                         // band's status the row is counted under. A band whose text matches none
                         // of the cases below stays Unknown and cannot lower the row's status.
-                        bestStatus = ReceivedStatusEnum.Unknown;
+                        bestStatus = ReceivedStatusEnum.Unworked;
                         bool autoedit = false;
                         bool mixedCqzone = false;
                         foreach (string userConfigurationBand in UserConfiugrationBand)
@@ -196,7 +196,7 @@ namespace AwardControl
                                     continue;
                                 }
 
-                                ReceivedStatusEnum localStatus = ReceivedStatusEnum.Unknown;
+                                ReceivedStatusEnum localStatus = ReceivedStatusEnum.Unworked;
 
                                 switch (returnValue)
                                 {
@@ -205,9 +205,9 @@ namespace AwardControl
                                     case var value when value == TranslateManager.MAILEDTOUS.NAME:
                                         localStatus = ReceivedStatusEnum.Verified; break;
                                     case var value when value == TranslateManager.SENTELECTRONIC.NAME:
-                                        localStatus = ReceivedStatusEnum.Electronic; break;
+                                        localStatus = ReceivedStatusEnum.Submitted; break;
                                     case var value when value == TranslateManager.NEEDONLYCALL.NAME:
-                                        localStatus = ReceivedStatusEnum.LoTWDigital; break;
+                                        localStatus = ReceivedStatusEnum.Requested; break;
                                 }
 
                                 if (localStatus < bestStatus)
@@ -249,10 +249,10 @@ namespace AwardControl
                                         case ReceivedStatusEnum.Verified:
                                             PartialCount++;
                                             break;
-                                        case ReceivedStatusEnum.Electronic:
+                                        case ReceivedStatusEnum.Submitted:
                                             ReceivedBandCount++;
                                             break;
-                                        case ReceivedStatusEnum.LoTWDigital:
+                                        case ReceivedStatusEnum.Requested:
                                             NotReceivedCount++;
                                             break;
                                     }
@@ -289,7 +289,7 @@ namespace AwardControl
                 // Every breakdown label uses WorkedCount as its denominator, not KeyCount.
                 confirmedLabel.Text = confirmedCount + TranslateManager.OUTOF.NAME + WorkedCount;
                 PartialLabel.Text = PartialCount + TranslateManager.OUTOF.NAME + WorkedCount;
-                ReceivedBandLabel.Text = ReceivedBandCount + TranslateManager.OUTOF.NAME + WorkedCount;
+                receivedLabel.Text = ReceivedBandCount + TranslateManager.OUTOF.NAME + WorkedCount;
                 // workedLabel shows the awaiting count, not the worked count.
                 workedLabel.Text = AwaitingCount + TranslateManager.OUTOF.NAME + WorkedCount;
                 ExemptLabel.Text = ExemptCount + TranslateManager.OUTOF.NAME + WorkedCount;

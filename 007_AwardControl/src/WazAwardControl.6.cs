@@ -29,7 +29,7 @@ namespace AwardControl
                 PartialCount = 0;
                 confirmedCount = 0;
                 AwaitingCount = 0;
-                dje_qT3R43WZ6TLLYLTECB85GCS4C5S_ejd = 0;
+                ExemptCount = 0;
                 WorkedCount = 0;
 
                 // lock the table
@@ -108,7 +108,7 @@ namespace AwardControl
                         statistics.AddKeyBand(qso.Band, qso.Mode,
                             qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd,
                             qso.QslSent, qso.EqslQslSent, qso.LotwQslSent,
-                            qso.Cqz.ToString(), qso.GetSubmissionStatus(), Descriptions);
+                            qso.Cqz.ToString(), qso.GetSubmissionStatus(SubmissionTypeEnum.ARRL), Descriptions);
                     }
                 }
                 catch (Exception ex)
@@ -325,9 +325,9 @@ namespace AwardControl
                 // specific stats and totals
                 confirmedLabel.Text = confirmedCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
                 PartialLabel.Text = PartialCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
-                dje_qRL3P5HSEF5MDV9NR5HEGZMKAE3_ejd.Text = ReceivedBandCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
+                receivedLabel.Text = ReceivedBandCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
                 workedLabel.Text = AwaitingCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
-                ExemptLabel.Text = dje_qT3R43WZ6TLLYLTECB85GCS4C5S_ejd.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
+                ExemptLabel.Text = ExemptCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
                 NotReceivedLabel.Text = NotReceivedCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
             }
         }

@@ -110,44 +110,44 @@ namespace AwardControl
                 switch (sAward)
                 {
                     case "WAS":
-                        unexpectedLabel.Visible = false;
-                        unexpectedAwardListMode.Visible = false;
-                        unexpectedAwardListMode.Text = "";
+                        legendLabel.Visible = false;
+                        searchLabel.Visible = false;
+                        searchLabel.Text = "";
                         searchModeBox.Enabled = false;
                         BuildAwardGrid();
                         break;
                     case "WAZ":
-                        unexpectedLabel.Visible = false;
-                        unexpectedAwardListMode.Visible = false;
-                        unexpectedAwardListMode.Text = "";
+                        legendLabel.Visible = false;
+                        searchLabel.Visible = false;
+                        searchLabel.Text = "";
                         searchModeBox.Enabled = false;
                         RefreshStatistics();
                         break;
                     case "WPX":
-                        unexpectedLabel.Visible = false;
-                        unexpectedAwardListMode.Visible = false;
-                        unexpectedAwardListMode.Text = "";
+                        legendLabel.Visible = false;
+                        searchLabel.Visible = false;
+                        searchLabel.Text = "";
                         searchModeBox.Enabled = false;
                         PopulateGrid();
                         break;
                     case "WAC":
-                        unexpectedLabel.Visible = false;
-                        unexpectedAwardListMode.Visible = false;
-                        unexpectedAwardListMode.Text = "";
+                        legendLabel.Visible = false;
+                        searchLabel.Visible = false;
+                        searchLabel.Text = "";
                         searchModeBox.Enabled = false;
                         LoadStatistics();
                         break;
                     case "DXCC":
-                        unexpectedLabel.Visible = true;
-                        unexpectedAwardListMode.Visible = true;
-                        unexpectedAwardListMode.Text = "";
+                        legendLabel.Visible = true;
+                        searchLabel.Visible = true;
+                        searchLabel.Text = "";
                         searchModeBox.Enabled = false;
                         LoadAwardGrid();
                         break;
                     default:
-                        unexpectedLabel.Visible = false;
-                        unexpectedAwardListMode.Visible = false;
-                        unexpectedAwardListMode.Text = "";
+                        legendLabel.Visible = false;
+                        searchLabel.Visible = false;
+                        searchLabel.Text = "";
                         searchModeBox.Enabled = true;
                         LoadGrid();
                         break;

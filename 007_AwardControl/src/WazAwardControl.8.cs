@@ -41,7 +41,7 @@ namespace AwardControl
                     // added here do not build up on the shared award object from one load to the
                     // next.
                     QueryParameters _tmpQueryParameterss = award.AwardSearchParameters.Clone();
-                    if (dje_qBSFDYP9NSEMG7A8D94DK6JBW5W4B5ZQR46TSSMN4ZVRZP6FVHZ8A_ejd.Checked)
+                    if (filterButton.Checked)
                     {
                         _tmpQueryParameterss.Add(new QueryParameter(LogConstants.COLUMN_COMMAND__LIMIT_ROWS_100));
                     }
@@ -107,7 +107,7 @@ namespace AwardControl
                                     if (_qso.LotwQslRcvd == LogConstants.COLUMN_LOG_QSL_RCVD_VALUE_Y_CHAR ||
                                         _qso.LotwQslRcvd == LogConstants.COLUMN_LOG_QSL_RCVD_VALUE_Y_WORD)
                                     {
-                                        if (_qso.GetCreditGranted(AwardSponsorEnum.CQ, GalvoTra.Storage.Storage.AwardsList).Count > 0)
+                                        if (_qso.GetCreditGranted(AwardSponsorEnum.CQ_WAZ, GalvoTra.Storage.Storage.AwardsList).Count > 0)
                                         {
                                             _dataGridViewRow.Cells[LogConstants.COLUMN_QSO_CALL].Value = _qso.Call;
                                             _dataGridViewRow.Cells[LogConstants.COLUMN_QSO_LOG].Value = _qso.ShortLogInformation();
@@ -143,7 +143,7 @@ namespace AwardControl
                                         if (_qso.LotwQslRcvd == LogConstants.COLUMN_LOG_QSL_RCVD_VALUE_Y_CHAR ||
                                             _qso.LotwQslRcvd == LogConstants.COLUMN_LOG_QSL_RCVD_VALUE_Y_WORD)
                                         {
-                                            if (_qso.GetCreditSubmitted(AwardSponsorEnum.CQ, GalvoTra.Storage.Storage.AwardsList).Count > 0)
+                                            if (_qso.GetCreditSubmitted(AwardSponsorEnum.CQ_WAZ, GalvoTra.Storage.Storage.AwardsList).Count > 0)
                                             {
                                                 _dataGridViewRow.Cells[LogConstants.COLUMN_QSO_CALL].Value = _qso.Call;
                                                 _dataGridViewRow.Cells[LogConstants.COLUMN_QSO_LOG].Value = _qso.ShortLogInformation();
@@ -174,7 +174,7 @@ namespace AwardControl
                                 // LoTW-confirmed.
                                 foreach (QSO _qso in this.backupLog)
                                 {
-                                    if (_qso.Cqz.ToString() == _awardStatistic.Key.ToUpper().Trim() && _qso.GetCreditSubmitted(AwardSponsorEnum.CQ, GalvoTra.Storage.Storage.AwardsList).Count > 0)
+                                    if (_qso.Cqz.ToString() == _awardStatistic.Key.ToUpper().Trim() && _qso.GetCreditSubmitted(AwardSponsorEnum.CQ_WAZ, GalvoTra.Storage.Storage.AwardsList).Count > 0)
                                     {
                                         _dataGridViewRow.Cells[LogConstants.COLUMN_QSO_CALL].Value = _qso.Call;
                                         _dataGridViewRow.Cells[LogConstants.COLUMN_QSO_LOG].Value = _qso.ShortLogInformation();
@@ -372,7 +372,7 @@ namespace AwardControl
                             thisQso.Action = QsoAction.Update;
                         }
                         break;
-                    case BandPlanEmissionTypeEnum.Digital:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         if (!thisQso.GetCreditSubmitted(Consts.AwardTypeEnum.WazDigital.ToString()))
                         {
                             thisQso.SetCreditSubmitted(Consts.AwardTypeEnum.WazDigital.ToString());
@@ -380,7 +380,7 @@ namespace AwardControl
                             thisQso.Action = QsoAction.Update;
                         }
                         break;
-                    case BandPlanEmissionTypeEnum.Phone:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         if (!thisQso.GetCreditSubmitted(Consts.AwardTypeEnum.WazPhone.ToString()))
                         {
                             thisQso.SetCreditSubmitted(Consts.AwardTypeEnum.WazPhone.ToString());
@@ -445,7 +445,7 @@ namespace AwardControl
                             thisQso.Action = QsoAction.Update;
                         }
                         break;
-                    case BandPlanEmissionTypeEnum.Digital:
+                    case BandPlanEmissionTypeEnum.DIGITAL:
                         if (thisQso.GetCreditSubmitted(Consts.AwardTypeEnum.WazDigital.ToString()))
                         {
                             thisQso.RemoveCreditSubmitted(Consts.AwardTypeEnum.WazDigital.ToString());
@@ -453,7 +453,7 @@ namespace AwardControl
                             thisQso.Action = QsoAction.Update;
                         }
                         break;
-                    case BandPlanEmissionTypeEnum.Phone:
+                    case BandPlanEmissionTypeEnum.PHONE:
                         if (thisQso.GetCreditSubmitted(Consts.AwardTypeEnum.WazPhone.ToString()))
                         {
                             thisQso.RemoveCreditSubmitted(Consts.AwardTypeEnum.WazPhone.ToString());
@@ -509,7 +509,7 @@ namespace AwardControl
                     // Every award slot that holds submitted CQ-sponsor credit is granted.
                     // Submitted flags are not removed, so a QSO stays in the submitted state as
                     // well.
-                    foreach (string awardSlot in item.GetCreditSubmitted(AwardSponsorEnum.CQ, GalvoTra.Storage.Storage.AwardsList))
+                    foreach (string awardSlot in item.GetCreditSubmitted(AwardSponsorEnum.CQ_WAZ, GalvoTra.Storage.Storage.AwardsList))
                     {
                         item.SetCreditGranted(awardSlot);
                         item.Dirty = true;

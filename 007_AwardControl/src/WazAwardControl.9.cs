@@ -29,7 +29,7 @@ namespace AwardControl {
                     Point p1 = awardGrid.PointToClient(Cursor.Position);
                     // Entries from the previous right-click are cleared so they do not accumulate
                     // across clicks.
-                    dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Clear();
+                    gridContextMenu.Items.Clear();
 
                     var mi0 = new ToolStripMenuItem();
                     // Disabled so the caption cannot be clicked; ForeColor keeps it readable
@@ -37,7 +37,7 @@ namespace AwardControl {
                     mi0.Enabled = false;
                     mi0.ForeColor = Color.Black;
                     mi0.Text = "Callsigns of QSOs which are already marked as 'Worked', 'Confirmed' or 'Granted'";
-                    dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(mi0);
+                    gridContextMenu.Items.Add(mi0);
 
                     if (e.RowIndex >= 0) {
                         // The call cell's Tag holds the QSO counted for this row; a null QSO or
@@ -54,82 +54,82 @@ namespace AwardControl {
                             if (award.AwardCode == "WAZ") {
                                 // Confirming is offered when the zone is unworked, or when it is
                                 // already confirmed and the checkbox is ticked.
-                                if (awardStat.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.NoWorkedStatus
+                                if (awardStat.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked
                                     || (awardStat.WorkedStatus.Cw.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed
-                                        && dje_qBSFDYP9NSEMG7A8D94DK6JBW5W4B5ZQR46TSSMN4ZVRZP6FVHZ8A_ejd.Checked)) {
+                                        && filterButton.Checked)) {
                                     var toolStripMenuItem1 = new ToolStripMenuItem();
                                     toolStripMenuItem1.Text = "Confirm this callsign without adding QSO for this award";
                                     toolStripMenuItem1.Name = "set_confirm_status";
                                     toolStripMenuItem1.Tag = awardStat;
-                                    dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem1);
+                                    gridContextMenu.Items.Add(toolStripMenuItem1);
                                 }
                             } else if (award.AwardCode == "WAZ-DIG") {
-                                if (awardStat.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.NoWorkedStatus
+                                if (awardStat.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked
                                     || (awardStat.WorkedStatus.Digital.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed
-                                        && dje_qBSFDYP9NSEMG7A8D94DK6JBW5W4B5ZQR46TSSMN4ZVRZP6FVHZ8A_ejd.Checked)) {
+                                        && filterButton.Checked)) {
                                     var toolStripMenuItem1 = new ToolStripMenuItem();
                                     toolStripMenuItem1.Text = "Confirm this callsign without adding QSO for this award";
                                     toolStripMenuItem1.Name = "set_confirm_status";
                                     toolStripMenuItem1.Tag = awardStat;
-                                    dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem1);
+                                    gridContextMenu.Items.Add(toolStripMenuItem1);
                                 }
                             } else if (award.AwardCode == "WAZ-PHO") {
-                                if (awardStat.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.NoWorkedStatus
+                                if (awardStat.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked
                                     || (awardStat.WorkedStatus.Phone.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed
-                                        && dje_qBSFDYP9NSEMG7A8D94DK6JBW5W4B5ZQR46TSSMN4ZVRZP6FVHZ8A_ejd.Checked)) {
+                                        && filterButton.Checked)) {
                                     var toolStripMenuItem1 = new ToolStripMenuItem();
                                     toolStripMenuItem1.Text = "Confirm this callsign without adding QSO for this award";
                                     toolStripMenuItem1.Name = "set_confirm_status";
                                     toolStripMenuItem1.Tag = awardStat;
-                                    dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem1);
+                                    gridContextMenu.Items.Add(toolStripMenuItem1);
                                 }
                             } else if (award.AwardCode == "WAZ-MIXED") {
-                                if (awardStat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.NoWorkedStatus
+                                if (awardStat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked
                                     || (awardStat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed
-                                        && dje_qBSFDYP9NSEMG7A8D94DK6JBW5W4B5ZQR46TSSMN4ZVRZP6FVHZ8A_ejd.Checked)) {
+                                        && filterButton.Checked)) {
                                     var toolStripMenuItem1 = new ToolStripMenuItem();
                                     toolStripMenuItem1.Text = "Confirm this callsign without adding QSO for this award";
                                     toolStripMenuItem1.Name = "set_confirm_status";
                                     toolStripMenuItem1.Tag = awardStat;
-                                    dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem1);
+                                    gridContextMenu.Items.Add(toolStripMenuItem1);
                                 }
                             } else if (award.AwardCode == "WAZ-SAT") {
-                                if (awardStat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.NoWorkedStatus
+                                if (awardStat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked
                                     || (awardStat.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed
-                                        && dje_qBSFDYP9NSEMG7A8D94DK6JBW5W4B5ZQR46TSSMN4ZVRZP6FVHZ8A_ejd.Checked)) {
+                                        && filterButton.Checked)) {
                                     var toolStripMenuItem1 = new ToolStripMenuItem();
                                     toolStripMenuItem1.Text = "Confirm this callsign without adding QSO for this award";
                                     toolStripMenuItem1.Name = "set_confirm_status";
                                     toolStripMenuItem1.Tag = awardStat;
-                                    dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem1);
+                                    gridContextMenu.Items.Add(toolStripMenuItem1);
                                 }
                             } else {
                                 // Codes not listed above are read by band, using award.Band to
                                 // pick the band's status.
                                 var band = awardStat.GetBand(award.Band);
-                                if (band.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.NoWorkedStatus
+                                if (band.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Worked
                                     || (band.WorkedStatus.QslAndLotwRcvdStatus == ReceivedStatusEnum.Confirmed
-                                        && dje_qBSFDYP9NSEMG7A8D94DK6JBW5W4B5ZQR46TSSMN4ZVRZP6FVHZ8A_ejd.Checked)) {
+                                        && filterButton.Checked)) {
                                     var toolStripMenuItem1 = new ToolStripMenuItem();
                                     toolStripMenuItem1.Text = "Confirm this callsign without adding QSO for this award";
                                     toolStripMenuItem1.Name = "set_confirm_status";
                                     toolStripMenuItem1.Tag = awardStat;
-                                    dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem1);
+                                    gridContextMenu.Items.Add(toolStripMenuItem1);
                                 }
                             }
                         } else {
                             // The revert entry appears whenever credit has been submitted but not
                             // yet granted, for every award type, even when the autonomous branches
                             // below also add "Mark as granted" for the same state.
-                            if (qso.GetCreditSubmitted(AwardSponsorEnum.Rus, Storage.AwardsList).Count > 0
-                                && qso.GetCreditGranted(AwardSponsorEnum.Rus, Storage.AwardsList).Count == 0) {
+                            if (qso.GetCreditSubmitted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList).Count > 0
+                                && qso.GetCreditGranted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList).Count == 0) {
                                     var toolStripMenuItem0 = new ToolStripMenuItem();
                                     toolStripMenuItem0.Text = "Revert credit granted - remove GRANTED statuses for WAZ/RSGB";
                                     // A clone is stored so the handler works on a snapshot of the
                                     // QSO rather than on the object held in the grid cell.
                                     toolStripMenuItem0.Tag = (QSO)qso.Clone();
                                     toolStripMenuItem0.Name = "revert_credit";
-                                    dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem0);
+                                    gridContextMenu.Items.Add(toolStripMenuItem0);
                                 }
 
                                 var mi1 = new ToolStripMenuItem();
@@ -138,7 +138,7 @@ namespace AwardControl {
                                 // main view to locate the contact.
                                 mi1.Tag = qso.QsoId;
                                 mi1.Name = "show_qso";
-                                dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(mi1);
+                                gridContextMenu.Items.Add(mi1);
                                 // The autonomous and non-autonomous branches currently build the
                                 // same entries with the same rules; keep them in step if one
                                 // changes.
@@ -146,9 +146,9 @@ namespace AwardControl {
                                     // Submitting is offered only while no Rus credit is submitted
                                     // or granted, so a QSO never gets a second submit entry once
                                     // either list is non-empty.
-                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.Rus, Storage.AwardsList).Count == 0
-                                        && qso.GetCreditGranted(AwardSponsorEnum.Rus, Storage.AwardsList).Count == 0) {
-                                        if (dje_qBSFDYP9NSEMG7A8D94DK6JBW5W4B5ZQR46TSSMN4ZVRZP6FVHZ8A_ejd.Checked) {
+                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList).Count == 0
+                                        && qso.GetCreditGranted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList).Count == 0) {
+                                        if (filterButton.Checked) {
                                             // With the checkbox ticked, an "I" (ignored/requested)
                                             // paper QSL also qualifies; without it only paper "Y"
                                             // counts, while LoTW accepts both "Y" and "I" either
@@ -158,48 +158,48 @@ namespace AwardControl {
                                                 toolStripMenuItem0.Text = "Submit credit for RSGB and Level 2 Hunter - increase number of awards";
                                                 toolStripMenuItem0.Tag = (QSO)qso.Clone();
                                                 toolStripMenuItem0.Name = "submit_credit_rus_l2";
-                                                dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem0);
+                                                gridContextMenu.Items.Add(toolStripMenuItem0);
                                             }
                                         } else if (qso.QslRcvd == "Y" || qso.LotwQslRcvd == "Y" || qso.LotwQslRcvd == "I") {
                                             var toolStripMenuItem0 = new ToolStripMenuItem();
                                             toolStripMenuItem0.Text = "Submit credit for RSGB and Level 2 Hunter - increase number of awards";
                                             toolStripMenuItem0.Tag = (QSO)qso.Clone();
                                             toolStripMenuItem0.Name = "submit_credit_rus_l2";
-                                            dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem0);
+                                            gridContextMenu.Items.Add(toolStripMenuItem0);
                                         }
                                     }
 
                                     // Submitted-but-not-granted is the only state where "Mark as
                                     // granted" is offered; after granting, GetCreditGranted is
                                     // non-empty and neither entry reappears.
-                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.Rus, Storage.AwardsList).Count > 0
-                                        && qso.GetCreditGranted(AwardSponsorEnum.Rus, Storage.AwardsList).Count == 0) {
-                                        if (dje_qBSFDYP9NSEMG7A8D94DK6JBW5W4B5ZQR46TSSMN4ZVRZP6FVHZ8A_ejd.Checked) {
+                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList).Count > 0
+                                        && qso.GetCreditGranted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList).Count == 0) {
+                                        if (filterButton.Checked) {
                                             if (qso.QslRcvd == "Y" || qso.QslRcvd == "I" || qso.LotwQslRcvd == "Y" || qso.LotwQslRcvd == "I") {
                                                 var toolStripMenuItem0 = new ToolStripMenuItem();
                                                 toolStripMenuItem0.Text = "Mark as granted - increase total number of credits received";
                                                 toolStripMenuItem0.Tag = (QSO)qso.Clone();
                                                 toolStripMenuItem0.Name = "set_granted_rus_l2";
-                                                dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem0);
+                                                gridContextMenu.Items.Add(toolStripMenuItem0);
                                             }
                                         } else if (qso.QslRcvd == "Y" || qso.LotwQslRcvd == "Y" || qso.LotwQslRcvd == "I") {
                                             var toolStripMenuItem0 = new ToolStripMenuItem();
                                             toolStripMenuItem0.Text = "Mark as granted - increase total number of credits received";
                                             toolStripMenuItem0.Tag = (QSO)qso.Clone();
                                             toolStripMenuItem0.Name = "set_granted_rus_l2";
-                                            dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem0);
+                                            gridContextMenu.Items.Add(toolStripMenuItem0);
                                         }
                                     }
                                 } else {
-                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.Rus, Storage.AwardsList).Count == 0
-                                        && qso.GetCreditGranted(AwardSponsorEnum.Rus, Storage.AwardsList).Count == 0) {
-                                        if (dje_qBSFDYP9NSEMG7A8D94DK6JBW5W4B5ZQR46TSSMN4ZVRZP6FVHZ8A_ejd.Checked) {
+                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList).Count == 0
+                                        && qso.GetCreditGranted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList).Count == 0) {
+                                        if (filterButton.Checked) {
                                             if (qso.QslRcvd == "Y" || qso.QslRcvd == "I" || qso.LotwQslRcvd == "Y" || qso.LotwQslRcvd == "I") {
                                                 var toolStripMenuItem0 = new ToolStripMenuItem();
                                                 toolStripMenuItem0.Text = "Submit credit for RSGB and Level 2 Hunter - increase number of awards";
                                                 toolStripMenuItem0.Tag = (QSO)qso.Clone();
                                                 toolStripMenuItem0.Name = "submit_credit_rus_l2";
-                                                dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem0);
+                                                gridContextMenu.Items.Add(toolStripMenuItem0);
                                             }
                                         } else if (qso.QslRcvd == "Y"
                                             || qso.LotwQslRcvd == "Y" || qso.LotwQslRcvd == "I") {
@@ -207,26 +207,26 @@ namespace AwardControl {
                                                 toolStripMenuItem0.Text = "Submit credit for RSGB and Level 2 Hunter - increase number of awards";
                                                 toolStripMenuItem0.Tag = (QSO)qso.Clone();
                                                 toolStripMenuItem0.Name = "submit_credit_rus_l2";
-                                                dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem0);
+                                                gridContextMenu.Items.Add(toolStripMenuItem0);
                                         }
                                     }
 
-                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.Rus, Storage.AwardsList).Count > 0
-                                        && qso.GetCreditGranted(AwardSponsorEnum.Rus, Storage.AwardsList).Count == 0) {
-                                        if (dje_qBSFDYP9NSEMG7A8D94DK6JBW5W4B5ZQR46TSSMN4ZVRZP6FVHZ8A_ejd.Checked) {
+                                    if (qso.GetCreditSubmitted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList).Count > 0
+                                        && qso.GetCreditGranted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList).Count == 0) {
+                                        if (filterButton.Checked) {
                                             if (qso.QslRcvd == "Y" || qso.QslRcvd == "I" || qso.LotwQslRcvd == "Y" || qso.LotwQslRcvd == "I") {
                                                 var toolStripMenuItem0 = new ToolStripMenuItem();
                                                 toolStripMenuItem0.Text = "Mark as granted - increase total number of credits received";
                                                 toolStripMenuItem0.Tag = (QSO)qso.Clone();
                                                 toolStripMenuItem0.Name = "set_granted_rus_l2";
-                                                dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem0);
+                                                gridContextMenu.Items.Add(toolStripMenuItem0);
                                             }
                                         } else if (qso.QslRcvd == "Y" || qso.LotwQslRcvd == "Y" || qso.LotwQslRcvd == "I") {
                                                 var toolStripMenuItem0 = new ToolStripMenuItem();
                                                 toolStripMenuItem0.Text = "Mark as granted - increase total number of credits received";
                                                 toolStripMenuItem0.Tag = (QSO)qso.Clone();
                                                 toolStripMenuItem0.Name = "set_granted_rus_l2";
-                                                dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Items.Add(toolStripMenuItem0);
+                                                gridContextMenu.Items.Add(toolStripMenuItem0);
                                         }
                                     }
                                 }
@@ -234,7 +234,7 @@ namespace AwardControl {
 
                         // The menu is shown only after all entries are added; it always has at
                         // least the disabled caption.
-                        dje_qV7AHBD5S9FEZY4YV7MN4RXXGD5ERWCYGZL6VEPSWM2LSMKT6JEXA_ejd.Show(awardGrid, p1);
+                        gridContextMenu.Show(awardGrid, p1);
                     }
                 }
             } catch (Exception ex) {
@@ -252,7 +252,7 @@ namespace AwardControl {
             // whose Tag does not hold what its action expects.
             try {
                 if (e.ClickedItem.Tag != null && e.ClickedItem.Name == "set_confirm_status") {
-                    dje_q2YCFVYL2BTAMXH662DUDUNRE43_ejd((AwardStatistic)e.ClickedItem.Tag);
+                    SelectQsoForStatistic((AwardStatistic)e.ClickedItem.Tag);
                 }
 
                 if (e.ClickedItem.Name == "revert_credit"
@@ -277,12 +277,12 @@ namespace AwardControl {
                     var qso = (QSO)e.ClickedItem.Tag;
                     // Every award with submitted Rus credit on this QSO is moved to granted, then
                     // the QSO is saved once.
-                    foreach (var award in qso.GetCreditSubmitted(AwardSponsorEnum.Rus, Storage.AwardsList)) {
+                    foreach (var award in qso.GetCreditSubmitted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList)) {
                         qso.SetCreditGranted(award);
                         // Dirty and Action are set inside the loop, so if nothing was submitted
                         // they stay unchanged, yet SaveQso is still called.
                         qso.Dirty = true;
-                        qso.Action = QsoAction.Modified;
+                        qso.Action = QsoAction.Update;
                     }
                     // The saved object is the clone taken when the menu was built, not the
                     // instance held in the grid.

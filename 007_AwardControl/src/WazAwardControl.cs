@@ -21,6 +21,7 @@ namespace AwardControl
         private int statusCode;
         private int zoneCount;
         private int totalCount;
+        private int ExemptCount;
         private ContextMenuClickHandler contextMenuClickHandler;
         private ExportToAdifHandler exportToAdifHandler;
         private ExportToCsvHandler exportToCsvHandler;
@@ -107,7 +108,7 @@ namespace AwardControl
                 // award field.
                 foreach (Award award in fm.LoadAwardList())
                 {
-                    if (award.AwardSponsor == AwardSponsorEnum.CQWAZ)
+                    if (award.AwardSponsor == AwardSponsorEnum.CQ_WAZ)
                     {
                         awardComboBox.Items.Add(award);
                     }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using GalvoTra.BE;
 using GalvoTra.BL;
+using GalvoTra.Common;
 using GalvoTra.Storage;
 using System.Drawing;
 using System;
@@ -102,7 +103,7 @@ namespace AwardControl
     					statistics = new GalvoTra.BE.AwardStatistics(Descriptions);
     					foreach (GalvoTra.BE.QSO qso in log)
     					{
-    						statistics.AddKeyBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, qso.Cqz.ToString(), qso.GetSubmissionStatus(GalvoTra.BE.SubmissionTypeEnum.Excluded), Descriptions);
+    						statistics.AddKeyBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, qso.Cqz.ToString(), qso.GetSubmissionStatus(GalvoTra.BE.SubmissionTypeEnum.ARRL), Descriptions);
     					}
     				}
     				catch (Exception ex)
@@ -268,7 +269,7 @@ namespace AwardControl
 				
 				confirmedLabel.Text = confirmedCount.ToString() + @"/" + WorkedCount.ToString();
 				PartialLabel.Text = PartialCount.ToString() + @"/" + WorkedCount.ToString();
-				ReceivedBandLabel.Text = ReceivedBandCount.ToString() + @"/" + WorkedCount.ToString();
+				receivedLabel.Text = ReceivedBandCount.ToString() + @"/" + WorkedCount.ToString();
 				workedLabel.Text = AwaitingCount.ToString() + @"/" + WorkedCount.ToString();
 				ExemptLabel.Text = ExemptCount.ToString() + @"/" + WorkedCount.ToString();
 				NotReceivedLabel.Text = NotReceivedCount.ToString() + @"/" + WorkedCount.ToString();
@@ -347,13 +348,13 @@ namespace AwardControl
 			{
 				switch (receivedStatus)
 				{
-					case GalvoTra.BE.ReceivedStatusEnum.LotwQsl:
+					case GalvoTra.BE.ReceivedStatusEnum.Verified:
     					backColor = Color.Lime;
     					status = "LOTW";
     					if (countTotals)
     						confirmedCount++;
     					break;
-					case GalvoTra.BE.ReceivedStatusEnum.LotwPlusEQsl:
+					case GalvoTra.BE.ReceivedStatusEnum.Confirmed:
 						backColor = Color.Gold;
 						status = "E+LOTW";
 						if (countTotals)
@@ -368,15 +369,15 @@ namespace AwardControl
 							}
 						}
 						break;
-					case GalvoTra.BE.ReceivedStatusEnum.PaperQsl:
+					case GalvoTra.BE.ReceivedStatusEnum.Submitted:
 						backColor = Color.Violet;
 						foreColor = Color.Black;
 						status = "PAPER";
 						if (countTotals)
 							ReceivedBandCount++;
 						break;
-					case GalvoTra.BE.ReceivedStatusEnum.ElectronicQsl:
-					case GalvoTra.BE.ReceivedStatusEnum.EQsl:
+					case GalvoTra.BE.ReceivedStatusEnum.Requested:
+					case GalvoTra.BE.ReceivedStatusEnum.Worked:
 						backColor = Color.Gray;
 						foreColor = Color.White;
 						status = "UNKNOWN";
