@@ -730,7 +730,7 @@ namespace AwardControl
                         dgvAward.Rows[index].Cells["dgvAwardDxccColumn"].Value = int.Parse(item.Dxcc);
                     }
 
-                    ReceivedStatusEnum bestStatus = ReceivedStatusEnum.NONE;
+                    ReceivedStatusEnum bestStatus = ReceivedStatusEnum.Unworked;
 
                     foreach (string tempBand in tempBands)
                     {
@@ -768,7 +768,7 @@ namespace AwardControl
                             // cell and to filter by its name.
                             dgvAward.Rows[index].Cells[tempBand].Tag = gridBand;
 
-                            ReceivedStatusEnum workedStatus = ReceivedStatusEnum.NONE;
+                            ReceivedStatusEnum workedStatus = ReceivedStatusEnum.Unworked;
 
                             if (radioMixed.Checked)
                             {
@@ -798,7 +798,7 @@ namespace AwardControl
                     }
 
                     // Totals
-                    if (bestStatus < ReceivedStatusEnum.NONE)
+                    if (bestStatus < ReceivedStatusEnum.Unworked)
                     {
                         // Any band status below NONE counts the square once, however many bands
                         // were worked.
@@ -808,12 +808,12 @@ namespace AwardControl
                     // Both branches depend on the declared order of ReceivedStatusEnum. Reordering
                     // its members changes which squares are counted and which colour they are
                     // drawn in.
-                    if(bestStatus <= ReceivedStatusEnum.CONFIRMED)
+                    if(bestStatus <= ReceivedStatusEnum.Confirmed)
                     {
                         totalWorkedLocators++;
                         DrawArea(item.GridSquare, Color.Green);
                     }
-                    else if (bestStatus < ReceivedStatusEnum.NONE)
+                    else if (bestStatus < ReceivedStatusEnum.Unworked)
                     {
                         totalConfirmedLocators++;
                         DrawArea(item.GridSquare, Color.Red);
@@ -856,9 +856,9 @@ namespace AwardControl
             {
                 switch (status)
                 {
-                    case ReceivedStatusEnum.LOTW:
-                    case ReceivedStatusEnum.QSL_M:
-                    case ReceivedStatusEnum.CONFIRMED:
+                    case ReceivedStatusEnum.Verified:
+                    case ReceivedStatusEnum.Submitted:
+                    case ReceivedStatusEnum.Confirmed:
 
                         backColor = Color.Lime;
                         foreColor = Color.Black;
@@ -867,15 +867,15 @@ namespace AwardControl
                         outText = "██";
                         break;
 
-                    case ReceivedStatusEnum.NO:
-                    case ReceivedStatusEnum.REQUESTED:
+                    case ReceivedStatusEnum.Worked:
+                    case ReceivedStatusEnum.Requested:
 
                         backColor = Color.Gray;
                         foreColor = Color.White;
                         outText = "--";
                         break;
 
-                    case ReceivedStatusEnum.NONE:
+                    case ReceivedStatusEnum.Unworked:
 
                         // Two spaces keep worked-but-unreported cells the same width as the other
                         // marks.

@@ -280,11 +280,11 @@ namespace GalvoTra.Common
     }
 
     /// <summary>
-    /// Award codes and texts of the ARRL award view.
+    /// Award codes, QSL flags, mode selector texts, query conditions and texts of the ARRL award view.
     /// </summary>
     public static class UiLabelKeys
     {
-        public const string All = "All";
+        public const string All = "1=1";
         public const string Award = "Award";
         public const string ErrorBandPlanNotDefined = "Error Band Plan Not Defined";
         public const string ErrorCreditIsAlreadyGranted = "Error Credit Is Already Granted";
@@ -293,14 +293,14 @@ namespace GalvoTra.Common
         public const string LabelArrlDigital = "DXCC_DIGITAL";
         public const string LabelArrlMixedMode = "DXCC_MIXED";
         public const string LabelArrlTriBand = "DXCC_TRIBAND";
-        public const string OnlyCW = "Only CW";
-        public const string OnlyDigital = "Only Digital";
-        public const string OnlyPhone = "Only Phone";
+        public const string OnlyCW = "CW";
+        public const string OnlyDigital = "DIGITAL";
+        public const string OnlyPhone = "PHONE";
         public const string Question = "Question";
-        public const string Requested = "Requested";
-        public const string Verified = "Verified";
+        public const string Requested = "R";
+        public const string Verified = "(QSL_RCVD = 'Y' OR LOTW_QSL_RCVD = 'Y')";
         public const string WarningConfirmGrantsReceived = "Warning Confirm Grants Received";
-        public const string Yes = "Yes";
+        public const string Yes = "Y";
     }
 
     /// <summary>
