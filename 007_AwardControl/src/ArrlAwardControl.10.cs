@@ -138,7 +138,7 @@ namespace AwardControl
                    
                     // Countries that are not active are skipped unless the retired-countries
                     // checkbox is ticked. Countries not valid for DXCC are always skipped.
-                    if ((countryStatistics.TheCountry.Active == true || this.toggleMenuItem.Checked))
+                    if ((countryStatistics.TheCountry.Active == true || this.contextMenuItem1.Checked))
                     {
                         if (countryStatistics.TheCountry.ValidForDxcc == true)
                         {
@@ -285,7 +285,7 @@ namespace AwardControl
                 this.summaryLabel.Text = this.workedCount.ToString() + Resources.OutOf + this.totalCount.ToString();
                 this.confirmedLabel2.Text = this.confirmedCount.ToString() + Resources.OutOf + this.workedCount.ToString();
                 this.confirmedLabel.Text = this.confirmedCount2.ToString() + Resources.OutOf + this.workedCount.ToString();
-                this.neededLabel2.Text = this.bandCount.ToString() + Resources.OutOf + this.workedCount.ToString();
+                this.infoLabel.Text = this.bandCount.ToString() + Resources.OutOf + this.workedCount.ToString();
                 this.pendingLabel.Text = this.pendingCount2.ToString() + Resources.OutOf + this.workedCount.ToString();
                 this.workedLabel.Text = this.pendingCount.ToString() + Resources.OutOf + this.workedCount.ToString();
                 this.neededLabel.Text = this.modeCount.ToString() + Resources.OutOf + this.workedCount.ToString();

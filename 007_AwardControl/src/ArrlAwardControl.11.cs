@@ -131,7 +131,7 @@ namespace AwardControl
             {
                // Non-active countries are skipped unless ShowNonActive is ticked; countries not
                // valid for DXCC are always skipped.
-               if (!s.TheCountry.Active && !toggleMenuItem.Checked)
+               if (!s.TheCountry.Active && !contextMenuItem1.Checked)
                   continue;
 
                if (!s.TheCountry.ValidForDxcc)
@@ -253,7 +253,7 @@ namespace AwardControl
             summaryLabel.Text       = workedCount.ToString()     + " of " + totalCount.ToString();
             confirmedLabel2.Text    = confirmedCount.ToString()  + " of " + workedCount.ToString();
             confirmedLabel.Text     = confirmedCount2.ToString() + " of " + workedCount.ToString();
-            neededLabel2.Text       = bandCount.ToString()       + " of " + workedCount.ToString();
+            infoLabel.Text       = bandCount.ToString()       + " of " + workedCount.ToString();
             pendingLabel.Text       = pendingCount2.ToString()   + " of " + workedCount.ToString();
             workedLabel.Text = pendingCount.ToString()    + " of " + workedCount.ToString();
             neededLabel.Text        = modeCount.ToString()       + " of " + workedCount.ToString();

@@ -126,7 +126,7 @@ namespace AwardControl
                 {
                     // Inactive countries are skipped unless the menu option is checked. Countries
                     // not valid for DXCC never count, even toward the total.
-                    if (stat.TheCountry.Active || toggleMenuItem.Checked)
+                    if (stat.TheCountry.Active || contextMenuItem1.Checked)
                     {
                         if (stat.TheCountry.ValidForDxcc)
                         {

@@ -160,7 +160,7 @@ namespace AwardControl
 
                 foreach (Statistic theCountryStatistic in this.countryStatistics)
                 {
-                    if ((theCountryStatistic.TheCountry.Active || this.toggleMenuItem.Checked) == false)
+                    if ((theCountryStatistic.TheCountry.Active || this.contextMenuItem1.Checked) == false)
                         continue;
 
                     if (theCountryStatistic.TheCountry.ValidForDxcc == false)

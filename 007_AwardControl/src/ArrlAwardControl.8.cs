@@ -147,7 +147,7 @@ namespace AwardControl
                 {
                     // Inactive countries are included only when that check box is ticked.
                     // Countries not valid for DXCC never add to the denominator or get a row.
-                    if ((TheStatistic.TheCountry.Active) || (toggleMenuItem.Checked))
+                    if ((TheStatistic.TheCountry.Active) || (contextMenuItem1.Checked))
                     {
                         if (TheStatistic.TheCountry.ValidForDxcc)
                         {
@@ -309,7 +309,7 @@ namespace AwardControl
                 confirmedLabel.Text  = confirmedCount2.ToString()  + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
                 // The part7Day total is kept in bandCount and the NotWorked total in modeCount.
                 // Their names do not match what they count.
-                neededLabel2.Text = bandCount.ToString()        + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
+                infoLabel.Text = bandCount.ToString()        + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
                 pendingLabel.Text = pendingCount2.ToString()       + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
                 workedLabel.Text  = pendingCount.ToString()       + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();
                 neededLabel.Text  = modeCount.ToString()  + Local.GalvoTra_BL_ArrlAwardControl_Of + workedCount.ToString();

@@ -127,7 +127,7 @@ namespace AwardControl
 
                 foreach (var var in countryStatistics)
                 {
-                    if (var.TheCountry.Active || toggleMenuItem.Checked)
+                    if (var.TheCountry.Active || contextMenuItem1.Checked)
                     {
                         if (!var.TheCountry.ValidForDxcc) continue;
                         // Counted before the worked-only filter, so this total covers hidden rows
@@ -283,7 +283,7 @@ namespace AwardControl
                 summaryLabel.Text = $@"{workedCount} / {totalCount}";
                 confirmedLabel2.Text = $@"{confirmedCount} / {workedCount}";
                 confirmedLabel.Text = $@"{confirmedCount2} / {workedCount}";
-                neededLabel2.Text = $@"{bandCount} / {workedCount}";
+                infoLabel.Text = $@"{bandCount} / {workedCount}";
                 pendingLabel.Text = $@"{pendingCount2} / {workedCount}";
                 workedLabel.Text = $@"{pendingCount} / {workedCount}";
                 neededLabel.Text = $@"{modeCount} / {workedCount}";

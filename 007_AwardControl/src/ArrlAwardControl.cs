@@ -89,11 +89,6 @@ namespace AwardControl
         private System.Windows.Forms.ToolStripComboBox modeComboBox;
         private System.Windows.Forms.Label awardStatusLabel;
         private System.Windows.Forms.Label awardDetailLabel;
-        private System.Windows.Forms.SplitContainer awardSplitContainer;
-        private System.Windows.Forms.Label neededLabel2;
-        private System.Windows.Forms.ToolStripMenuItem refreshGridMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem toggleMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem extraMenuItem;
         #endregion
 
         #region Fields

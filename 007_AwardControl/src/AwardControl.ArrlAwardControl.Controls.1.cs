@@ -10,7 +10,7 @@ namespace AwardControl
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(ArrlAwardControl));
             System.Windows.Forms.DataGridViewCellStyle dataGridViewCellStyle1 = new System.Windows.Forms.DataGridViewCellStyle();
-            this.awardSplitContainer = new System.Windows.Forms.SplitContainer();
+            this.outerSplitContainer = new System.Windows.Forms.SplitContainer();
             this.awardStatusLabel = new System.Windows.Forms.Label();
             this.awardDetailLabel = new System.Windows.Forms.Label();
             this.workedLabel = new System.Windows.Forms.Label();
@@ -18,7 +18,7 @@ namespace AwardControl
             this.pendingLabel = new System.Windows.Forms.Label();
             this.summaryLabel2 = new System.Windows.Forms.Label();
             this.neededLabel = new System.Windows.Forms.Label();
-            this.neededLabel2 = new System.Windows.Forms.Label();
+            this.infoLabel = new System.Windows.Forms.Label();
             this.confirmedLabel = new System.Windows.Forms.Label();
             this.confirmedLabel2 = new System.Windows.Forms.Label();
             this.summaryLabel = new System.Windows.Forms.Label();
@@ -43,12 +43,12 @@ namespace AwardControl
             this.mainToolStrip = new System.Windows.Forms.ToolStrip();
             this.exportDropDownButton = new System.Windows.Forms.ToolStripDropDownButton();
             this.fileMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.refreshGridMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.exportMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.importMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.printMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.helpMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.toggleMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-            this.extraMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.contextMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+            this.contextMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
             this.workedOnlyButton = new System.Windows.Forms.ToolStripButton();
             this.confirmedOnlyButton = new System.Windows.Forms.ToolStripButton();
             this.importDropDownButton = new System.Windows.Forms.ToolStripDropDownButton();
@@ -58,10 +58,10 @@ namespace AwardControl
             this.refreshMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.modeComboBox = new System.Windows.Forms.ToolStripComboBox();
             this.gridContextMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
-            ((System.ComponentModel.ISupportInitialize)(this.awardSplitContainer)).BeginInit();
-            this.awardSplitContainer.Panel1.SuspendLayout();
-            this.awardSplitContainer.Panel2.SuspendLayout();
-            this.awardSplitContainer.SuspendLayout();
+            ((System.ComponentModel.ISupportInitialize)(this.outerSplitContainer)).BeginInit();
+            this.outerSplitContainer.Panel1.SuspendLayout();
+            this.outerSplitContainer.Panel2.SuspendLayout();
+            this.outerSplitContainer.SuspendLayout();
             this.awardGroupBox.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.awardGrid)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.innerSplitContainer)).BeginInit();
@@ -75,35 +75,35 @@ namespace AwardControl
             // 
             // awardSplitContainer
             // 
-            resources.ApplyResources(this.awardSplitContainer, "dje_qTVEGUL566HJJTMMPKZJN6XBN7C66SYDF7MLYE4Z6F7SCYAKS2M8Q_ejd");
-            this.awardSplitContainer.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
-            this.awardSplitContainer.Name = "dje_qTVEGUL566HJJTMMPKZJN6XBN7C66SYDF7MLYE4Z6F7SCYAKS2M8Q_ejd";
+            resources.ApplyResources(this.outerSplitContainer, "dje_qTVEGUL566HJJTMMPKZJN6XBN7C66SYDF7MLYE4Z6F7SCYAKS2M8Q_ejd");
+            this.outerSplitContainer.FixedPanel = System.Windows.Forms.FixedPanel.Panel1;
+            this.outerSplitContainer.Name = "dje_qTVEGUL566HJJTMMPKZJN6XBN7C66SYDF7MLYE4Z6F7SCYAKS2M8Q_ejd";
             // 
             // awardSplitContainer.Panel1
             // 
-            this.awardSplitContainer.Panel1.Controls.Add(this.awardStatusLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.awardDetailLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.workedLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.pendingLabel2);
-            this.awardSplitContainer.Panel1.Controls.Add(this.pendingLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.summaryLabel2);
-            this.awardSplitContainer.Panel1.Controls.Add(this.neededLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.neededLabel2);
-            this.awardSplitContainer.Panel1.Controls.Add(this.confirmedLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.confirmedLabel2);
-            this.awardSplitContainer.Panel1.Controls.Add(this.summaryLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.dateLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.reportLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.messageLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.footerLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.hintLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.awardLabel);
-            this.awardSplitContainer.Panel1.Controls.Add(this.awardComboBox);
-            this.awardSplitContainer.Panel1.Controls.Add(this.awardGroupBox);
+            this.outerSplitContainer.Panel1.Controls.Add(this.awardStatusLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.awardDetailLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.workedLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.pendingLabel2);
+            this.outerSplitContainer.Panel1.Controls.Add(this.pendingLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.summaryLabel2);
+            this.outerSplitContainer.Panel1.Controls.Add(this.neededLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.infoLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.confirmedLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.confirmedLabel2);
+            this.outerSplitContainer.Panel1.Controls.Add(this.summaryLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.dateLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.reportLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.messageLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.footerLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.hintLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.awardLabel);
+            this.outerSplitContainer.Panel1.Controls.Add(this.awardComboBox);
+            this.outerSplitContainer.Panel1.Controls.Add(this.awardGroupBox);
             // 
             // awardSplitContainer.Panel2
             // 
-            this.awardSplitContainer.Panel2.Controls.Add(this.awardGrid);
+            this.outerSplitContainer.Panel2.Controls.Add(this.awardGrid);
             // 
             // awardStatusLabel
             // 
@@ -142,8 +142,8 @@ namespace AwardControl
             // 
             // neededLabel2
             // 
-            resources.ApplyResources(this.neededLabel2, "dje_qH9TSNUY5SWE5WH93CAGG367M7A_ejd");
-            this.neededLabel2.Name = "dje_qH9TSNUY5SWE5WH93CAGG367M7A_ejd";
+            resources.ApplyResources(this.infoLabel, "dje_qH9TSNUY5SWE5WH93CAGG367M7A_ejd");
+            this.infoLabel.Name = "dje_qH9TSNUY5SWE5WH93CAGG367M7A_ejd";
             // 
             // confirmedLabel
             // 
@@ -296,7 +296,7 @@ namespace AwardControl
             // 
             // awardTabPage
             // 
-            this.awardTabPage.Controls.Add(this.awardSplitContainer);
+            this.awardTabPage.Controls.Add(this.outerSplitContainer);
             resources.ApplyResources(this.awardTabPage, "dje_qSCMUYUKAFUJJJX489EHKPEJJUS_ejd");
             this.awardTabPage.Name = "dje_qSCMUYUKAFUJJJX489EHKPEJJUS_ejd";
             this.awardTabPage.UseVisualStyleBackColor = true;
@@ -318,24 +318,24 @@ namespace AwardControl
             this.exportDropDownButton.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.fileMenuItem,
             this.printMenuItem,
-            this.toggleMenuItem,
-            this.extraMenuItem});
+            this.contextMenuItem1,
+            this.contextMenuItem2});
             resources.ApplyResources(this.exportDropDownButton, "dje_qQYGCE6SN249588BZ4VJ6DC4XYPASVK6GYH49BNUXX87B46T9E5AQ_ejd");
             this.exportDropDownButton.Name = "dje_qQYGCE6SN249588BZ4VJ6DC4XYPASVK6GYH49BNUXX87B46T9E5AQ_ejd";
             // 
             // fileMenuItem
             // 
             this.fileMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
-            this.refreshGridMenuItem,
+            this.exportMenuItem,
             this.importMenuItem});
             this.fileMenuItem.Name = "dje_qWWUGSKEJSPMBQSNC2RAJU7XRLWT2N63PDE4XRQ7BXMYYC3247BEQ_ejd";
             resources.ApplyResources(this.fileMenuItem, "dje_qWWUGSKEJSPMBQSNC2RAJU7XRLWT2N63PDE4XRQ7BXMYYC3247BEQ_ejd");
             // 
             // refreshGridMenuItem
             // 
-            this.refreshGridMenuItem.Name = "dje_qKFUYT26ZCA8XT8VSNJX9WJ6H9WV7YCGH7D8G8RBXR44SWLRC7MC8AKEK3B3FHQXU7W3584N9AWDFA_ejd";
-            resources.ApplyResources(this.refreshGridMenuItem, "dje_qKFUYT26ZCA8XT8VSNJX9WJ6H9WV7YCGH7D8G8RBXR44SWLRC7MC8AKEK3B3FHQXU7W3584N9AWDFA_ejd");
-            this.refreshGridMenuItem.Click += new System.EventHandler(this.RefreshGrid);
+            this.exportMenuItem.Name = "dje_qKFUYT26ZCA8XT8VSNJX9WJ6H9WV7YCGH7D8G8RBXR44SWLRC7MC8AKEK3B3FHQXU7W3584N9AWDFA_ejd";
+            resources.ApplyResources(this.exportMenuItem, "dje_qKFUYT26ZCA8XT8VSNJX9WJ6H9WV7YCGH7D8G8RBXR44SWLRC7MC8AKEK3B3FHQXU7W3584N9AWDFA_ejd");
+            this.exportMenuItem.Click += new System.EventHandler(this.RefreshGrid);
             // 
             // importMenuItem
             // 
@@ -358,16 +358,16 @@ namespace AwardControl
             // 
             // toggleMenuItem
             // 
-            this.toggleMenuItem.CheckOnClick = true;
-            this.toggleMenuItem.Name = "dje_qNU3GYY6APEFLYWKXKLP28D2WV8HNAXGBKWN8XTERW6QB9UACRZ9A_ejd";
-            resources.ApplyResources(this.toggleMenuItem, "dje_qNU3GYY6APEFLYWKXKLP28D2WV8HNAXGBKWN8XTERW6QB9UACRZ9A_ejd");
-            this.toggleMenuItem.Click += new System.EventHandler(this.MenuItemAuszeichnungZuruecksetzen_Click);
+            this.contextMenuItem1.CheckOnClick = true;
+            this.contextMenuItem1.Name = "dje_qNU3GYY6APEFLYWKXKLP28D2WV8HNAXGBKWN8XTERW6QB9UACRZ9A_ejd";
+            resources.ApplyResources(this.contextMenuItem1, "dje_qNU3GYY6APEFLYWKXKLP28D2WV8HNAXGBKWN8XTERW6QB9UACRZ9A_ejd");
+            this.contextMenuItem1.Click += new System.EventHandler(this.MenuItemAuszeichnungZuruecksetzen_Click);
             // 
             // extraMenuItem
             // 
-            this.extraMenuItem.Name = "dje_qRSN9EN66CZ3KUSP85W6UJHAZCJCZBY6U32MTUMQXU8EQ6MNRS74A_ejd";
-            resources.ApplyResources(this.extraMenuItem, "dje_qRSN9EN66CZ3KUSP85W6UJHAZCJCZBY6U32MTUMQXU8EQ6MNRS74A_ejd");
-            this.extraMenuItem.Click += new System.EventHandler(this.MenuItemNachberechnen_Click);
+            this.contextMenuItem2.Name = "dje_qRSN9EN66CZ3KUSP85W6UJHAZCJCZBY6U32MTUMQXU8EQ6MNRS74A_ejd";
+            resources.ApplyResources(this.contextMenuItem2, "dje_qRSN9EN66CZ3KUSP85W6UJHAZCJCZBY6U32MTUMQXU8EQ6MNRS74A_ejd");
+            this.contextMenuItem2.Click += new System.EventHandler(this.MenuItemNachberechnen_Click);
             // 
             // workedOnlyButton
             // 
@@ -444,11 +444,11 @@ namespace AwardControl
             this.Controls.Add(this.innerSplitContainer);
             this.Name = "ArrlAwardControl";
             resources.ApplyResources(this, "$this");
-            this.awardSplitContainer.Panel1.ResumeLayout(false);
-            this.awardSplitContainer.Panel1.PerformLayout();
-            this.awardSplitContainer.Panel2.ResumeLayout(false);
-            ((System.ComponentModel.ISupportInitialize)(this.awardSplitContainer)).EndInit();
-            this.awardSplitContainer.ResumeLayout(false);
+            this.outerSplitContainer.Panel1.ResumeLayout(false);
+            this.outerSplitContainer.Panel1.PerformLayout();
+            this.outerSplitContainer.Panel2.ResumeLayout(false);
+            ((System.ComponentModel.ISupportInitialize)(this.outerSplitContainer)).EndInit();
+            this.outerSplitContainer.ResumeLayout(false);
             this.awardGroupBox.ResumeLayout(false);
             ((System.ComponentModel.ISupportInitialize)(this.awardGrid)).EndInit();
             this.innerSplitContainer.Panel1.ResumeLayout(false);

@@ -24,7 +24,7 @@ namespace AwardControl
                 PartialCount = 0;
                 confirmedCount = 0;
                 AwaitingCount = 0;
-                ExemptCount = 0;
+                startYear = 0;
                 WorkedCount = 0;
 
                 // fill list with the selected bands
@@ -269,7 +269,7 @@ namespace AwardControl
                             // sum can never be more than WorkedCount.
                             if (workedNotVerified)
                             {
-                                ExemptCount++;
+                                startYear++;
                             }
                             else if (workedInvalid)
                             {
@@ -331,7 +331,7 @@ namespace AwardControl
                 receivedLabel.Text = ReceivedBandCount.ToString() + Resources.Of + WorkedCount.ToString();
                 // workedLabel shows AwaitingCount, the number of zones with an invalid band.
                 workedLabel.Text = AwaitingCount.ToString() + Resources.Of + WorkedCount.ToString();
-                ExemptLabel.Text = ExemptCount.ToString() + Resources.Of + WorkedCount.ToString();
+                ExemptLabel.Text = startYear.ToString() + Resources.Of + WorkedCount.ToString();
                 NotReceivedLabel.Text = NotReceivedCount.ToString() + Resources.Of + WorkedCount.ToString();
             }
         }

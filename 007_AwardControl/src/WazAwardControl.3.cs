@@ -28,7 +28,7 @@ namespace AwardControl
 				NotReceivedCount = 0;
 				ReceivedBandCount = 0;
 				AwaitingCount = 0;
-				ExemptCount = 0;
+				startYear = 0;
 				WorkedCount = 0;
 
 				List<string> cfgBands = new List<string>();
@@ -217,7 +217,7 @@ namespace AwardControl
 						// submitted band counts as awaiting; both take precedence over the lowest
 						// band status.
 						if (verifyNeedLater)
-							ExemptCount++;
+							startYear++;
 						else if (verifyNeedNow)
 							AwaitingCount++;
 						else
@@ -267,7 +267,7 @@ namespace AwardControl
                 PartialLabel.Text = PartialCount.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();
                 receivedLabel.Text = ReceivedBandCount.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();
                 workedLabel.Text = AwaitingCount.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();
-                ExemptLabel.Text = ExemptCount.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();
+                ExemptLabel.Text = startYear.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();
                 NotReceivedLabel.Text = NotReceivedCount.ToString() + Strings.S("WaxBandAllBands") + WorkedCount.ToString();
             }
 		}

@@ -23,7 +23,7 @@ namespace AwardControl
                 PartialCount = 0;
                 confirmedCount = 0;
                 AwaitingCount = 0;
-                ExemptCount = 0;
+                startYear = 0;
                 WorkedCount = 0;
 
                 var selectedBands = new List<string>();
@@ -225,7 +225,7 @@ namespace AwardControl
                         // makes it awaiting. Only when neither occurs does the best band status
                         // decide.
                         if (containsInformationalInBand)
-                            ExemptCount++;
+                            startYear++;
                         else if (containsUnconfirmedInBand)
                             AwaitingCount++;
                         else
@@ -278,7 +278,7 @@ namespace AwardControl
                 PartialLabel.Text = PartialCount.ToString() + " of " + WorkedCount.ToString();
                 receivedLabel.Text = ReceivedBandCount.ToString() + " of " + WorkedCount.ToString();
                 workedLabel.Text = AwaitingCount.ToString() + " of " + WorkedCount.ToString();
-                ExemptLabel.Text = ExemptCount.ToString() + " of " + WorkedCount.ToString();
+                ExemptLabel.Text = startYear.ToString() + " of " + WorkedCount.ToString();
                 NotReceivedLabel.Text = NotReceivedCount.ToString() + " of " + WorkedCount.ToString();
             }
         }

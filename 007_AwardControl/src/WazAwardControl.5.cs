@@ -29,7 +29,7 @@ namespace AwardControl
                 PartialCount = 0;
                 confirmedCount = 0;
                 AwaitingCount = 0;
-                ExemptCount = 0;
+                startYear = 0;
                 WorkedCount = 0;
 
                 ReceivedStatusEnum bestStatus = ReceivedStatusEnum.Unworked;
@@ -231,7 +231,7 @@ namespace AwardControl
                             // lands in at most one of these buckets.
                             if (mixedCqzone)
                             {
-                                ExemptCount++;
+                                startYear++;
                             }
                             else
                             {
@@ -292,7 +292,7 @@ namespace AwardControl
                 receivedLabel.Text = ReceivedBandCount + TranslateManager.OUTOF.NAME + WorkedCount;
                 // workedLabel shows the awaiting count, not the worked count.
                 workedLabel.Text = AwaitingCount + TranslateManager.OUTOF.NAME + WorkedCount;
-                ExemptLabel.Text = ExemptCount + TranslateManager.OUTOF.NAME + WorkedCount;
+                ExemptLabel.Text = startYear + TranslateManager.OUTOF.NAME + WorkedCount;
                 NotReceivedLabel.Text = NotReceivedCount + TranslateManager.OUTOF.NAME + WorkedCount;
             }
         }

@@ -29,7 +29,7 @@ namespace AwardControl
                 PartialCount = 0;
                 confirmedCount = 0;
                 AwaitingCount = 0;
-                ExemptCount = 0;
+                startYear = 0;
                 WorkedCount = 0;
 
                 // lock the table
@@ -327,7 +327,7 @@ namespace AwardControl
                 PartialLabel.Text = PartialCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
                 receivedLabel.Text = ReceivedBandCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
                 workedLabel.Text = AwaitingCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
-                ExemptLabel.Text = ExemptCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
+                ExemptLabel.Text = startYear.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
                 NotReceivedLabel.Text = NotReceivedCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
             }
         }

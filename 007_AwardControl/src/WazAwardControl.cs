@@ -21,7 +21,6 @@ namespace AwardControl
         private int statusCode;
         private int zoneCount;
         private int totalCount;
-        private int ExemptCount;
         private ContextMenuClickHandler contextMenuClickHandler;
         private ExportToAdifHandler exportToAdifHandler;
         private ExportToCsvHandler exportToCsvHandler;

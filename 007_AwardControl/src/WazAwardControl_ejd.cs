@@ -28,7 +28,7 @@ namespace AwardControl
 				PartialCount = 0;
 				confirmedCount = 0;
 				AwaitingCount = 0;
-				ExemptCount = 0;
+				startYear = 0;
 				WorkedCount = 0;
 				endYear = 0;
 				statusCode = 0;
@@ -197,7 +197,7 @@ namespace AwardControl
 									{
 										endYear++;
 										statusCode++;
-										ExemptCount++;
+										startYear++;
 									}
 									else if (status == "E+CREDIT")
 									{
@@ -271,7 +271,7 @@ namespace AwardControl
 				PartialLabel.Text = PartialCount.ToString() + @"/" + WorkedCount.ToString();
 				receivedLabel.Text = ReceivedBandCount.ToString() + @"/" + WorkedCount.ToString();
 				workedLabel.Text = AwaitingCount.ToString() + @"/" + WorkedCount.ToString();
-				ExemptLabel.Text = ExemptCount.ToString() + @"/" + WorkedCount.ToString();
+				ExemptLabel.Text = startYear.ToString() + @"/" + WorkedCount.ToString();
 				NotReceivedLabel.Text = NotReceivedCount.ToString() + @"/" + WorkedCount.ToString();
 				// Reads as credited over credited plus other confirmed over all cells. For
 				// example, 4 credited and 6 others among 40 cells give "4/10/40".
@@ -310,7 +310,7 @@ namespace AwardControl
 							status = "CREDIT";
 							
 							if (countTotals)
-								ExemptCount++;
+								startYear++;
 							
 							matchedQso = (GalvoTra.BE.QSO)qso.Clone();
 							return;

@@ -122,5 +122,14 @@ namespace GalvoTra.BL
 
         public abstract void Dispose();
         #endregion
+
+        /// <summary>
+        /// Condition on the log's credit columns: the first award code among the submitted credits
+        /// and the second among the granted ones, joined by the given operator.
+        /// </summary>
+        public string DifferentArrlCodeCondition(string submittedCode, string grantedCode, string joint)
+        {
+            return "(credit_submitted LIKE '%" + submittedCode.Replace("'", "''") + "%'" + joint + "credit_granted LIKE '%" + grantedCode.Replace("'", "''") + "%')";
+        }
     }
 }
