@@ -310,5 +310,11 @@ namespace RSTControl
             ResumeLayout(false);
             PerformLayout();
         }
+
+        // Texts of the award views' mode selectors (WAS view); WEEKLY_FLOATING_PAGE is all modes.
+        public const string MODE_CW = "Cw";
+        public const string MODE_PHONE = "Phone";
+        public const string MODE_DIGITAL = "Digital";
+        public const string WEEKLY_FLOATING_PAGE = "Mixed";
     }
 }
