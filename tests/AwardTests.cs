@@ -91,5 +91,49 @@ namespace Tests
             Assert.Equal("1 / 3", Text(control, "infoLabel15"));
             Assert.Equal("1 / 3", Text(control, "requestedLabel"));
         }
+
+        private static void SetCountries()
+        {
+            Storage.TheCountries = new Countries();
+            Storage.TheCountries.CountryList.Add(new Country { CountryName = "England", Dxcc = "223", ArrlPrefix = "G", Active = true });
+            Storage.TheCountries.CountryList.Add(new Country { CountryName = "Japan", Dxcc = "339", ArrlPrefix = "JA", Active = true });
+            Storage.TheCountries.CountryList.Add(new Country { CountryName = "United States", Dxcc = "291", ArrlPrefix = "K", Active = true });
+            Storage.TheCountries.CountryList.Add(new Country { CountryName = "Canary Islands", Dxcc = "29", ArrlPrefix = "EA8", Active = true });
+        }
+
+        [Fact]
+        public void Dxcc_BandCellsShowQslLotwAndWorkedPerMode()
+        {
+            SetCountries();
+            SaveAward("DXCC", "20m", AwardSponsorEnum.ARRL);
+            QSO england = Qso("G4ABC", "20m", "SSB", qslRcvd: "Y");
+            england.Dxcc = "223";
+            QSO japan = Qso("JA1XYZ", "20m", "CW", lotwRcvd: "Y");
+            japan.Dxcc = "339";
+            QSO states = Qso("W1AW", "20m", "CW");
+            states.Dxcc = "291";
+            db.SaveLog(new Log { england, japan, states });
+            db.RecalculateStatistics();
+
+            var control = new AwardControl.ArrlAwardControl();
+            control.LoadSubmissionList(Storage.TheStatistics);
+
+            DataGridView grid = Field<DataGridView>(control, "awardGrid");
+            Assert.Equal("Q", Cell(grid, "Country", "England", "20m"));
+            Assert.Equal("T", Cell(grid, "Country", "Japan", "20m"));
+            Assert.Equal("S", Cell(grid, "Country", "United States", "20m"));
+            Assert.Equal("", Cell(grid, "Country", "Canary Islands", "20m"));
+            Assert.Equal("3 / 4", Text(control, "summaryLabel"));
+            Assert.Equal("1 / 3", Text(control, "confirmedLabel"));
+            Assert.Equal("1 / 3", Text(control, "confirmedLabel2"));
+            Assert.Equal("1 / 3", Text(control, "neededLabel"));
+
+            // Only the CW contacts count on the CW view: the phone card of England is left out.
+            Field<ToolStripComboBox>(control, "modeComboBox").SelectedItem = "CW";
+            Assert.Equal("", Cell(grid, "Country", "England", "20m"));
+            Assert.Equal("T", Cell(grid, "Country", "Japan", "20m"));
+            Assert.Equal("2 / 4", Text(control, "summaryLabel"));
+            Assert.Equal("0 / 2", Text(control, "confirmedLabel"));
+        }
     }
 }
