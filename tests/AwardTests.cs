@@ -135,5 +135,129 @@ namespace Tests
             Assert.Equal("2 / 4", Text(control, "summaryLabel"));
             Assert.Equal("0 / 2", Text(control, "confirmedLabel"));
         }
+
+        [Fact]
+        public void Iota_ReferenceIsConfirmedByCardAndEligibleWhenOnlyWorked()
+        {
+            Storage.TheIotaDatabase = new IotaDatabase();
+            Storage.TheIotaDatabase.Groups.Add(new IotaGroup { Refno = "EU-005", Name = "Great Britain", Dxcc = "England" });
+            Storage.TheIotaDatabase.Groups.Add(new IotaGroup { Refno = "AS-007", Name = "Honshu", Dxcc = "Japan" });
+            Storage.TheIotaDatabase.Groups.Add(new IotaGroup { Refno = "OC-001", Name = "Australia", Dxcc = "Australia" });
+            SaveAward("IOTA", "20m", AwardSponsorEnum.RSGB);
+            QSO britain = Qso("G4ABC", "20m", "SSB", qslRcvd: "Y");
+            britain.Iota = "EU-005";
+            QSO honshu = Qso("JA1XYZ", "20m", "CW", qslRcvd: "R");
+            honshu.Iota = "AS-007";
+            QSO australia = Qso("VK2ABC", "40m", "CW");
+            australia.Iota = "OC-001";
+            db.SaveLog(new Log { britain, honshu, australia });
+            db.RecalculateStatistics();
+
+            var control = new AwardControl.IotaAwardControl();
+            control.LoadSubmissionList(Storage.TheIotaStatistics);
+
+            DataGridView grid = Field<DataGridView>(control, "awardGrid");
+            Assert.Equal("Confirmed", Cell(grid, "Refno", "EU-005", "20m"));
+            Assert.Equal("Eligible", Cell(grid, "Refno", "AS-007", "20m"));
+            Assert.Equal("", Cell(grid, "Refno", "OC-001", "20m"));
+            Assert.Equal("2/3", Text(control, "workedLabel"));
+            Assert.Equal("1/2", Text(control, "confirmedLabel"));
+            Assert.Equal("1/2", Text(control, "OtherStatusLabel"));
+        }
+
+        [Fact]
+        public void Was_StateCellsShowLotwCardAndWorked()
+        {
+            Storage.WasStates = new Dictionary<string, string> { { "CT", "Connecticut" }, { "MA", "Massachusetts" }, { "NY", "New York" }, { "TX", "Texas" } };
+            SaveAward("WAS-20M", "20m", AwardSponsorEnum.ARRL_WAS);
+            QSO connecticut = Qso("W1AW", "20m", "CW", lotwRcvd: "Y");
+            connecticut.State = "CT";
+            QSO massachusetts = Qso("K1ABC", "20m", "SSB", qslRcvd: "Y");
+            massachusetts.State = "MA";
+            QSO newYork = Qso("W2XYZ", "20m", "FT8");
+            newYork.State = "NY";
+            db.SaveLog(new Log { connecticut, massachusetts, newYork });
+
+            var control = new AwardControl.WasAwardControl();
+
+            DataGridView grid = Field<DataGridView>(control, "ResultsGrid");
+            Assert.Equal("R", Cell(grid, "TheKey", "CT", "20m"));
+            Assert.Equal("WQ", Cell(grid, "TheKey", "MA", "20m"));
+            Assert.Equal("__", Cell(grid, "TheKey", "NY", "20m"));
+            Assert.Equal("", Cell(grid, "TheKey", "TX", "20m"));
+            Assert.Equal("3 worked out of 4", Text(control, "ReferenceLabel"));
+            Assert.Equal("1 worked out of 3", Text(control, "CwCountLabel"));
+            Assert.Equal("1 worked out of 3", Text(control, "DescriptionLabel"));
+            Assert.Equal("1 worked out of 3", Text(control, "TotalWorkedLabel"));
+        }
+
+        [Fact]
+        public void Waz_ZoneCellsShowLotwCardAndWorked()
+        {
+            SaveAward("WAZ-20M", "20m", AwardSponsorEnum.CQ_WAZ);
+            QSO europe = Qso("G4ABC", "20m", "SSB", qslRcvd: "Y");
+            europe.Cqz = 14;
+            QSO japan = Qso("JA1XYZ", "20m", "CW", lotwRcvd: "Y");
+            japan.Cqz = 25;
+            QSO america = Qso("W1AW", "20m", "FT8");
+            america.Cqz = 5;
+            db.SaveLog(new Log { europe, japan, america });
+
+            var control = new AwardControl.WazAwardControl();
+
+            DataGridView grid = Field<DataGridView>(control, "awardGrid");
+            Assert.Equal("E+LOTW", Cell(grid, "Zone", "14", "20m"));
+            Assert.Equal("LOTW", Cell(grid, "Zone", "25", "20m"));
+            Assert.Equal("UNKNOWN", Cell(grid, "Zone", "5", "20m"));
+            Assert.Equal("", Cell(grid, "Zone", "1", "20m"));
+            Assert.Equal("3\\40", Text(control, "summaryLabel"));
+            Assert.Equal("1\\3", Text(control, "confirmedLabel"));
+            Assert.Equal("1\\3", Text(control, "PartialLabel"));
+            Assert.Equal("1\\3", Text(control, "NotReceivedLabel"));
+        }
+
+        [Fact]
+        public void Locator_SquareIsConfirmedByLotwOrCardAndDrawnOnTheMap()
+        {
+            QSO germany = Qso("DL1ABC", "20m", "SSB", lotwRcvd: "Y");
+            germany.Gridsquare = "JO31aa";
+            QSO london = Qso("G4ABC", "40m", "CW");
+            london.Gridsquare = "IO91wm";
+            db.SaveLog(new Log { germany, london });
+            db.RecalculateStatistics();
+
+            var control = new AwardControl.LocatorAwardControl();
+            control.SetStatistics(Storage.TheLocatorStatistics);
+
+            DataGridView grid = Field<DataGridView>(control, "dgvAward");
+            Assert.Equal("\u2588\u2588", Cell(grid, "dgvAwardGridsqureColumn", "JO31", "20m"));
+            Assert.Equal("--", Cell(grid, "dgvAwardGridsqureColumn", "IO91", "40m"));
+            Assert.Equal("", Cell(grid, "dgvAwardGridsqureColumn", "IO91", "20m"));
+            Assert.Equal("2", Text(control, "lblWorked"));
+            Assert.Equal("1/2", Text(control, "lblTotal"));
+            Assert.Equal("1/2", Text(control, "lblConfirmedTotal"));
+            Assert.Equal(new[] { "JO31", "IO91" }, Field<GMap.NET.WindowsForms.GMapOverlay>(control, "polyRoute").Polygons.Select(p => p.Name).OrderByDescending(n => n));
+        }
+
+        [Fact]
+        public void Bratavex_ChaserSummitsWorkedAndConfirmedPerBand()
+        {
+            Storage.TheBratavexDatabase = new BratavexDatabase { new Summit { SummitCode = "HB/BE-001", SummitName = "Gantrisch" }, new Summit { SummitCode = "HB/BE-002", SummitName = "Stockhorn" }, new Summit { SummitCode = "HB/VS-001", SummitName = "Monte Rosa" } };
+            QSO first = Qso("HB9ABC", "20m", "CW", qslRcvd: "C");
+            first.BratavexRef = "HB/BE-001";
+            QSO second = Qso("HB9XYZ", "40m", "SSB");
+            second.BratavexRef = "HB/BE-002";
+            db.SaveLog(new Log { first, second });
+
+            var control = new AwardControl.BratavexAwardControl();
+            typeof(AwardControl.BratavexAwardControl).GetMethod("calculateButton_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { null, EventArgs.Empty });
+
+            DataGridView grid = Field<DataGridView>(control, "awardGrid");
+            Assert.Equal("C", Cell(grid, "SummitCode", "HB/BE-001", "20m"));
+            Assert.Equal("W", Cell(grid, "SummitCode", "HB/BE-002", "40m"));
+            Assert.Equal("", Cell(grid, "SummitCode", "HB/VS-001", "20m"));
+            Assert.Equal("2 / 3", Text(control, "workedLabel"));
+            Assert.Equal("1 / 2", Text(control, "confirmedLabel"));
+        }
     }
 }
