@@ -222,34 +222,35 @@ namespace GalvoTra.Common
     }
 
     /// <summary>
-    /// Texts of the ARRL award view.
+    /// Texts of the ARRL award view (CW grid): column keys, query conditions, and the cell codes that
+    /// ArrlAwardControl.GetBandCellStatus writes, as the view compares them.
     /// </summary>
     public static class Local
     {
         public const string GalvoTra_BL_ArrlAwardControl_Col1 = "Col1";
         public const string GalvoTra_BL_ArrlAwardControl_Col11 = "Col11";
-        public const string GalvoTra_BL_ArrlAwardControl_Col13 = "Col13";
+        public const string GalvoTra_BL_ArrlAwardControl_Col13 = "LOTWRECEIVE";
         public const string GalvoTra_BL_ArrlAwardControl_Col14 = "Col14";
-        public const string GalvoTra_BL_ArrlAwardControl_Col15 = "Col15";
+        public const string GalvoTra_BL_ArrlAwardControl_Col15 = "System.Int32";
         public const string GalvoTra_BL_ArrlAwardControl_Col16 = "Col16";
         public const string GalvoTra_BL_ArrlAwardControl_Col2 = "Col2";
         public const string GalvoTra_BL_ArrlAwardControl_Col28 = "Col28";
         public const string GalvoTra_BL_ArrlAwardControl_Col29 = "Col29";
-        public const string GalvoTra_BL_ArrlAwardControl_Col3 = "Col3";
-        public const string GalvoTra_BL_ArrlAwardControl_Col30 = "Col30";
-        public const string GalvoTra_BL_ArrlAwardControl_Col31 = "Col31";
-        public const string GalvoTra_BL_ArrlAwardControl_Col4 = "Col4";
-        public const string GalvoTra_BL_ArrlAwardControl_Col6 = "Col6";
+        public const string GalvoTra_BL_ArrlAwardControl_Col3 = "CALLSIGN";
+        public const string GalvoTra_BL_ArrlAwardControl_Col30 = "D";
+        public const string GalvoTra_BL_ArrlAwardControl_Col31 = "S";
+        public const string GalvoTra_BL_ArrlAwardControl_Col4 = "QSOINFORMATION";
+        public const string GalvoTra_BL_ArrlAwardControl_Col6 = "AWARDWPX";
         public const string GalvoTra_BL_ArrlAwardControl_ErrorCountryList = "Error Country List";
         public const string GalvoTra_BL_ArrlAwardControl_ErrorCountryWithNotRcvdList = "Error Country With Not Rcvd List";
-        public const string GalvoTra_BL_ArrlAwardControl_GalvoTra_BL_ArrlAwardControl_QueryTexts_CW = "CW";
-        public const string GalvoTra_BL_ArrlAwardControl_GalvoTra_BL_ArrlAwardControl_QueryTexts_NotRequired = "Not Required";
-        public const string GalvoTra_BL_ArrlAwardControl_GalvoTra_BL_ArrlAwardControl_QueryTexts_NotRequired1 = "Not Required1";
-        public const string GalvoTra_BL_ArrlAwardControl_GalvoTra_BL_ArrlAwardControl_QueryTexts_QSL = "QSL";
-        public const string GalvoTra_BL_ArrlAwardControl_GalvoTra_BL_ArrlAwardControl_QueryTexts_WithNotReceived = "With Not Received";
-        public const string GalvoTra_BL_ArrlAwardControl_NotRequired = "Not Required";
+        public const string GalvoTra_BL_ArrlAwardControl_GalvoTra_BL_ArrlAwardControl_QueryTexts_CW = "(QSL_RCVD = 'Y' OR LOTW_QSL_RCVD = 'Y')";
+        public const string GalvoTra_BL_ArrlAwardControl_GalvoTra_BL_ArrlAwardControl_QueryTexts_NotRequired = "T";
+        public const string GalvoTra_BL_ArrlAwardControl_GalvoTra_BL_ArrlAwardControl_QueryTexts_NotRequired1 = "Q";
+        public const string GalvoTra_BL_ArrlAwardControl_GalvoTra_BL_ArrlAwardControl_QueryTexts_QSL = "1=1";
+        public const string GalvoTra_BL_ArrlAwardControl_GalvoTra_BL_ArrlAwardControl_QueryTexts_WithNotReceived = "1=1";
+        public const string GalvoTra_BL_ArrlAwardControl_NotRequired = "W";
         public const string GalvoTra_BL_ArrlAwardControl_Of = " of ";
-        public const string GalvoTra_BL_ArrlAwardControl_Submitted = "Submitted";
+        public const string GalvoTra_BL_ArrlAwardControl_Submitted = "X";
     }
 
     /// <summary>
@@ -319,13 +320,14 @@ namespace GalvoTra.Common
     }
 
     /// <summary>
-    /// Column names and texts of the WAZ award view.
+    /// Column names and texts of the WAZ award view; the status texts are the cell texts that its
+    /// ResolveCellStatus writes, as the view compares them.
     /// </summary>
     public static class TranslateManager
     {
         public static class ALREADYWORKED
         {
-            public const string NAME = "Alreadyworked";
+            public const string NAME = "LOTW";
         }
         public static class ARRLWAS
         {
@@ -333,7 +335,7 @@ namespace GalvoTra.Common
         }
         public static class MAILEDTOUS
         {
-            public const string NAME = "Mailedtous";
+            public const string NAME = "E+LOTW";
         }
         public static class MIXEDCQZONE
         {
@@ -341,11 +343,11 @@ namespace GalvoTra.Common
         }
         public static class NEEDONLYCALL
         {
-            public const string NAME = "Needonlycall";
+            public const string NAME = "UNKNOWN";
         }
         public static class OUTOF
         {
-            public const string NAME = "Outof";
+            public const string NAME = " out of ";
         }
         public static class PACKET
         {
@@ -353,15 +355,15 @@ namespace GalvoTra.Common
         }
         public static class SENTBUTUNMATCHED
         {
-            public const string NAME = "Sentbutunmatched";
+            public const string NAME = "CREDIT";
         }
         public static class SENTELECTRONIC
         {
-            public const string NAME = "Sentelectronic";
+            public const string NAME = "PAPER";
         }
         public static class SENTVIALOTW
         {
-            public const string NAME = "Sentvialotw";
+            public const string NAME = "E+CREDIT";
         }
         public static class TODO
         {

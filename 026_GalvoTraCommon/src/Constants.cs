@@ -90,12 +90,14 @@ namespace GalvoTra.Common
         public const string Points = "Points";
         public const string WasArrlAwarded = "WasArrlAwarded";
         public const string ArrlAwsd = "Awarded";
-        public const string WKD = "W";
-        public const string WKCFM = "C";
-        public const string WKEQSL = "E";
-        public const string eWK = "U";
-        public const string WKCQW = "Z";
-        public const string pWKCQW = "z";
+        // Cell codes of the ARRL award grid (ArrlAwardControl.GetBandCellStatus): credit granted,
+        // credit submitted, LoTW, QSL card, digital confirmation, sent.
+        public const string WKCQW = "W";
+        public const string pWKCQW = "X";
+        public const string WKD = "T";
+        public const string WKCFM = "Q";
+        public const string WKEQSL = "D";
+        public const string eWK = "S";
         public const string And2 = " AND ";
         public const string SingleDigitalSearch = "1=1";
         public const string SingleDigitalMediumSearch = "1=1";
