@@ -111,6 +111,20 @@ namespace AwardControl
         private Log log = new Log();
         private Award award = new Award();
         private Log awardLog = new Log();
+        // Column keys of the credit grid; the QSO columns carry the names that
+        // _dataGridViewLogQsoList_AutoAddQsoToGridView fills.
+        private const string PrefixText = "Country";
+        private const string DxccText = "DXCC";
+        private const string ArrlPrefixText = "Prefix";
+        private const string SubmittedText = "CALLSIGN";
+        private const string ConfFormatsText = "QSOINFORMATION";
+        private const string QslMgrText = "AWARDWPX";
+        private const string BandText = "LOTWRECEIVE";
+        private const string PointsText = "Points";
+        private const string LoTWText = "LOTW";
+        private DataGridViewColumn dataGridViewTextBoxColumnCallUs { get { return awardGrid.Columns[Resources.LastContacted]; } }
+        private DataGridViewColumn dataGridViewCheckBoxColumnLotw { get { return awardGrid.Columns[Resources.Worked]; } }
+        private DataGridViewColumn dataGridViewTextBoxColumnCreditsGranted { get { return awardGrid.Columns[Resources.Starred]; } }
         #endregion
 
         #region Public

@@ -8,9 +8,6 @@ namespace AwardControl
     public partial class IotaAwardControl : BaseControl
     {
         #region Delegados
-        public delegate void ContextMenuClickHandler(string pCallSign, string pCurrentId);
-        public delegate void ExportToAdifHandler(Log pRegisters);
-        public delegate void ExportToCsvHandler(Log pRegisters);
         #endregion
 
         #region Handlers
@@ -109,7 +106,7 @@ namespace AwardControl
         {
             try
             {
-                dje_qL8YN5LYZ8KRPAK9B8HXXAY6TCUMDXE3KEMG4JCTXMWC259M4ZERQ_ejd?.Invoke(pRegisters);
+                csvExportCallback?.Invoke(pRegisters);
             }
             catch (Exception ex)
             {

@@ -107,7 +107,7 @@ namespace AwardControl
                 // award field.
                 foreach (Award award in fm.LoadAwardList())
                 {
-                    if (award.AwardSponsor == AwardSponsorEnum.CQWAZ)
+                    if (award.AwardSponsor == AwardSponsorEnum.CQ_WAZ)
                     {
                         awardComboBox.Items.Add(award);
                     }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using GalvoTra.BE;
 using GalvoTra.BL;
+using GalvoTra.Common;
 using GalvoTra.Storage;
 using System.Drawing;
 using System;
@@ -27,7 +28,7 @@ namespace AwardControl
 				PartialCount = 0;
 				confirmedCount = 0;
 				AwaitingCount = 0;
-				ExemptCount = 0;
+				startYear = 0;
 				WorkedCount = 0;
 				endYear = 0;
 				statusCode = 0;
@@ -102,7 +103,7 @@ namespace AwardControl
     					statistics = new GalvoTra.BE.AwardStatistics(Descriptions);
     					foreach (GalvoTra.BE.QSO qso in log)
     					{
-    						statistics.AddKeyBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, qso.Cqz.ToString(), qso.GetSubmissionStatus(GalvoTra.BE.SubmissionTypeEnum.Excluded), Descriptions);
+    						statistics.AddKeyBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, qso.Cqz.ToString(), qso.GetSubmissionStatus(GalvoTra.BE.SubmissionTypeEnum.ARRL), Descriptions);
     					}
     				}
     				catch (Exception ex)
@@ -196,7 +197,7 @@ namespace AwardControl
 									{
 										endYear++;
 										statusCode++;
-										ExemptCount++;
+										startYear++;
 									}
 									else if (status == "E+CREDIT")
 									{
@@ -268,9 +269,9 @@ namespace AwardControl
 				
 				confirmedLabel.Text = confirmedCount.ToString() + @"/" + WorkedCount.ToString();
 				PartialLabel.Text = PartialCount.ToString() + @"/" + WorkedCount.ToString();
-				ReceivedBandLabel.Text = ReceivedBandCount.ToString() + @"/" + WorkedCount.ToString();
+				receivedLabel.Text = ReceivedBandCount.ToString() + @"/" + WorkedCount.ToString();
 				workedLabel.Text = AwaitingCount.ToString() + @"/" + WorkedCount.ToString();
-				ExemptLabel.Text = ExemptCount.ToString() + @"/" + WorkedCount.ToString();
+				ExemptLabel.Text = startYear.ToString() + @"/" + WorkedCount.ToString();
 				NotReceivedLabel.Text = NotReceivedCount.ToString() + @"/" + WorkedCount.ToString();
 				// Reads as credited over credited plus other confirmed over all cells. For
 				// example, 4 credited and 6 others among 40 cells give "4/10/40".
@@ -309,7 +310,7 @@ namespace AwardControl
 							status = "CREDIT";
 							
 							if (countTotals)
-								ExemptCount++;
+								startYear++;
 							
 							matchedQso = (GalvoTra.BE.QSO)qso.Clone();
 							return;
@@ -347,13 +348,13 @@ namespace AwardControl
 			{
 				switch (receivedStatus)
 				{
-					case GalvoTra.BE.ReceivedStatusEnum.LotwQsl:
+					case GalvoTra.BE.ReceivedStatusEnum.Verified:
     					backColor = Color.Lime;
     					status = "LOTW";
     					if (countTotals)
     						confirmedCount++;
     					break;
-					case GalvoTra.BE.ReceivedStatusEnum.LotwPlusEQsl:
+					case GalvoTra.BE.ReceivedStatusEnum.Confirmed:
 						backColor = Color.Gold;
 						status = "E+LOTW";
 						if (countTotals)
@@ -368,15 +369,15 @@ namespace AwardControl
 							}
 						}
 						break;
-					case GalvoTra.BE.ReceivedStatusEnum.PaperQsl:
+					case GalvoTra.BE.ReceivedStatusEnum.Submitted:
 						backColor = Color.Violet;
 						foreColor = Color.Black;
 						status = "PAPER";
 						if (countTotals)
 							ReceivedBandCount++;
 						break;
-					case GalvoTra.BE.ReceivedStatusEnum.ElectronicQsl:
-					case GalvoTra.BE.ReceivedStatusEnum.EQsl:
+					case GalvoTra.BE.ReceivedStatusEnum.Requested:
+					case GalvoTra.BE.ReceivedStatusEnum.Worked:
 						backColor = Color.Gray;
 						foreColor = Color.White;
 						status = "UNKNOWN";

@@ -67,7 +67,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
 
                 theQsoNode = Functions.GetXmlNode(theRootNode, theNodeName);
                 theQso = new QSO();
-                theQso.Action = QsoAction.Add;
+                theQso.Action = QsoAction.Insert;
                 theQso.Dirty = true;
                 theQso.ContestId = Functions.GetXMLKey(theQsoNode, "contest_name");
                 DateTime theTime = DateTime.MinValue;
@@ -122,13 +122,13 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 }
 
                 // Output is written as ADIF version 2 for the logbook client.
-                theAdifString = new AdifManagement().WriteToADIF(theQso, true, AdifManagement.AdifVersion.Adif2, false);
+                theAdifString = new AdifManagement().WriteToADIF(theQso, true, AdifManagement.AdifVersion.Version2x, false);
 
                 var theTcpSend = new TCPMessage();
-                theTcpSend.MessageType = MessageTypeEnum.TcpDataicLogMessage;
+                theTcpSend.MessageType = MessageTypeEnum.QsoMessage;
                 theTcpSend.MessageAction = MessageActionCatalog.AddQso;
-                theTcpSend.Items.Add(new TCPMessageItem("QsoRecord", theAdifString));
-                theTcpSend.Items.Add(new TCPMessageItem("TransMode", "FT8"));
+                theTcpSend.Items.Add(new TCPMessageItem("ADIF_STRING", WithAdifHeader(theAdifString)));
+                theTcpSend.Items.Add(new TCPMessageItem("SOURCE", "FT8"));
                 TCPClientManager.SendMessage(theTcpSend);
             }
 
@@ -140,7 +140,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 theXmlDoc.LoadXml(tcpMessage);
                 theQso2Node = Functions.GetXmlNode(theXmlDoc.DocumentElement, "qso_logged_record");
                 theQso2 = new QSO();
-                theQso2.Action = QsoAction.Logged;
+                theQso2.Action = QsoAction.Insert;
                 theQso2.Dirty = true;
                 DateTime theTime = DateTime.MinValue;
                 if (!DateTime.TryParseExact(Functions.GetXMLKey(theQso2Node, "qso_date"), "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out theTime))
@@ -150,14 +150,14 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 theQso2.QsoDate = theTime.ToString("yyyyMMdd");
                 theQso2.TimeOn = theTime.ToString("HHmmss");
                 theQso2.Call = Functions.GetXMLKey(theQso2Node, "callsign");
-                theAdif2String = new AdifManagement().WriteToADIF(theQso2, true, AdifManagement.AdifVersion.Adif2, false);
+                theAdif2String = new AdifManagement().WriteToADIF(theQso2, true, AdifManagement.AdifVersion.Version2x, false);
 
                 var theTcpSend = new TCPMessage();
-                theTcpSend.MessageType = MessageTypeEnum.TcpDataicLogMessage;
+                theTcpSend.MessageType = MessageTypeEnum.QsoMessage;
                 // The logged notice goes out as RandomMessage, unlike the AddQso action used for
                 // added or modified contacts.
                 theTcpSend.MessageAction = MessageActionCatalog.RandomMessage;
-                theTcpSend.Items.Add(new TCPMessageItem("QsoRecord", theAdif2String));
+                theTcpSend.Items.Add(new TCPMessageItem("ADIF_STRING", WithAdifHeader(theAdif2String)));
                 theTcpSend.Items.Add(new TCPMessageItem("TransMode", "FT8"));
                 TCPClientManager.SendMessage(theTcpSend);
             }
@@ -171,7 +171,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 theQso3Node = Functions.GetXmlNode(theXmlDoc.DocumentElement, "decode");
 
                 var theTcpSend = new TCPMessage();
-                theTcpSend.MessageType = MessageTypeEnum.BandScopeFileUpdate;
+                theTcpSend.MessageType = MessageTypeEnum.QsoMessage;
                 theTcpSend.MessageAction = MessageActionCatalog.DisplayBandScopeData;
 
                 // The division happens on ints before the cast to decimal, so the fraction is
@@ -419,7 +419,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             }
 
             if (selectedDevice != null)
-                selectedDevice.ShowWindow(webcamPictureBox);
+                selectedDevice.ShowWindow(pictureBox2);
 
             uploadTimer.Interval = 30000;
             // This subscription is paired with the unsubscribe in StopCapture.

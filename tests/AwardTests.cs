@@ -1,0 +1,263 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using GalvoTra.BE;
+using GalvoTra.BL;
+using GalvoTra.Common;
+using Xunit;
+using Storage = GalvoTra.Storage.Storage;
+
+namespace Tests
+{
+    /// <summary>
+    /// The award views of the statistics window over a SQLite log: what each one shows as worked
+    /// and confirmed per band and mode, and the tallies under it.
+    /// </summary>
+    public class AwardTests
+    {
+        private readonly AbstractDatabase db;
+
+        public AwardTests()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "galvotra-award-" + Guid.NewGuid().ToString("N")) + "/";
+            Directory.CreateDirectory(folder + "Files");
+            foreach (string script in new[] { "Log4OM2.sql", "dbDeploy.sql" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, script), folder + script);
+            Constants.Log4OMFolder = folder;
+            Constants.Log4OMLogFolder = folder + "Log/";
+            Storage.StatusPath = folder + "status.ini";
+            DatabaseManagement.DeployDatabase(folder + "log.sqlite");
+            Storage.TheUserConfiguration.DbConfiguration.Path = folder + "log.sqlite";
+            Assert.True(DatabaseManagement.Connect(DatabaseTypes.SqlLite));
+            db = DatabaseManagement.CurrentDatabase;
+            Storage.TheUserConfiguration.SelectedStatisticBand = new List<string> { "20m", "40m" };
+            Storage.TheModeList = new List<string> { "SSB", "CW", "RTTY", "FT8" };
+        }
+
+        private static void SaveAward(string code, string band, AwardSponsorEnum sponsor)
+        {
+            new FileManagement().SaveAwardList(new Awards { new Award { AwardCode = code, AwardName = code, Band = band, AwardSponsor = sponsor } });
+        }
+
+        private static QSO Qso(string call, string band, string mode, string qslRcvd = "N", string lotwRcvd = "N")
+        {
+            return new QSO { Call = call, QsoDate = "20240101", TimeOn = "1200", Band = band, Mode = mode, QslRcvd = qslRcvd, LotwQslRcvd = lotwRcvd, Action = QsoAction.Insert };
+        }
+
+        private static T Field<T>(object control, string name)
+        {
+            return (T)control.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control);
+        }
+
+        private static string Text(object control, string label)
+        {
+            return Field<Label>(control, label).Text;
+        }
+
+        /// <summary>
+        /// The value of one cell in the row whose key column holds key.
+        /// </summary>
+        private static string Cell(DataGridView grid, string keyColumn, string key, string column)
+        {
+            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells[keyColumn].Value) == key);
+            return Convert.ToString(row.Cells[column].Value);
+        }
+
+        [Fact]
+        public void Wac_ContinentIsConfirmedByPaperOrLotwAndWorkedWithout()
+        {
+            File.WriteAllLines(Constants.Log4OMFolder + "Files/ContinentsPrefixes.txt", new[] { "AF;Africa", "AS;Asia", "EU;Europe", "NA;North America", "OC;Oceania", "SA;South America", "AN;Antarctica" });
+            SaveAward("WAC", "20m|40m", AwardSponsorEnum.ARRL_WAC);
+            QSO europe = Qso("G4ABC", "20m", "SSB", qslRcvd: "Y");
+            europe.Cont = "EU";
+            QSO asia = Qso("JA1XYZ", "40m", "CW");
+            asia.Cont = "AS";
+            QSO america = Qso("W1AW", "20m", "FT8", lotwRcvd: "Y");
+            america.Cont = "NA";
+            db.SaveLog(new Log { europe, asia, america });
+
+            var control = new AwardControl.WacAwardControl();
+
+            DataGridView grid = Field<DataGridView>(control, "resultsGrid");
+            Assert.Equal("QSL enviada", Cell(grid, Resource.LANG_AwardControl_Key, "EU", "20m"));
+            Assert.Equal("", Cell(grid, Resource.LANG_AwardControl_Key, "EU", "40m"));
+            Assert.Equal("Trabajado", Cell(grid, Resource.LANG_AwardControl_Key, "AS", "40m"));
+            Assert.Equal("LoTW enviado", Cell(grid, Resource.LANG_AwardControl_Key, "NA", "20m"));
+            Assert.Equal("3 / 7", Text(control, "summaryLabel"));
+            Assert.Equal("1 / 3", Text(control, "infoLabel11"));
+            Assert.Equal("1 / 3", Text(control, "infoLabel15"));
+            Assert.Equal("1 / 3", Text(control, "requestedLabel"));
+        }
+
+        private static void SetCountries()
+        {
+            Storage.TheCountries = new Countries();
+            Storage.TheCountries.CountryList.Add(new Country { CountryName = "England", Dxcc = "223", ArrlPrefix = "G", Active = true });
+            Storage.TheCountries.CountryList.Add(new Country { CountryName = "Japan", Dxcc = "339", ArrlPrefix = "JA", Active = true });
+            Storage.TheCountries.CountryList.Add(new Country { CountryName = "United States", Dxcc = "291", ArrlPrefix = "K", Active = true });
+            Storage.TheCountries.CountryList.Add(new Country { CountryName = "Canary Islands", Dxcc = "29", ArrlPrefix = "EA8", Active = true });
+        }
+
+        [Fact]
+        public void Dxcc_BandCellsShowQslLotwAndWorkedPerMode()
+        {
+            SetCountries();
+            SaveAward("DXCC", "20m", AwardSponsorEnum.ARRL);
+            QSO england = Qso("G4ABC", "20m", "SSB", qslRcvd: "Y");
+            england.Dxcc = "223";
+            QSO japan = Qso("JA1XYZ", "20m", "CW", lotwRcvd: "Y");
+            japan.Dxcc = "339";
+            QSO states = Qso("W1AW", "20m", "CW");
+            states.Dxcc = "291";
+            db.SaveLog(new Log { england, japan, states });
+            db.RecalculateStatistics();
+
+            var control = new AwardControl.ArrlAwardControl();
+            control.LoadSubmissionList(Storage.TheStatistics);
+
+            DataGridView grid = Field<DataGridView>(control, "awardGrid");
+            Assert.Equal("Q", Cell(grid, "Country", "England", "20m"));
+            Assert.Equal("T", Cell(grid, "Country", "Japan", "20m"));
+            Assert.Equal("S", Cell(grid, "Country", "United States", "20m"));
+            Assert.Equal("", Cell(grid, "Country", "Canary Islands", "20m"));
+            Assert.Equal("3 / 4", Text(control, "summaryLabel"));
+            Assert.Equal("1 / 3", Text(control, "confirmedLabel"));
+            Assert.Equal("1 / 3", Text(control, "confirmedLabel2"));
+            Assert.Equal("1 / 3", Text(control, "neededLabel"));
+
+            // Only the CW contacts count on the CW view: the phone card of England is left out.
+            Field<ToolStripComboBox>(control, "modeComboBox").SelectedItem = "CW";
+            Assert.Equal("", Cell(grid, "Country", "England", "20m"));
+            Assert.Equal("T", Cell(grid, "Country", "Japan", "20m"));
+            Assert.Equal("2 / 4", Text(control, "summaryLabel"));
+            Assert.Equal("0 / 2", Text(control, "confirmedLabel"));
+        }
+
+        [Fact]
+        public void Iota_ReferenceIsConfirmedByCardAndEligibleWhenOnlyWorked()
+        {
+            Storage.TheIotaDatabase = new IotaDatabase();
+            Storage.TheIotaDatabase.Groups.Add(new IotaGroup { Refno = "EU-005", Name = "Great Britain", Dxcc = "England" });
+            Storage.TheIotaDatabase.Groups.Add(new IotaGroup { Refno = "AS-007", Name = "Honshu", Dxcc = "Japan" });
+            Storage.TheIotaDatabase.Groups.Add(new IotaGroup { Refno = "OC-001", Name = "Australia", Dxcc = "Australia" });
+            SaveAward("IOTA", "20m", AwardSponsorEnum.RSGB);
+            QSO britain = Qso("G4ABC", "20m", "SSB", qslRcvd: "Y");
+            britain.Iota = "EU-005";
+            QSO honshu = Qso("JA1XYZ", "20m", "CW", qslRcvd: "R");
+            honshu.Iota = "AS-007";
+            QSO australia = Qso("VK2ABC", "40m", "CW");
+            australia.Iota = "OC-001";
+            db.SaveLog(new Log { britain, honshu, australia });
+            db.RecalculateStatistics();
+
+            var control = new AwardControl.IotaAwardControl();
+            control.LoadSubmissionList(Storage.TheIotaStatistics);
+
+            DataGridView grid = Field<DataGridView>(control, "awardGrid");
+            Assert.Equal("Confirmed", Cell(grid, "Refno", "EU-005", "20m"));
+            Assert.Equal("Eligible", Cell(grid, "Refno", "AS-007", "20m"));
+            Assert.Equal("", Cell(grid, "Refno", "OC-001", "20m"));
+            Assert.Equal("2/3", Text(control, "workedLabel"));
+            Assert.Equal("1/2", Text(control, "confirmedLabel"));
+            Assert.Equal("1/2", Text(control, "OtherStatusLabel"));
+        }
+
+        [Fact]
+        public void Was_StateCellsShowLotwCardAndWorked()
+        {
+            Storage.WasStates = new Dictionary<string, string> { { "CT", "Connecticut" }, { "MA", "Massachusetts" }, { "NY", "New York" }, { "TX", "Texas" } };
+            SaveAward("WAS-20M", "20m", AwardSponsorEnum.ARRL_WAS);
+            QSO connecticut = Qso("W1AW", "20m", "CW", lotwRcvd: "Y");
+            connecticut.State = "CT";
+            QSO massachusetts = Qso("K1ABC", "20m", "SSB", qslRcvd: "Y");
+            massachusetts.State = "MA";
+            QSO newYork = Qso("W2XYZ", "20m", "FT8");
+            newYork.State = "NY";
+            db.SaveLog(new Log { connecticut, massachusetts, newYork });
+
+            var control = new AwardControl.WasAwardControl();
+
+            DataGridView grid = Field<DataGridView>(control, "ResultsGrid");
+            Assert.Equal("R", Cell(grid, "TheKey", "CT", "20m"));
+            Assert.Equal("WQ", Cell(grid, "TheKey", "MA", "20m"));
+            Assert.Equal("__", Cell(grid, "TheKey", "NY", "20m"));
+            Assert.Equal("", Cell(grid, "TheKey", "TX", "20m"));
+            Assert.Equal("3 worked out of 4", Text(control, "ReferenceLabel"));
+            Assert.Equal("1 worked out of 3", Text(control, "CwCountLabel"));
+            Assert.Equal("1 worked out of 3", Text(control, "DescriptionLabel"));
+            Assert.Equal("1 worked out of 3", Text(control, "TotalWorkedLabel"));
+        }
+
+        [Fact]
+        public void Waz_ZoneCellsShowLotwCardAndWorked()
+        {
+            SaveAward("WAZ-20M", "20m", AwardSponsorEnum.CQ_WAZ);
+            QSO europe = Qso("G4ABC", "20m", "SSB", qslRcvd: "Y");
+            europe.Cqz = 14;
+            QSO japan = Qso("JA1XYZ", "20m", "CW", lotwRcvd: "Y");
+            japan.Cqz = 25;
+            QSO america = Qso("W1AW", "20m", "FT8");
+            america.Cqz = 5;
+            db.SaveLog(new Log { europe, japan, america });
+
+            var control = new AwardControl.WazAwardControl();
+
+            DataGridView grid = Field<DataGridView>(control, "awardGrid");
+            Assert.Equal("E+LOTW", Cell(grid, "Zone", "14", "20m"));
+            Assert.Equal("LOTW", Cell(grid, "Zone", "25", "20m"));
+            Assert.Equal("UNKNOWN", Cell(grid, "Zone", "5", "20m"));
+            Assert.Equal("", Cell(grid, "Zone", "1", "20m"));
+            Assert.Equal("3\\40", Text(control, "summaryLabel"));
+            Assert.Equal("1\\3", Text(control, "confirmedLabel"));
+            Assert.Equal("1\\3", Text(control, "PartialLabel"));
+            Assert.Equal("1\\3", Text(control, "NotReceivedLabel"));
+        }
+
+        [Fact]
+        public void Locator_SquareIsConfirmedByLotwOrCardAndDrawnOnTheMap()
+        {
+            QSO germany = Qso("DL1ABC", "20m", "SSB", lotwRcvd: "Y");
+            germany.Gridsquare = "JO31aa";
+            QSO london = Qso("G4ABC", "40m", "CW");
+            london.Gridsquare = "IO91wm";
+            db.SaveLog(new Log { germany, london });
+            db.RecalculateStatistics();
+
+            var control = new AwardControl.LocatorAwardControl();
+            control.SetStatistics(Storage.TheLocatorStatistics);
+
+            DataGridView grid = Field<DataGridView>(control, "dgvAward");
+            Assert.Equal("\u2588\u2588", Cell(grid, "dgvAwardGridsqureColumn", "JO31", "20m"));
+            Assert.Equal("--", Cell(grid, "dgvAwardGridsqureColumn", "IO91", "40m"));
+            Assert.Equal("", Cell(grid, "dgvAwardGridsqureColumn", "IO91", "20m"));
+            Assert.Equal("2", Text(control, "lblWorked"));
+            Assert.Equal("1/2", Text(control, "lblTotal"));
+            Assert.Equal("1/2", Text(control, "lblConfirmedTotal"));
+            Assert.Equal(new[] { "JO31", "IO91" }, Field<GMap.NET.WindowsForms.GMapOverlay>(control, "polyRoute").Polygons.Select(p => p.Name).OrderByDescending(n => n));
+        }
+
+        [Fact]
+        public void Bratavex_ChaserSummitsWorkedAndConfirmedPerBand()
+        {
+            Storage.TheBratavexDatabase = new BratavexDatabase { new Summit { SummitCode = "HB/BE-001", SummitName = "Gantrisch" }, new Summit { SummitCode = "HB/BE-002", SummitName = "Stockhorn" }, new Summit { SummitCode = "HB/VS-001", SummitName = "Monte Rosa" } };
+            QSO first = Qso("HB9ABC", "20m", "CW", qslRcvd: "C");
+            first.BratavexRef = "HB/BE-001";
+            QSO second = Qso("HB9XYZ", "40m", "SSB");
+            second.BratavexRef = "HB/BE-002";
+            db.SaveLog(new Log { first, second });
+
+            var control = new AwardControl.BratavexAwardControl();
+            typeof(AwardControl.BratavexAwardControl).GetMethod("calculateButton_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { null, EventArgs.Empty });
+
+            DataGridView grid = Field<DataGridView>(control, "awardGrid");
+            Assert.Equal("C", Cell(grid, "SummitCode", "HB/BE-001", "20m"));
+            Assert.Equal("W", Cell(grid, "SummitCode", "HB/BE-002", "40m"));
+            Assert.Equal("", Cell(grid, "SummitCode", "HB/VS-001", "20m"));
+            Assert.Equal("2 / 3", Text(control, "workedLabel"));
+            Assert.Equal("1 / 2", Text(control, "confirmedLabel"));
+        }
+    }
+}
