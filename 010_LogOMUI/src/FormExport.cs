@@ -137,8 +137,8 @@ namespace LogOMUI
             {
                 this.lblRecordCount.Text = "UNKNOWN";
             }
-            this.cboAdifVersion.Items.Add(AdifVersion.ADIFV1.ToString());
-            this.cboAdifVersion.Items.Add(AdifVersion.ADIFV2.ToString());
+            this.cboAdifVersion.Items.Add(AdifVersion.Version2x.ToString());
+            this.cboAdifVersion.Items.Add(AdifVersion.Version3x.ToString());
             // Selecting the first item guarantees the worker receives a parseable version name.
             this.cboAdifVersion.SelectedIndex = 0;
         }

@@ -104,7 +104,7 @@ namespace LogOMUI
                 FileManagement management1 = new FileManagement();
                 // Reloads the export column layout from storage, which replaces any edits made
                 // through the edit view dialog that were not saved.
-                this.viewConfigurations = management1.LoadViewConfiguration(ConfigurationType.CsvExport);
+                this.viewConfigurations = management1.LoadViewConfiguration(ConfigurationType.ExportCSV);
                 this.progressBar1.Value = 0;
                 // Maximum equals the record count so each record worked advances the bar by
                 // exactly one.
@@ -151,7 +151,7 @@ namespace LogOMUI
         {
             // Forces the type to export so the edit dialog treats this layout as the export
             // layout.
-            this.viewConfigurations.ConfigType = ConfigurationType.CsvExport;
+            this.viewConfigurations.ConfigType = ConfigurationType.ExportCSV;
             DataGridViewCustom.UpdateViewConfigForm form1 = new DataGridViewCustom.UpdateViewConfigForm(this.viewConfigurations, true);
             if (form1.ShowDialog() == DialogResult.OK)
             {
@@ -194,7 +194,7 @@ namespace LogOMUI
                     this.lblRecordCount.Text = "UNKNOWN";
                 }
                 FileManagement management1 = new FileManagement();
-                this.viewConfigurations = management1.LoadViewConfiguration(ConfigurationType.LogGrid);
+                this.viewConfigurations = management1.LoadViewConfiguration(ConfigurationType.ContactedStationQSO);
                 this.progressBar1.Value = 0;
                 this.progressBar1.Maximum = this.qsoLog.Count<QSO>();
                 // Only the other export button is disabled here; this button stays enabled while
@@ -318,7 +318,7 @@ namespace LogOMUI
                 try
                 {
                     FileManagement management1 = new FileManagement();
-                    this.viewConfigurations = management1.LoadViewConfiguration(ConfigurationType.CsvExport);
+                    this.viewConfigurations = management1.LoadViewConfiguration(ConfigurationType.ExportCSV);
                 }
                 catch (Exception exception1)
                 {

@@ -302,18 +302,18 @@ namespace LogOMUI
             {
                 DatabaseManagement.CurrentDatabase.GetLog();
 
-                // The radio buttons are checked in priority order: 5 gives Confirmed, 4 gives
-                // ReceivedQsl, 3 gives SentQsl. Buttons 1 and 2 fall through to None. Button 3 is
+                // The radio buttons are checked in priority order: 5 gives All, 4 gives QSL,
+                // 3 gives SentQsl. Buttons 1 and 2 fall through to None. Button 3 is
                 // checked at start-up, so the first map drawn shows SentQsl.
                 if (radioButton5.Checked)
                 {
                     // This map is drawn from the shared statistics object. The value returned by
                     // GetLog above is not used here.
-                    pictureBoxArrl.Image = imageManagement.SetStatisticsImage(Storage.TheStatistics, Storage.TheWorldImage, QSLType.Confirmed);
+                    pictureBoxArrl.Image = imageManagement.SetStatisticsImage(Storage.TheStatistics, Storage.TheWorldImage, QSLType.All);
                 }
                 else if (radioButton4.Checked)
                 {
-                    pictureBoxArrl.Image = imageManagement.SetStatisticsImage(Storage.TheStatistics, Storage.TheWorldImage, QSLType.ReceivedQsl);
+                    pictureBoxArrl.Image = imageManagement.SetStatisticsImage(Storage.TheStatistics, Storage.TheWorldImage, QSLType.QSL);
                 }
                 else if (radioButton3.Checked)
                 {
@@ -347,11 +347,11 @@ namespace LogOMUI
 
                 if (radioButton5.Checked)
                 {
-                    pictureBoxWaz.Image = imageManagement.SetStatisticsImage(log, Storage.TheWorldImage, QSLType.Confirmed);
+                    pictureBoxWaz.Image = imageManagement.SetStatisticsImage(log, Storage.TheWorldImage, QSLType.All);
                 }
                 else if (radioButton4.Checked)
                 {
-                    pictureBoxWaz.Image = imageManagement.SetStatisticsImage(log, Storage.TheWorldImage, QSLType.ReceivedQsl);
+                    pictureBoxWaz.Image = imageManagement.SetStatisticsImage(log, Storage.TheWorldImage, QSLType.QSL);
                 }
                 else if (radioButton3.Checked)
                 {

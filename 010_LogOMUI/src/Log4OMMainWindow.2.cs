@@ -437,8 +437,8 @@ namespace LogOMUI
                 Storage.Storage.TheProgramConfig.AutoUpdate = autoUpdateMenuItem.Checked;
             };
 
-            logGridSecondary.ConfigType = ConfigurationType.WorkedStation;
-            logGridPrimary.ConfigType = ConfigurationType.WorkedStation;
+            logGridSecondary.ConfigType = ConfigurationType.ContactedStationQSO;
+            logGridPrimary.ConfigType = ConfigurationType.ContactedStationQSO;
 
             workedBandsControl.ShowDetach = true;
             distanceControl.IsMiles = Storage.Storage.TheUserConfiguration.DistanceInMiles;

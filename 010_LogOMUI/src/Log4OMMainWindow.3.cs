@@ -262,14 +262,14 @@ namespace LogOMUI
 				}
 				switch (radioInformation.TxVfo)
 				{
-				// VFO_A_B counts as A, so split or dual operation highlights only the A label;
+				// VfoUndefined counts as A, so split or dual operation highlights only the A label;
 				// unknown values hide both labels.
-				case RadioInformation.VFO.VFO_A:
-				case RadioInformation.VFO.VFO_A_B:
+				case RadioInformation.VFO.VfoA:
+				case RadioInformation.VFO.VfoUndefined:
 					TxVfoALabel.Visible = true;
 					TxVfoBLabel.Visible = false;
 					break;
-				case RadioInformation.VFO.VFO_B:
+				case RadioInformation.VFO.VfoB:
 					TxVfoALabel.Visible = false;
 					TxVfoBLabel.Visible = true;
 					break;
@@ -280,12 +280,12 @@ namespace LogOMUI
 				}
 				switch (radioInformation.RxVfo)
 				{
-				case RadioInformation.VFO.VFO_A:
-				case RadioInformation.VFO.VFO_A_B:
+				case RadioInformation.VFO.VfoA:
+				case RadioInformation.VFO.VfoUndefined:
 					RxVfoALabel.Visible = true;
 					RxVfoBLabel.Visible = false;
 					break;
-				case RadioInformation.VFO.VFO_B:
+				case RadioInformation.VFO.VfoB:
 					RxVfoALabel.Visible = false;
 					RxVfoBLabel.Visible = true;
 					break;
@@ -713,7 +713,7 @@ namespace LogOMUI
 									{
 										"K ", null, null, null, null, null, null, null, null
 									};
-									int num = Storage.TheGeomagneticDataSerie.GetActualPlanetaryK();
+									int num = (int)Storage.TheGeomagneticDataSerie.GetActualPlanetaryK();
 									obj[1] = num.ToString();
 									obj[2] = ", A ";
 									num = Storage.TheGeomagneticDataSerie.GetActualPlanetaryA();

@@ -391,7 +391,7 @@ namespace LogOMUI
 					qsoCountLabel.Text = DatabaseManagement.CurrentDatabase.CountQso().ToString();
 					AutoArchiveQso(true);
 					Storage.TheStatistics.AddCountryBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd,
-						qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, qso.Dxcc, SubmissionStatusEnum.UpdateSpecified,
+						qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, qso.Dxcc, SubmissionStatusEnum.NotSent,
 						Storage.TheCountries);
 					Storage.TheLocatorStatistics.AddLocatorBand(qso.Band, qso.Mode, qso.QslRcvd, qso.EqslQslRcvd,
 						qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, qso.Gridsquare, qso.Dxcc, qso.Country);

@@ -1002,7 +1002,7 @@ namespace LogOMUI
             this.qsoGrid.AllowUserToDeleteRows = false;
             this.qsoGrid.AutonomousSearch = false;
             this.qsoGrid.CheckboxName = string.Empty;
-            this.qsoGrid.ConfigType = ConfigurationType.QsoDataList;
+            this.qsoGrid.ConfigType = ConfigurationType.QSO;
             this.qsoGrid.Cursor = Cursors.Default;
             resources.ApplyResources(this.qsoGrid, "CustomDataGridQsoLink");
             this.qsoGrid.GridName = "QsoDataListGrid.xml";
@@ -1018,7 +1018,7 @@ namespace LogOMUI
             this.qsoGrid.ShowHrdLog = true;
             this.qsoGrid.ShowLookup = false;
             this.qsoGrid.ShowQrzCom = true;
-            this.qsoGrid.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.NoReload;
+            this.qsoGrid.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.UseQueryParameters;
             base.AutoScaleMode = AutoScaleMode.Inherit;
             resources.ApplyResources(this, "$this");
             base.Controls.Add(this.qsoGrid);

@@ -295,7 +295,7 @@ namespace LogOMUI
                                     x.EqslConfirmedModeOnBand = b.WorkedStatus.Cw.EqslConfirmed;
                                     x.LotwConfirmedModeOnBand = b.WorkedStatus.Cw.LotwConfirmed;
                                     break;
-                                case BandPlanEmissionTypeEnum.Digital:
+                                case BandPlanEmissionTypeEnum.DIGITAL:
                                     x.CountryModeWorked = us.WorkedStatus.Digital.Worked;
                                     x.QslConfirmedOnMode = us.WorkedStatus.Digital.QslConfirmed;
                                     x.EqslConfirmedOnMode = us.WorkedStatus.Digital.EqslConfirmed;
@@ -305,7 +305,7 @@ namespace LogOMUI
                                     x.EqslConfirmedModeOnBand = b.WorkedStatus.Digital.EqslConfirmed;
                                     x.LotwConfirmedModeOnBand = b.WorkedStatus.Digital.LotwConfirmed;
                                     break;
-                                case BandPlanEmissionTypeEnum.Phone:
+                                case BandPlanEmissionTypeEnum.PHONE:
                                     x.CountryModeWorked = us.WorkedStatus.Phone.Worked;
                                     x.QslConfirmedOnMode = us.WorkedStatus.Phone.QslConfirmed;
                                     x.EqslConfirmedOnMode = us.WorkedStatus.Phone.EqslConfirmed;
@@ -343,17 +343,17 @@ namespace LogOMUI
                     }
                     if (cbDigi.Checked)
                     {
-                        emissionTypes.Add(BandPlanEmissionTypeEnum.Phone);
+                        emissionTypes.Add(BandPlanEmissionTypeEnum.PHONE);
                     }
                     if (cbSsb.Checked)
                     {
-                        emissionTypes.Add(BandPlanEmissionTypeEnum.Digital);
+                        emissionTypes.Add(BandPlanEmissionTypeEnum.DIGITAL);
                     }
                     // If no mode box is checked, the list still gets one entry, Nothing, so
                     // GetFiltered never receives an empty list.
                     if (emissionTypes.Count == 0)
                     {
-                        emissionTypes.Add(BandPlanEmissionTypeEnum.Nothing);
+                        emissionTypes.Add(BandPlanEmissionTypeEnum.UNDEFINED);
                     }
 
                     // The search text is upper-cased and trimmed before filtering, so "  dl1abc "
@@ -680,7 +680,7 @@ namespace LogOMUI
                         // Only the block for the configured visualization runs. Each one colours
                         // the Country, Band and Emission Type cells. With any other setting, those
                         // cells keep the default style.
-                        if (Storage.Storage.TheUserConfiguration.ClusterVisualizationBy == ClusterVisualization.ByCountry)
+                        if (Storage.Storage.TheUserConfiguration.ClusterVisualizationBy == ClusterVisualization.Country)
                         {
                             // The checkbox cells hold bools, so ToString gives "True" or "False"
                             // and Boolean.Parse reads it back. A null cell value throws here and
@@ -739,7 +739,7 @@ namespace LogOMUI
 
                         // In this block, worked means confirmed by paper QSL rather than merely
                         // logged.
-                        if (Storage.Storage.TheUserConfiguration.ClusterVisualizationBy == ClusterVisualization.ByDxcc)
+                        if (Storage.Storage.TheUserConfiguration.ClusterVisualizationBy == ClusterVisualization.QSL)
                         {
                             if (Boolean.Parse(dr.Cells["qslconfirmed"].Value.ToString()) == true)
                             {
@@ -794,7 +794,7 @@ namespace LogOMUI
                         }
 
                         // In this block, only eQSL confirmations count.
-                        if (Storage.Storage.TheUserConfiguration.ClusterVisualizationBy == ClusterVisualization.ByEqslDxcc)
+                        if (Storage.Storage.TheUserConfiguration.ClusterVisualizationBy == ClusterVisualization.EQSL)
                         {
                             if (Boolean.Parse(dr.Cells["eqslconfirmed"].Value.ToString()) == true)
                             {
@@ -849,7 +849,7 @@ namespace LogOMUI
                         }
 
                         // In this block, only LoTW confirmations count.
-                        if (Storage.Storage.TheUserConfiguration.ClusterVisualizationBy == ClusterVisualization.ByLoTWDxcc)
+                        if (Storage.Storage.TheUserConfiguration.ClusterVisualizationBy == ClusterVisualization.LOTW)
                         {
                             if (Boolean.Parse(dr.Cells["lotwconfirmed"].Value.ToString()) == true)
                             {
@@ -905,7 +905,7 @@ namespace LogOMUI
 
                         // In this block, either a LoTW or a paper QSL confirmation counts. eQSL is
                         // not part of this check.
-                        if (Storage.Storage.TheUserConfiguration.ClusterVisualizationBy == ClusterVisualization.ByAnyDxcc)
+                        if (Storage.Storage.TheUserConfiguration.ClusterVisualizationBy == ClusterVisualization.LOTW_QSL)
                         {
                             if (Boolean.Parse(dr.Cells["lotwconfirmed"].Value.ToString()) == true || Boolean.Parse(dr.Cells["qslconfirmed"].Value.ToString()) == true)
                             {
@@ -1478,8 +1478,8 @@ namespace LogOMUI
                 // and a refresh. The explicit call below makes sure one refresh runs even when no
                 // box changes.
                 cbCw.Checked = Storage.Storage.TheUserConfiguration.ModeFilters.Contains(BandPlanEmissionTypeEnum.CW);
-                cbSsb.Checked = Storage.Storage.TheUserConfiguration.ModeFilters.Contains(BandPlanEmissionTypeEnum.Digital);
-                cbDigi.Checked = Storage.Storage.TheUserConfiguration.ModeFilters.Contains(BandPlanEmissionTypeEnum.Phone);
+                cbSsb.Checked = Storage.Storage.TheUserConfiguration.ModeFilters.Contains(BandPlanEmissionTypeEnum.DIGITAL);
+                cbDigi.Checked = Storage.Storage.TheUserConfiguration.ModeFilters.Contains(BandPlanEmissionTypeEnum.PHONE);
 
                 UpdateSuperClusterList();
 

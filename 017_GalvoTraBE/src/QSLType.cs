@@ -17,6 +17,10 @@ namespace GalvoTra.BE
         [EnumMember]
         LOTW = 3,
         [EnumMember]
-        DXCC = 4
+        DXCC = 4,
+        [EnumMember]
+        SentQsl = 5,
+        [EnumMember]
+        None = 6
     }
 }

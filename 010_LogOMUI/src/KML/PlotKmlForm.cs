@@ -45,13 +45,13 @@ namespace LogOMUI.KML
             // so SetLog must be called before the window is shown.
             if (this.log.Count > 0)
             {
-                this.log4OMDataGrid1.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.ExternalLog;
+                this.log4OMDataGrid1.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.UseLog;
                 this.log4OMDataGrid1.ExternalLog = this.log;
                 this.log4OMDataGrid1.RefreshLog();
             }
             else
             {
-                this.log4OMDataGrid1.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.Storage;
+                this.log4OMDataGrid1.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.UseQueryParameters;
                 this.log4OMDataGrid1.RefreshLog();
             }
         }
@@ -107,7 +107,7 @@ namespace LogOMUI.KML
             this.log4OMDataGrid1.AllowUserToDeleteRows = false;
             this.log4OMDataGrid1.AutonomousSearch = true;
             this.log4OMDataGrid1.CheckboxName = string.Empty;
-            this.log4OMDataGrid1.ConfigType = ConfigurationType.AllFeatures;
+            this.log4OMDataGrid1.ConfigType = ConfigurationType.Full;
             this.log4OMDataGrid1.Cursor = Cursors.Default;
             this.log4OMDataGrid1.GridName = "datasource";
             this.log4OMDataGrid1.MaxItems = 0x1388;
@@ -122,7 +122,7 @@ namespace LogOMUI.KML
             this.log4OMDataGrid1.ShowHrdLog = false;
             this.log4OMDataGrid1.ShowLookup = false;
             this.log4OMDataGrid1.ShowQrzCom = false;
-            this.log4OMDataGrid1.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.Storage;
+            this.log4OMDataGrid1.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.UseQueryParameters;
             manager.ApplyResources(this.cbGridSquare, "cbGridSquare");
             this.cbGridSquare.DropDownStyle = ComboBoxStyle.DropDownList;
             this.cbGridSquare.FormattingEnabled = true;
