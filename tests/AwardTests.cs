@@ -28,7 +28,7 @@ namespace Tests
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, script), folder + script);
             Constants.Log4OMFolder = folder;
             Constants.Log4OMLogFolder = folder + "Log/";
-            Storage.StatusPath = folder + "status.ini";
+            Storage.StatusPath = folder;
             DatabaseManagement.DeployDatabase(folder + "log.sqlite");
             Storage.TheUserConfiguration.DbConfiguration.Path = folder + "log.sqlite";
             Assert.True(DatabaseManagement.Connect(DatabaseTypes.SqlLite));

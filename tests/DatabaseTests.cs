@@ -32,7 +32,7 @@ namespace Tests
                 File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, script), folder + script);
             Constants.Log4OMFolder = folder;
             Constants.Log4OMLogFolder = folder + "Log/";
-            Storage.StatusPath = folder + "status.ini";
+            Storage.StatusPath = folder;
         }
 
         private static AbstractDatabase NewSQLiteLog()

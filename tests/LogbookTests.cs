@@ -12,10 +12,6 @@ using LogOMUI;
 using Xunit;
 using Storage = GalvoTra.Storage.Storage;
 
-// The programs keep their state in static classes (Storage, Constants, DatabaseManagement), so the
-// test classes must not run at the same time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
     /// <summary>
@@ -32,6 +28,8 @@ namespace Tests
             folder = Path.Combine(Path.GetTempPath(), "galvotra-logbook-" + Guid.NewGuid().ToString("N")) + "/";
             Directory.CreateDirectory(folder);
             Constants.Log4OMFolder = folder;
+            // The program folder, where the shipped reference files and schema scripts lie.
+            Constants.Log4OMApplicationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
         }
 
         /// <summary>
@@ -45,7 +43,12 @@ namespace Tests
             {
                 try
                 {
+                    // Mono posts every WindowsFormsSynchronizationContext callback (the grid's
+                    // worker progress) to the thread of the first control the process made; this
+                    // window's thread gets them itself.
+                    WindowsFormsSynchronizationContext.AutoInstall = false;
                     var window = new Log4OMMainWindow(new string[0]);
+                    SynchronizationContext.SetSynchronizationContext(new WindowContext(window));
                     window.Show();
                     var watch = Stopwatch.StartNew();
                     while (!done(window) && watch.Elapsed < TimeSpan.FromSeconds(60))
@@ -61,12 +64,38 @@ namespace Tests
                 {
                     failure = ex;
                 }
+                finally
+                {
+                    WindowsFormsSynchronizationContext.AutoInstall = true;
+                }
             });
             thread.SetApartmentState(ApartmentState.STA);
+            // A modal message box on the window's thread would block it: the test fails instead.
+            thread.IsBackground = true;
             thread.Start();
-            thread.Join();
+            Assert.True(thread.Join(TimeSpan.FromSeconds(120)), "The main window did not finish (a message box?).");
             if (failure != null)
                 throw failure;
+        }
+
+        private sealed class WindowContext : SynchronizationContext
+        {
+            private readonly Control window;
+
+            public WindowContext(Control window)
+            {
+                this.window = window;
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                window.BeginInvoke(d, state);
+            }
+
+            public override void Send(SendOrPostCallback d, object state)
+            {
+                window.Invoke(d, state);
+            }
         }
 
         private static DataGridView LogGrid(Log4OMMainWindow window)
@@ -107,9 +136,9 @@ namespace Tests
             {
                 Assert.True(Storage.Connected);
                 Assert.Equal(logFile, Storage.TheUserConfiguration.DbConfiguration.Path);
-                var calls = LogGrid(window).Rows.Cast<DataGridViewRow>().Where(row => row.Tag is QSO).Select(row => ((QSO)row.Tag).Call).ToList();
-                Assert.Contains("G4ABC", calls);
-                Assert.Contains("JA1XYZ", calls);
+                var shown = LogGrid(window).Rows.Cast<DataGridViewRow>().SelectMany(row => row.Cells.Cast<DataGridViewCell>()).Select(cell => cell.Value as string).ToList();
+                Assert.Contains("G4ABC", shown);
+                Assert.Contains("JA1XYZ", shown);
             });
         }
     }

@@ -1116,6 +1116,7 @@ namespace LogOMUI
             this.gridToolLabel.Visible = false;
             this.logGridPrimary.Dock = System.Windows.Forms.DockStyle.Fill;
             this.logGridSecondary.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.logGridSecondary.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.UseQueryParameters;
             this.gridViewMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.gridFormatMenuItem, this.gridColumnsMenuItem, this.gridRefreshMenuItem, this.gridResetMenuItem, this.gridSaveMenuItem, this.gridZoomMenuItem });
             this.gridViewMenuItem.Text = "Grid";
             this.gridFormatMenuItem.Text = "Format";

@@ -17,8 +17,24 @@ namespace GalvoTra.BE
         [DataMember]
         public string ColumnName { get; set; } = string.Empty;
 
+        private string adifColumn = string.Empty;
+
+        /// <summary>
+        /// The grid, the search and the exports read a column's QSO property (and log column) by
+        /// ColumnId, so an ADIF field that names a QSO property sets ColumnId to that property.
+        /// </summary>
         [DataMember]
-        public string ADIFColumn { get; set; } = string.Empty;
+        public string ADIFColumn
+        {
+            get { return adifColumn; }
+            set
+            {
+                adifColumn = value;
+                string property = new QSO().GetProperty(value ?? string.Empty).Description;
+                if (property != value)
+                    ColumnId = property;
+            }
+        }
 
         [DataMember]
         public int ColumnWidth { get; set; } = 100;

@@ -383,14 +383,13 @@ namespace GalvoTra.Common
 
         /// <summary>
         /// Writes the program's status (folders, ports, connections) to the status INI file that
-        /// other programs read.
+        /// other programs read, in the status folder (Storage.StatusPath, with trailing separator).
         /// </summary>
         public static void WriteStatusInfo(IniData statusInfo, string path)
         {
-            string folder = Path.GetDirectoryName(path);
-            if (!string.IsNullOrEmpty(folder))
-                Directory.CreateDirectory(folder);
-            new FileIniDataParser().WriteFile(path, statusInfo);
+            if (!string.IsNullOrEmpty(path))
+                Directory.CreateDirectory(path);
+            new FileIniDataParser().WriteFile(path + "GalvoTraStatus.ini", statusInfo);
         }
 
         #endregion
