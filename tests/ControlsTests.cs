@@ -232,7 +232,7 @@ namespace Tests
                 add.PerformClick();
 
                 Assert.Equal(3, form.Parameters.Count);
-                Assert.Equal(new[] { "callsign", "LIKE", "G4ABC" }, new[] { form.Parameters[0].TableColumn, form.Parameters[0].ParamOperator, form.Parameters[0].ParamValue });
+                Assert.Equal(new[] { "call", "LIKE", "G4ABC" }, new[] { form.Parameters[0].TableColumn, form.Parameters[0].ParamOperator, form.Parameters[0].ParamValue });
                 Assert.Equal(new[] { "timeon", ">=", "2024-03-15 12:30:00" }, new[] { form.Parameters[1].TableColumn, form.Parameters[1].ParamOperator, form.Parameters[1].ParamValue });
                 Assert.Equal("BAND = '20M'", form.Parameters[2].Query);
                 Assert.Equal(3, Find<ListBox>(form, "TheList").Items.Count);

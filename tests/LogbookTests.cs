@@ -21,80 +21,58 @@ namespace Tests
     /// </summary>
     public class LogbookTests
     {
-        private readonly string folder;
-
-        public LogbookTests()
-        {
-            folder = Path.Combine(Path.GetTempPath(), "galvotra-logbook-" + Guid.NewGuid().ToString("N")) + "/";
-            Directory.CreateDirectory(folder);
-            Constants.Log4OMFolder = folder;
-            // The program folder, where the shipped reference files and schema scripts lie.
-            Constants.Log4OMApplicationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
-        }
-
         /// <summary>
-        /// Opens the main window on an STA thread, pumps its messages until done says so (or 60 s
-        /// pass), runs check on the window, then closes it.
+        /// One start of the program. It runs in an application domain of its own, as a new process
+        /// would: the program keeps its state in static classes.
         /// </summary>
-        private static void RunMainWindow(Func<Log4OMMainWindow, bool> done, Action<Log4OMMainWindow> check)
+        public sealed class ProgramStart : MarshalByRefObject
         {
-            Exception failure = null;
-            var thread = new Thread(() =>
+            /// <summary>
+            /// Opens the main window on the data folder and pumps its messages until the log is
+            /// connected and its grid holds qsosShown QSOs (or 60 s pass), saves callsToSave into
+            /// the log, closes the window and returns whether the log was connected, its file and
+            /// the texts of the grid's cells.
+            /// </summary>
+            public string[] Run(string folder, int qsosShown, string[] callsToSave)
             {
-                try
+                Constants.Log4OMFolder = folder;
+                // The program folder, where the shipped reference files and schema scripts lie.
+                Constants.Log4OMApplicationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
+                string[] result = null;
+                Exception failure = null;
+                var thread = new Thread(() =>
                 {
-                    // Mono posts every WindowsFormsSynchronizationContext callback (the grid's
-                    // worker progress) to the thread of the first control the process made; this
-                    // window's thread gets them itself.
-                    WindowsFormsSynchronizationContext.AutoInstall = false;
-                    var window = new Log4OMMainWindow(new string[0]);
-                    SynchronizationContext.SetSynchronizationContext(new WindowContext(window));
-                    window.Show();
-                    var watch = Stopwatch.StartNew();
-                    while (!done(window) && watch.Elapsed < TimeSpan.FromSeconds(60))
+                    try
                     {
-                        Application.DoEvents();
-                        Thread.Sleep(20);
+                        var window = new Log4OMMainWindow(new string[0]);
+                        window.Show();
+                        var watch = Stopwatch.StartNew();
+                        while (!(Storage.Connected && LogGrid(window).Rows.Cast<DataGridViewRow>().Count(row => row.Tag is QSO) >= qsosShown) && watch.Elapsed < TimeSpan.FromSeconds(60))
+                        {
+                            Application.DoEvents();
+                            Thread.Sleep(20);
+                        }
+                        result = new[] { Storage.Connected.ToString(), Storage.TheUserConfiguration.DbConfiguration.Path }
+                            .Concat(LogGrid(window).Rows.Cast<DataGridViewRow>().SelectMany(row => row.Cells.Cast<DataGridViewCell>()).Select(cell => cell.Value as string).Where(text => text != null)).ToArray();
+                        foreach (string call in callsToSave)
+                            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = call, QsoDate = "20240101", TimeOn = "120000", Band = "20m", Mode = "SSB", Action = QsoAction.Insert });
+                        window.Close();
+                        window.Dispose();
                     }
-                    check(window);
-                    window.Close();
-                    window.Dispose();
-                }
-                catch (Exception ex)
-                {
-                    failure = ex;
-                }
-                finally
-                {
-                    WindowsFormsSynchronizationContext.AutoInstall = true;
-                }
-            });
-            thread.SetApartmentState(ApartmentState.STA);
-            // A modal message box on the window's thread would block it: the test fails instead.
-            thread.IsBackground = true;
-            thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromSeconds(120)), "The main window did not finish (a message box?).");
-            if (failure != null)
-                throw failure;
-        }
-
-        private sealed class WindowContext : SynchronizationContext
-        {
-            private readonly Control window;
-
-            public WindowContext(Control window)
-            {
-                this.window = window;
-            }
-
-            public override void Post(SendOrPostCallback d, object state)
-            {
-                window.BeginInvoke(d, state);
-            }
-
-            public override void Send(SendOrPostCallback d, object state)
-            {
-                window.Invoke(d, state);
+                    catch (Exception ex)
+                    {
+                        failure = ex;
+                    }
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                // A modal message box on the window's thread would block it: the test fails instead.
+                thread.IsBackground = true;
+                thread.Start();
+                if (!thread.Join(TimeSpan.FromSeconds(120)))
+                    throw new TimeoutException("The main window did not finish (a message box?).");
+                if (failure != null)
+                    throw new Exception(failure.ToString());
+                return result;
             }
         }
 
@@ -114,32 +92,30 @@ namespace Tests
             }
         }
 
+        private static string[] Start(string folder, int qsosShown, params string[] callsToSave)
+        {
+            AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
+            var start = (ProgramStart)domain.CreateInstanceAndUnwrap(typeof(ProgramStart).Assembly.FullName, typeof(ProgramStart).FullName);
+            return start.Run(folder, qsosShown, callsToSave);
+        }
+
         [Fact]
         public void FirstStartCreatesTheLog_LaterStartShowsItsQsos()
         {
-            RunMainWindow(window => Storage.Connected, window =>
-            {
-                Assert.True(Storage.Connected);
-                Assert.True(File.Exists(Storage.TheUserConfiguration.DbConfiguration.Path));
-                Assert.StartsWith(folder, Storage.TheUserConfiguration.DbConfiguration.Path);
-                Assert.True(File.Exists(folder + "countries.xml"));
-            });
-            string logFile = Storage.TheUserConfiguration.DbConfiguration.Path;
+            string folder = Path.Combine(Path.GetTempPath(), "galvotra-logbook-" + Guid.NewGuid().ToString("N")) + "/";
+            Directory.CreateDirectory(folder);
 
-            foreach (string call in new[] { "G4ABC", "JA1XYZ" })
-            {
-                DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = call, QsoDate = "20240101", TimeOn = "120000", Band = "20m", Mode = "SSB", Action = QsoAction.Insert });
-            }
-            DatabaseManagement.Disconnect();
+            string[] first = Start(folder, 0, "G4ABC", "JA1XYZ");
+            Assert.Equal("True", first[0]);
+            Assert.StartsWith(folder, first[1]);
+            Assert.True(File.Exists(first[1]));
+            Assert.True(File.Exists(folder + "countries.xml"));
 
-            RunMainWindow(window => Storage.Connected && LogGrid(window).Rows.Cast<DataGridViewRow>().Count(row => row.Tag is QSO) >= 2, window =>
-            {
-                Assert.True(Storage.Connected);
-                Assert.Equal(logFile, Storage.TheUserConfiguration.DbConfiguration.Path);
-                var shown = LogGrid(window).Rows.Cast<DataGridViewRow>().SelectMany(row => row.Cells.Cast<DataGridViewCell>()).Select(cell => cell.Value as string).ToList();
-                Assert.Contains("G4ABC", shown);
-                Assert.Contains("JA1XYZ", shown);
-            });
+            string[] later = Start(folder, 2);
+            Assert.Equal("True", later[0]);
+            Assert.Equal(first[1], later[1]);
+            Assert.Contains("G4ABC", later.Skip(2));
+            Assert.Contains("JA1XYZ", later.Skip(2));
         }
     }
 }

@@ -159,11 +159,12 @@ namespace LogOMUI
         }
 
         /// <summary>
-        /// Only the "Edit" menu type is acted on. Any other type is ignored.
+        /// Only the edit menu type ("Edit" from the award views, "edit" from the grids) is acted on.
+        /// Any other type is ignored.
         /// </summary>
         private void StatisticControl_ContextMenuClickEvent(string type, string qsoId)
         {
-            if (type == "Edit")
+            if (string.Equals(type, "Edit", StringComparison.OrdinalIgnoreCase))
             {
                 ShowQSOForm(qsoId);
             }

@@ -128,7 +128,7 @@ namespace LogOMUI
                     {
                         switch (action)
                         {
-                            case "EditQSO":
+                            case "edit":
                                 {
                                     if (!Storage.InternetConnected)
                                     {

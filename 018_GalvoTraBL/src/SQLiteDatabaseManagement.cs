@@ -513,7 +513,7 @@ namespace GalvoTra.BL
         /// </summary>
         private string Column(string name)
         {
-            string wanted = name.Replace("_", string.Empty);
+            string wanted = string.Equals(name, "Call", StringComparison.OrdinalIgnoreCase) ? "callsign" : name.Replace("_", string.Empty);
             return LogColumns().FirstOrDefault(c => string.Equals(c.Replace("_", string.Empty), wanted, StringComparison.OrdinalIgnoreCase)) ?? name;
         }
 
