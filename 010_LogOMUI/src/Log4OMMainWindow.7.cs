@@ -35,12 +35,15 @@ namespace LogOMUI
             try
             {
                 Directory.CreateDirectory(Constants.Log4OMFolder);
+                string data = Constants.Log4OMApplicationPath + "Data";
                 var shipped = new List<string> { Constants.Log4OMApplicationPath + "Log4OM2.sql", Constants.Log4OMApplicationPath + "dbDeploy.sql" };
-                if (Directory.Exists(Constants.Log4OMApplicationPath + "Data"))
-                    shipped.AddRange(Directory.GetFiles(Constants.Log4OMApplicationPath + "Data"));
+                if (Directory.Exists(data))
+                    shipped.AddRange(Directory.GetFiles(data, "*", SearchOption.AllDirectories));
                 foreach (string file in shipped)
                 {
-                    string target = Constants.Log4OMFolder + Path.GetFileName(file);
+                    // Files of Data keep their sub-folder (Files/ContinentsPrefixes.txt).
+                    string target = Constants.Log4OMFolder + (file.StartsWith(data) ? file.Substring(data.Length + 1) : Path.GetFileName(file));
+                    Directory.CreateDirectory(Path.GetDirectoryName(target));
                     if (File.Exists(file) && !File.Exists(target))
                         File.Copy(file, target);
                 }

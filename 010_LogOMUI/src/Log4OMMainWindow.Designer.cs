@@ -1453,7 +1453,7 @@ namespace LogOMUI
             this.radioSettingsMenuItem.Click += (s, e) => ShowForm(() => new FormSettings());
             this.updateMenuItem.Click += (s, e) => { this.ImportCountries(true); this.ImportIotaDatabase(true); this.ImportClubLogDatabase(true); this.UpdateSpecialCallsigns(true); this.StartBackgroundTask(true); this.UpdateAwardList(true); this.UpdateBratavexData(true); };
             this.winKeyerMenuItem.Click += (s, e) => ShowForm(() => new GalvoTra.WinKeyer.WinKeyerUI());
-            this.memoryMenuItem.Click += (s, e) => ShowForm(() => { var memoryForm = new System.Windows.Forms.Form { Text = "Frequency memories", ClientSize = new System.Drawing.Size(420, 360) }; memoryForm.Controls.Add(new GalvoTra.Memory.MemoryReminder { Dock = System.Windows.Forms.DockStyle.Fill }); return memoryForm; });
+            this.memoryMenuItem.Click += (s, e) => { var memoryForm = new System.Windows.Forms.Form { Text = "Frequency memories", ClientSize = new System.Drawing.Size(420, 360) }; memoryForm.Controls.Add(new GalvoTra.Memory.MemoryReminder { Dock = System.Windows.Forms.DockStyle.Fill }); memoryForm.Show(); };
             this.tuneReminderMenuItem.Click += (s, e) => ShowForm(() => new LogOMUI.TR.TuneReminderForm());
             this.netControlMenuItem.Click += (s, e) => ShowForm(() => new LogOMUI.NetControl.NetCallEntry());
             this.supportMenuItem.Click += (s, e) => this.OpenDialog(new SupportForm());
