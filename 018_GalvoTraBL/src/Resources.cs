@@ -54,7 +54,7 @@ namespace GalvoTra.BL
         #endregion
 
         #region eQSL match query
-        internal const string CallColumn = "CALL";
+        internal const string CallColumn = "CALLSIGN";
         internal const string DateColumn = "QSO_DATE";
         internal const string TimeOnColumn = "TIME_ON";
         internal const string FreqColumn = "FREQ";
