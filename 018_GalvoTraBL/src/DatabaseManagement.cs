@@ -218,9 +218,10 @@ namespace GalvoTra.BL
                 // template; an existing file of that name is replaced.
                 File.Delete(fileName);
                 using (var con = new SQLiteConnection(getConnString(fileName)))
+                using (var cmd = new SQLiteCommand(File.ReadAllText(Constants.Log4OMFolder + @"\Log4OM2.sql"), con))
                 {
                     con.Open();
-                    new SQLiteCommand(File.ReadAllText(Constants.Log4OMFolder + @"\Log4OM2.sql"), con).ExecuteNonQuery();
+                    cmd.ExecuteNonQuery();
                 }
                 LogWriter.Write("Database correctly deployed", LogWriter.Log4OmLogLevel.Info);
             }
