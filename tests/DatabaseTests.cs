@@ -9,10 +9,6 @@ using MySql.Data.MySqlClient;
 using Xunit;
 using Storage = GalvoTra.Storage.Storage;
 
-// The tests share the program's static state (Storage, Constants, the log file), so they run one
-// at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace Tests
 {
     /// <summary>
