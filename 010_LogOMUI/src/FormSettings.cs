@@ -55,7 +55,7 @@ private void StartServices(object sender, EventArgs e)
                 
                 // The URL uses the trimmed name, but the untrimmed text was stored as ServiceName
                 // above, so the two can differ by surrounding spaces.
-                string url = "http://localhost:" + ((int)baj.Value).ToString() + "/OMService/" + bak.Text.Trim();
+                string url = "localhost:" + ((int)baj.Value).ToString() + "/OMService/" + bak.Text.Trim();
                 LogWriter.Write("Settings update with WCF URL " + url, LogWriter.Log4OmLogLevel.Info);
                 WCFManagement.RunServices((url));
                 try

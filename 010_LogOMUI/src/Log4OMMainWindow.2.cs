@@ -137,7 +137,7 @@ namespace LogOMUI
                     LogWriter.Write(exception);
                 }
             };
-            WCFManagement.WCFAddQsoEvent += RefreshQsoView;
+            WCFManagement.WCFAddQsoEvent += AddQSOToLog;
             TCPServer.TCPServer.TCPConnectedEvent += UpdateTcpStatus;
 
             TCPEventManager.TxEvent += UpdateCatState;

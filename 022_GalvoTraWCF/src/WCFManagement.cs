@@ -153,20 +153,16 @@ namespace GalvoTra.WCF
                                 "IMetadataExchange",
                                 System.ServiceModel.Description.MetadataExchangeBindings.CreateMexHttpBinding(),
                                 "mex");
-                            // The binding is built from a named configuration entry. If
-                            // "SimpleWebHttpBinding" is missing from the application
-                            // configuration, the constructor throws and the host is left created
-                            // but not opened.
                             Host.AddServiceEndpoint(
                                 (typeof(IWCFService)),
-                                new WSHttpBinding("SimpleWebHttpBinding"),
+                                new WSHttpBinding(SecurityMode.None),
                                 bindingConfigurationAddress);
                         }
                         else
                         {
                             Host.AddServiceEndpoint(
                                 (typeof(IWCFService)),
-                                new NetTcpBinding("SimpleWebHttpBinding"),
+                                new NetTcpBinding(SecurityMode.None),
                                 bindingConfigurationAddress);
                         }
 
