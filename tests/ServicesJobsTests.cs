@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.ServiceModel;
+using System.ServiceModel.Channels;
 using GalvoTra.BE;
 using GalvoTra.BL;
 using GalvoTra.Common;
@@ -56,7 +57,10 @@ namespace Tests
             WCFManagement.WCFOpenQsoForEditEvent += onEdit;
             // The address as the settings window hands it over: without a scheme.
             WCFManagement.RunServices("localhost:" + port + "/OMService/Test");
-            var factory = new ChannelFactory<IWCFService>(new WSHttpBinding(SecurityMode.None), "http://localhost:" + port + "/OMService/Test");
+            // Mono's transaction-flow channel would leave a TransactionScope on the test's thread.
+            var binding = new WSHttpBinding(SecurityMode.None).CreateBindingElements();
+            binding.Remove<TransactionFlowBindingElement>();
+            var factory = new ChannelFactory<IWCFService>(new CustomBinding(binding), "http://localhost:" + port + "/OMService/Test");
             try
             {
                 Assert.Equal("Opened", WCFManagement.GetStatus());
@@ -85,6 +89,8 @@ namespace Tests
                 WCFManagement.WCFOpenQsoForEditEvent -= onEdit;
             }
             Assert.Equal("Closed", WCFManagement.GetStatus());
+            // Opening the host leaves no transaction that the program's own database work would join.
+            Assert.Null(System.Transactions.Transaction.Current);
         }
     }
 }

@@ -166,7 +166,19 @@ namespace GalvoTra.WCF
                                 bindingConfigurationAddress);
                         }
 
-                        Host.Open();
+                        // Under Mono the bindings' transaction-flow listener leaves an open
+                        // TransactionScope on the thread that opens the host, and every database
+                        // connection of that thread would enlist in it; the host is opened on a
+                        // thread of its own.
+                        Exception openError = null;
+                        System.Threading.Thread opener = new System.Threading.Thread(() =>
+                        {
+                            try { Host.Open(); }
+                            catch (Exception ex) { openError = ex; }
+                        });
+                        opener.Start();
+                        opener.Join();
+                        if (openError != null) throw openError;
                         // State is set only after Open returns. The Opening and Opened handlers
                         // run inside Open, so listeners hear Opened before the status entry
                         // changes.
