@@ -14,6 +14,10 @@ namespace GalvoTra.WCF
         /// </summary>
         internal static ServiceHost Host = null;
         private static Uri bindingConfigurationAddress;
+        /// <summary>
+        /// The context of the thread that started the host (the main window's).
+        /// </summary>
+        private static System.Threading.SynchronizationContext hostContext;
 
         /// <summary>
         /// commState is the name of a CommunicationState value. The message is empty when the event
@@ -166,19 +170,13 @@ namespace GalvoTra.WCF
                                 bindingConfigurationAddress);
                         }
 
-                        // Under Mono the bindings' transaction-flow listener leaves an open
-                        // TransactionScope on the thread that opens the host, and every database
-                        // connection of that thread would enlist in it; the host is opened on a
-                        // thread of its own.
-                        Exception openError = null;
-                        System.Threading.Thread opener = new System.Threading.Thread(() =>
-                        {
-                            try { Host.Open(); }
-                            catch (Exception ex) { openError = ex; }
-                        });
-                        opener.Start();
-                        opener.Join();
-                        if (openError != null) throw openError;
+                        hostContext = System.Threading.SynchronizationContext.Current;
+                        // Under Mono the bindings' transaction-flow listener leaves its open
+                        // TransactionScope as this thread's ambient transaction, which every later
+                        // database connection of this thread would join; it is put back.
+                        System.Transactions.Transaction ambient = System.Transactions.Transaction.Current;
+                        Host.Open();
+                        System.Transactions.Transaction.Current = ambient;
                         // State is set only after Open returns. The Opening and Opened handlers
                         // run inside Open, so listeners hear Opened before the status entry
                         // changes.
@@ -206,7 +204,10 @@ namespace GalvoTra.WCF
         /// </summary>
         private static void WCFService_OpenEditFormEvent(object sender, CustomEventArgs e)
         {
-            WCFOpenQsoForEditEvent?.Invoke(e.Message);
+            // The service's calls run on worker threads, so the editor is opened on the thread
+            // that started the host.
+            if (hostContext != null) hostContext.Send(state => WCFOpenQsoForEditEvent?.Invoke(e.Message), null);
+            else WCFOpenQsoForEditEvent?.Invoke(e.Message);
         }
 
         private static void WCFService_AddQsoEvent(object sender, CustomEventQsoArgs e)
