@@ -125,11 +125,11 @@ public sealed class GrowlSmtpSettingsForm : ScalingSplitForm
                 credential = new NetworkCredential(tbSmptSmtpUser.Text, tbSmptPwd.Text);
                 client.Credentials = credential;
             } else {
-                client.UseDefaultCredentials = true;
+                client.Credentials = CredentialCache.DefaultNetworkCredentials;
             }
             client.Port = (int)nudSmtpPort.Value;
             client.EnableSsl = ckSmtpSSL.Checked;
-            client.ServicePoint.MaxIdleTime = 1;
+            try { client.ServicePoint.MaxIdleTime = 1; } catch (NotImplementedException) { } // Mono's SmtpClient has no ServicePoint
             client.Send(message);
             message.Dispose();
             LogWriter.Write(StringTable.Get(-498976916), LogWriter.Log4OmLogLevel.Info);

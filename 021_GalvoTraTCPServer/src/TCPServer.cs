@@ -277,12 +277,12 @@ namespace GalvoTra.TCPServer
                 //LOG...
                 LogWriter.Write("Closing TCP.", LogWriter.Log4OmLogLevel.Info);
 
-                //Close
-                ReleaseSocketsResources();
-
                 //Shut down communicator
                 TCPEventManager.ShutdownCommunicator();
                 System.Threading.Thread.Sleep(1000);
+
+                //Close
+                ReleaseSocketsResources();
 
                 //Kill comminucator process
                 foreach (System.Diagnostics.Process p in System.Diagnostics.Process.GetProcesses())

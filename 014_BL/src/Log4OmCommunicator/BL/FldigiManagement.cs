@@ -32,7 +32,8 @@ namespace Log4OmCommunicator.BL
         {
             try
             {
-                fldigi?.SetFrequency(frequency);
+                // The logbook's frequency is in MHz, fldigi's rig frequency in Hz.
+                fldigi?.SetFrequency(Math.Round(frequency * 1000000));
             }
             catch (Exception ex)
             {

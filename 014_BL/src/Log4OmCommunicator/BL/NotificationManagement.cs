@@ -241,16 +241,17 @@ namespace Log4OmCommunicator.BL
 				else
 				{
 					// Without a login, the process user's Windows credentials are offered to the
-					// server.
-					client.UseDefaultCredentials = true;
+					// server (what UseDefaultCredentials does; Mono's SmtpClient refuses that flag).
+					client.Credentials = CredentialCache.DefaultNetworkCredentials;
 				}
 
 				// Without this the client keeps the default SMTP port.
 				client.Port = StorageFile.TheProgramConfig.SmtpServerPort;
 				client.EnableSsl = StorageFile.TheProgramConfig.SmtpSSL;
 				// A one-millisecond idle time lets the pooled SMTP connection close soon after
-				// sending instead of being kept for the next tick.
-				client.ServicePoint.MaxIdleTime = 1;
+				// sending instead of being kept for the next tick (Mono's SmtpClient has no
+				// ServicePoint and does not pool).
+				try { client.ServicePoint.MaxIdleTime = 1; } catch (NotImplementedException) { }
 
 				client.Send(message);
 				message.Dispose();
