@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -127,11 +128,14 @@ namespace Tests
         {
             private readonly SynchronizationContext context = SynchronizationContext.Current;
             private readonly string folder = NotifierConstants.Log4OMCommunicatorFolder;
+            private readonly string logFolder = NotifierConstants.Log4OMCommunicatorLogFolder;
             public readonly CommunicatorForm Form;
+
+            public readonly string Folder = TempFolder();
 
             public NotifierWindow(ProgramConfig config)
             {
-                NotifierConstants.Log4OMCommunicatorFolder = TempFolder();
+                NotifierConstants.Log4OMCommunicatorFolder = Folder;
                 new Log4OmCommunicator.BL.FileManagement().SaveConfig(config);
                 Form = new CommunicatorForm();
                 // The import timers tick at once instead of every 15 and 5 seconds.
@@ -150,6 +154,7 @@ namespace Tests
                 Form.Close();
                 Form.Dispose();
                 NotifierConstants.Log4OMCommunicatorFolder = folder;
+                NotifierConstants.Log4OMCommunicatorLogFolder = logFolder;
                 StorageFile.TheProgramConfig = new ProgramConfig();
                 SynchronizationContext.SetSynchronizationContext(context);
             }
@@ -391,6 +396,274 @@ namespace Tests
                 {
                     NotificationManagement.StopEmailTimer();
                 }
+            }
+        }
+
+        /// <summary>
+        /// A local fldigi: answers each XML-RPC call with a value of the type its method returns.
+        /// </summary>
+        private static HttpListener Fldigi(int port, BlockingCollection<string> calls)
+        {
+            var fldigi = new HttpListener();
+            fldigi.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            fldigi.Start();
+            Task.Run(() =>
+            {
+                while (fldigi.IsListening)
+                {
+                    HttpListenerContext call = fldigi.GetContext();
+                    string body = new StreamReader(call.Request.InputStream).ReadToEnd();
+                    calls.Add(body);
+                    string value = body.Contains("rig.set_frequency") ? "<double>0</double>" : "<string>rx</string>";
+                    byte[] answer = Encoding.UTF8.GetBytes("<?xml version=\"1.0\"?><methodResponse><params><param><value>" + value + "</value></param></params></methodResponse>");
+                    call.Response.ContentType = "text/xml";
+                    call.Response.OutputStream.Write(answer, 0, answer.Length);
+                    call.Response.Close();
+                }
+            });
+            return fldigi;
+        }
+
+        [Fact]
+        public void Notifier_ConnectsAtStart_ShowsTheRigAndTurnsTheRotator_ReconnectsAndStops()
+        {
+            using (var rotator = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0)))
+            using (var server = new LogbookServer())
+            {
+                var config = new ProgramConfig { AutoStart = true, Log4OmServerTCPPort = server.Port, GrowlEnabled = false };
+                config.PstConfiguration.RunPstRotator = true;
+                config.PstConfiguration.PortPstRotator = ((IPEndPoint)rotator.Client.LocalEndPoint).Port;
+                config.PstConfiguration.PstRotatorAzimuth = true;
+                using (var window = new NotifierWindow(config))
+                {
+                    var status = window.Control<ToolStripStatusLabel>("statusLabel");
+                    Assert.True(PumpUntil(() => status.Text.StartsWith("Connected")));
+                    Assert.Contains("TCPSTATUS = CONNECTED", File.ReadAllText(window.Folder + "Log4OmCommunicatorStatus.ini"));
+                    Assert.Contains("Communicator Running!", File.ReadAllText(NotifierConstants.Log4OMCommunicatorLogFolder + StorageFile.LogFileName));
+                    server.WaitForClient();
+
+                    Storage.CATRunning = true;
+                    ServerEvents.UpdatedRigInformation(new RadioInformation { VfoA = 14.074m, RxVfo = RadioInformation.VFO.VfoA, TxVfo = RadioInformation.VFO.VfoA, Mode = "USB", ModeForLog = "FT8" });
+                    Assert.True(PumpUntil(() => window.Control<Label>("BandLabel").Text == "20m"));
+                    Assert.Equal(new[] { "CAT on", "USB", "FT8", "14.074" }, new[] { "CatStatusLabel", "ModeLabel", "LogModeLabel", "FrequencyLabel" }.Select(name => window.Control<Label>(name).Text));
+
+                    ServerEvents.RotateBeam(123, "JA1ABC", 14.025m);
+                    Assert.True(PumpUntil(() => rotator.Available > 0));
+                    var from = new IPEndPoint(IPAddress.Any, 0);
+                    Assert.Equal("<PST><AZIMUTH>123</AZIMUTH></PST>", Encoding.ASCII.GetString(rotator.Receive(ref from)));
+
+                    // The logbook drops the link: the reconnect button shows and connects again.
+                    TCPServer.ForceDisconnect();
+                    var reconnect = window.Control<Button>("reconnectTcpButton");
+                    Assert.True(PumpUntil(() => reconnect.Visible));
+                    reconnect.PerformClick();
+                    Assert.True(PumpUntil(() => status.Text.StartsWith("Connected")));
+
+                    window.Control<Button>("shutdownButton").PerformClick();
+                    Assert.True(PumpUntil(() => status.Text == "Closed"));
+                    Assert.True(window.Control<Button>("startButton").Enabled);
+                }
+            }
+        }
+
+        [Fact]
+        public void Notifier_GivesFldigiTheRigFrequencyAndMode_AndForwardsFldigisLog()
+        {
+            var calls = new BlockingCollection<string>();
+            var added = new BlockingCollection<QSO>();
+            ServerEvents.AddQsoHandler onAdd = qso => added.Add(qso);
+            ServerEvents.AddQsoEvent += onAdd;
+            int port = FreePort();
+            string log = TempFolder() + "logbook.adif";
+            File.WriteAllText(log, "<EOH>\n<CALL:4>FL1D <QSO_DATE:8>20240315 <TIME_ON:4>1234 <BAND:3>20m <MODE:4>PSK31 <EOR>\n");
+            // fldigi's log is read once it has not been written for two seconds.
+            File.SetLastWriteTimeUtc(log, DateTime.UtcNow.AddMinutes(-1));
+            try
+            {
+                using (Fldigi(port, calls))
+                using (var server = new LogbookServer())
+                using (var window = new NotifierWindow(new ProgramConfig
+                {
+                    AutoStart = true, Log4OmServerTCPPort = server.Port, GrowlEnabled = false,
+                    FlDigiEnabled = true, FlDigiSendFreq = true, FlDigiAddress = "127.0.0.1", FlDigiPort = port, FlDigiAdifPath = log
+                }))
+                {
+                    QSO qso = null;
+                    Assert.True(PumpUntil(() => added.TryTake(out qso)));
+                    Assert.Equal("FL1D", qso.Call);
+
+                    server.WaitForClient();
+                    Storage.CATRunning = true;
+                    ServerEvents.UpdatedRigInformation(new RadioInformation { VfoA = 14.074m, RxVfo = RadioInformation.VFO.VfoA, TxVfo = RadioInformation.VFO.VfoA, Mode = "USB", ModeForLog = "FT8" });
+                    Assert.True(PumpUntil(() => calls.Count >= 2));
+                    Assert.Contains("<methodName>rig.set_frequency</methodName><params><param><value><double>14074000</double>", calls.Take());
+                    Assert.Contains("<methodName>rig.set_mode</methodName><params><param><value><string>FT8</string>", calls.Take());
+                }
+            }
+            finally
+            {
+                ServerEvents.AddQsoEvent -= onAdd;
+            }
+        }
+
+        [Fact]
+        public void Notifier_ForwardsTheQsosOfItsListenersAndOfTheMonitoredFile()
+        {
+            var calls = new ConcurrentDictionary<string, bool>();
+            ServerEvents.AddQsoHandler onAdd = qso => calls[qso.Call] = true;
+            ServerEvents.AddQsoEvent += onAdd;
+            string file = TempFolder() + "monitor.adi";
+            File.WriteAllText(file, "<EOH>\n<CALL:4>MO1N <QSO_DATE:8>20240315 <TIME_ON:4>1234 <BAND:3>20m <MODE:2>CW <EOR>\n");
+            var config = new ProgramConfig
+            {
+                AutoStart = true, GrowlEnabled = false, AdifMonitorForImportEnabled = true, AdifMonitorForImportFilename = file,
+                UdpAdifIncomingEnabled = true, UdpAdifIncomingPort = FreePort(), UdpIncomingN1MMEnabled = true, UdpN1MMIncomingPort = FreePort(),
+                UdpIncomingQarTestEnabled = true, UdpQarIncomingPort = FreePort(), TcpIncomingAddMessageEnabled = true, TcpIncomingPort = FreePort()
+            };
+            var datagrams = new Dictionary<int, string>
+            {
+                { config.UdpAdifIncomingPort, "<CALL:4>UD1P <QSO_DATE:8>20240315 <TIME_ON:4>1235 <BAND:3>20m <MODE:2>CW <EOR>" },
+                { config.UdpN1MMIncomingPort, "<contactinfo><qso_add_record><qso_date>20240315123600</qso_date><callsign>NM1M</callsign><txfreq>1407400</txfreq><application>FT8</application></qso_add_record></contactinfo>" },
+                { config.UdpQarIncomingPort, "<contactinfo><call>QA1R</call><timestamp>20240315</timestamp><band>14</band><mode>SSB</mode></contactinfo>" }
+            };
+            try
+            {
+                using (var server = new LogbookServer())
+                {
+                    config.Log4OmServerTCPPort = server.Port;
+                    using (var window = new NotifierWindow(config))
+                    using (var sender = new UdpClient())
+                    {
+                        Assert.True(PumpUntil(() => window.Control<ToolStripStatusLabel>("statusLabel").Text.StartsWith("Connected")));
+                        using (var client = new TcpClient("127.0.0.1", config.TcpIncomingPort))
+                        {
+                            byte[] adif = Encoding.UTF8.GetBytes("<CALL:4>TC1P <QSO_DATE:8>20240315 <TIME_ON:4>1237 <BAND:3>20m <MODE:2>CW <EOR>");
+                            client.GetStream().Write(adif, 0, adif.Length);
+                        }
+                        // The listeners may not be bound yet: each datagram is sent until its QSO is in.
+                        Assert.True(PumpUntil(() =>
+                        {
+                            foreach (var datagram in datagrams)
+                            {
+                                byte[] bytes = Encoding.UTF8.GetBytes(datagram.Value);
+                                sender.Send(bytes, bytes.Length, "127.0.0.1", datagram.Key);
+                            }
+                            Thread.Sleep(100);
+                            return calls.Count == 5;
+                        }, 10000), string.Join(",", calls.Keys));
+                    }
+                }
+                Assert.Equal(new[] { "MO1N", "NM1M", "QA1R", "TC1P", "UD1P" }, calls.Keys.OrderBy(call => call));
+            }
+            finally
+            {
+                ServerEvents.AddQsoEvent -= onAdd;
+            }
+        }
+
+        [Fact]
+        public void Webcam_TheFrameIsUploadedToHrdLogWithTheUsersKey()
+        {
+            object settings = Type.GetType("Log4OmCommunicator.Properties.Settings, GalvoTra.TCPComunicator").GetProperty("Default").GetValue(null);
+            var setting = settings.GetType().GetProperty("Item", new[] { typeof(string) });
+            object address = setting.GetValue(settings, new object[] { "HRDWebcamUploadURL" });
+            int port = FreePort();
+            setting.SetValue(settings, "http://127.0.0.1:" + port + "/hrdlog/webcam", new object[] { "HRDWebcamUploadURL" });
+            using (var hrdLog = new HttpListener())
+            {
+                hrdLog.Prefixes.Add("http://127.0.0.1:" + port + "/");
+                hrdLog.Start();
+                Task<string> upload = hrdLog.GetContextAsync().ContinueWith(t =>
+                {
+                    string body = new StreamReader(t.Result.Request.InputStream).ReadToEnd();
+                    byte[] answer = Encoding.UTF8.GetBytes("<QSL_FILE>webcam.jpg</QSL_FILE>");
+                    t.Result.Response.OutputStream.Write(answer, 0, answer.Length);
+                    t.Result.Response.Close();
+                    return body;
+                });
+                try
+                {
+                    using (var window = new NotifierWindow(new ProgramConfig { GrowlEnabled = false }))
+                    {
+                        window.Control<TabControl>("mainTabControl").SelectedTab = window.Control<TabPage>("controlTabPage");
+                        window.Control<TextBox>("hrdLogUserBox").Text = "IK1ABC ";
+                        window.Control<TextBox>("hrdLogUploadCodeBox").Text = "SECRET";
+                        window.Control<Button>("startButton2").PerformClick();
+                        Assert.True(upload.Wait(5000));
+                        Assert.True(window.Control<Button>("stopButton").Enabled);
+                        window.Control<Button>("stopButton").PerformClick();
+                        Assert.True(window.Control<Button>("startButton2").Enabled);
+                    }
+                    Assert.StartsWith("user_callsign=IK1ABC&user_key=SECRET&cmd=WEBCAM&bin=", upload.Result);
+                    byte[] image = Convert.FromBase64String(upload.Result.Substring(upload.Result.IndexOf("&bin=") + 5));
+                    Assert.Equal(new byte[] { 0xFF, 0xD8 }, image.Take(2));
+                }
+                finally
+                {
+                    setting.SetValue(settings, address, new object[] { "HRDWebcamUploadURL" });
+                }
+            }
+        }
+
+        [Fact]
+        public void Dialogs_ConfigurationIsKeptOnlyWhileStopped_AndStatisticsShowTheQueues()
+        {
+            StorageFile.TheProgramConfig = new ProgramConfig();
+            StorageFile.EmailList.Add(new EmailQueue());
+            try
+            {
+                using (var configuration = new ConfigurationForm())
+                {
+                    configuration.Show();
+                    Field<NumericUpDown>(configuration, "serverPortBox").Value = 9090;
+                    StorageFile.CommunicatorRunning = true;
+                    configuration.Close();
+                    Assert.Equal(8081, StorageFile.TheProgramConfig.Log4OmServerTCPPort);
+                }
+                StorageFile.CommunicatorRunning = false;
+                using (var configuration = new ConfigurationForm())
+                {
+                    configuration.Show();
+                    Field<NumericUpDown>(configuration, "serverPortBox").Value = 9090;
+                    configuration.Close();
+                    Assert.Equal(9090, StorageFile.TheProgramConfig.Log4OmServerTCPPort);
+                }
+                using (var statistics = new StatisticsForm())
+                {
+                    statistics.Show();
+                    ListViewItem queued = Field<ListView>(statistics, "statisticsList").Items.Cast<ListViewItem>().Single(item => item.Text == "E-mails queued");
+                    Assert.Equal("1", queued.SubItems[1].Text);
+                }
+            }
+            finally
+            {
+                StorageFile.CommunicatorRunning = false;
+                StorageFile.EmailList.Clear();
+                StorageFile.TheProgramConfig = new ProgramConfig();
+            }
+        }
+
+        [Fact]
+        public void TcpClient_KeepsTheLinkToTheLogbookAlive()
+        {
+            var logbook = new TcpListener(IPAddress.Loopback, 0);
+            logbook.Start();
+            try
+            {
+                StorageFile.TheProgramConfig = new ProgramConfig();
+                Task.Run(() => TCPClientManager.Connect("127.0.0.1", ((IPEndPoint)logbook.LocalEndpoint).Port)).Wait();
+                using (TcpClient link = logbook.AcceptTcpClient())
+                {
+                    link.ReceiveTimeout = 8000;
+                    byte[] keepalive = new byte[4];
+                    Assert.Equal(4, link.GetStream().Read(keepalive, 0, 4));
+                    Assert.Equal(new byte[4], keepalive);
+                }
+            }
+            finally
+            {
+                TCPClientManager.ForceClose();
+                logbook.Stop();
             }
         }
     }

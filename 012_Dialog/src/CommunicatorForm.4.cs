@@ -299,10 +299,10 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             uploadTimer.Stop();
 
             // Save
-            selectedDevice.SaveDIB(Constants.Log4OMCommunicatorFolder + "\\webimage.jpg");
+            selectedDevice.SaveDIB(Constants.Log4OMCommunicatorFolder + "webimage.jpg");
 
             // Load
-            Image theTempImage = Image.FromFile(Constants.Log4OMCommunicatorFolder + "\\webimage.jpg");
+            Image theTempImage = Image.FromFile(Constants.Log4OMCommunicatorFolder + "webimage.jpg");
 
             var theTempStream = new MemoryStream();
             theTempImage.Save(theTempStream, System.Drawing.Imaging.ImageFormat.Jpeg);
@@ -312,7 +312,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             // The image must be disposed before the delete, because Image.FromFile keeps the file
             // locked until disposal.
             theTempImage.Dispose();
-            File.Delete(Constants.Log4OMCommunicatorFolder + "\\webimage.jpg");
+            File.Delete(Constants.Log4OMCommunicatorFolder + "webimage.jpg");
 
 
             System.Net.HttpWebRequest webRequest = (System.Net.HttpWebRequest)WebRequest.Create(Settings.Default.HRDWebcamUploadURL);
