@@ -232,8 +232,8 @@ namespace Log4OmCommunicator.TCPClient
                 clientSocket.ShutdownCompleted         += ClientSocket_ShutdownCompleted;
                 socketPacketProtocol.PacketArrived     += ClientSocket_PacketArrived;
 
-                clientSocket.ConnectAsync(remoteIpAddress, port);
                 _socketState = ConnectionState.Connecting;
+                clientSocket.ConnectAsync(remoteIpAddress, port);
                 LogWriter.Write("Connecting to " + new IPEndPoint(remoteIpAddress, port).ToString(), LogWriter.Log4OmLogLevel.Info);
                 LogWriter.Write("Sent notification of Readiness to receive data", LogWriter.Log4OmLogLevel.Info);
                 StorageFile.TcpRunning = true;
