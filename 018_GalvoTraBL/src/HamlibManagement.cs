@@ -379,7 +379,7 @@ namespace GalvoTra.BL
 				{
 					return;
 				}
-				string pattern = "\\s*(-?[,\\d]+\\.?[\\d]+[\\s]?([KkMmGg]?[Hh]?[Zz]))";
+				string pattern = "^\\s*(?<freq>-?[,\\d]+\\.?[\\d]+)[\\s]?([KkMmGg]?[Hh]?[Zz])?";
 				Regex regex = new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
 				// "RPRT -11" is removed before matching, so that text alone does not count as a
 				// valid frequency or mode.
@@ -394,21 +394,21 @@ namespace GalvoTra.BL
 						num += GalvoTra.Storage.Storage.OffsetVfoA;
 					}
 					// Any new frequency is stored as VfoUndefined, with both A and B zeroed and
-					// TX/RX set to VFO A. The frequency poll therefore reports a single VFO.
+					// TX/RX set to it. The frequency poll therefore reports a single VFO.
 					if (num != radioInformation.VfoUndefined)
 					{
 						radioInformation.VfoA = 0.0m;
 						radioInformation.VfoB = 0.0m;
 						radioInformation.VfoUndefined = num;
-						radioInformation.TxVfo = RadioInformation.VFO.VfoA;
-						radioInformation.RxVfo = RadioInformation.VFO.VfoA;
+						radioInformation.TxVfo = RadioInformation.VFO.VfoUndefined;
+						radioInformation.RxVfo = RadioInformation.VFO.VfoUndefined;
 						radioInformation.Updated = true;
 					}
 					return;
 				}
 				// This pattern matches almost any word, so it is tried only after the frequency
 				// pattern has failed.
-				pattern = "\\s*(\\w+)\\s*(\\d*)";
+				pattern = "\\s*(?<mode>\\w+)\\s*(\\d*)";
 				regex = new Regex(pattern, RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline);
 				match = regex.Match(response.Replace("RPRT -11", string.Empty));
 				if (match.Success)

@@ -135,8 +135,8 @@ namespace GalvoTra.TCPServer
 
                 message.Items.Add(new TCPMessageItem("VFO_TX_FREQUENCY", radioInformation.GetTxFreq()));
                 message.Items.Add(new TCPMessageItem("VFO_RX_FREQUENCY", radioInformation.GetRxFreq()));
-                // The band is always looked up from VFO A, whichever VFO is set as RX or TX.
-                message.Items.Add(new TCPMessageItem("BAND", Storage.TheBandPlan.GetBand(radioInformation.VfoA)));
+                // The band is looked up from the RX frequency, whichever VFO holds it.
+                message.Items.Add(new TCPMessageItem("BAND", Storage.TheBandPlan.GetBand(radioInformation.GetRxFreq())));
                 message.Items.Add(new TCPMessageItem("MODE", radioInformation.Mode));
                 message.Items.Add(new TCPMessageItem("MODE_FOR_LOG", radioInformation.ModeForLog));
                 message.Items.Add(new TCPMessageItem("CAT_RUNNING", Storage.CATRunning));
