@@ -191,10 +191,10 @@ namespace LogOMUI
 
                     switch (VFO)
                     {
-                        case "A":
+                        case "VFOA":
                             autoUpDownTwo.Value = Storage.Storage.OffsetVfoA;
                             break;
-                        case "B":
+                        case "VFOB":
                             autoUpDownOne.Value = Storage.Storage.OffsetVfoB;
                             break;
                     }

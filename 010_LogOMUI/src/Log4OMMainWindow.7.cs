@@ -92,6 +92,7 @@ namespace LogOMUI
                 Storage.TheUserConfiguration.Band = bandControl.Text;
                 Storage.TheUserConfiguration.Mode = modeControl.Text;
                 new FileManagement().SaveConfig(Storage.TheProgramConfig);
+                new FileManagement().SaveTuneReminders(Storage.TheTuneReminders);
             }
             catch (Exception ex)
             {
@@ -215,6 +216,8 @@ namespace LogOMUI
         private void Log4OMMainWindow_CatInformationUpdatedEvent(RadioInformation radioInformation)
         {
             Storage.CurrentRadioInformation = radioInformation;
+            // The notifier program shows the rig status that the TCP server passes on.
+            TCPEventManager.UpdatedRigInformation(radioInformation);
             try
             {
                 BeginInvoke(new Action(delegate
@@ -254,7 +257,12 @@ namespace LogOMUI
         {
             try
             {
-                BeginInvoke(new Action(delegate { RadioFrequencyPanel.Value = freq; }));
+                // The tune reminder of the current tuner and antenna nearest to the frequency, for
+                // the reminder window and the title.
+                TuneAntenna antenna = Storage.TheTuneReminders.GetCurrent()?.GetCurrentAntenna();
+                Storage.CurrentTuneSetting = antenna == null ? new TuneSetting() : antenna.GetNearest(freq, Storage.TheBandPlan?.GetBand(freq));
+                Storage.MainFormHeaderTuner = Storage.CurrentTuneSetting.Valid ? Storage.CurrentTuneSetting.ToString() : string.Empty;
+                BeginInvoke(new Action(delegate { RadioFrequencyPanel.Value = freq; UpdateWindowTitle(); }));
             }
             catch (Exception ex)
             {
@@ -695,6 +703,7 @@ namespace LogOMUI
             Storage.TheUserConfiguration.SelectedCat = cat;
             hamlibMenuItem.Checked = cat == CatSoftwareEnum.Hamlib;
             flrigMenuItem.Checked = cat == CatSoftwareEnum.FLRig;
+            omniRigMenuItem.Checked = catLabel.Visible = BandComboBox.Visible = cat == CatSoftwareEnum.OmniRig;
         }
 
         #endregion

@@ -21,6 +21,8 @@ namespace LogOMUI
         private System.Windows.Forms.ToolStripMenuItem winKeyerMenuItem;
         private System.Windows.Forms.ToolStripMenuItem memoryMenuItem;
         private System.Windows.Forms.ToolStripMenuItem tuneReminderMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem omniRigMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem rotatorMenuItem;
         private System.Windows.Forms.ToolStripMenuItem netControlMenuItem;
         private System.Windows.Forms.ToolStripMenuItem supportMenuItem;
 
@@ -1385,6 +1387,11 @@ namespace LogOMUI
             this.winKeyerMenuItem = new System.Windows.Forms.ToolStripMenuItem("WinKeyer");
             this.memoryMenuItem = new System.Windows.Forms.ToolStripMenuItem("Frequency memories");
             this.tuneReminderMenuItem = new System.Windows.Forms.ToolStripMenuItem("Tune reminders");
+            this.omniRigMenuItem = new System.Windows.Forms.ToolStripMenuItem("OmniRig");
+            this.rotatorMenuItem = new System.Windows.Forms.ToolStripMenuItem("Rotator");
+            this.rotatorMenuItem.DropDownItems.Add("Rotate beam", null, (s, e) => GalvoTra.TCPServer.TCPEventManager.RotateBeam((int)this.antennaAzimuthNumeric.Value, this.searchTextBox.Text, this.RadioFrequencyPanel.Value));
+            this.rotatorMenuItem.DropDownItems.Add("Park beam", null, (s, e) => GalvoTra.TCPServer.TCPEventManager.ParkBeam());
+            this.rotatorMenuItem.DropDownItems.Add("Stop beam", null, (s, e) => GalvoTra.TCPServer.TCPEventManager.StopBeam());
             this.netControlMenuItem = new System.Windows.Forms.ToolStripMenuItem("Net control");
             this.supportMenuItem = new System.Windows.Forms.ToolStripMenuItem("Support");
             this.qslMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.eqslUploadMenuItem, this.eqslDownloadMenuItem, this.lotwUploadMenuItem, this.lotwDownloadMenuItem });
@@ -1392,6 +1399,8 @@ namespace LogOMUI
             this.fileMenuItem.DropDownItems.Insert(2, this.csvExportMenuItem);
             this.toolsMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.winKeyerMenuItem, this.memoryMenuItem, this.tuneReminderMenuItem, this.netControlMenuItem });
             this.helpMenuItem.DropDownItems.Add(this.supportMenuItem);
+            this.rigInterfaceMenuItem.DropDownItems.Insert(1, this.omniRigMenuItem);
+            this.rigMenuItem.DropDownItems.Add(this.rotatorMenuItem);
             // QSO entry
             this.newQsoToolButton.Click += (s, e) => this.ResetEntryForm(true);
             this.clearButton.Click += (s, e) => this.ResetEntryForm(true);
@@ -1445,6 +1454,9 @@ namespace LogOMUI
             this.rigDisconnectMenuItem.Click += (s, e) => this.StopCAT();
             this.hamlibMenuItem.Click += (s, e) => this.SelectCat(GalvoTra.BE.CatSoftwareEnum.Hamlib);
             this.flrigMenuItem.Click += (s, e) => this.SelectCat(GalvoTra.BE.CatSoftwareEnum.FLRig);
+            this.omniRigMenuItem.Click += (s, e) => this.SelectCat(GalvoTra.BE.CatSoftwareEnum.OmniRig);
+            this.VfoASelectBox.CheckedChanged += (s, e) => GalvoTra.Storage.Storage.EnableOffsetVfoA = this.VfoASelectBox.Checked;
+            this.VfoBSelectBox.CheckedChanged += (s, e) => GalvoTra.Storage.Storage.EnableOffsetVfoB = this.VfoBSelectBox.Checked;
             this.rigLogMenuItem.Click += (s, e) => ShowForm(() => new DebugLogScreen());
             this.TcpMenuItem.Click += new System.EventHandler(this.RestartServices);
             this.WcfMenuItem.Click += new System.EventHandler(this.RestartServices);
@@ -1453,8 +1465,8 @@ namespace LogOMUI
             this.radioSettingsMenuItem.Click += (s, e) => ShowForm(() => new FormSettings());
             this.updateMenuItem.Click += (s, e) => { this.ImportCountries(true); this.ImportIotaDatabase(true); this.ImportClubLogDatabase(true); this.UpdateSpecialCallsigns(true); this.StartBackgroundTask(true); this.UpdateAwardList(true); this.UpdateBratavexData(true); };
             this.winKeyerMenuItem.Click += (s, e) => ShowForm(() => new GalvoTra.WinKeyer.WinKeyerUI());
-            this.memoryMenuItem.Click += (s, e) => { var memoryForm = new System.Windows.Forms.Form { Text = "Frequency memories", ClientSize = new System.Drawing.Size(420, 360) }; memoryForm.Controls.Add(new GalvoTra.Memory.MemoryReminder { Dock = System.Windows.Forms.DockStyle.Fill }); memoryForm.Show(); };
-            this.tuneReminderMenuItem.Click += (s, e) => ShowForm(() => new LogOMUI.TR.TuneReminderForm());
+            this.memoryMenuItem.Click += (s, e) => { var memoryForm = new System.Windows.Forms.Form { Text = "Frequency memories", ClientSize = new System.Drawing.Size(420, 360) }; var memory = new GalvoTra.Memory.MemoryReminder { Dock = System.Windows.Forms.DockStyle.Fill }; memory.FreqUpdatedEvent += f => this.dda(this.searchTextBox.Text, f, string.Empty, null, true); memoryForm.Controls.Add(memory); memoryForm.Show(); };
+            this.tuneReminderMenuItem.Click += (s, e) => ShowForm(() => new LogOMUI.TR.TuneReminderPopupForm());
             this.netControlMenuItem.Click += (s, e) => ShowForm(() => new LogOMUI.NetControl.NetCallEntry());
             this.supportMenuItem.Click += (s, e) => this.OpenDialog(new SupportForm());
             this.Load += new System.EventHandler(this.InitializeApplication);
