@@ -154,7 +154,11 @@ namespace GalvoTra.BE
         public NotificationList UserNotificationList { get; set; } = new NotificationList();
         public bool UseSclLookup { get; set; }
         public WCFConfiguration WcfConfiguration { get; set; } = new WCFConfiguration();
-        public WinKeyerConfiguration WkConfiguration { get; set; } = new WinKeyerConfiguration();
+        /// <summary>
+        /// Ten empty macro slots, as FileManagement.LoadConfig gives a profile saved without keyer
+        /// settings; the keyer window fills its ten macro boxes from them.
+        /// </summary>
+        public WinKeyerConfiguration WkConfiguration { get; set; } = new WinKeyerConfiguration { WkMacros = new List<string>(new[] { "", "", "", "", "", "", "", "", "", "" }) };
         public WebUpload WUpload { get; set; } = new WebUpload();
     }
 
