@@ -112,6 +112,11 @@ namespace ClusterViewControl
                 WorkedDisplayMode = (ClusterVisualization)comboBoxRelation.SelectedItem;
                 RefreshView();
             };
+            // The note colouring rules: edited ones are kept in the profile's cluster rules, and
+            // checking a rule or the rule refresh rebuilds the view.
+            regularExpressionControlCallsign.FiltersUpdatedEvent += filters => Storage.RegExpFiltersCluster = filters;
+            regularExpressionControlCallsign.CheckedUpdatedEvent += () => UpdateFilter(regularExpressionControlCallsign, EventArgs.Empty);
+            regularExpressionControlCallsign.RefreshRequiredEvent += RefreshView;
         }
 
         /// <summary>
@@ -135,6 +140,7 @@ namespace ClusterViewControl
         private void ClusterForm_Shown(object sender, EventArgs e)
         {
             Fix(this);
+            regularExpressionControlCallsign.Init(Storage.RegExpFiltersCluster);
             RefreshView();
         }
 
