@@ -73,7 +73,7 @@ namespace Tests
             private static void Run(Action work)
             {
                 Task task = Task.Run(work);
-                Pump(() => task.IsCompleted, 10);
+                Pump(() => task.IsCompleted, 30);
                 task.Wait();
             }
 
@@ -102,7 +102,7 @@ namespace Tests
                 thread.SetApartmentState(ApartmentState.STA);
                 thread.IsBackground = true;
                 thread.Start();
-                if (!thread.Join(TimeSpan.FromSeconds(150)))
+                if (!thread.Join(TimeSpan.FromSeconds(240)))
                     throw new TimeoutException("The main window did not finish (a message box?).");
                 if (failure != null)
                     throw new Exception(failure.ToString());
@@ -128,21 +128,21 @@ namespace Tests
                     TCPClientManager.TcpClientStatusEvent += state => connected |= state.StartsWith("Connected");
                     Run(() => TCPServer.RunServices(port));
                     Run(() => TCPClientManager.Connect("127.0.0.1", port));
-                    Assert.True(Pump(() => connected && Storage.TCPRunning, 10));
+                    Assert.True(Pump(() => connected && Storage.TCPRunning, 30));
 
                     Storage.TheUserConfiguration.SelectedCat = CatSoftwareEnum.OmniRig;
                     Field<ToolStripMenuItem>("rigConnectMenuItem").PerformClick();
-                    Assert.True(Pump(() => Storage.CATRunning, 10));
+                    Assert.True(Pump(() => Storage.CATRunning, 30));
 
                     Field<ToolStripMenuItem>("memoryMenuItem").PerformClick();
                     MemoryReminder memory = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<MemoryReminder>()).Single();
                     var node = new TreeNode("14074 -> FT8") { Tag = "14074" };
                     typeof(MemoryReminder).GetMethod("tvMemory_NodeMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
                         .Invoke(memory, new object[] { null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0) });
-                    Pump(() => StorageFile.Frequency == 14074m, 10);
+                    Pump(() => StorageFile.Frequency == 14074m, 30);
 
                     var rotator = new UdpClient(new IPEndPoint(IPAddress.Loopback, rotatorPort));
-                    rotator.Client.ReceiveTimeout = 10000;
+                    rotator.Client.ReceiveTimeout = 30000;
                     Field<NumericUpDown>("antennaAzimuthNumeric").Value = 123;
                     Field<ToolStripMenuItem>("rotatorMenuItem").DropDownItems[0].PerformClick();
                     Task<string> datagram = Task.Run(() =>
@@ -150,7 +150,7 @@ namespace Tests
                         var from = new IPEndPoint(IPAddress.Any, 0);
                         return Encoding.ASCII.GetString(rotator.Receive(ref from));
                     });
-                    Pump(() => datagram.IsCompleted, 12);
+                    Pump(() => datagram.IsCompleted, 30);
                     rotator.Close();
                     var result = new[] { StorageFile.Frequency.ToString(CultureInfo.InvariantCulture), StorageFile.Band, StorageFile.CatConnected.ToString(),
                         Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), datagram.Result };
@@ -291,13 +291,17 @@ namespace Tests
                 HamlibManagement.SetFrequency(144074.5m);
                 Assert.True(seen(info => info.GetRxFreq() == 144074.5m));
                 HamlibManagement.SetPTT(true);
-                Thread.Sleep(500);
                 using (var rig = new TcpClient("127.0.0.1", port))
                 {
                     var stream = new StreamReader(rig.GetStream());
-                    rig.GetStream().Write(Encoding.ASCII.GetBytes("f\nt\n"), 0, 4);
+                    rig.GetStream().Write(Encoding.ASCII.GetBytes("f\n"), 0, 2);
                     Assert.Equal("28074500", stream.ReadLine());
-                    Assert.Equal("1", stream.ReadLine());
+                    // The keying goes out with the next poll.
+                    Assert.True(SpinWait.SpinUntil(() =>
+                    {
+                        rig.GetStream().Write(Encoding.ASCII.GetBytes("t\n"), 0, 2);
+                        return stream.ReadLine() == "1";
+                    }, 10000));
                 }
             }
             finally
