@@ -82,7 +82,7 @@ namespace Tests
             public LogbookServer()
             {
                 Constants.Log4OMApplicationPath = TempFolder();
-                Storage.TheBandPlan = new BandPlan { new BandPlanRange { Band = "20m", Start = 14.0m, End = 14.35m } };
+                Storage.TheBandPlan = new BandPlan { new BandPlanRange { Band = "20m", Start = 14000m, End = 14350m } };
                 // Without a synchronization context the server raises its events on its own threads.
                 Task.Run(() => TCPServer.RunServices(Port)).Wait();
                 Storage.TCPRunning = true;
@@ -443,11 +443,11 @@ namespace Tests
                     server.WaitForClient();
 
                     Storage.CATRunning = true;
-                    ServerEvents.UpdatedRigInformation(new RadioInformation { VfoA = 14.074m, RxVfo = RadioInformation.VFO.VfoA, TxVfo = RadioInformation.VFO.VfoA, Mode = "USB", ModeForLog = "FT8" });
+                    ServerEvents.UpdatedRigInformation(new RadioInformation { VfoA = 14074m, RxVfo = RadioInformation.VFO.VfoA, TxVfo = RadioInformation.VFO.VfoA, Mode = "USB", ModeForLog = "FT8" });
                     Assert.True(PumpUntil(() => window.Control<Label>("BandLabel").Text == "20m"));
-                    Assert.Equal(new[] { "CAT on", "USB", "FT8", "14.074" }, new[] { "CatStatusLabel", "ModeLabel", "LogModeLabel", "FrequencyLabel" }.Select(name => window.Control<Label>(name).Text));
+                    Assert.Equal(new[] { "CAT on", "USB", "FT8", "14074" }, new[] { "CatStatusLabel", "ModeLabel", "LogModeLabel", "FrequencyLabel" }.Select(name => window.Control<Label>(name).Text));
 
-                    ServerEvents.RotateBeam(123, "JA1ABC", 14.025m);
+                    ServerEvents.RotateBeam(123, "JA1ABC", 14025m);
                     Assert.True(PumpUntil(() => rotator.Available > 0));
                     var from = new IPEndPoint(IPAddress.Any, 0);
                     Assert.Equal("<PST><AZIMUTH>123</AZIMUTH></PST>", Encoding.ASCII.GetString(rotator.Receive(ref from)));
@@ -494,7 +494,7 @@ namespace Tests
 
                     server.WaitForClient();
                     Storage.CATRunning = true;
-                    ServerEvents.UpdatedRigInformation(new RadioInformation { VfoA = 14.074m, RxVfo = RadioInformation.VFO.VfoA, TxVfo = RadioInformation.VFO.VfoA, Mode = "USB", ModeForLog = "FT8" });
+                    ServerEvents.UpdatedRigInformation(new RadioInformation { VfoA = 14074m, RxVfo = RadioInformation.VFO.VfoA, TxVfo = RadioInformation.VFO.VfoA, Mode = "USB", ModeForLog = "FT8" });
                     Assert.True(PumpUntil(() => calls.Count >= 2));
                     Assert.Contains("<methodName>rig.set_frequency</methodName><params><param><value><double>14074000</double>", calls.Take());
                     Assert.Contains("<methodName>rig.set_mode</methodName><params><param><value><string>FT8</string>", calls.Take());
@@ -524,7 +524,7 @@ namespace Tests
             {
                 { config.UdpAdifIncomingPort, "<CALL:4>UD1P <QSO_DATE:8>20240315 <TIME_ON:4>1235 <BAND:3>20m <MODE:2>CW <EOR>" },
                 { config.UdpN1MMIncomingPort, "<contactinfo><qso_add_record><qso_date>20240315123600</qso_date><callsign>NM1M</callsign><txfreq>1407400</txfreq><application>FT8</application></qso_add_record></contactinfo>" },
-                { config.UdpQarIncomingPort, "<contactinfo><call>QA1R</call><timestamp>20240315</timestamp><band>14</band><mode>SSB</mode></contactinfo>" }
+                { config.UdpQarIncomingPort, "<contactinfo><call>QA1R</call><timestamp>20240315</timestamp><band>14000</band><mode>SSB</mode></contactinfo>" }
             };
             try
             {

@@ -32,8 +32,8 @@ namespace Log4OmCommunicator.BL
         {
             try
             {
-                // The logbook's frequency is in MHz, fldigi's rig frequency in Hz.
-                fldigi?.SetFrequency(Math.Round(frequency * 1000000));
+                // The logbook's frequency is in kHz, fldigi's rig frequency in Hz.
+                fldigi?.SetFrequency(Math.Round(frequency * 1000));
             }
             catch (Exception ex)
             {
