@@ -369,6 +369,7 @@ namespace Tests
             using (var smtp = new Smtp())
             using (ConnectNotifier())
             {
+                StorageFile.TheProgramConfig.GrowlPort = 23053; // as the notifier window sets it at start
                 StorageFile.TheProgramConfig.SmtpFrom = "station@example.org";
                 StorageFile.TheProgramConfig.SmtpServer = "127.0.0.1";
                 StorageFile.TheProgramConfig.SmtpServerPort = smtp.Port;
