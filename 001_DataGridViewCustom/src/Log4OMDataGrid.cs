@@ -806,6 +806,8 @@ namespace DataGridViewCustom
                     foreach (ViewConfiguration viewConfig in this.mActualViewConfigurations)
                     {
                         PropertyInfo pQso = typeof(GalvoTra.BE.QSO).GetProperty(viewConfig.ColumnId);
+                        // A column that names no QSO property (IsRepeat) stays empty.
+                        if (pQso == null) continue;
                         switch (viewConfig.ConfigType)
                         {
                             case ItemType.String:
@@ -1027,6 +1029,8 @@ namespace DataGridViewCustom
                         if (!String.IsNullOrEmpty(viewConfig.ColumnId))
                         {
                             PropertyInfo pQso = typeof(GalvoTra.BE.QSO).GetProperty(viewConfig.ColumnId);
+                            // A column that names no QSO property (IsRepeat) stays empty.
+                            if (pQso == null) continue;
                             switch (viewConfig.ConfigType)
                             {
                                 case ItemType.String:

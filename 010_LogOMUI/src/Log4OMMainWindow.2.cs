@@ -559,6 +559,15 @@ namespace LogOMUI
                 Storage.Storage.TheBandPlan = new BandPlan();
             }
 
+            // The band and mode lists that the entry form's band and mode fields offer.
+            Storage.Storage.TheBandList = Functions.loadTxtDataIntoList(Constants.Log4OMFolder + @"bands.txt");
+            Storage.Storage.TheModeList = Functions.loadTxtDataIntoList(Constants.Log4OMFolder + @"modes.txt");
+            Storage.Storage.TheSatModeList = Functions.loadTxtDataIntoList(Constants.Log4OMFolder + @"satmodes.txt");
+            bandControl.LoadBands(Storage.Storage.TheBandList.ToArray());
+            bandControlTwo.LoadBands(Storage.Storage.TheBandList.ToArray());
+            modeControl.LoadMode(Storage.Storage.TheModeList);
+            modeControlTwo.LoadMode(Storage.Storage.TheSatModeList);
+
             if (Storage.Storage.TheUserConfiguration.Mode != string.Empty)
             {
                 modeControl.SetMode(Storage.Storage.TheUserConfiguration.Mode);

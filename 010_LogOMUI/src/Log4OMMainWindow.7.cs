@@ -91,6 +91,11 @@ namespace LogOMUI
                 Storage.TheUserConfiguration.FormPositions.AddLocation(this);
                 Storage.TheUserConfiguration.Band = bandControl.Text;
                 Storage.TheUserConfiguration.Mode = modeControl.Text;
+                Storage.TheUserConfiguration.ContestId = contestComboBox.Text.Trim();
+                Storage.TheUserConfiguration.ContestModeFixed = fixedContestRadio.Checked;
+                Storage.TheUserConfiguration.ContestFixedString = contestFixedTextBox.Text;
+                Storage.TheUserConfiguration.ContestFixedPrefix = contestPrefixBox.Text;
+                Storage.TheUserConfiguration.ContestFixedSuffix = contestSuffixBox.Text;
                 new FileManagement().SaveConfig(Storage.TheProgramConfig);
             }
             catch (Exception ex)
@@ -463,7 +468,7 @@ namespace LogOMUI
                     QrzCQManagement.SearchQrzCQCallsign(lastCallsign);
                     break;
                 default:
-                    Storage.CallsignLookup(new QSO { Call = lastCallsign });
+                    StartCountryLookup(searchTextBox.Text.Trim());
                     break;
             }
         }

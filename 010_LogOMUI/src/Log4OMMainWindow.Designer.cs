@@ -1397,6 +1397,14 @@ namespace LogOMUI
             this.clearButton.Click += (s, e) => this.ResetEntryForm(true);
             this.saveToolButton.Click += (s, e) => this.LogQso();
             this.closeButton.Click += (s, e) => this.Close();
+            // Contest: a contest name turns contest mode on; the sent exchange follows serial or fixed text.
+            System.EventHandler contestChanged = (s, e) => this.CheckContestStatus(true);
+            this.contestComboBox.TextChanged += contestChanged;
+            this.primaryRadioButton.CheckedChanged += contestChanged;
+            this.contestNumberUpDown.ValueChanged += contestChanged;
+            this.contestFixedTextBox.TextChanged += contestChanged;
+            this.contestPrefixBox.TextChanged += contestChanged;
+            this.contestSuffixBox.TextChanged += contestChanged;
             this.saveButton.Click += new System.EventHandler(this.OpenButtonLink);
             this.ExternalLookupButton.Click += new System.EventHandler(this.OpenButtonLink);
             this.clusterTimer.Tick += new System.EventHandler(this.OnLookupTimerTick);

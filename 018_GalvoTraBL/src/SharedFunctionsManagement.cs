@@ -622,9 +622,10 @@ namespace GalvoTra.BL
 
 
         /// <summary>
-        /// Splits a slashed call into base callsign and prefix. It returns true only when the
-        /// pattern finds a slash. Without one, both out values stay empty. Exceptions are rethrown
-        /// to the caller.
+        /// Splits a slashed call into base callsign and prefix; a call without a slash is the
+        /// callsign with an empty prefix. It returns false when the text is no call (or a
+        /// non-standard call with a slash); both out values then stay empty. Exceptions are
+        /// rethrown to the caller.
         /// </summary>
         public static bool ExtractCallsign(string tempCallsign, out string callsign, out string prefix)
         {
@@ -644,14 +645,14 @@ namespace GalvoTra.BL
                     foreach (string item in Constants.NonStandardCallsign)
                     {
 
-                        notExtractable = notExtractable + "(" + item.Trim().ToUpper() + ")";
+                        notExtractable = notExtractable + "|" + item.Trim().ToUpper();
                     }
                 }
-                string alfanumericDxcc = @"a-zA-Z\d{1,};";
+                string alfanumericDxcc = @"^(?<PrefixOrCallsign1>[a-zA-Z\d]{1,})";
                 // The calls from the non-standard list go into a negative lookbehind, so calls on
                 // that list are not split.
-                string excludeCallsign = "(?<!" + notExtractable + ")";
-                var result = new Regex(alfanumericDxcc + excludeCallsign + @"([a-zA-Z\d{1,}]{1,})/([/A-Za-z0-9]{2,})",
+                string excludeCallsign = "(?<!^(" + notExtractable + "))";
+                var result = new Regex(alfanumericDxcc + "(" + excludeCallsign + @"/(?<PrefixOrCallsign2>[a-zA-Z\d]{1,}))?(/(?<PrefixOrCallsign3>[a-zA-Z\d]{1,}))?$",
                     RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
 
                 var match = result.Match(tempCallsign);
