@@ -262,16 +262,16 @@ namespace LogOMUI
                 dateFromParameter.TableColumn = "qso_date";
                 dateFromParameter.ParamName = "@dateqso1";
                 dateFromParameter.ParamOperator = ">=";
-                // Only the date part is sent, as yyyy-MM-dd, and both ends are inclusive. With
-                // 2024-01-01 to 2024-01-31, every contact on the 31st is included whatever its
-                // time.
-                dateFromParameter.ParamValue = this.dtQsoFrom.Value.ToString("yyyy-MM-dd");
+                // Only the date part is sent, as the log keeps it (yyyyMMdd), and both ends are
+                // inclusive. With 2024-01-01 to 2024-01-31, every contact on the 31st is included
+                // whatever its time.
+                dateFromParameter.ParamValue = this.dtQsoFrom.Value.ToString("yyyyMMdd");
                 parameters.Add(dateFromParameter);
                 QueryParameter dateToParameter = new QueryParameter();
                 dateToParameter.TableColumn = "qso_date";
                 dateToParameter.ParamName = "@dateqso2";
                 dateToParameter.ParamOperator = "<=";
-                dateToParameter.ParamValue = this.dtQsoTo.Value.ToString("yyyy-MM-dd");
+                dateToParameter.ParamValue = this.dtQsoTo.Value.ToString("yyyyMMdd");
                 parameters.Add(dateToParameter);
             }
             if (this.cbOtherOperator.Checked)
