@@ -559,6 +559,9 @@ namespace LogOMUI
                 Storage.Storage.TheBandPlan = new BandPlan();
             }
 
+            // The world map (with grey line and home position) that the QSO map and statistics draw on.
+            statsPictureBox.Image = new ImageManagement().LoadBaseImage();
+
             // The band and mode lists that the entry form's band and mode fields offer.
             Storage.Storage.TheBandList = Functions.loadTxtDataIntoList(Constants.Log4OMFolder + @"bands.txt");
             Storage.Storage.TheModeList = Functions.loadTxtDataIntoList(Constants.Log4OMFolder + @"modes.txt");

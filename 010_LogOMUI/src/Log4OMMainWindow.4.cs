@@ -339,6 +339,8 @@ namespace LogOMUI
                     // is expected to be empty or "Unknown", and UpdateWorkedStatusAlerts only
                     // hides the alerts.
                     UpdateWorkedStatusAlerts(oCountry.Dxcc, bandControl.Text, lastCallsign);
+                    // The activation programs offered are those valid for this country, band, mode and date.
+                    activationControl.SetAllSearchParameters(oCountry.Dxcc, LookupDatePicker.Value, bandControl.Text, new Mode(modeControl.Text).ModeType);
                     if (gridSquareControl.Valid)
                     {
                         UpdateGridWorkedStatus(gridSquareControl.Text, modeControl.GetMode(), bandControl.Text);
