@@ -652,7 +652,7 @@ namespace GalvoTra.BL
                 // The calls from the non-standard list go into a negative lookbehind, so calls on
                 // that list are not split.
                 string excludeCallsign = "(?<!^(" + notExtractable + "))";
-                var result = new Regex(alfanumericDxcc + "(" + excludeCallsign + @"/(?<PrefixOrCallsign2>[a-zA-Z\d]{1,}))?(/(?<PrefixOrCallsign3>[a-zA-Z\d]{1,}))?$",
+                var result = new Regex(alfanumericDxcc + "(" + excludeCallsign + @"/(?<PrefixOrCallsign2>[a-zA-Z\d]{1,})(/(?<PrefixOrCallsign3>[a-zA-Z\d]{1,}))?)?$",
                     RegexOptions.IgnoreCase | RegexOptions.Compiled | RegexOptions.Singleline | RegexOptions.CultureInvariant);
 
                 var match = result.Match(tempCallsign);

@@ -1,0 +1,493 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using GalvoTra.BE;
+using GalvoTra.BL;
+using GalvoTra.Common;
+using LogOMUI;
+using Xunit;
+using Storage = GalvoTra.Storage.Storage;
+
+namespace Tests
+{
+    /// <summary>
+    /// The logging jobs as the user runs them in the started logbook: the entry form, the log
+    /// grids, the archive and statistics windows and the references of a QSO. Each test starts the
+    /// main window on an empty data folder in an application domain of its own (the program keeps
+    /// its state in static classes) and runs one job on the window's thread once the log is
+    /// connected. Message boxes are recorded and closed, so none can block a test.
+    /// </summary>
+    public class LoggingJobsTests
+    {
+        public sealed class ProgramStart : MarshalByRefObject
+        {
+            public void Run(string folder, string job)
+            {
+                Constants.Log4OMFolder = folder;
+                Constants.Log4OMApplicationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
+                Exception failure = null;
+                var thread = new Thread(() =>
+                {
+                    try
+                    {
+                        var closer = new System.Windows.Forms.Timer { Interval = 200 };
+                        closer.Tick += delegate
+                        {
+                            foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
+                            {
+                                MessageTexts.Add(box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(box) as string);
+                                box.Close();
+                            }
+                        };
+                        closer.Start();
+                        var window = new Log4OMMainWindow(new string[0]);
+                        window.Show();
+                        var watch = Stopwatch.StartNew();
+                        while (!Storage.Connected && watch.Elapsed < TimeSpan.FromSeconds(60))
+                            Pump(20);
+                        Pump(500);
+                        typeof(LoggingJobsTests).GetMethod(job, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { window });
+                        window.Close();
+                        window.Dispose();
+                    }
+                    catch (Exception ex)
+                    {
+                        failure = ex is TargetInvocationException ? ex.InnerException : ex;
+                    }
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.IsBackground = true;
+                thread.Start();
+                if (!thread.Join(TimeSpan.FromSeconds(120)))
+                    throw new TimeoutException("The job did not finish.");
+                if (failure != null)
+                    throw new Exception(failure.ToString());
+            }
+        }
+
+        private static readonly List<string> MessageTexts = new List<string>();
+
+        private static void Start(string job)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "galvotra-logging-" + Guid.NewGuid().ToString("N")) + "/";
+            Directory.CreateDirectory(folder);
+            AppDomain domain = AppDomain.CreateDomain(job, null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                ((ProgramStart)domain.CreateInstanceAndUnwrap(typeof(ProgramStart).Assembly.FullName, typeof(ProgramStart).FullName)).Run(folder, job);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        #region Helpers (run inside the program's domain)
+
+        private static void Pump(int milliseconds)
+        {
+            var watch = Stopwatch.StartNew();
+            while (watch.ElapsedMilliseconds < milliseconds)
+            {
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+        }
+
+        private static void Call(object owner, string name, params object[] args)
+        {
+            owner.GetType().GetMethods(BindingFlags.Instance | BindingFlags.NonPublic).First(m => m.Name == name && m.GetParameters().Length == args.Length).Invoke(owner, args);
+        }
+
+        private static IEnumerable<Control> Descendants(Control control)
+        {
+            foreach (Control child in control.Controls)
+            {
+                yield return child;
+                foreach (Control grandChild in Descendants(child))
+                    yield return grandChild;
+            }
+        }
+
+        private static DataGridView Grid(Control control)
+        {
+            return Descendants(control).OfType<DataGridView>().First();
+        }
+
+        private static IEnumerable<QSO> Qsos(DataGridView grid)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().Select(r => r.Tag).OfType<QSO>();
+        }
+
+        /// <summary>
+        /// Acts on the first shown window of type T, as a user would on a modal dialog.
+        /// </summary>
+        private static void WhenShown<T>(Action<T> act) where T : Form
+        {
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+                if (form == null)
+                    return;
+                timer.Stop();
+                act(form);
+            };
+            timer.Start();
+        }
+
+        private static void TypeCall(Log4OMMainWindow window, string call)
+        {
+            Field<TextBox>(window, "searchTextBox").Text = call;
+            Pump(1500);
+        }
+
+        private static void SetBandAndMode(Log4OMMainWindow window, string band, string mode)
+        {
+            Field<RSTControl.BandControl>(window, "bandControl").SetBand(band);
+            Field<RSTControl.ModeControl>(window, "modeControl").SetMode(mode);
+        }
+
+        private static void SaveClick(Log4OMMainWindow window)
+        {
+            Field<ToolStripButton>(window, "saveToolButton").PerformClick();
+            Pump(800);
+        }
+
+        private static void Store(params string[] calls)
+        {
+            foreach (string call in calls)
+                DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = call, QsoDate = "20240101", TimeOn = "120000", Band = "20m", Mode = call.StartsWith("J") ? "CW" : "SSB", Action = QsoAction.Insert });
+        }
+
+        #endregion
+
+        /// <summary>
+        /// Job 2: the entry form's band and mode lists come from the data folder; Save stores the
+        /// QSO with its country, contest serials and satellite fields, the sent serial goes on by
+        /// one, and the log grid shows it. In contest mode an empty received exchange stops the
+        /// first save.
+        /// </summary>
+        private static void EnterAndSave(Log4OMMainWindow window)
+        {
+            SetBandAndMode(window, "20m", "CW");
+            Field<ComboBox>(window, "contestComboBox").Text = "CQ-WW-CW";
+            TypeCall(window, "JA1XYZ");
+            SaveClick(window);
+            Assert.Equal(0, DatabaseManagement.CurrentDatabase.CountQso());
+
+            Field<TextBox>(window, "operatorTextBox").Text = "025";
+            Field<CheckBox>(window, "clusterShowCheckBox").Checked = true;
+            Field<ComboBox>(window, "clusterBandComboBox").Text = "AO-91 | FM";
+            Field<RSTControl.BandControl>(window, "bandControlTwo").SetBand("2m");
+            Field<RSTControl.ModeControl>(window, "modeControlTwo").SetMode("U/V");
+            SaveClick(window);
+
+            QSO saved = DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Single();
+            Assert.Equal(new[] { "JA1XYZ", "20m", "CW", "Japan", "339", "CQ-WW-CW", "025", "1", "001", "AO-91", "U/V", "2m" },
+                new[] { saved.Call, saved.Band, saved.Mode, saved.Country, saved.Dxcc, saved.ContestId, saved.Srx, saved.Stx, saved.StxString, saved.SatName, saved.SatMode, saved.BandRx });
+            Assert.Equal("002", Field<TextBox>(window, "contestTextBox").Text);
+            Assert.Equal(string.Empty, Field<TextBox>(window, "searchTextBox").Text);
+            Assert.Contains("JA1XYZ", Qsos(Grid(Field<Control>(window, "logGridSecondary"))).Select(q => q.Call));
+        }
+
+        [Fact]
+        public void EnterAndSave_StoresCountryContestSerialsAndSatelliteFields()
+        {
+            Start(nameof(EnterAndSave));
+        }
+
+        /// <summary>
+        /// Job 3 and job 24: typing a call shows its country, zones, distance and azimuth from the
+        /// home square, the new-country and LoTW-user alerts; once it is logged, the worked label,
+        /// the worked bands panel and no new-country alert.
+        /// </summary>
+        private static void CallsignAnalysis(Log4OMMainWindow window)
+        {
+            Storage.TheUserConfiguration.My_gridsquare = "JN45AA";
+            Storage.TheUserConfiguration.AlertLOTWuser = true;
+            Storage.TheUserConfiguration.RealtimeQsoLookup = true;
+            Storage.LotwMaxAgeInYears = 100;
+            SetBandAndMode(window, "20m", "SSB");
+            TypeCall(window, "G4ABC");
+
+            var dxcc = Field<DXCCControl.DXCCControl>(window, "dxccControl");
+            Assert.Equal(new object[] { "England", 14, 27 }, new object[] { dxcc.CountryName, dxcc.CQ, dxcc.ITU });
+            Assert.Equal("315.3", Field<TextBox>(window, "commentTextBox").Text);
+            Assert.True(Field<Label>(window, "distanceLabelTwo").Visible, "new country");
+            Assert.True(Field<Label>(window, "pathLabel").Visible, "LoTW user");
+
+            SaveClick(window);
+            TypeCall(window, "G4ABC");
+            Assert.True(Field<Label>(window, "countryLabel").Visible);
+            Assert.False(Field<Label>(window, "distanceLabelTwo").Visible);
+            ListView bands = Descendants(Field<Control>(window, "workedBandsControl")).OfType<ListView>().First();
+            ListViewItem band20 = bands.Items.Cast<ListViewItem>().Single(i => i.Text == "20m");
+            Assert.IsType<EXControls.EXBoolListViewSubItem>(band20.SubItems[1]);
+        }
+
+        [Fact]
+        public void CallsignAnalysis_ShowsCountryDistanceAlertsAndWorkedBands()
+        {
+            Start(nameof(CallsignAnalysis));
+        }
+
+        /// <summary>
+        /// Job 4: the worked-before list of the typed call shows its earlier QSOs, and the name of
+        /// the last one is taken over.
+        /// </summary>
+        private static void WorkedBefore(Log4OMMainWindow window)
+        {
+            Storage.TheUserConfiguration.RealtimeQsoLookup = true;
+            Storage.TheUserConfiguration.UsePreviousQsoInformations = true;
+            Storage.TheUserConfiguration.RealTimeCountryChecks = true;
+            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G4ABC", Name = "John", QsoDate = "20240101", TimeOn = "120000", Band = "40m", Mode = "CW", Action = QsoAction.Insert });
+            Store("JA1XYZ");
+            TypeCall(window, "G4ABC");
+            Assert.Equal(new[] { "G4ABC" }, Qsos(Grid(Field<Control>(window, "logGridPrimary"))).Select(q => q.Call));
+            Assert.Equal("John", Field<TextBox>(window, "NameTextBox").Text);
+        }
+
+        [Fact]
+        public void WorkedBefore_ListsTheEarlierQsosOfTheTypedCall()
+        {
+            Start(nameof(WorkedBefore));
+        }
+
+        /// <summary>
+        /// Job 7: the lookup button lists the special-callsign entries of the typed call.
+        /// </summary>
+        private static void SpecialCallsign(Log4OMMainWindow window)
+        {
+            TypeCall(window, "GB2RN");
+            Field<Button>(window, "lookupButton").PerformClick();
+            Pump(600);
+            Assert.Contains(MessageTexts, t => t != null && t.StartsWith("GB2RN 223") && t.Contains("via bureau"));
+        }
+
+        [Fact]
+        public void SpecialCallsign_LookupButtonListsTheEntries()
+        {
+            Start(nameof(SpecialCallsign));
+        }
+
+        /// <summary>
+        /// Job 8: a cell edited in the log grid and a QSO changed in the edit window are stored;
+        /// the columns after IsRepeat are filled; a saved search set filters the grid; a column
+        /// removed in the column window leaves the grid; the detached window shows the rows.
+        /// </summary>
+        private static void LogGrid(Log4OMMainWindow window)
+        {
+            Store("G4ABC", "JA1XYZ");
+            Call(window, "RefreshAfterSave");
+            Pump(1500);
+            var logGrid = Field<DataGridViewCustom.Log4OMDataGrid>(window, "logGridSecondary");
+            DataGridView grid = Grid(logGrid);
+            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => ((QSO)r.Tag).Call == "G4ABC");
+            Assert.Equal("SSB", row.Cells["Mode"].Value);
+
+            grid.CurrentCell = row.Cells["Name"];
+            grid.BeginEdit(true);
+            row.Cells["Name"].Value = "Bob";
+            grid.EndEdit();
+            Assert.Equal("Bob", DatabaseManagement.CurrentDatabase.GetLogByCallsign("G4ABC")[0].Name);
+
+            var editWindow = new UpdateQSOForm();
+            editWindow.LoadQso(DatabaseManagement.CurrentDatabase.GetLogByCallsign("JA1XYZ")[0]);
+            editWindow.Qso.Name = "Taro";
+            editWindow.Show();
+            Field<Button>(editWindow, "okButton").PerformClick();
+            Assert.Equal(DialogResult.OK, editWindow.DialogResult);
+            Assert.Equal("Taro", DatabaseManagement.CurrentDatabase.GetLogByCallsign("JA1XYZ")[0].Name);
+
+            WhenShown<DataGridViewCustom.DefineSearchParameters>(search =>
+            {
+                var column = Field<ComboBox>(search, "TheColumn");
+                column.SelectedItem = column.Items.Cast<ViewConfiguration>().First(v => v.ColumnId == "Call");
+                Field<ComboBox>(search, "UserOperators").SelectedIndex = 0;
+                Field<TextBox>(search, "TheValueText").Text = "G4ABC";
+                Call(search, "btnOK_Click", null, EventArgs.Empty);
+                Field<TextBox>(search, "txtSearchName").Text = "mine";
+                Call(search, "btnSaveSearch_Click", null, EventArgs.Empty);
+                Field<Button>(search, "btnOK").PerformClick();
+            });
+            Field<ToolStripButton>(window, "searchToolButton").PerformClick();
+            Pump(1500);
+            Assert.Equal(new[] { "G4ABC" }, Qsos(grid).Select(q => q.Call));
+            Assert.Equal("mine", new FileManagement().LoadQueryParametersSet().Single().SearchSetName);
+
+            WhenShown<DataGridViewCustom.UpdateViewConfigForm>(columns =>
+            {
+                var shown = Field<ListBox>(columns, "viewDataListBox");
+                shown.SelectedItem = shown.Items.Cast<ViewConfiguration>().First(v => v.ColumnId == "Name");
+                Call(columns, "Show2HideItem");
+                Field<Button>(columns, "okButton").PerformClick();
+            });
+            Field<ToolStripMenuItem>(window, "gridColumnsMenuItem").PerformClick();
+            Pump(1500);
+            Assert.False(grid.Columns.Contains("Name"));
+            Assert.True(grid.Columns.Contains("Mode"));
+
+            Call(logGrid, "toolStripBtnDetachForm_Click", null, EventArgs.Empty);
+            Pump(1500);
+            Assert.Equal(new[] { "G4ABC" }, Qsos(Grid(Application.OpenForms.OfType<DataGridViewCustom.ExternalLookup>().Single())).Select(q => q.Call));
+        }
+
+        [Fact]
+        public void LogGrid_EditsSearchSetsColumnsAndDetachedWindow()
+        {
+            Start(nameof(LogGrid));
+        }
+
+        /// <summary>
+        /// Job 9: the archive (Log menu) finds QSOs by date range (as the log keeps dates) and
+        /// mode, modifies the selected ones in bulk and deletes a row once deleting is allowed.
+        /// </summary>
+        private static void Archive(Log4OMMainWindow window)
+        {
+            Store("G4ABC", "JA1XYZ");
+            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "K1ABC", QsoDate = DateTime.UtcNow.ToString("yyyyMMdd"), TimeOn = "120000", Band = "20m", Mode = "SSB", Action = QsoAction.Insert });
+            Field<ToolStripMenuItem>(window, "viewLogMenuItem").PerformClick();
+            Pump(1000);
+            QSOArchiveForm archive = Application.OpenForms.OfType<QSOArchiveForm>().Single();
+            DataGridView grid = Grid(archive);
+            ToolStripButton query = Field<ToolStripButton>(archive, "tsQueryButton");
+
+            Field<CheckBox>(archive, "cbQsoDateRange").Checked = true;
+            query.PerformClick();
+            Pump(1500);
+            Assert.Equal(new[] { "K1ABC" }, Qsos(grid).Select(q => q.Call));
+
+            Field<CheckBox>(archive, "cbQsoDateRange").Checked = false;
+            Field<CheckBox>(archive, "cbQsoMode").Checked = true;
+            Field<ComboBox>(archive, "cbMode").SelectedItem = "SSB";
+            query.PerformClick();
+            Pump(1500);
+            Assert.Equal(new[] { "G4ABC", "K1ABC" }, Qsos(grid).Select(q => q.Call).OrderBy(c => c));
+
+            grid.SelectAll();
+            WhenShown<FormMassiveQsoUpdate>(bulk =>
+            {
+                Field<ComboBox>(bulk, "fieldComboBox").SelectedItem = "Comment";
+                Field<TextBox>(bulk, "valueTextBox").Text = "bulk";
+                Field<Button>(bulk, "applyButton").PerformClick();
+            });
+            Field<ToolStripButton>(archive, "tsBtnModifyMassiveQso").PerformClick();
+            Pump(1500);
+            Assert.Equal(new[] { "G4ABC=bulk", "JA1XYZ=", "K1ABC=bulk" }, DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Select(q => q.Call + "=" + q.Comment).OrderBy(c => c));
+
+            Field<CheckBox>(archive, "cbAllowModifyQso").Checked = true;
+            Field<CheckBox>(archive, "cbAllowDeleteQso").Checked = true;
+            Pump(1500);
+            Assert.True(grid.AllowUserToDeleteRows);
+            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => ((QSO)r.Tag).Call == "K1ABC");
+            grid.ClearSelection();
+            row.Selected = true;
+            Call(Descendants(archive).OfType<DataGridViewCustom.Log4OMDataGrid>().Single(), "dataGridViewMain_UserDeletingRow", grid, new DataGridViewRowCancelEventArgs(row));
+            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Select(q => q.Call).OrderBy(c => c));
+            archive.Close();
+        }
+
+        [Fact]
+        public void Archive_FiltersByDateAndMode_ModifiesInBulkAndDeletes()
+        {
+            Start(nameof(Archive));
+        }
+
+        /// <summary>
+        /// Job 22: the statistics window (View menu) lists the worked entities and draws the
+        /// worked and confirmed map.
+        /// </summary>
+        private static void Statistics(Log4OMMainWindow window)
+        {
+            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G4ABC", Dxcc = "223", QsoDate = "20240101", TimeOn = "120000", Band = "20m", Mode = "SSB", QslRcvd = "Y", Action = QsoAction.Insert });
+            Field<ToolStripMenuItem>(window, "viewStatsMenuItem").PerformClick();
+            Pump(2000);
+            FormStatistics statistics = Application.OpenForms.OfType<FormStatistics>().Single();
+            DataGridView countries = Grid(Field<Control>(statistics, "statisticControl"));
+            Assert.Contains(countries.Rows.Cast<DataGridViewRow>(), r => Convert.ToString(r.Cells[1].Value) == "223");
+
+            Field<TabControl>(statistics, "tabControl1").SelectedTab = Field<TabPage>(statistics, "tabPageMap");
+            Pump(300);
+            Field<Button>(statistics, "buttonShowMapArrl").PerformClick();
+            Assert.NotNull(Field<PictureBox>(statistics, "pictureBoxArrl").Image);
+            statistics.Close();
+        }
+
+        [Fact]
+        public void Statistics_ListsWorkedEntitiesAndDrawsTheMap()
+        {
+            Start(nameof(Statistics));
+        }
+
+        /// <summary>
+        /// Jobs 25 and 26: the activation reference, IOTA group and BRATAVEX summit chosen on the
+        /// entry form are saved with the QSO.
+        /// </summary>
+        private static void References(Log4OMMainWindow window)
+        {
+            SetBandAndMode(window, "20m", "SSB");
+            TypeCall(window, "G4ABC");
+            Field<ToolStripButton>(window, "activationToolButton").PerformClick();
+            Control activation = Field<Control>(window, "activationControl");
+            Field<ComboBox>(activation, "cmbActivationProgram").SelectedIndex = 0;
+            Pump(300);
+            Field<ComboBox>(activation, "cmbActivation").SelectedIndex = 0;
+            Field<Button>(activation, "btnAdd").PerformClick();
+            ComboBox iotaGroups = Field<ComboBox>(Field<Control>(window, "iotaControl"), "Gui_iotaGrp");
+            iotaGroups.SelectedItem = iotaGroups.Items.Cast<object>().First(i => i.ToString().Contains("EU-005"));
+            List<ComboBox> bratavex = Descendants(Field<Control>(window, "bratavexList")).OfType<ComboBox>().ToList();
+            bratavex.Last().SelectedIndex = 0;
+            bratavex.First().SelectedIndex = 0;
+            SaveClick(window);
+
+            QSO saved = DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Single();
+            Assert.Equal("WWFF-GFF-0001", saved.QsoAwards);
+            Assert.Equal("EU-005", saved.Iota);
+            Assert.Equal("G/LD-001", saved.BratavexRef);
+        }
+
+        [Fact]
+        public void References_ActivationIotaAndSummitAreSavedWithTheQso()
+        {
+            Start(nameof(References));
+        }
+
+        /// <summary>
+        /// The callsign analysis rests on splitting a call into the station's own call and the
+        /// prefix it works under; a call without a slash is a call of its own.
+        /// </summary>
+        [Theory]
+        [InlineData("DL1ABC", true, "DL1ABC", "")]
+        [InlineData("EA8/G4ABC", true, "G4ABC", "EA8")]
+        [InlineData("G4ABC/EA8", true, "G4ABC", "EA8")]
+        [InlineData("G4ABC/P", true, "G4ABC", "")]
+        [InlineData("4U1UN/XX", false, "", "")]
+        [InlineData("G4 ABC", false, "", "")]
+        public void ExtractCallsign_SplitsCallAndPrefix(string text, bool found, string call, string prefix)
+        {
+            Constants.NonStandardCallsign = new List<string> { "4U1ITU", "4U1UN" };
+            try
+            {
+                string outCall, outPrefix;
+                Assert.Equal(found, SharedFunctionsManagement.ExtractCallsign(text, out outCall, out outPrefix));
+                Assert.Equal(call, outCall);
+                Assert.Equal(prefix, outPrefix);
+            }
+            finally
+            {
+                Constants.NonStandardCallsign = new List<string>();
+            }
+        }
+    }
+}
