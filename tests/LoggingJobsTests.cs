@@ -477,6 +477,9 @@ namespace Tests
         public void ExtractCallsign_SplitsCallAndPrefix(string text, bool found, string call, string prefix)
         {
             Constants.NonStandardCallsign = new List<string> { "4U1ITU", "4U1UN" };
+            // The country list takes part only for a call whose two parts are equally long.
+            Countries countries = Storage.TheCountries;
+            Storage.TheCountries = new Countries();
             try
             {
                 string outCall, outPrefix;
@@ -487,6 +490,7 @@ namespace Tests
             finally
             {
                 Constants.NonStandardCallsign = new List<string>();
+                Storage.TheCountries = countries;
             }
         }
     }
