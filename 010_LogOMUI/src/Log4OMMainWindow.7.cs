@@ -97,6 +97,7 @@ namespace LogOMUI
                 Storage.TheUserConfiguration.ContestFixedPrefix = contestPrefixBox.Text;
                 Storage.TheUserConfiguration.ContestFixedSuffix = contestSuffixBox.Text;
                 new FileManagement().SaveConfig(Storage.TheProgramConfig);
+                new FileManagement().SaveTuneReminders(Storage.TheTuneReminders);
             }
             catch (Exception ex)
             {
@@ -220,6 +221,8 @@ namespace LogOMUI
         private void Log4OMMainWindow_CatInformationUpdatedEvent(RadioInformation radioInformation)
         {
             Storage.CurrentRadioInformation = radioInformation;
+            // The notifier program shows the rig status that the TCP server passes on.
+            TCPEventManager.UpdatedRigInformation(radioInformation);
             try
             {
                 BeginInvoke(new Action(delegate
@@ -259,7 +262,12 @@ namespace LogOMUI
         {
             try
             {
-                BeginInvoke(new Action(delegate { RadioFrequencyPanel.Value = freq; }));
+                // The tune reminder of the current tuner and antenna nearest to the frequency, for
+                // the reminder window and the title.
+                TuneAntenna antenna = Storage.TheTuneReminders.GetCurrent()?.GetCurrentAntenna();
+                Storage.CurrentTuneSetting = antenna == null ? new TuneSetting() : antenna.GetNearest(freq, Storage.TheBandPlan?.GetBand(freq));
+                Storage.MainFormHeaderTuner = Storage.CurrentTuneSetting.Valid ? Storage.CurrentTuneSetting.ToString() : string.Empty;
+                BeginInvoke(new Action(delegate { RadioFrequencyPanel.Value = freq; UpdateWindowTitle(); }));
             }
             catch (Exception ex)
             {
@@ -700,6 +708,7 @@ namespace LogOMUI
             Storage.TheUserConfiguration.SelectedCat = cat;
             hamlibMenuItem.Checked = cat == CatSoftwareEnum.Hamlib;
             flrigMenuItem.Checked = cat == CatSoftwareEnum.FLRig;
+            omniRigMenuItem.Checked = catLabel.Visible = BandComboBox.Visible = cat == CatSoftwareEnum.OmniRig;
         }
 
         #endregion
