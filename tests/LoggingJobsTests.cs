@@ -209,8 +209,8 @@ namespace Tests
 
         /// <summary>
         /// Job 3 and job 24: typing a call shows its country, zones, distance and azimuth from the
-        /// home square, the new-country and LoTW-user alerts; once it is logged, the worked label,
-        /// the worked bands panel and no new-country alert.
+        /// home square, the path on the map, the new-country, new-square and LoTW-user alerts;
+        /// once it is logged, the worked label, the worked bands panel and no new-country alert.
         /// </summary>
         private static void CallsignAnalysis(Log4OMMainWindow window)
         {
@@ -219,6 +219,7 @@ namespace Tests
             Storage.TheUserConfiguration.RealtimeQsoLookup = true;
             Storage.LotwMaxAgeInYears = 100;
             SetBandAndMode(window, "20m", "SSB");
+            Field<RSTControl.GridSquareControl>(window, "gridSquareControl").Text = "IO91WM";
             TypeCall(window, "G4ABC");
 
             var dxcc = Field<DXCCControl.DXCCControl>(window, "dxccControl");
@@ -226,6 +227,8 @@ namespace Tests
             Assert.Equal("315.3", Field<TextBox>(window, "commentTextBox").Text);
             Assert.True(Field<Label>(window, "distanceLabelTwo").Visible, "new country");
             Assert.True(Field<Label>(window, "pathLabel").Visible, "LoTW user");
+            Assert.True(Field<Label>(window, "bandValueLabel").Visible, "new grid square");
+            Assert.True(Field<bool>(window, "isLoggingEnabled"), "path drawn on the map");
 
             SaveClick(window);
             TypeCall(window, "G4ABC");
