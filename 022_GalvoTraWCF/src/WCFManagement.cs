@@ -14,6 +14,10 @@ namespace GalvoTra.WCF
         /// </summary>
         internal static ServiceHost Host = null;
         private static Uri bindingConfigurationAddress;
+        /// <summary>
+        /// The context of the thread that started the host (the main window's).
+        /// </summary>
+        private static System.Threading.SynchronizationContext hostContext;
 
         /// <summary>
         /// commState is the name of a CommunicationState value. The message is empty when the event
@@ -153,24 +157,26 @@ namespace GalvoTra.WCF
                                 "IMetadataExchange",
                                 System.ServiceModel.Description.MetadataExchangeBindings.CreateMexHttpBinding(),
                                 "mex");
-                            // The binding is built from a named configuration entry. If
-                            // "SimpleWebHttpBinding" is missing from the application
-                            // configuration, the constructor throws and the host is left created
-                            // but not opened.
                             Host.AddServiceEndpoint(
                                 (typeof(IWCFService)),
-                                new WSHttpBinding("SimpleWebHttpBinding"),
+                                new WSHttpBinding(SecurityMode.None),
                                 bindingConfigurationAddress);
                         }
                         else
                         {
                             Host.AddServiceEndpoint(
                                 (typeof(IWCFService)),
-                                new NetTcpBinding("SimpleWebHttpBinding"),
+                                new NetTcpBinding(SecurityMode.None),
                                 bindingConfigurationAddress);
                         }
 
+                        hostContext = System.Threading.SynchronizationContext.Current;
+                        // Under Mono the bindings' transaction-flow listener leaves its open
+                        // TransactionScope as this thread's ambient transaction, which every later
+                        // database connection of this thread would join; it is put back.
+                        System.Transactions.Transaction ambient = System.Transactions.Transaction.Current;
                         Host.Open();
+                        System.Transactions.Transaction.Current = ambient;
                         // State is set only after Open returns. The Opening and Opened handlers
                         // run inside Open, so listeners hear Opened before the status entry
                         // changes.
@@ -198,7 +204,10 @@ namespace GalvoTra.WCF
         /// </summary>
         private static void WCFService_OpenEditFormEvent(object sender, CustomEventArgs e)
         {
-            WCFOpenQsoForEditEvent?.Invoke(e.Message);
+            // The service's calls run on worker threads, so the editor is opened on the thread
+            // that started the host.
+            if (hostContext != null) hostContext.Send(state => WCFOpenQsoForEditEvent?.Invoke(e.Message), null);
+            else WCFOpenQsoForEditEvent?.Invoke(e.Message);
         }
 
         private static void WCFService_AddQsoEvent(object sender, CustomEventQsoArgs e)
