@@ -353,7 +353,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Job 9: the archive (Log menu) finds QSOs by date range (as the log keeps dates) and
+        /// Job 9: the archive (Window menu, Log) finds QSOs by date range (as the log keeps dates) and
         /// mode, modifies the selected ones in bulk and deletes a row once deleting is allowed.
         /// </summary>
         private static void Archive(Log4OMMainWindow window)
@@ -408,7 +408,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Job 22: the statistics window (View menu) lists the worked entities and draws the
+        /// Job 22: the statistics window (Window menu) lists the worked entities and draws the
         /// worked and confirmed map.
         /// </summary>
         private static void Statistics(Log4OMMainWindow window)
@@ -431,6 +431,53 @@ namespace Tests
         public void Statistics_ListsWorkedEntitiesAndDrawsTheMap()
         {
             Start(nameof(Statistics));
+        }
+
+        /// <summary>
+        /// Job 23: the awards (Window menu) open in the statistics window; a summit's band cell of
+        /// the BRATAVEX award lists its QSOs, and their ADIF export opens the export window with
+        /// them.
+        /// </summary>
+        private static void Awards(Log4OMMainWindow window)
+        {
+            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G4ABC", QsoDate = "20240101", TimeOn = "120000", Band = "20m", Mode = "SSB", BratavexRef = "G/LD-001", Action = QsoAction.Insert });
+            Store("JA1XYZ");
+            Field<ToolStripMenuItem>(window, "viewAwardsMenuItem").PerformClick();
+            Pump(2000);
+            FormStatistics statistics = Application.OpenForms.OfType<FormStatistics>().Single();
+            Field<TabControl>(statistics, "tabControl1").SelectedTab = Field<TabPage>(statistics, "tabPageAwards");
+            Field<TabControl>(statistics, "tabControl2").SelectedTab = Field<TabPage>(statistics, "tabPage8");
+            Control bratavex = Field<Control>(statistics, "bratavexAwardControl");
+            Field<ComboBox>(bratavex, "statTypeComboBox").SelectedItem = BratavexStatEnum.Chaser;
+            Field<Button>(bratavex, "calculateButton").PerformClick();
+            DataGridView award = Field<DataGridView>(bratavex, "awardGrid");
+            DataGridViewRow summit = award.Rows.Cast<DataGridViewRow>().Single();
+            Assert.Equal("G/LD-001", summit.Cells["SummitCode"].Value);
+
+            Log listed = null, exported = null;
+            WhenShown<AwardControl.FormShowQsl>(list =>
+            {
+                Pump(1000);
+                listed = new Log();
+                listed.AddRange(Qsos(Grid(list)));
+                WhenShown<FormExport>(export =>
+                {
+                    exported = Field<Log>(export, "qsoLog");
+                    export.Close();
+                });
+                Field<ToolStrip>(list, "toolStrip").Items["exportAdifButton"].PerformClick();
+                list.Close();
+            });
+            Call(bratavex, "awardGrid_CellClick", award, new DataGridViewCellEventArgs(summit.Cells["20m"].ColumnIndex, summit.Index));
+            Assert.Equal(new[] { "G4ABC" }, listed.Select(q => q.Call));
+            Assert.Equal(new[] { "G4ABC" }, exported.Select(q => q.Call));
+            statistics.Close();
+        }
+
+        [Fact]
+        public void Awards_SummitCellListsItsQsosForExport()
+        {
+            Start(nameof(Awards));
         }
 
         /// <summary>
