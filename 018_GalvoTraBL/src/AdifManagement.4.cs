@@ -22,12 +22,12 @@ namespace GalvoTra.BL
 
                 // normalize the adif file
                 var adifversion = "2";
-                if (adif.Contains("<adifver:"))
+                if (adif.ToUpper().Contains("<ADIF_VER:"))
                 {
-                    // The skip of 10 passes over the 9 characters of "<adifver:" and the one-digit
-                    // length, so "<adifver:5>3.1.0" yields "3". Only the major version digit is
+                    // The skip of 11 passes over the 10 characters of "<ADIF_VER:" and the one-digit
+                    // length, so "<ADIF_VER:5>3.1.0" yields "3". Only the major version digit is
                     // kept.
-                    adifversion = adif.Substring(adif.IndexOf("<adifver:") + 10, 1);
+                    adifversion = adif.Substring(adif.ToUpper().IndexOf("<ADIF_VER:") + 11, 1);
                 }
 
                 bool foundEOH = true;
@@ -40,6 +40,7 @@ namespace GalvoTra.BL
 
                 var recordNumber = 0;
                 adif = adif.Replace("<eor>", "<EOR>");
+                adif = adif.Replace("<eoh>", "<EOH>");
                 adif = adif.Replace("<EOH>", "<EOH>\r\n");
                 var l_adif = string.Empty;
 

@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using GalvoTra.BE;
+using GalvoTra.BL;
+using GalvoTra.Common;
+using LogOMUI;
+using Xunit;
+using Storage = GalvoTra.Storage.Storage;
+
+namespace Tests
+{
+    /// <summary>
+    /// The logbook's import, export, print, backup and system windows (jobs 10-16, 41-45), each
+    /// opened as its menu item opens it and driven through its own buttons, on a new SQLite log in
+    /// a new data folder.
+    /// </summary>
+    public class FilesJobsTests
+    {
+        private readonly string folder;
+
+        public FilesJobsTests()
+        {
+            folder = Path.Combine(Path.GetTempPath(), "galvotra-files-" + Guid.NewGuid().ToString("N")) + "/";
+            Directory.CreateDirectory(folder);
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Log4OM2.sql"), folder + "Log4OM2.sql");
+            // The sub-folders as the main window's start derives them from the data folder.
+            Constants.Log4OMFolder = folder;
+            Constants.Log4OMLogFolder = folder + "Log/";
+            Constants.Log4OMTemporaryFolder = folder + "Temporary/";
+            Constants.Log4OMLabelFolder = folder + "QSLLabels/";
+            Constants.Log4OMBackupFolder = folder + "Backup/";
+            Storage.StatusPath = folder;
+            DatabaseManagement.DeployDatabase(folder + "Log4OM2.SQLite");
+            Storage.TheUserConfiguration.DbConfiguration.Path = folder + "Log4OM2.SQLite";
+            Assert.True(DatabaseManagement.Connect(DatabaseTypes.SqlLite));
+        }
+
+        private static T Field<T>(object owner, string name)
+        {
+            return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+
+        /// <summary>
+        /// Pumps the window thread's messages until done holds or 30 s pass; a message box that
+        /// opens meanwhile is closed, and its caption and text are returned.
+        /// </summary>
+        private static List<string> Pump(Func<bool> done)
+        {
+            var boxes = new List<string>();
+            using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
+            {
+                timer.Tick += delegate
+                {
+                    foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    {
+                        boxes.Add(box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(box));
+                        box.Close();
+                    }
+                };
+                timer.Start();
+                var watch = Stopwatch.StartNew();
+                while (!done() && watch.Elapsed < TimeSpan.FromSeconds(30))
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+                Application.DoEvents();
+            }
+            return boxes;
+        }
+
+        private static QSO Qso(string call, string date, string time, string band, string mode)
+        {
+            return new QSO { Call = call, QsoDate = date, TimeOn = time, Band = band, Mode = mode, Freq = "14200", RstSent = "59", RstRcvd = "57", Name = "Bob", Qth = "Leeds", StationCallsign = "DL1XYZ", Gridsquare = "IO93fs", Action = QsoAction.Insert };
+        }
+
+        [Fact]
+        public void ImportWindow_SavesTheRecordsOfTheFileIntoTheLog()
+        {
+            string file = folder + "import.adi";
+            // A header in lower case, as some programs write it: its fields stay out of the records.
+            File.WriteAllText(file, "Exported log\r\n<adif_ver:5>3.1.0 <programid:6>Logger <eoh>\r\n"
+                + "<CALL:5>G4ABC <QSO_DATE:8>20240101 <TIME_ON:4>1200 <BAND:3>20m <MODE:3>SSB <eor>\r\n"
+                + "<CALL:6>JA1XYZ <QSO_DATE:8>20240102 <TIME_ON:4>0800 <BAND:3>40m <MODE:2>CW <eor>\r\n");
+            using (var form = new FormImport())
+            {
+                form.Show();
+                Field<TextBox>(form, "TxtFileLocation").Text = file;
+                Field<Button>(form, "btnStart").PerformClick();
+                List<string> boxes = Pump(() => Field<Button>(form, "button1").Enabled);
+
+                Assert.Equal(new[] { "Import: " + Storage.TheResourceStrings.GetString("Done importing") }, boxes);
+                Assert.Empty(Field<ListBox>(form, "lstMessages").Items);
+            }
+            Log log = DatabaseManagement.CurrentDatabase.GetLog();
+            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, log.Select(q => q.Call).OrderBy(c => c));
+            Assert.All(log, q => Assert.Equal(string.Empty, q.Programid));
+            Assert.Equal("CW", log.Single(q => q.Call == "JA1XYZ").Mode);
+        }
+    }
+}
