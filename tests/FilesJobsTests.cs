@@ -23,6 +23,7 @@ namespace Tests
     public class FilesJobsTests
     {
         private readonly string folder;
+        private readonly List<string> boxes = new List<string>();
 
         public FilesJobsTests()
         {
@@ -47,23 +48,24 @@ namespace Tests
         }
 
         /// <summary>
-        /// Pumps the window thread's messages until done holds or 30 s pass; a message box that
-        /// opens meanwhile is closed, and its caption and text are returned.
+        /// Starts a job on the window thread and pumps its messages until done holds or 30 s pass;
+        /// a message box that opens meanwhile is closed, and its caption and text are returned.
         /// </summary>
-        private static List<string> Pump(Func<bool> done)
+        private List<string> Run(Action start, Func<bool> done)
         {
-            var boxes = new List<string>();
+            boxes.Clear();
             using (var timer = new System.Windows.Forms.Timer { Interval = 50 })
             {
                 timer.Tick += delegate
                 {
                     foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
                     {
-                        boxes.Add(box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(box));
+                        boxes.Add(box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box));
                         box.Close();
                     }
                 };
                 timer.Start();
+                start();
                 var watch = Stopwatch.StartNew();
                 while (!done() && watch.Elapsed < TimeSpan.FromSeconds(30))
                 {
@@ -73,6 +75,13 @@ namespace Tests
                 Application.DoEvents();
             }
             return boxes;
+        }
+
+        private static Log SaveTwoQsos()
+        {
+            DatabaseManagement.CurrentDatabase.SaveQso(Qso("G4ABC", "20240101", "120000", "20m", "SSB"));
+            DatabaseManagement.CurrentDatabase.SaveQso(Qso("JA1XYZ", "20240102", "080000", "40m", "CW"));
+            return DatabaseManagement.CurrentDatabase.GetLog();
         }
 
         private static QSO Qso(string call, string date, string time, string band, string mode)
@@ -92,8 +101,7 @@ namespace Tests
             {
                 form.Show();
                 Field<TextBox>(form, "TxtFileLocation").Text = file;
-                Field<Button>(form, "btnStart").PerformClick();
-                List<string> boxes = Pump(() => Field<Button>(form, "button1").Enabled);
+                Run(Field<Button>(form, "btnStart").PerformClick, () => Field<Button>(form, "button1").Enabled);
 
                 Assert.Equal(new[] { "Import: " + Storage.TheResourceStrings.GetString("Done importing") }, boxes);
                 Assert.Empty(Field<ListBox>(form, "lstMessages").Items);
@@ -102,6 +110,65 @@ namespace Tests
             Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, log.Select(q => q.Call).OrderBy(c => c));
             Assert.All(log, q => Assert.Equal(string.Empty, q.Programid));
             Assert.Equal("CW", log.Single(q => q.Call == "JA1XYZ").Mode);
+        }
+
+        [Fact]
+        public void ExportWindow_WritesTheLogAsAdif()
+        {
+            SaveTwoQsos();
+            string file = folder + "export.adi";
+            using (var form = new FormExport())
+            {
+                form.Show();
+                Field<ComboBox>(form, "cboAdifVersion").SelectedItem = "Version3x";
+                Field<TextBox>(form, "txtFileName").Text = file;
+                Button export = Field<Button>(form, "btnExport");
+                Assert.Empty(Run(export.PerformClick, () => export.Enabled));
+            }
+            string text = File.ReadAllText(file);
+            Assert.Contains("<ADIF_VER:3>3.x", text);
+            Log read = new AdifManagement().ImportAdif(text, false, false, false);
+            Assert.Equal(new[] { "G4ABC 20m SSB", "JA1XYZ 40m CW" }, read.Select(q => q.Call + " " + q.Band + " " + q.Mode).OrderBy(c => c));
+        }
+
+        [Fact]
+        public void CsvExportWindow_WritesAHeaderAndOneLinePerQso()
+        {
+            Log log = SaveTwoQsos();
+            string file = folder + "export.csv";
+            using (var form = new FormExportCSV(log))
+            {
+                form.Show();
+                Field<TextBox>(form, "txtFileName").Text = file;
+                Button export = Field<Button>(form, "btnExport");
+                Assert.Empty(Run(export.PerformClick, () => export.Enabled));
+            }
+            string[] lines = File.ReadAllLines(file);
+            Assert.Equal(3, lines.Length);
+            string[] columns = lines[0].Split(',');
+            int call = Array.FindIndex(columns, c => c.Equals("Call", StringComparison.OrdinalIgnoreCase) || c.Equals("CallSign", StringComparison.OrdinalIgnoreCase));
+            Assert.True(call >= 0, lines[0]);
+            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, lines.Skip(1).Select(l => l.Split(',')[call]).OrderBy(c => c));
+            Assert.All(lines, l => Assert.Equal(columns.Length, l.Split(',').Length));
+        }
+
+        [Fact]
+        public void PrintWindow_WritesThePdfLogbook()
+        {
+            SaveTwoQsos();
+            string file = folder + "log.pdf";
+            using (var form = new PrintLogbookForm())
+            {
+                form.Show();
+                Field<TextBox>(form, "FileNameTextBox").Text = file;
+                Field<TextBox>(form, "StationCallTextBox").Text = "DL1XYZ";
+                Run(Field<Button>(form, "OKButton").PerformClick, () => boxes.Count > 0);
+            }
+            Assert.Single(boxes);
+            string pdf = File.ReadAllText(file);
+            Assert.StartsWith("%PDF", pdf);
+            Assert.Contains("(G4ABC)", pdf);
+            Assert.Contains("(JA1XYZ)", pdf);
         }
     }
 }

@@ -55,10 +55,14 @@ namespace GalvoTra.BL
                         {
                             foreach (ViewConfiguration component in viewConfig)
                             {
-                                // The column id must be a public property name of QSO; otherwise
-                                // property is null, the call throws, and the record is reported as
-                                // failed.
+                                // A column whose id names no public property of QSO (the view's
+                                // own columns, such as Number) is written as an empty cell.
                                 PropertyInfo property = typeof(QSO).GetProperty(component.ColumnId);
+                                if (property == null)
+                                {
+                                    singleLine.Append(separator);
+                                    continue;
+                                }
 
                                 switch (component.ConfigType)
                                 {
