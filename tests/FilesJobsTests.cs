@@ -36,7 +36,7 @@ namespace Tests
             Constants.Log4OMTemporaryFolder = folder + "Temporary/";
             Constants.Log4OMLabelFolder = folder + "QSLLabels/";
             Constants.Log4OMBackupFolder = folder + "Backup/";
-            Storage.StatusPath = folder;
+            Storage.StatusPath = folder; File.Delete("/tmp/jf/dbg.txt"); LogWriterEventRaiser.DebugLogUpdatedEvent += (m, l) => File.AppendAllText("/tmp/jf/dbg.txt", l + " " + m + "\n");
             DatabaseManagement.DeployDatabase(folder + "Log4OM2.SQLite");
             Storage.TheUserConfiguration.DbConfiguration.Path = folder + "Log4OM2.SQLite";
             Assert.True(DatabaseManagement.Connect(DatabaseTypes.SqlLite));
@@ -169,6 +169,51 @@ namespace Tests
             Assert.StartsWith("%PDF", pdf);
             Assert.Contains("(G4ABC)", pdf);
             Assert.Contains("(JA1XYZ)", pdf);
+        }
+
+        [Theory]
+        [InlineData("JN", 10.0, 45.0, "0 40 0;0 50 0;20 50 0;")]
+        [InlineData("JN45", 9.0, 45.5, "8 45 0;8 46 0;10 46 0;")]
+        [InlineData("io93fs", -1.5416666666666572, 53.770833333333329, "-1.583333333")]
+        public void Locator_GivesTheCentreAndOutlineOfTheSquareOfItsLength(string locator, double longitude, double latitude, string outlineStart)
+        {
+            MaidenheadLocator.LatLong centre = MaidenheadLocator.LocatorToLatLong(locator);
+            Assert.Equal(longitude, centre.Long, 9);
+            Assert.Equal(latitude, centre.Lat, 9);
+            Assert.StartsWith(outlineStart, MaidenheadLocator.LocatorCoordinates(locator, 0, true));
+        }
+
+        [Fact]
+        public void KmlWindow_WritesAPlacemarkPerLocatorOfTheShownQsos()
+        {
+            DatabaseManagement.CurrentDatabase.SaveQso(Qso("G4ABC", "20240101", "120000", "20m", "SSB"));
+            QSO berlin = Qso("DL2ABC", "20240102", "080000", "40m", "CW");
+            berlin.Gridsquare = "JO62qm";
+            DatabaseManagement.CurrentDatabase.SaveQso(berlin);
+            QSO noLocator = Qso("JA1XYZ", "20240103", "080000", "40m", "CW");
+            noLocator.Gridsquare = string.Empty;
+            DatabaseManagement.CurrentDatabase.SaveQso(noLocator);
+            Storage.TheUserConfiguration.My_gridsquare = "JO62qm";
+            using (var form = new LogOMUI.KML.PlotKmlForm())
+            {
+                form.SetLog(DatabaseManagement.CurrentDatabase.GetLog());
+                form.Show();
+                // The map takes the QSOs that the window's grid shows, once it has loaded them.
+                Run(delegate { }, () => Field<DataGridViewCustom.Log4OMDataGrid>(form, "log4OMDataGrid1").dataGridViewMain.Rows.Count == 3);
+                // Fields (two characters) keep the test short: finer levels make the window
+                // generate every subsquare of the world first.
+                Field<RadioButton>(form, "rbLocator2digits").Checked = true;
+                Button generate = Field<Button>(form, "btnGenerate");
+                Assert.Empty(Run(generate.PerformClick, () => generate.Enabled));
+            }
+            var kml = System.Xml.Linq.XDocument.Load(Directory.GetFiles(Constants.Log4OMTemporaryFolder, "*.kml").Single());
+            System.Xml.Linq.XNamespace ns = "http://www.opengis.net/kml/2.2";
+            var placemarks = kml.Root.Element(ns + "Document").Elements(ns + "Placemark").ToList();
+            Assert.Equal(new[] { "placemarkIO", "placemarkJO", "placemarkxme01" }, placemarks.Select(p => (string)p.Attribute("id")).OrderBy(i => i));
+            var io = placemarks.Single(p => (string)p.Attribute("id") == "placemarkIO");
+            Assert.Contains("G4ABC", (string)io.Element(ns + "description"));
+            // The field IO spans 20 degrees west to the meridian and 50 to 60 degrees north.
+            Assert.Equal("-20,50,0 -20,60,0 0,60,0 0,50,0 -20,50,0", io.Descendants(ns + "LinearRing").Single().Value.Trim());
         }
     }
 }

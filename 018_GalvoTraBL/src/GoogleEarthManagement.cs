@@ -92,7 +92,7 @@ namespace GalvoTra.BL {
 							//convert into coordinate the selected maidenhead and get the matching box for a grid level.
 							selectedGridCenter = MaidenheadLocator.LocatorToLatLong(selectedGrid.Locator);
 
-							var description = @"Work with ";
+							var description = @"<![CDATA[Work with ";
 							foreach (var attachedQso in selectedGrid.AttachedLog) {
 								description += attachedQso.Call + @" " + attachedQso.ShortLogInformation() + @" ";
 							}
@@ -172,29 +172,30 @@ namespace GalvoTra.BL {
 							if (string.IsNullOrEmpty(polygon))
 								continue;
 
-							outputfile.WriteLine(@"<Polygon>");
-							outputfile.WriteLine(@" <outerBoundaryIs>");
+							outputfile.WriteLine(@"<MultiGeometry>");
+							outputfile.WriteLine(@" <Point>");
 							// Decimal commas are turned into points, because culture-formatted
 							// numbers would otherwise break the comma-separated KML coordinates.
 							outputfile.WriteLine(@"    <coordinates>" + selectedGridCenter.Long.ToString().Replace(@",", @".") + @"," + selectedGridCenter.Lat.ToString().Replace(@",", @".") + @"," + 0 + @" </coordinates>");
-							outputfile.WriteLine(@" </outerBoundaryIs>");
-							outputfile.WriteLine(@"</Polygon>");
+							outputfile.WriteLine(@" </Point>");
+							outputfile.WriteLine(@" <Polygon>");
 							if (extrude) {
-								outputfile.WriteLine(@"");
-								outputfile.WriteLine(@"");
+								outputfile.WriteLine(@"  <extrude>1</extrude>");
+								outputfile.WriteLine(@"  <altitudeMode>relativeToGround</altitudeMode>");
 							}
 							else {
-								outputfile.WriteLine(@"");
-								outputfile.WriteLine(@"");
+								outputfile.WriteLine(@"  <extrude>0</extrude>");
+								outputfile.WriteLine(@"  <altitudeMode>clampToGround</altitudeMode>");
 							}
-							outputfile.WriteLine(@"");
-							outputfile.WriteLine(@"");
-							outputfile.WriteLine(@"");
-							outputfile.WriteLine(polygon);
-							outputfile.WriteLine(@"");
-							outputfile.WriteLine(@"");
-							outputfile.WriteLine(@"");
-							outputfile.WriteLine(@"");
+							outputfile.WriteLine(@"  <outerBoundaryIs>");
+							outputfile.WriteLine(@"   <LinearRing>");
+							outputfile.WriteLine(@"    <coordinates>");
+							outputfile.WriteLine(polygon.Replace(@" ", @",").Replace(@";", @" "));
+							outputfile.WriteLine(@"    </coordinates>");
+							outputfile.WriteLine(@"   </LinearRing>");
+							outputfile.WriteLine(@"  </outerBoundaryIs>");
+							outputfile.WriteLine(@" </Polygon>");
+							outputfile.WriteLine(@"</MultiGeometry>");
 							outputfile.WriteLine(@"</Placemark>");
 						}
 						catch (Exception ex) {
@@ -210,7 +211,7 @@ namespace GalvoTra.BL {
 					outputfile.WriteLine(@" <styleUrl>#mestyle</styleUrl>");
 					outputfile.WriteLine(@" <Point id=""pointme01"">");
 					outputfile.WriteLine(@"  <altitudeMode>absolute</altitudeMode>");
-					outputfile.WriteLine(@"");
+					outputfile.WriteLine(@"  <coordinates>" + me.Long.ToString().Replace(@",", @".") + @"," + me.Lat.ToString().Replace(@",", @".") + @",0</coordinates>");
 					outputfile.WriteLine(@" </Point>");
 					outputfile.WriteLine(@"</Placemark>");
 
@@ -253,9 +254,9 @@ namespace GalvoTra.BL {
 		private void WriteKmlHeader(string fileFullPath) {
 			try {
 				using (var writer = new StreamWriter(fileFullPath)) {
-					writer.WriteLine(@"");
-					writer.WriteLine(@"");
-					writer.WriteLine(@"");
+					writer.WriteLine(@"<?xml version=""1.0"" encoding=""UTF-8""?>");
+					writer.WriteLine(@"<kml xmlns=""http://www.opengis.net/kml/2.2"">");
+					writer.WriteLine(@"<Document>");
 					writer.WriteLine(@"");
 					writer.WriteLine(@"");
 

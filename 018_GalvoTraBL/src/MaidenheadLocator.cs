@@ -35,7 +35,7 @@ namespace GalvoTra.BL
                 // Letters are compared against upper-case ranges, so lower-case input must be
                 // folded first.
                 locator = locator.Trim().ToUpper();
-                if (Regex.IsMatch(locator, "[A-R][A-R]"))
+                if (Regex.IsMatch(locator, "^[A-R][A-R]$"))
                 {
                     // Subtracting 65 ('A') or 48 ('0') turns a character into its index. Adding
                     // 0.5 moves the point to the middle of the square, not its south-west corner.
@@ -43,13 +43,13 @@ namespace GalvoTra.BL
                     latlong.Lat = (((double)locator[1] - 65.0 + 0.5) * 10.0) - 90.0;
                     return latlong;
                 }
-                else if (Regex.IsMatch(locator, "[A-R][A-R][0-9][0-9]"))
+                else if (Regex.IsMatch(locator, "^[A-R][A-R][0-9][0-9]$"))
                 {
                     latlong.Long = (((double)locator[0] - 65.0) * 20.0) + (((double)locator[2] - 48.0 + 0.5) * 2.0) - 180.0;
                     latlong.Lat = (((double)locator[1] - 65.0) * 10.0) + (((double)locator[3] - 48.0 + 0.5) * 1.0) - 90.0;
                     return latlong;
                 }
-                else if (Regex.IsMatch(locator, "[A-R][A-R][0-9][0-9][A-X][A-X]"))
+                else if (Regex.IsMatch(locator, "^[A-R][A-R][0-9][0-9][A-X][A-X]$"))
                 {
                     // The subsquare letter splits 2 degrees of longitude into 24 parts (1/12
                     // degree each) and 1 degree of latitude into 24 parts (1/24 degree each).
@@ -57,7 +57,7 @@ namespace GalvoTra.BL
                     latlong.Lat = (((double)locator[1] - 65.0) * 10.0) + (((double)locator[3] - 48.0) * 1.0) + (((double)locator[5] - 65.0 + 0.5) / 24.0) - 90.0;
                     return latlong;
                 }
-                else if (Regex.IsMatch(locator, "[A-R][A-R][0-9][0-9][A-X][A-X][0-9][0-9]"))
+                else if (Regex.IsMatch(locator, "^[A-R][A-R][0-9][0-9][A-X][A-X][0-9][0-9]$"))
                 {
                     // Each extended digit splits the subsquare into 10, giving 1/120 degree of
                     // longitude and 1/240 degree of latitude.
@@ -65,7 +65,7 @@ namespace GalvoTra.BL
                     latlong.Lat = (((double)locator[1] - 65.0) * 10.0) + (((double)locator[3] - 48.0) * 1.0) + (((double)locator[5] - 65.0) / 24.0) + (((double)locator[7] - 48.0 + 0.5) / 240.0) - 90.0;
                     return latlong;
                 }
-                else if (Regex.IsMatch(locator, "[A-R][A-R][0-9][0-9][A-X][A-X][0-9][0-9][A-X][A-X]"))
+                else if (Regex.IsMatch(locator, "^[A-R][A-R][0-9][0-9][A-X][A-X][0-9][0-9][A-X][A-X]$"))
                 {
                     // The final letter pair splits the extended square into another 24 parts.
                     latlong.Long = (((double)locator[0] - 65.0) * 20.0) + (((double)locator[2] - 48.0) * 2.0) + (((double)locator[4] - 65.0) / 12.0) + (((double)locator[6] - 48.0) / 120.0) + (((((double)locator[8] - 65.0 + 0.5) / 120.0) / 24.0)) - 180.0;
@@ -506,7 +506,7 @@ namespace GalvoTra.BL
             try
             {
                 locator = locator.Trim().ToUpper();
-                if (Regex.IsMatch(locator, "[A-R][A-R]"))
+                if (Regex.IsMatch(locator, "^[A-R][A-R]$"))
                 {
                     // The centre is computed the same way as in LocatorToLatLong.
                     latlong.Long = (((double)locator[0] - 65.0 + 0.5) * 20.0) - 180.0;
@@ -565,7 +565,7 @@ namespace GalvoTra.BL
                     return ret;
                 }
 
-                if (Regex.IsMatch(locator, "[A-R][A-R][0-9][0-9]"))
+                if (Regex.IsMatch(locator, "^[A-R][A-R][0-9][0-9]$"))
                 {
                     latlong.Long = (((double)locator[0] - 65.0) * 20.0) + (((double)locator[2] - 48.0 + 0.5) * 2.0) - 180.0;
                     latlong.Lat = (((double)locator[1] - 65.0) * 10.0) + (((double)locator[3] - 48.0 + 0.5) * 1.0) - 90.0;
@@ -616,7 +616,7 @@ namespace GalvoTra.BL
                     return ret;
                 }
 
-                if (Regex.IsMatch(locator, "[A-R][A-R][0-9][0-9][A-X][A-X]"))
+                if (Regex.IsMatch(locator, "^[A-R][A-R][0-9][0-9][A-X][A-X]$"))
                 {
                     latlong.Long = (((double)locator[0] - 65.0) * 20.0) + (((double)locator[2] - 48.0) * 2.0) + (((double)locator[4] - 65.0 + 0.5) / 12.0) - 180.0;
                     latlong.Lat = (((double)locator[1] - 65.0) * 10.0) + (((double)locator[3] - 48.0) * 1.0) + (((double)locator[5] - 65.0 + 0.5) / 24.0) - 90.0;
@@ -667,7 +667,7 @@ namespace GalvoTra.BL
                     return ret;
                 }
 
-                if (Regex.IsMatch(locator, "[A-R][A-R][0-9][0-9][A-X][A-X][0-9][0-9]"))
+                if (Regex.IsMatch(locator, "^[A-R][A-R][0-9][0-9][A-X][A-X][0-9][0-9]$"))
                 {
                     latlong.Long = (((double)locator[0] - 65.0) * 20.0) + (((double)locator[2] - 48.0) * 2.0) + (((double)locator[4] - 65.0) / 12.0) + (((double)locator[6] - 48.0 + 0.5) / 120.0) - 180.0;
                     latlong.Lat = (((double)locator[1] - 65.0) * 10.0) + (((double)locator[3] - 48.0) * 1.0) + (((double)locator[5] - 65.0) / 24.0) + (((double)locator[7] - 48.0 + 0.5) / 240.0) - 90.0;
@@ -718,7 +718,7 @@ namespace GalvoTra.BL
                     return ret;
                 }
 
-                if (Regex.IsMatch(locator, "[A-R][A-R][0-9][0-9][A-X][A-X][0-9][0-9][A-X][A-X]"))
+                if (Regex.IsMatch(locator, "^[A-R][A-R][0-9][0-9][A-X][A-X][0-9][0-9][A-X][A-X]$"))
                 {
                     latlong.Long = (((double)locator[0] - 65.0) * 20.0) + (((double)locator[2] - 48.0) * 2.0) + (((double)locator[4] - 65.0) / 12.0) + (((double)locator[6] - 48.0) / 120.0) + (((((double)locator[8] - 65.0 + 0.5) / 120.0) / 24.0)) - 180.0;
                     latlong.Lat = (((double)locator[1] - 65.0) * 10.0) + (((double)locator[3] - 48.0) * 1.0) + (((double)locator[5] - 65.0) / 24.0) + (((double)locator[7] - 48.0) / 240.0) + (((((double)locator[9] - 65.0 + 0.5) / 240.0) / 24.0)) - 90.0;

@@ -191,11 +191,11 @@ namespace LogOMUI.KML
                         int extent = 6;
                         if (this.rbLocator10digits.Checked)
                         {
-                            extent = 2;
+                            extent = 10;
                         }
                         else if (this.rbLocator8digits.Checked)
                         {
-                            extent = 4;
+                            extent = 8;
                         }
                         else if (this.rbLocator6digits.Checked)
                         {
@@ -203,11 +203,11 @@ namespace LogOMUI.KML
                         }
                         else if (this.rbLocator4digits.Checked)
                         {
-                            extent = 8;
+                            extent = 4;
                         }
                         else if (this.rbLocator2digits.Checked)
                         {
-                            extent = 10;
+                            extent = 2;
                         }
 
                         Tuple<Log, bool, int, int> argument = new Tuple<Log, bool, int, int>(this.log4OMDataGrid1.GetCurrentLog(), this.cbExtended.Checked, extent, this.cbGridSquare.SelectedIndex);
