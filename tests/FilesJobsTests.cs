@@ -36,6 +36,7 @@ namespace Tests
             Constants.Log4OMTemporaryFolder = folder + "Temporary/";
             Constants.Log4OMLabelFolder = folder + "QSLLabels/";
             Constants.Log4OMBackupFolder = folder + "Backup/";
+            Directory.CreateDirectory(Constants.Log4OMTemporaryFolder);
             Storage.StatusPath = folder; File.Delete("/tmp/jf/dbg.txt"); LogWriterEventRaiser.DebugLogUpdatedEvent += (m, l) => File.AppendAllText("/tmp/jf/dbg.txt", l + " " + m + "\n");
             DatabaseManagement.DeployDatabase(folder + "Log4OM2.SQLite");
             Storage.TheUserConfiguration.DbConfiguration.Path = folder + "Log4OM2.SQLite";
@@ -214,6 +215,62 @@ namespace Tests
             Assert.Contains("G4ABC", (string)io.Element(ns + "description"));
             // The field IO spans 20 degrees west to the meridian and 50 to 60 degrees north.
             Assert.Equal("-20,50,0 -20,60,0 0,60,0 0,50,0 -20,50,0", io.Descendants(ns + "LinearRing").Single().Value.Trim());
+        }
+
+        [Fact]
+        public void QslLabels_PrintOneCardPerStationAndItsAddressToPdf()
+        {
+            // An A4 sheet of 3 x 8 labels, saved as the label formats are.
+            new FileManagement().SaveLabelFormat(new LabelFormat { LabelName = "A4", PageWidth = 21m, PageHeight = 29.7m, Columns = 3, Rows = 8, TopMargin = 1m, BottomMargin = 1m, LeftMargin = 0.5m, RightMargin = 0.5m });
+            QSO first = Qso("G4ABC", "20240101", "120000", "20m", "SSB");
+            first.Address = "1 High Street\r\nLeeds";
+            first.QslSentVia = "B";
+            QSO second = Qso("G4ABC", "20240105", "090000", "40m", "CW");
+            QSO direct = Qso("JA1XYZ", "20240102", "080000", "15m", "CW");
+            direct.QslVia = "DIRECT";
+            var labels = new LabelSet();
+            labels.FillLabelList(new Log { first, second, direct });
+            labels.QslLabelFormat.LabelName = "A4";
+
+            new LabelPrintManagement().PrintLabels(labels, 8, 8, true, 4, 0, true, QslMessage.UseQslMsg);
+
+            string pdf = File.ReadAllText(Constants.Log4OMLabelFolder + "qsllabel.pdf");
+            Assert.StartsWith("%PDF", pdf);
+            List<string> texts = System.Text.RegularExpressions.Regex.Matches(pdf, @"\((.*?)\) Tj").Cast<System.Text.RegularExpressions.Match>().Select(m => m.Groups[1].Value).ToList();
+            // G4ABC's card holds both QSOs and goes by bureau, its address on the next label;
+            // JA1XYZ's card goes direct, with no address label.
+            Assert.Equal(new[] { "G4ABC", "2024-01-01", "2024-01-05", "To: BUREAU", "Bob", "1 High Street", "Leeds", "JA1XYZ", "2024-01-02" },
+                texts.Where(t => t.StartsWith("2024") || t.StartsWith("To:") || new[] { "G4ABC", "JA1XYZ", "Bob", "1 High Street", "Leeds" }.Contains(t)));
+        }
+
+        [Fact]
+        public void Backup_WritesTheLogAsAdifAndZipsTheSettings_KeepingTheNewestCopies()
+        {
+            SaveTwoQsos();
+            Directory.CreateDirectory(Constants.Log4OMBackupFolder);
+            foreach (string old in new[] { "20200101_000000", "20210101_000000", "20220101_000000" })
+                File.WriteAllText(Constants.Log4OMBackupFolder + old + "_Log4OM2.adi", string.Empty);
+            File.WriteAllText(folder + "lotw.ini", "[lotw]");
+            int rotation = Storage.TheUserConfiguration.BackupRotation;
+            Storage.TheUserConfiguration.BackupRotation = 2;
+            try
+            {
+                new BackupManagement().ExecuteBackup();
+            }
+            finally
+            {
+                Storage.TheUserConfiguration.BackupRotation = rotation;
+            }
+
+            List<string> copies = Directory.GetFiles(Constants.Log4OMBackupFolder, "*_Log4OM2.adi").Select(Path.GetFileName).OrderBy(f => f).ToList();
+            Assert.Equal(3, copies.Count);
+            Assert.Equal(new[] { "20210101_000000_Log4OM2.adi", "20220101_000000_Log4OM2.adi" }, copies.Take(2));
+            Log saved = new AdifManagement().ImportAdif(File.ReadAllText(Constants.Log4OMBackupFolder + copies[2]), false, false, false);
+            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, saved.Select(q => q.Call).OrderBy(c => c));
+            string zip = Directory.GetFiles(Constants.Log4OMBackupFolder, "*_z.zip").Single();
+            using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(zip))
+                Assert.Equal(new[] { "lotw.ini" }, archive.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => e.Name));
+            Assert.Equal(2, Directory.GetFiles(Constants.Log4OMBackupFolder + "Zip/").Length);
         }
     }
 }
