@@ -272,5 +272,80 @@ namespace Tests
                 Assert.Equal(new[] { "lotw.ini" }, archive.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => e.Name));
             Assert.Equal(2, Directory.GetFiles(Constants.Log4OMBackupFolder + "Zip/").Length);
         }
+
+        [Fact]
+        public void SupportWindow_ZipsTheReportAndTheLogIntoTheTemporaryFolder()
+        {
+            SaveTwoQsos();
+            using (var form = new SupportForm())
+            {
+                form.Show();
+                Field<TextBox>(form, "NameText").Text = "Bob";
+                Field<TextBox>(form, "Email").Text = "The rig does not connect";
+                Field<TextBox>(form, "EstimateListeningFreq").Text = "Debian";
+                Field<CheckBox>(form, "EstimateSendingFreq2").Checked = true;
+                Button send = Field<Button>(form, "sendEmailButton");
+                // The privacy agreement comes first.
+                Run(send.PerformClick, () => boxes.Count > 0);
+                Assert.Equal("要求が違います: You must agree to the privacy policy", Assert.Single(boxes));
+                Field<CheckBox>(form, "SendLogCheck").Checked = true;
+                Run(send.PerformClick, () => boxes.Count > 0);
+            }
+            string zip = Directory.GetFiles(Constants.Log4OMTemporaryFolder, "*.log").Single();
+            Assert.Contains(zip, Assert.Single(boxes));
+            using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(zip))
+            {
+                Assert.Equal(new[] { Constants.Log4OMADIFBackupFileName, Constants.InfoFileName }, archive.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => e.Name).OrderBy(n => n));
+                string info = new StreamReader(archive.GetInputStream(archive.GetEntry(Constants.InfoFileName))).ReadToEnd();
+                Assert.Contains("The rig does not connect", info);
+                Assert.Contains("<CALL:5>G4ABC", new StreamReader(archive.GetInputStream(archive.GetEntry(Constants.Log4OMADIFBackupFileName))).ReadToEnd());
+            }
+        }
+
+        [Fact]
+        public void DebugLogWindow_ShowsTheLoggedLinesAndTheUsersNote()
+        {
+            using (var form = new DebugLogScreen())
+            {
+                form.Show();
+                LogWriter.Write("Rig connected", LogWriter.Log4OmLogLevel.Info);
+                TextBox note = form.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>()).SelectMany(c => c.Controls.Cast<Control>()).OfType<TextBox>().Single();
+                note.Text = "before the crash";
+                Field<Button>(form, "button1").PerformClick();
+                List<string> lines = Field<ListBox>(form, "lboDataLog").Items.Cast<string>().ToList();
+                Assert.Contains(lines, l => l.EndsWith(": Info      Rig connected"));
+                // The note stands between two marker lines (the marker is a hidden string).
+                Assert.Equal(new[] { "Debug     1076335277", "Debug     before the crash", "Debug     1076335277" }, lines.Skip(lines.Count - 3).Select(l => l.Substring(l.IndexOf(": ") + 2)));
+                Assert.Equal(string.Empty, note.Text);
+                form.Close();
+            }
+            LogWriter.Write("After closing", LogWriter.Log4OmLogLevel.Info);
+        }
+
+        [Fact]
+        public void NetCallEntry_FindsTheCountryOfTheTypedCall()
+        {
+            Countries countries = Storage.TheCountries;
+            Storage.TheCountries = new FileManagement().LoadCountries(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "countries.xml"));
+            try
+            {
+                var form = new LogOMUI.NetControl.NetCallEntry();
+                form.Show();
+                TextBox call = Field<TextBox>(form, "txtCall");
+                call.Text = "G4ABC";
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(call, new object[] { new KeyEventArgs(Keys.C) });
+                Field<TextBox>(form, "txtName").Text = " Bob ";
+                Field<Button>(form, "btnDone").PerformClick();
+
+                Assert.Equal(DialogResult.OK, form.DialogResult);
+                QSO entered = form.GetQso();
+                Assert.Equal(new[] { "G4ABC", "Bob", "England", "223" }, new[] { entered.Call, entered.Name, entered.Country, entered.Dxcc });
+                form.Dispose();
+            }
+            finally
+            {
+                Storage.TheCountries = countries;
+            }
+        }
     }
 }
