@@ -347,5 +347,73 @@ namespace Tests
                 Storage.TheCountries = countries;
             }
         }
+
+        [Fact]
+        public void ProgramStart_RunsTheProfilesEnabledExternalProgramsBeforeAndAfter()
+        {
+            string ran = folder + "ran.txt";
+            var config = new ProgramConfiguration();
+            ExternalStartConfigurations programs = config.GetActualUserConfiguration().StartConfigurations;
+            programs.Add(new ExternalStartConfiguration { Id = 1, Enabled = true, ExecuteBefore = true, Delay = 1, FileName = "/bin/sh", Parameters = "-c \"echo before >> " + ran + "\"" });
+            programs.Add(new ExternalStartConfiguration { Id = 2, Enabled = true, FileName = "/bin/sh", Parameters = "-c \"echo after >> " + ran + "\"" });
+            programs.Add(new ExternalStartConfiguration { Id = 3, Enabled = false, ExecuteBefore = true, FileName = "/bin/sh", Parameters = "-c \"echo disabled >> " + ran + "\"" });
+            new FileManagement().SaveConfig(config);
+
+            AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                var start = (LogbookTests.ProgramStart)domain.CreateInstanceAndUnwrap(typeof(LogbookTests.ProgramStart).Assembly.FullName, typeof(LogbookTests.ProgramStart).FullName);
+                Assert.Equal("True", start.Run(folder, 0, new string[0])[0]);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+            var watch = Stopwatch.StartNew();
+            while (!(File.Exists(ran) && File.ReadAllLines(ran).Length >= 2) && watch.Elapsed < TimeSpan.FromSeconds(10))
+                Thread.Sleep(50);
+            Assert.Equal(new[] { "before", "after" }, File.ReadAllLines(ran));
+        }
+
+        private static int FreePort()
+        {
+            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        [Fact]
+        public void SettingsWindow_StartsAndStopsTheServicesOnTheProfilesNameAndPort()
+        {
+            WCFConfiguration saved = Storage.TheUserConfiguration.WcfConfiguration;
+            Storage.TheUserConfiguration.WcfConfiguration = new WCFConfiguration { TcpPort = FreePort() };
+            int port = FreePort();
+            try
+            {
+                using (var form = new FormSettings())
+                {
+                    form.Show();
+                    Label status = Field<Label>(form, "baq");
+                    Assert.Equal("Stopped", status.Text);
+                    Field<TextBox>(form, "bak").Text = "Test";
+                    Field<NumericUpDown>(form, "baj").Value = port;
+                    Assert.Empty(Run(Field<Button>(form, "bai").PerformClick, () => true));
+
+                    Assert.Equal("Running", status.Text);
+                    Assert.Equal(new object[] { "Test", port }, new object[] { Storage.TheUserConfiguration.WcfConfiguration.ServiceName, Storage.TheUserConfiguration.WcfConfiguration.Port });
+                    Assert.Equal("Http Port number " + port + "/OMService/Test", Field<Label>(form, "bag").Text);
+                    Run(Field<Button>(form, "bah").PerformClick, () => true);
+                    Assert.Equal("Stopped", status.Text);
+                }
+            }
+            finally
+            {
+                GalvoTra.WCF.WCFManagement.StopServices();
+                GalvoTra.TCPServer.TCPServer.StopServices();
+                Storage.TheUserConfiguration.WcfConfiguration = saved;
+            }
+        }
     }
 }
