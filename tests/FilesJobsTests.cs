@@ -22,6 +22,49 @@ namespace Tests
     /// </summary>
     public class FilesJobsTests
     {
+        /// <summary>
+        /// The main window started in an application domain of its own (see LogbookTests): it
+        /// chooses the only language of the localization file in the Tools menu and returns the
+        /// item's text and a text of the file before and after.
+        /// </summary>
+        public sealed class LanguageChoice : MarshalByRefObject
+        {
+            public string[] Run(string folder)
+            {
+                Constants.Log4OMFolder = folder;
+                Constants.Log4OMApplicationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
+                string[] result = null;
+                Exception failure = null;
+                var thread = new Thread(() =>
+                {
+                    try
+                    {
+                        var window = new Log4OMMainWindow(new string[0]);
+                        window.Show();
+                        var language = (ToolStripMenuItem)typeof(Log4OMMainWindow).GetField("languageMenuItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+                        string before = Storage.TheResourceStrings.GetString("Logbook");
+                        ToolStripItem item = language.DropDownItems.Cast<ToolStripItem>().Single();
+                        item.PerformClick();
+                        result = new[] { item.Text, before, Storage.TheResourceStrings.GetString("Logbook"), ((ToolStripMenuItem)language.DropDownItems[0]).Checked.ToString() };
+                        window.Close();
+                        window.Dispose();
+                    }
+                    catch (Exception ex)
+                    {
+                        failure = ex;
+                    }
+                });
+                thread.SetApartmentState(ApartmentState.STA);
+                thread.IsBackground = true;
+                thread.Start();
+                if (!thread.Join(TimeSpan.FromSeconds(120)))
+                    throw new TimeoutException("The main window did not finish (a message box?).");
+                if (failure != null)
+                    throw new Exception(failure.ToString());
+                return result;
+            }
+        }
+
         private readonly string folder;
         private readonly List<string> boxes = new List<string>();
 
@@ -37,7 +80,7 @@ namespace Tests
             Constants.Log4OMLabelFolder = folder + "QSLLabels/";
             Constants.Log4OMBackupFolder = folder + "Backup/";
             Directory.CreateDirectory(Constants.Log4OMTemporaryFolder);
-            Storage.StatusPath = folder; File.Delete("/tmp/jf/dbg.txt"); LogWriterEventRaiser.DebugLogUpdatedEvent += (m, l) => File.AppendAllText("/tmp/jf/dbg.txt", l + " " + m + "\n");
+            Storage.StatusPath = folder;
             DatabaseManagement.DeployDatabase(folder + "Log4OM2.SQLite");
             Storage.TheUserConfiguration.DbConfiguration.Path = folder + "Log4OM2.SQLite";
             Assert.True(DatabaseManagement.Connect(DatabaseTypes.SqlLite));
@@ -413,6 +456,24 @@ namespace Tests
                 GalvoTra.WCF.WCFManagement.StopServices();
                 GalvoTra.TCPServer.TCPServer.StopServices();
                 Storage.TheUserConfiguration.WcfConfiguration = saved;
+            }
+        }
+
+        [Fact]
+        public void LanguageMenu_SwitchesTheTextsToTheChosenCulture()
+        {
+            AppDomain domain = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
+            try
+            {
+                var start = (LanguageChoice)domain.CreateInstanceAndUnwrap(typeof(LanguageChoice).Assembly.FullName, typeof(LanguageChoice).FullName);
+                string[] result = start.Run(folder);
+                Assert.Equal("en-US", result[0]);
+                Assert.StartsWith("Key<Logbook> does not exist", result[1]);
+                Assert.Equal(new[] { "Logbook", "True" }, result.Skip(2));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
             }
         }
     }
