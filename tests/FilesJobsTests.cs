@@ -216,6 +216,28 @@ namespace Tests
         }
 
         [Theory]
+        [InlineData(1, 31, 2)]
+        [InlineData(2, 31, 1)]
+        [InlineData(3, 33, 2)]
+        public void PrintLogbook_TakesTheStationsQsos_ThirtyRowsAPage(int workMode, int qsos, int pages)
+        {
+            var log = new Log();
+            for (int i = 0; i < qsos; i++)
+                log.Add(Qso("G4A" + (char)('A' + i % 26) + (char)('A' + i / 26), "20240101", "120000", "20m", "SSB"));
+            // Mode 2 takes the calls that start with the station's, mode 3 only the station's own.
+            log[0].StationCallsign = "DL1XYZ/P";
+            log[1].StationCallsign = "DK1XYZ";
+            string file = folder + "log.pdf";
+
+            new PrintManagement().PrintLogbook(log, file, false, string.Empty, "DL1XYZ", workMode, 1, 1);
+
+            string pdf = File.ReadAllText(file);
+            Assert.Equal(pages, System.Text.RegularExpressions.Regex.Matches(pdf, @"/Type /Page\b").Count);
+            Assert.Equal(workMode == 1, pdf.Contains("(DK1XYZ)"));
+            Assert.Equal(workMode != 3, pdf.Contains("(DL1XYZ/P)"));
+        }
+
+        [Theory]
         [InlineData("JN", 10.0, 45.0, "0 40 0;0 50 0;20 50 0;")]
         [InlineData("JN45", 9.0, 45.5, "8 45 0;8 46 0;10 46 0;")]
         [InlineData("io93fs", -1.5416666666666572, 53.770833333333329, "-1.583333333")]
