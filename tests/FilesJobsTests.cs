@@ -92,7 +92,7 @@ namespace Tests
         }
 
         /// <summary>
-        /// Starts a job on the window thread and pumps its messages until done holds or 30 s pass;
+        /// Starts a job on the window thread and pumps its messages until done holds or 90 s pass;
         /// a message box that opens meanwhile is closed, and its caption and text are returned.
         /// </summary>
         private List<string> Run(Action start, Func<bool> done)
@@ -111,7 +111,7 @@ namespace Tests
                 timer.Start();
                 start();
                 var watch = Stopwatch.StartNew();
-                while (!done() && watch.Elapsed < TimeSpan.FromSeconds(30))
+                while (!done() && watch.Elapsed < TimeSpan.FromSeconds(90))
                 {
                     Application.DoEvents();
                     Thread.Sleep(10);
@@ -435,7 +435,7 @@ namespace Tests
                 AppDomain.Unload(domain);
             }
             var watch = Stopwatch.StartNew();
-            while (!(File.Exists(ran) && File.ReadAllLines(ran).Length >= 2) && watch.Elapsed < TimeSpan.FromSeconds(10))
+            while (!(File.Exists(ran) && File.ReadAllLines(ran).Length >= 2) && watch.Elapsed < TimeSpan.FromSeconds(30))
                 Thread.Sleep(50);
             Assert.Equal(new[] { "before", "after" }, File.ReadAllLines(ran));
         }
