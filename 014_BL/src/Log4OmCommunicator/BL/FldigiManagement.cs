@@ -32,7 +32,8 @@ namespace Log4OmCommunicator.BL
         {
             try
             {
-                fldigi?.SetFrequency(frequency);
+                // The logbook's frequency is in kHz, fldigi's rig frequency in Hz.
+                fldigi?.SetFrequency(Math.Round(frequency * 1000));
             }
             catch (Exception ex)
             {
