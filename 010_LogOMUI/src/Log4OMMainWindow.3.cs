@@ -658,8 +658,8 @@ namespace LogOMUI
 				Task.Factory.StartNew(new Action(delegate
 				{
 					Dictionary<string, string> dictionary = new Dictionary<string, string>();
-					dictionary.Add("SCL", Settings.Default.DownloadSCL);
-					dictionary.Add("SCC", Settings.Default.DownloadSCC);
+					dictionary.Add("dx-world", Settings.Default.DownloadSCL);
+					dictionary.Add("wwff", Settings.Default.DownloadSCC);
 					new SpecialCallsignManagement().UpdateSCL(dictionary);
 					Scheduler byId = Storage.TheProgramConfig.UpdateSchedulerList.GetById("SCLAutoUpdate");
 					if (byId != null)

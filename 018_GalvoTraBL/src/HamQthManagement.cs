@@ -73,7 +73,7 @@ namespace GalvoTra.BL
             {
                 // Search handles its own failures and returns a QSO with IsError set. This catch
                 // covers exceptions thrown before Search runs, such as a null argument.
-                e.Result = HamQthManagement.Search(e.Argument.ToString(), HamQTHSearchLink, HamQTHSearchNamespace);
+                e.Result = HamQthManagement.Search(e.Argument.ToString(), HamQTHSearchLink, HamQTHSearchNamespace, IK3QARManagerUrl);
             }
             catch
             {

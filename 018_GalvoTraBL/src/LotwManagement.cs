@@ -692,13 +692,9 @@ namespace GalvoTra.BL
                                     int start = Response.IndexOf("</h1>") + 17;
                                     int end = Response.IndexOf("<hr ", start);
                                     SendMessageEvent.Invoke("Response: " + Response.Substring(start, end - start).Trim());
-                                    // Adds 10 to the index of "Transmission:", which is 13
-                                    // characters long, so the result keeps the last three
-                                    // characters of the label; it only matches "Accepted" or
-                                    // "Rejected" after Trim if the page puts the status where this
-                                    // arithmetic lands, otherwise the default branch reports it as
-                                    // not recognised.
-                                    start = Response.IndexOf("Transmission:") + 10;
+                                    // The status ("Accepted" or "Rejected") follows the 13 characters of
+                                    // "Transmission:" up to the next rule.
+                                    start = Response.IndexOf("Transmission:") + 13;
                                     end = Response.IndexOf("<hr ", start);
                                     string result = Response.Substring(start, end - start).Trim();
                                     // Only "Accepted" marks the QSOs as sent; any other text

@@ -46,7 +46,7 @@ namespace GalvoTra.BL
             {
                 // The BackgroundWorker passes the callsign as an object. Any exception here
                 // becomes an empty QSO, so RunWorkerCompleted always gets a non-null Result.
-                e.Result = Search(e.Argument!.ToString()!, QRZSearchLink, QRZSearchNamespace);
+                e.Result = Search(e.Argument!.ToString()!, QRZSearchLink, QRZSearchNamespace, VALDEVEXManagerUrl);
             }
             catch
             {

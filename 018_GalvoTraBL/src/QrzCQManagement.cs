@@ -60,7 +60,7 @@ namespace GalvoTra.BL
                 // Any failure inside Search, including a null argument, falls to the catch below.
                 // The completion handler therefore always receives a QSO and its cast never meets
                 // a null result.
-                e.Result = Search(e.Argument.ToString(), QRZSearchLink, QRZSearchNamespace);
+                e.Result = Search(e.Argument.ToString(), QRZSearchLink, QRZSearchNamespace, IK3QARManagerUrl);
             }
             catch
             {

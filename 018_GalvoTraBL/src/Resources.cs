@@ -40,16 +40,17 @@ namespace GalvoTra.BL
         internal const string BackSlashN = "\n";
         internal const string BackSlashBR = "<BR>";
         internal const string BackSlash = "/";
-        internal const string Info = "Information:";
-        internal const string Error = "Error:";
-        internal const string Warning = "Warning:";
-        internal const string OtherWarning = "Caution:";
-        internal const string CallColon = "From:";
+        // The reply lines are upper-cased before these labels are looked for.
+        internal const string Info = "INFORMATION:";
+        internal const string Error = "ERROR:";
+        internal const string Warning = "WARNING:";
+        internal const string OtherWarning = "CAUTION:";
+        internal const string CallColon = "FROM:";
         internal const string AND = "TO:";
-        internal const string DateColon = "Date:";
-        internal const string TimeColon = "Time:";
-        internal const string BandColon = "Band:";
-        internal const string ModeColon = "Mode:";
+        internal const string DateColon = "DATE:";
+        internal const string TimeColon = "TIME:";
+        internal const string BandColon = "BAND:";
+        internal const string ModeColon = "MODE:";
         internal const string ModeEnd = ".";
         #endregion
 
@@ -57,7 +58,8 @@ namespace GalvoTra.BL
         internal const string CallColumn = "CALLSIGN";
         internal const string DateColumn = "QSO_DATE";
         internal const string TimeOnColumn = "TIME_ON";
-        internal const string FreqColumn = "FREQ";
+        // The match compares this column with the band of the confirmation (LIKE '20m').
+        internal const string FreqColumn = "BAND";
         internal const string ModeColumn = "MODE";
         internal const string EqslQslReceived = "EQSL_QSL_RCVD";
         internal const string EqslQslrdate = "EQSL_QSLRDATE";

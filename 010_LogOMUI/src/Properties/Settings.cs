@@ -2,7 +2,9 @@ namespace LogOMUI.Properties
 {
     /// <summary>
     /// The program's settings (the web addresses of the online services point at this machine,
-    /// http://localhost:8089/; change them in the applicationSettings section of LogOMUI.exe.config).
+    /// http://localhost:8089/ and ftp://localhost:8021/, the stand-in server of stubs/OnlineServices;
+    /// InternetCheckUrl is the host name whose resolution tells that the network is there; change
+    /// them in the applicationSettings section of LogOMUI.exe.config).
     /// </summary>
     [global::System.Runtime.CompilerServices.CompilerGenerated]
     internal sealed partial class Settings : global::System.Configuration.ApplicationSettingsBase
@@ -99,21 +101,21 @@ namespace LogOMUI.Properties
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/iota/fulllist.xml")]
+        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/iota/fulllist.json")]
         public string DownloadIOTA
         {
             get { return (string)this["DownloadIOTA"]; }
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/scl/scc.txt")]
+        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/scl/wwff.scl")]
         public string DownloadSCC
         {
             get { return (string)this["DownloadSCC"]; }
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/scl/scl.txt")]
+        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/scl/dx-world_5.scl")]
         public string DownloadSCL
         {
             get { return (string)this["DownloadSCL"]; }
@@ -162,7 +164,7 @@ namespace LogOMUI.Properties
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/eqsl/DownloadedFiles/")]
+        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/eqsl/")]
         public string EqslURLInternalDownload
         {
             get { return (string)this["EqslURLInternalDownload"]; }
@@ -176,7 +178,7 @@ namespace LogOMUI.Properties
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/hrdlog/propagation.png")]
+        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/hrdlog/propagation")]
         public string HRDImageLink
         {
             get { return (string)this["HRDImageLink"]; }
@@ -218,7 +220,7 @@ namespace LogOMUI.Properties
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/hrdlog/SuperCluster.aspx")]
+        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/hrdlog/SuperCluster.aspx?band=")]
         public string HrdLogSuperCluster
         {
             get { return (string)this["HrdLogSuperCluster"]; }
@@ -232,7 +234,7 @@ namespace LogOMUI.Properties
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/")]
+        [global::System.Configuration.DefaultSettingValue("localhost")]
         public string InternetCheckUrl
         {
             get { return (string)this["InternetCheckUrl"]; }
@@ -267,21 +269,21 @@ namespace LogOMUI.Properties
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/noaa/DGD.txt")]
+        [global::System.Configuration.DefaultSettingValue("ftp://localhost:8021/noaa/DGD.txt")]
         public string NOAAGeoMagneticDataDGD
         {
             get { return (string)this["NOAAGeoMagneticDataDGD"]; }
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/noaa/DSD.txt")]
+        [global::System.Configuration.DefaultSettingValue("ftp://localhost:8021/noaa/DSD.txt")]
         public string NOAAGeoMagneticDataDSD
         {
             get { return (string)this["NOAAGeoMagneticDataDSD"]; }
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/noaa/45DF.txt")]
+        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/noaa/predicted-solar-cycle.json")]
         public string NOAAGeoMagneticDataPredict
         {
             get { return (string)this["NOAAGeoMagneticDataPredict"]; }
@@ -295,7 +297,7 @@ namespace LogOMUI.Properties
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/qrzcq/xml")]
+        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/qrzcq/xml/")]
         public string QRZCQSearchLink
         {
             get { return (string)this["QRZCQSearchLink"]; }
@@ -351,7 +353,7 @@ namespace LogOMUI.Properties
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
-        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/qslmanager/")]
+        [global::System.Configuration.DefaultSettingValue("http://localhost:8089/qslmanager/?call=")]
         public string VALDEVEXManagerUrl
         {
             get { return (string)this["VALDEVEXManagerUrl"]; }
