@@ -125,9 +125,8 @@ namespace GalvoTra.BL
 
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
-                // The response and its reader are never disposed here, so the connection is
-                // released only when they are collected.
                 string result = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                response.Close();
                 return result;
             }
             catch

@@ -736,6 +736,7 @@ namespace GalvoTra.BL
 
                 // OpenWrite does not truncate, so a shorter download leaves the end of the
                 // previous file in place.
+                using (sourceStream)
                 using (Stream destinationStream = File.OpenWrite(Constants.Log4OMFolder + "lotw-user-activity.csv"))
                 {
                     byte[] buffer = new byte[8192];
@@ -2534,6 +2535,7 @@ namespace GalvoTra.BL
 
                 // OpenWrite does not truncate, so a shorter download leaves the end of the
                 // previous file in place.
+                using (sourceStream)
                 using (Stream destinationStream = File.OpenWrite(Constants.Log4OMFolder + "sotaanasummitfinder.csv"))
                 {
                     byte[] buffer = new byte[8192];
@@ -2565,6 +2567,7 @@ namespace GalvoTra.BL
 
                 LogWriter.Write("Processing...", LogWriter.Log4OmLogLevel.Info);
 
+                using (sourceStream)
                 using (Stream destinationStream = File.OpenWrite(Constants.Log4OMFolder + "summitslist.csv"))
                 {
                     byte[] buffer = new byte[8192];
@@ -2575,7 +2578,7 @@ namespace GalvoTra.BL
                     }
                 }
 
-                this.LoadBratavexDatabase();
+                Storage.Storage.TheBratavexDatabase = this.LoadBratavexDatabase();
 
                 LogWriter.Write("Leaving...", LogWriter.Log4OmLogLevel.Debug);
             }

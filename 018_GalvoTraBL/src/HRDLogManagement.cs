@@ -253,7 +253,7 @@ namespace GalvoTra.BL
                 StreamWriter writer = new StreamWriter(request.GetRequestStream(), System.Text.Encoding.ASCII);
                 writer.Write(postData);
                 writer.Close();
-                StreamReader resStream = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream());
+                using (StreamReader resStream = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream()))
                 return resStream.ReadToEnd();
             }
             catch
@@ -300,7 +300,7 @@ namespace GalvoTra.BL
                 StreamWriter writer = new StreamWriter(request.GetRequestStream(), System.Text.Encoding.ASCII);
                 writer.Write(postData);
                 writer.Close();
-                StreamReader resStream = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream());
+                using (StreamReader resStream = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream()))
                 return resStream.ReadToEnd();
             }
             catch
@@ -391,7 +391,7 @@ namespace GalvoTra.BL
                 writer.Close();
 
                 // The reply is read only to finish the request; its content is not checked.
-                string r = new StreamReader(((HttpWebResponse)request.GetResponse()).GetResponseStream()).ReadToEnd();
+                using (var response = request.GetResponse()) new StreamReader(response.GetResponseStream()).ReadToEnd();
                 LogWriter.Write("STOP UPDATE STATUS", LogWriter.Log4OmLogLevel.Info);
             }
             catch (Exception r)

@@ -628,6 +628,7 @@ namespace GalvoTra.BL
                     StreamReader reader = new StreamReader(ResponseStream);
                     String theRespStreamTxt = reader.ReadToEnd();
                     LogWriter.Write("HamQth response:" + theRespStreamTxt, LogWriter.Log4OmLogLevel.Info);
+                    TheResponse.Close();
                 }
                 catch (Exception ex)
                 {

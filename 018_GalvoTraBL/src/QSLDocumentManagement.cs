@@ -29,7 +29,7 @@ namespace GalvoTra.BL
                 if (!GetPathFileNameWithoutIndex(qso, attachmentType, out path, out fileNameWithoutIndex)) return string.Empty;
                 // Every existing attachment of this contact and type shares this prefix, so the
                 // listing returns the files whose numbers are already taken.
-                var files = Directory.GetFiles(path, fileNameWithoutIndex + ".*");
+                var files = Directory.GetFiles(path, fileNameWithoutIndex + "*");
                 var usedIndexCollection = new List<string>();
                 foreach (var item in files)
                 {
@@ -71,7 +71,7 @@ namespace GalvoTra.BL
                 var path = string.Empty;
                 string fileNameWithoutIndex;
                 if (!GetPathFileNameWithoutIndex(qso, attachmentType, out path, out fileNameWithoutIndex)) return 0;
-                var files = Directory.GetFiles(path, fileNameWithoutIndex + ".*");
+                var files = Directory.GetFiles(path, fileNameWithoutIndex + "*");
                 return files.Count();
             }
             catch (Exception ex)
@@ -94,7 +94,7 @@ namespace GalvoTra.BL
                 var path = string.Empty;
                 string fileNameWithoutIndex;
                 if (!GetPathFileNameWithoutIndex(qso, attachmentType, out path, out fileNameWithoutIndex)) return new List<string>();
-                var files = Directory.GetFiles(path, fileNameWithoutIndex + ".*");
+                var files = Directory.GetFiles(path, fileNameWithoutIndex + "*");
                 return files.ToList();
             }
             catch (Exception ex)

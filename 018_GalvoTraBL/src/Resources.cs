@@ -29,9 +29,11 @@ namespace GalvoTra.BL
         // The archive link of the inbox reply runs from TagStart1 to the 3 letters of TagStart2.
         internal const string TagStart1 = "downloadedfiles/";
         internal const string TagStart2 = "adi";
-        // The card image of the reply follows the 10 characters of EqslTag up to SlashTag.
+        // The card image of the reply follows the 10 characters of EqslTag up to SlashTag, the
+        // quote that closes the address before the tag's next attribute (searched from the tag's
+        // start, so the opening quote must not match).
         internal const string EqslTag = "<img src=\"";
-        internal const string SlashTag = "\"";
+        internal const string SlashTag = "\" ";
         internal const string DownloadEqslFileName = "eqsl_image.";
         internal const string DotAttachment = ".";
         internal const string EqslTagResult = "<BODY>";

@@ -79,7 +79,7 @@ namespace OnlineServices
                 return;
             }
             bool added;
-            Upload upload = Store("qrzlogbook", account.Callsign, qsos[0], out added);
+            UploadedQso upload = Store("qrzlogbook", account.Callsign, qsos[0], out added);
             Reply(context, 200, "text/plain", added ? "RESULT=OK&LOGID=" + upload.Id + "&COUNT=1" : "RESULT=FAIL&REASON=duplicate&COUNT=0");
         }
 
@@ -147,7 +147,7 @@ namespace OnlineServices
                 ReplyXml(context, new XElement(ns + "HRDLog", new XElement(ns + answer, "FAILED"), new XElement(ns + "ERROR", "Missing field " + missing)));
                 return;
             }
-            Upload upload;
+            UploadedQso upload;
             if (form["ADIF"] == null)
             {
                 bool added;
@@ -280,7 +280,7 @@ namespace OnlineServices
             {
                 long id;
                 long.TryParse(Path.GetFileNameWithoutExtension(lower), out id);
-                Upload card = Uploads("eqsl").FirstOrDefault(u => u.Id == id);
+                UploadedQso card = Uploads("eqsl").FirstOrDefault(u => u.Id == id);
                 if (card == null)
                     Reply(context, 404, "text/plain", "No such card");
                 else
@@ -358,7 +358,7 @@ namespace OnlineServices
             if (DateTime.TryParseExact(form["EndDate"] ?? string.Empty, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed))
                 to = parsed.AddDays(1);
             var inbox = new List<AdifRecord>();
-            foreach (Upload card in Uploads("eqsl").Where(u => u.Record.Get("CALL").Equals(account.Callsign, StringComparison.OrdinalIgnoreCase) && u.Received >= since))
+            foreach (UploadedQso card in Uploads("eqsl").Where(u => u.Record.Get("CALL").Equals(account.Callsign, StringComparison.OrdinalIgnoreCase) && u.Received >= since))
             {
                 DateTime? time = QsoTime(card.Record);
                 if (time == null || time < from || time >= to)
@@ -387,14 +387,14 @@ namespace OnlineServices
         {
             string date = form["QSOYear"] + (form["QSOMonth"] ?? string.Empty).PadLeft(2, '0') + (form["QSODay"] ?? string.Empty).PadLeft(2, '0');
             string minute = (form["QSOHour"] ?? string.Empty).PadLeft(2, '0') + (form["QSOMinute"] ?? string.Empty).PadLeft(2, '0');
-            Upload card = Uploads("eqsl").FirstOrDefault(u => u.Owner.Equals(form["CallsignFrom"], StringComparison.OrdinalIgnoreCase)
+            UploadedQso card = Uploads("eqsl").FirstOrDefault(u => u.Owner.Equals(form["CallsignFrom"], StringComparison.OrdinalIgnoreCase)
                 && u.Record.Get("CALL").Equals(account.Callsign, StringComparison.OrdinalIgnoreCase) && Band(u.Record).Equals(form["QSOBand"], StringComparison.OrdinalIgnoreCase)
                 && u.Record.Get("MODE").Equals(form["QSOMode"], StringComparison.OrdinalIgnoreCase) && u.Record.Get("QSO_DATE") == date && Minute(u.Record) == minute);
             Reply(context, 200, "text/html", card == null ? "<HTML><BODY>Error: No such eQSL</BODY></HTML>"
                 : "<HTML><BODY><CENTER><img src=\"cards/" + card.Id + ".png\" alt=\"eQSL\"></CENTER></BODY></HTML>");
         }
 
-        private static byte[] CardImage(Upload card)
+        private static byte[] CardImage(UploadedQso card)
         {
             using (var image = new Bitmap(400, 250))
             using (Graphics graphics = Graphics.FromImage(image))
@@ -509,9 +509,9 @@ namespace OnlineServices
                 since = parsed;
             bool onlyConfirmed = string.Equals(form["qso_qsl"], "yes", StringComparison.OrdinalIgnoreCase);
             var report = new List<AdifRecord>();
-            foreach (Upload upload in Uploads("lotw").Where(u => u.Owner == owncall))
+            foreach (UploadedQso upload in Uploads("lotw").Where(u => u.Owner == owncall))
             {
-                Upload other = Confirmation("lotw", upload);
+                UploadedQso other = Confirmation("lotw", upload);
                 DateTime confirmed = other == null ? DateTime.MinValue : (other.Received > upload.Received ? other.Received : upload.Received);
                 if (onlyConfirmed && (other == null || confirmed < since))
                     continue;
@@ -549,7 +549,7 @@ namespace OnlineServices
                 if (values.Length >= 2 && DateTime.TryParseExact(values[1], "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture, DateTimeStyles.None, out last))
                     users[values[0]] = last;
             }
-            foreach (Upload upload in Uploads("lotw"))
+            foreach (UploadedQso upload in Uploads("lotw"))
             {
                 DateTime last;
                 if (!users.TryGetValue(upload.Owner, out last) || last < upload.Received)

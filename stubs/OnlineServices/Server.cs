@@ -34,7 +34,7 @@ namespace OnlineServices
     /// <summary>
     /// One QSO uploaded to a service: who uploaded it, when, and its ADIF fields.
     /// </summary>
-    public class Upload
+    public class UploadedQso
     {
         public long Id;
         public string Owner;
@@ -64,7 +64,7 @@ namespace OnlineServices
         public Dictionary<string, Dictionary<string, string>> Callbook { get; } = new Dictionary<string, Dictionary<string, string>>(StringComparer.OrdinalIgnoreCase);
 
         /// <summary>Uploaded QSOs by service (eqsl, lotw, hrdlog, clublog, hamqth, qrzlogbook).</summary>
-        public Dictionary<string, List<Upload>> Logs { get; } = new Dictionary<string, List<Upload>>();
+        public Dictionary<string, List<UploadedQso>> Logs { get; } = new Dictionary<string, List<UploadedQso>>();
 
         public Server(string dataFolder, int httpPort = 8089, int ftpPort = 8021, string ftpFolder = null)
         {
@@ -83,7 +83,7 @@ namespace OnlineServices
             foreach (XElement station in XDocument.Load(Path.Combine(DataFolder, "callbook.xml")).Root.Elements("station"))
                 Callbook[(string)station.Element("call")] = station.Elements().ToDictionary(e => e.Name.LocalName, e => e.Value.Trim());
             foreach (string service in new[] { "eqsl", "lotw", "hrdlog", "clublog", "hamqth", "qrzlogbook" })
-                Logs[service] = new List<Upload>();
+                Logs[service] = new List<UploadedQso>();
         }
 
         public void Start()
@@ -248,6 +248,7 @@ namespace OnlineServices
 
         public static void Reply(HttpListenerContext context, int status, string contentType, byte[] body)
         {
+            context.Response.KeepAlive = false;
             context.Response.StatusCode = status;
             context.Response.ContentType = contentType;
             context.Response.ContentLength64 = body.Length;
@@ -267,21 +268,21 @@ namespace OnlineServices
         /// Stores the QSO unless the owner already has one with the same call, band, mode, date and
         /// minute; returns the stored (new or earlier) upload and whether it is new.
         /// </summary>
-        public Upload Store(string service, string owner, AdifRecord record, out bool added)
+        public UploadedQso Store(string service, string owner, AdifRecord record, out bool added)
         {
             lock (sync)
             {
-                Upload earlier = Logs[service].FirstOrDefault(u => u.Owner == owner.ToUpperInvariant() && SameQso(u.Record, record));
+                UploadedQso earlier = Logs[service].FirstOrDefault(u => u.Owner == owner.ToUpperInvariant() && SameQso(u.Record, record));
                 added = earlier == null;
                 if (earlier != null)
                     return earlier;
-                var upload = new Upload { Id = ++lastId, Owner = owner.ToUpperInvariant(), Received = DateTime.UtcNow, Record = record };
+                var upload = new UploadedQso { Id = ++lastId, Owner = owner.ToUpperInvariant(), Received = DateTime.UtcNow, Record = record };
                 Logs[service].Add(upload);
                 return upload;
             }
         }
 
-        public List<Upload> Uploads(string service)
+        public List<UploadedQso> Uploads(string service)
         {
             lock (sync)
                 return Logs[service].ToList();
@@ -345,7 +346,7 @@ namespace OnlineServices
         /// The other station's upload that confirms this one: the worked station uploaded a QSO
         /// with the owner on the same band and mode within 30 minutes.
         /// </summary>
-        public Upload Confirmation(string service, Upload upload)
+        public UploadedQso Confirmation(string service, UploadedQso upload)
         {
             DateTime? time = QsoTime(upload.Record);
             return Uploads(service).FirstOrDefault(other => other.Owner.Equals(upload.Record.Get("CALL"), StringComparison.OrdinalIgnoreCase)
