@@ -37,6 +37,9 @@ namespace Tests
             // The program makes its temporary folder at start.
             Directory.CreateDirectory(Constants.Log4OMTemporaryFolder);
             Storage.TheUserConfiguration = new UserConfiguration { Station_callsign = "G4ABC" };
+            // As on the window's thread, what the program hands back to the calling thread
+            // (WebClient and BackgroundWorker completions) waits for its messages (see Wait).
+            SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
             server = new Server(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OnlineServicesData"), 8089, 8021, folder + "ftp");
             server.Start();
         }
@@ -170,6 +173,26 @@ namespace Tests
             Assert.Contains(manager, found.QslVia);
         }
 
+        /// <summary>
+        /// A stored session that the callbook no longer knows is renewed once and the lookup goes
+        /// on; a refused login or an unknown call comes back as an error QSO.
+        /// </summary>
+        [Theory]
+        [InlineData("expired-session", "hamqth-pw", "DL1ABC", "")]
+        [InlineData("", "wrong-pw", "DL1ABC", "Invalid session id")]
+        [InlineData("", "hamqth-pw", "XX9XX", "Callsign not found")]
+        public void HamQthLookup_RenewsAnExpiredSessionOnce_AndReportsRefusals(string session, string password, string call, string error)
+        {
+            var c = Storage.TheUserConfiguration;
+            c.HamQthUser = "G4ABC";
+            c.HamQthPassword = password;
+            c.HamQthSessionId = session;
+
+            QSO found = HamQthManagement.Search(call, Setting("HamQTHSearchLink"), Setting("HamQTHSearchNamespace"));
+
+            Assert.Equal(new object[] { error.Length > 0, error, error.Length > 0 ? "" : "Klaus" }, new object[] { found.IsError, found.ErrorMessage ?? "", found.Name ?? "" });
+        }
+
         #endregion
 
         #region A6 station web page
@@ -237,10 +260,12 @@ namespace Tests
 
         /// <summary>
         /// eQSL download with card images: W1AW's card for the QSO confirms it in the log and its
-        /// image is stored as the QSO's eQSL attachment.
+        /// image is stored as the QSO's eQSL attachment; a refused login changes nothing.
         /// </summary>
-        [Fact]
-        public void EqslDownload_ConfirmsTheQsoAndStoresTheCard()
+        [Theory]
+        [InlineData("eqsl-pw", true)]
+        [InlineData("wrong-pw", false)]
+        public void EqslDownload_ConfirmsTheQsoAndStoresTheCard(string password, bool confirmed)
         {
             QSO qso = NewLogWithQso();
             // W1AW's program uploads the card (1202 UTC: within the half hour of the logged QSO).
@@ -252,14 +277,13 @@ namespace Tests
             eqsl.QsoDownloadCompleteEvent += ok => completed = ok;
             eqsl.SendMessageEvent += message => { lock (messages) messages.Add(message); };
 
-            eqsl.ReceiveLog("G4ABC", "eqsl-pw", "Home", Setting("EqslURLDownload"), Setting("EqslImageURL"), Setting("EqslURLDownloadAdif"),
+            eqsl.ReceiveLog("G4ABC", password, "Home", Setting("EqslURLDownload"), Setting("EqslImageURL"), Setting("EqslURLDownloadAdif"),
                 Setting("EqslURLInternalDownload"), DateTime.UtcNow.AddDays(-1), true, int.Parse(Setting("EqslDelay")), Setting("EqslBaseUrl"));
 
             Assert.True(WaitFor(() => completed != null, 30));
-            Assert.True(completed, string.Join("\n", messages));
             QSO logged = LoggedQso();
-            Assert.True("Y" == logged.EqslQslRcvd, string.Join("\n", messages));
-            Assert.True(1 == QSLDocumentManagement.GetQSLFileCount(logged, AttachmentType.EQSL), string.Join("\n", messages) + string.Join("\n", Directory.GetFiles(folder, "*", SearchOption.AllDirectories)));
+            Assert.Equal(new object[] { confirmed, confirmed ? "Y" : "", confirmed ? 1 : 0 },
+                new object[] { completed, logged.EqslQslRcvd ?? "", QSLDocumentManagement.GetQSLFileCount(logged, AttachmentType.EQSL) });
         }
 
         #endregion
@@ -268,10 +292,13 @@ namespace Tests
 
         /// <summary>
         /// LoTW upload: the log is signed by TQSL (its stand-in, version 2.2) for the station
-        /// location and the signed file is posted; the accepted QSOs are marked sent.
+        /// location and the signed file is posted; the accepted QSOs are marked sent. A location
+        /// that TQSL doesn't know gives no signed file: nothing is posted or marked.
         /// </summary>
-        [Fact]
-        public void LotwUpload_SignsPostsAndMarksTheQsosSent()
+        [Theory]
+        [InlineData("Home", true)]
+        [InlineData("Portable", false)]
+        public void LotwUpload_SignsPostsAndMarksTheQsosSent(string location, bool signed)
         {
             NewLogWithQso();
             Directory.CreateDirectory(folder + "tqsl");
@@ -281,12 +308,13 @@ namespace Tests
             Storage.TheUserConfiguration.LotwTemporaryPath = folder + "lotw";
             var lotw = new LotwManagement();
             bool? uploaded = null;
-            var messages = new List<string>();
             lotw.QsoUploadedEvent += ok => uploaded = ok;
+            // The form lists the messages (the service's reply is read only for a listener).
+            var messages = new List<string>();
             lotw.SendMessageEvent += message => { lock (messages) messages.Add(message); };
             try
             {
-                lotw.UploadLotw(DatabaseManagement.CurrentDatabase.GetLog(), Setting("LOTWUpload"), "G4ABC", "lotw-pw", "Home");
+                lotw.UploadLotw(DatabaseManagement.CurrentDatabase.GetLog(), Setting("LOTWUpload"), "G4ABC", "lotw-pw", location);
                 Assert.True(WaitFor(() => uploaded != null, 60));
             }
             finally
@@ -294,10 +322,10 @@ namespace Tests
                 Environment.SetEnvironmentVariable("TQSLDIR", null);
             }
 
-            Assert.True(uploaded, string.Join("\n", messages));
-            UploadedQso upload = server.Uploads("lotw").Single();
-            Assert.Equal(new[] { "G4ABC", "W1AW", "IO91IR" }, new[] { upload.Owner, upload.Record.Get("CALL"), upload.Record.Get("MY_GRIDSQUARE") });
-            Assert.Equal("Y", LoggedQso().LotwQslSent);
+            Assert.True(signed == uploaded, string.Join("\n", messages));
+            Assert.Equal(signed ? "Y" : "", LoggedQso().LotwQslSent ?? "");
+            Assert.Equal(signed ? new[] { "G4ABC W1AW IO91IR" } : new string[0],
+                server.Uploads("lotw").Select(u => u.Owner + " " + u.Record.Get("CALL") + " " + u.Record.Get("MY_GRIDSQUARE")));
         }
 
         /// <summary>
@@ -434,15 +462,15 @@ namespace Tests
                     foreach (string update in new[] { "ImportCountries", "ImportIotaDatabase", "ImportClubLogDatabase", "UpdateSpecialCallsigns", "StartBackgroundTask", "UpdateAwardList", "UpdateBratavexData" })
                         Call(window, update, false);
 
-                    Assert.True(WaitFor(() => File.ReadAllText(folder + "countries.xml").Contains("<LastUpdate>2024-06-01</LastUpdate>")));
-                    Assert.True(WaitFor(() => Storage.TheIotaDatabase.GetByIotaGroup("AS-007") != null));
-                    Assert.True(WaitFor(() => Storage.TheClubLogDatabase?.Exceptions.Cast<ExceptionRecord>().Any(e => e.Call == "GB2RN") == true));
+                    Assert.True(WaitFor(() => File.ReadAllText(folder + "countries.xml").Contains("<LastUpdate>2024-06-01</LastUpdate>")), "countries");
+                    Assert.True(WaitFor(() => Storage.TheIotaDatabase.GetByIotaGroup("AS-007") != null), "IOTA");
+                    Assert.True(WaitFor(() => Storage.TheClubLogDatabase?.Exceptions.Cast<ExceptionRecord>().Any(e => e.Call == "GB2RN") == true), "ClubLog exceptions");
                     Assert.Equal(339, Storage.MostWantedRanking.Cast<MostWantedRank>().Single(r => r.Ranking == 1).Dxcc);
-                    Assert.True(WaitFor(() => Storage.TheScl.Items.Cast<SCLItem>().Select(i => i.Callsign).Contains("DL0NP")));
+                    Assert.True(WaitFor(() => Storage.TheScl.Items.Cast<SCLItem>().Select(i => i.Callsign).Contains("DL0NP")), "special callsigns");
                     Assert.Contains("GB70RAF", Storage.TheScl.Items.Cast<SCLItem>().Select(i => i.Callsign));
-                    Assert.True(WaitFor(() => Storage.LoTWusers.ContainsKey("K1JT")));
-                    Assert.True(WaitFor(() => Storage.TheActivationProgramList.Cast<QsoActivationProgram>().Any(p => p.ActivationProgramCode == "WWFF" && p.LastUpdate == new DateTime(2024, 6, 1))));
-                    Assert.True(WaitFor(() => Storage.TheBratavexDatabase.Cast<Summit>().Any(s => s.SummitCode == "DM/NW-001")));
+                    Assert.True(WaitFor(() => Storage.LoTWusers.ContainsKey("K1JT")), "LoTW users");
+                    Assert.True(WaitFor(() => Storage.TheActivationProgramList.Cast<QsoActivationProgram>().Any(p => p.ActivationProgramCode == "WWFF" && p.LastUpdate == new DateTime(2024, 6, 1))), "awards");
+                    Assert.True(WaitFor(() => Storage.TheBratavexDatabase.Cast<Summit>().Any(s => s.SummitCode == "DM/NW-001")), "BRATAVEX");
                 }
             }
             finally
