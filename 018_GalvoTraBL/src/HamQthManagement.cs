@@ -73,7 +73,7 @@ namespace GalvoTra.BL
             {
                 // Search handles its own failures and returns a QSO with IsError set. This catch
                 // covers exceptions thrown before Search runs, such as a null argument.
-                e.Result = HamQthManagement.Search(e.Argument.ToString(), HamQTHSearchLink, HamQTHSearchNamespace);
+                e.Result = HamQthManagement.Search(e.Argument.ToString(), HamQTHSearchLink, HamQTHSearchNamespace, IK3QARManagerUrl);
             }
             catch
             {
@@ -628,6 +628,7 @@ namespace GalvoTra.BL
                     StreamReader reader = new StreamReader(ResponseStream);
                     String theRespStreamTxt = reader.ReadToEnd();
                     LogWriter.Write("HamQth response:" + theRespStreamTxt, LogWriter.Log4OmLogLevel.Info);
+                    TheResponse.Close();
                 }
                 catch (Exception ex)
                 {

@@ -29,9 +29,11 @@ namespace GalvoTra.BL
         // The archive link of the inbox reply runs from TagStart1 to the 3 letters of TagStart2.
         internal const string TagStart1 = "downloadedfiles/";
         internal const string TagStart2 = "adi";
-        // The card image of the reply follows the 10 characters of EqslTag up to SlashTag.
+        // The card image of the reply follows the 10 characters of EqslTag up to SlashTag, the
+        // quote that closes the address before the tag's next attribute (searched from the tag's
+        // start, so the opening quote must not match).
         internal const string EqslTag = "<img src=\"";
-        internal const string SlashTag = "\"";
+        internal const string SlashTag = "\" ";
         internal const string DownloadEqslFileName = "eqsl_image.";
         internal const string DotAttachment = ".";
         internal const string EqslTagResult = "<BODY>";
@@ -40,16 +42,17 @@ namespace GalvoTra.BL
         internal const string BackSlashN = "\n";
         internal const string BackSlashBR = "<BR>";
         internal const string BackSlash = "/";
-        internal const string Info = "Information:";
-        internal const string Error = "Error:";
-        internal const string Warning = "Warning:";
-        internal const string OtherWarning = "Caution:";
-        internal const string CallColon = "From:";
+        // The reply lines are upper-cased before these labels are looked for.
+        internal const string Info = "INFORMATION:";
+        internal const string Error = "ERROR:";
+        internal const string Warning = "WARNING:";
+        internal const string OtherWarning = "CAUTION:";
+        internal const string CallColon = "FROM:";
         internal const string AND = "TO:";
-        internal const string DateColon = "Date:";
-        internal const string TimeColon = "Time:";
-        internal const string BandColon = "Band:";
-        internal const string ModeColon = "Mode:";
+        internal const string DateColon = "DATE:";
+        internal const string TimeColon = "TIME:";
+        internal const string BandColon = "BAND:";
+        internal const string ModeColon = "MODE:";
         internal const string ModeEnd = ".";
         #endregion
 
@@ -57,7 +60,8 @@ namespace GalvoTra.BL
         internal const string CallColumn = "CALLSIGN";
         internal const string DateColumn = "QSO_DATE";
         internal const string TimeOnColumn = "TIME_ON";
-        internal const string FreqColumn = "FREQ";
+        // The match compares this column with the band of the confirmation (LIKE '20m').
+        internal const string FreqColumn = "BAND";
         internal const string ModeColumn = "MODE";
         internal const string EqslQslReceived = "EQSL_QSL_RCVD";
         internal const string EqslQslrdate = "EQSL_QSLRDATE";
