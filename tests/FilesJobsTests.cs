@@ -455,6 +455,8 @@ namespace Tests
             WCFConfiguration saved = Storage.TheUserConfiguration.WcfConfiguration;
             Storage.TheUserConfiguration.WcfConfiguration = new WCFConfiguration { TcpPort = FreePort() };
             int port = FreePort();
+            string applicationPath = Constants.Log4OMApplicationPath;
+            Constants.Log4OMApplicationPath = folder; // the notifier program is not started beside the tests
             try
             {
                 using (var form = new FormSettings())
@@ -478,6 +480,7 @@ namespace Tests
                 GalvoTra.WCF.WCFManagement.StopServices();
                 GalvoTra.TCPServer.TCPServer.StopServices();
                 Storage.TheUserConfiguration.WcfConfiguration = saved;
+                Constants.Log4OMApplicationPath = applicationPath;
             }
         }
 

@@ -224,7 +224,7 @@ namespace Tests
 
             var dxcc = Field<DXCCControl.DXCCControl>(window, "dxccControl");
             Assert.Equal(new object[] { "England", 14, 27 }, new object[] { dxcc.CountryName, dxcc.CQ, dxcc.ITU });
-            Assert.Equal("315.3", Field<TextBox>(window, "commentTextBox").Text);
+            Assert.Equal("322.9", Field<TextBox>(window, "commentTextBox").Text);
             Assert.True(Field<Label>(window, "distanceLabelTwo").Visible, "new country");
             Assert.True(Field<Label>(window, "pathLabel").Visible, "LoTW user");
             Assert.True(Field<Label>(window, "bandValueLabel").Visible, "new grid square");

@@ -37,9 +37,6 @@ namespace Tests
             // The program makes its temporary folder at start.
             Directory.CreateDirectory(Constants.Log4OMTemporaryFolder);
             Storage.TheUserConfiguration = new UserConfiguration { Station_callsign = "G4ABC" };
-            // As on the window's thread, what the program hands back to the calling thread
-            // (WebClient and BackgroundWorker completions) waits for its messages (see Wait).
-            SynchronizationContext.SetSynchronizationContext(new System.Windows.Forms.WindowsFormsSynchronizationContext());
             server = new Server(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OnlineServicesData"), 8089, 8021, folder + "ftp");
             server.Start();
         }
@@ -371,7 +368,7 @@ namespace Tests
             bool savedCat = Storage.CATRunning;
             RadioInformation savedRadio = Storage.CurrentRadioInformation;
             Storage.CATRunning = true;
-            Storage.CurrentRadioInformation = new RadioInformation { VfoA = 14.074m, RxVfo = RadioInformation.VFO.VfoA };
+            Storage.CurrentRadioInformation = new RadioInformation { VfoA = 14074m, RxVfo = RadioInformation.VFO.VfoA };
             Storage.TheUserConfiguration.HrdAutoAnnounce = true;
             Storage.TheUserConfiguration.HrdLogUser = "G4ABC";
             Storage.TheUserConfiguration.HrdUploadCode = "HRDCODE1";
@@ -379,7 +376,7 @@ namespace Tests
             {
                 using (var window = NewMainWindow())
                     Call(window, "AnnounceRxFrequency", null, EventArgs.Empty);
-                Assert.True(WaitFor(() => new WebClient().DownloadString(Setting("HrdLogSuperCluster") + "ALL").Contains("<frequency>14074</frequency>")));
+                Assert.True(WaitFor(() => new WebClient().DownloadString(Setting("HrdLogSuperCluster") + "ALL").Contains("<frequency>14074000</frequency>")));
             }
             finally
             {
@@ -408,7 +405,7 @@ namespace Tests
             try
             {
                 // W1AW's program announces it on 20 m.
-                new HRDLogManagement().UpdateStatus(14074m, "FT8", "W1AW", "IC-7300", "W1AW", "HRDCODE2", Setting("HRDLogOnAir"));
+                new HRDLogManagement().UpdateStatus(14074000m, "FT8", "W1AW", "IC-7300", "W1AW", "HRDCODE2", Setting("HRDLogOnAir"));
                 SuperClusterItems spots = Wait(() =>
                 {
                     var loaded = new HRDLogManagement().LoadSuperCluster(Setting("HrdLogSuperCluster") + "20m");
@@ -416,7 +413,7 @@ namespace Tests
                 });
                 Assert.NotNull(spots);
                 SuperClusterItem spot = spots.Cast<SuperClusterItem>().Single();
-                Assert.Equal(new object[] { "W1AW", 14.074m, "20m", "FN31PR" }, new object[] { spot.Callsign, spot.Frequency, spot.Band, spot.Locator });
+                Assert.Equal(new object[] { "W1AW", 14074m, "20m", "FN31PR" }, new object[] { spot.Callsign, spot.Frequency, spot.Band, spot.Locator });
                 Assert.InRange(spot.BearingShortPath, 280, 300);
 
                 Storage.TheSuperCluster = spots;

@@ -126,6 +126,8 @@ namespace Tests
                     TCPManagement.StartPstRotatorService();
                     bool connected = false;
                     TCPClientManager.TcpClientStatusEvent += state => connected |= state.StartsWith("Connected");
+                    // The notifier's client runs here, not its program beside the tests.
+                    Constants.Log4OMApplicationPath = folder;
                     Run(() => TCPServer.RunServices(port));
                     Run(() => TCPClientManager.Connect("127.0.0.1", port));
                     Assert.True(Pump(() => connected && Storage.TCPRunning, 30));
@@ -155,6 +157,7 @@ namespace Tests
                     var result = new[] { StorageFile.Frequency.ToString(CultureInfo.InvariantCulture), StorageFile.Band, StorageFile.CatConnected.ToString(),
                         Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), datagram.Result };
                     TCPClientManager.ForceClose();
+                    Pump(() => !Storage.TCPRunning, 30);
                     TCPManagement.StopPstRotatorService();
                     return result;
                 });

@@ -132,10 +132,10 @@ namespace OnlineServices
             }
             if (lower == "/hrdlog/onair.aspx")
             {
-                decimal khz;
-                decimal.TryParse(form["FREQ"], NumberStyles.Any, CultureInfo.InvariantCulture, out khz);
+                decimal hz;
+                decimal.TryParse(form["FREQ"], NumberStyles.Any, CultureInfo.InvariantCulture, out hz);
                 lock (sync)
-                    onAir[account.Callsign] = new OnAirStatus { Khz = khz, Mode = form["MODE"] ?? string.Empty, Radio = form["RADIO"] ?? string.Empty, Time = DateTime.UtcNow };
+                    onAir[account.Callsign] = new OnAirStatus { Hz = hz, Mode = form["MODE"] ?? string.Empty, Radio = form["RADIO"] ?? string.Empty, Time = DateTime.UtcNow };
                 ReplyXml(context, new XElement(ns + "HRDLog", new XElement(ns + "ONAIR", "OK")));
                 return;
             }
@@ -181,7 +181,7 @@ namespace OnlineServices
 
         private class OnAirStatus
         {
-            public decimal Khz;
+            public decimal Hz;
             public string Mode;
             public string Radio;
             public DateTime Time;
@@ -195,7 +195,7 @@ namespace OnlineServices
             lock (sync)
             {
                 return onAir.Where(s => s.Value.Time > DateTime.UtcNow.AddMinutes(-15)
-                    && (string.IsNullOrEmpty(band) || band.Equals("ALL", StringComparison.OrdinalIgnoreCase) || BandOf(s.Value.Khz).Equals(band, StringComparison.OrdinalIgnoreCase))).ToList();
+                    && (string.IsNullOrEmpty(band) || band.Equals("ALL", StringComparison.OrdinalIgnoreCase) || BandOf(s.Value.Hz / 1000m).Equals(band, StringComparison.OrdinalIgnoreCase))).ToList();
             }
         }
 
@@ -211,7 +211,7 @@ namespace OnlineServices
                 Callbook.TryGetValue(station.Key, out record);
                 hits.Add(new XElement("hit", new XElement("callsign", station.Key),
                     new XElement("elapsed", (int)(DateTime.UtcNow - station.Value.Time).TotalSeconds),
-                    new XElement("frequency", station.Value.Khz.ToString(CultureInfo.InvariantCulture)),
+                    new XElement("frequency", station.Value.Hz.ToString(CultureInfo.InvariantCulture)),
                     new XElement("mode", station.Value.Mode), new XElement("locator", Field(record, "grid"))));
             }
             ReplyXml(context, new XElement("SuperCluster", hits));
