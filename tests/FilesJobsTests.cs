@@ -31,37 +31,14 @@ namespace Tests
         {
             public string[] Run(string folder)
             {
-                Constants.Log4OMFolder = folder;
-                Constants.Log4OMApplicationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
-                string[] result = null;
-                Exception failure = null;
-                var thread = new Thread(() =>
+                return MainWindowThread.Run(folder, window =>
                 {
-                    try
-                    {
-                        var window = new Log4OMMainWindow(new string[0]);
-                        window.Show();
-                        var language = (ToolStripMenuItem)typeof(Log4OMMainWindow).GetField("languageMenuItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
-                        string before = Storage.TheResourceStrings.GetString("Logbook");
-                        ToolStripItem item = language.DropDownItems.Cast<ToolStripItem>().Single();
-                        item.PerformClick();
-                        result = new[] { item.Text, before, Storage.TheResourceStrings.GetString("Logbook"), ((ToolStripMenuItem)language.DropDownItems[0]).Checked.ToString() };
-                        window.Close();
-                        window.Dispose();
-                    }
-                    catch (Exception ex)
-                    {
-                        failure = ex;
-                    }
+                    var language = (ToolStripMenuItem)typeof(Log4OMMainWindow).GetField("languageMenuItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+                    string before = Storage.TheResourceStrings.GetString("Logbook");
+                    ToolStripItem item = language.DropDownItems.Cast<ToolStripItem>().Single();
+                    item.PerformClick();
+                    return new[] { item.Text, before, Storage.TheResourceStrings.GetString("Logbook"), ((ToolStripMenuItem)language.DropDownItems[0]).Checked.ToString() };
                 });
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.IsBackground = true;
-                thread.Start();
-                if (!thread.Join(TimeSpan.FromSeconds(120)))
-                    throw new TimeoutException("The main window did not finish (a message box?).");
-                if (failure != null)
-                    throw new Exception(failure.ToString());
-                return result;
             }
         }
 

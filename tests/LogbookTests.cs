@@ -35,44 +35,20 @@ namespace Tests
             /// </summary>
             public string[] Run(string folder, int qsosShown, string[] callsToSave)
             {
-                Constants.Log4OMFolder = folder;
-                // The program folder, where the shipped reference files and schema scripts lie.
-                Constants.Log4OMApplicationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
-                string[] result = null;
-                Exception failure = null;
-                var thread = new Thread(() =>
+                return MainWindowThread.Run(folder, window =>
                 {
-                    try
+                    var watch = Stopwatch.StartNew();
+                    while (!(Storage.Connected && LogGrid(window).Rows.Cast<DataGridViewRow>().Count(row => row.Tag is QSO) >= qsosShown) && watch.Elapsed < TimeSpan.FromSeconds(60))
                     {
-                        var window = new Log4OMMainWindow(new string[0]);
-                        window.Show();
-                        var watch = Stopwatch.StartNew();
-                        while (!(Storage.Connected && LogGrid(window).Rows.Cast<DataGridViewRow>().Count(row => row.Tag is QSO) >= qsosShown) && watch.Elapsed < TimeSpan.FromSeconds(60))
-                        {
-                            Application.DoEvents();
-                            Thread.Sleep(20);
-                        }
-                        result = new[] { Storage.Connected.ToString(), Storage.TheUserConfiguration.DbConfiguration.Path }
-                            .Concat(LogGrid(window).Rows.Cast<DataGridViewRow>().SelectMany(row => row.Cells.Cast<DataGridViewCell>()).Select(cell => cell.Value as string).Where(text => text != null)).ToArray();
-                        foreach (string call in callsToSave)
-                            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = call, QsoDate = "20240101", TimeOn = "120000", Band = "20m", Mode = "SSB", Action = QsoAction.Insert });
-                        window.Close();
-                        window.Dispose();
+                        Application.DoEvents();
+                        Thread.Sleep(20);
                     }
-                    catch (Exception ex)
-                    {
-                        failure = ex;
-                    }
+                    string[] result = new[] { Storage.Connected.ToString(), Storage.TheUserConfiguration.DbConfiguration.Path }
+                        .Concat(LogGrid(window).Rows.Cast<DataGridViewRow>().SelectMany(row => row.Cells.Cast<DataGridViewCell>()).Select(cell => cell.Value as string).Where(text => text != null)).ToArray();
+                    foreach (string call in callsToSave)
+                        DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = call, QsoDate = "20240101", TimeOn = "120000", Band = "20m", Mode = "SSB", Action = QsoAction.Insert });
+                    return result;
                 });
-                thread.SetApartmentState(ApartmentState.STA);
-                // A modal message box on the window's thread would block it: the test fails instead.
-                thread.IsBackground = true;
-                thread.Start();
-                if (!thread.Join(TimeSpan.FromSeconds(120)))
-                    throw new TimeoutException("The main window did not finish (a message box?).");
-                if (failure != null)
-                    throw new Exception(failure.ToString());
-                return result;
             }
         }
 

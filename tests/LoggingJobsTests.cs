@@ -28,45 +28,26 @@ namespace Tests
         {
             public void Run(string folder, string job)
             {
-                Constants.Log4OMFolder = folder;
-                Constants.Log4OMApplicationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
-                Exception failure = null;
-                var thread = new Thread(() =>
+                MainWindowThread.Run(folder, window =>
                 {
-                    try
+                    var watch = Stopwatch.StartNew();
+                    while (!Storage.Connected && watch.Elapsed < TimeSpan.FromSeconds(60))
+                        Pump(20);
+                    Pump(500);
+                    return typeof(LoggingJobsTests).GetMethod(job, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { window });
+                }, prepare: () =>
+                {
+                    var closer = new System.Windows.Forms.Timer { Interval = 200 };
+                    closer.Tick += delegate
                     {
-                        var closer = new System.Windows.Forms.Timer { Interval = 200 };
-                        closer.Tick += delegate
+                        foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
                         {
-                            foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToList())
-                            {
-                                MessageTexts.Add(box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(box) as string);
-                                box.Close();
-                            }
-                        };
-                        closer.Start();
-                        var window = new Log4OMMainWindow(new string[0]);
-                        window.Show();
-                        var watch = Stopwatch.StartNew();
-                        while (!Storage.Connected && watch.Elapsed < TimeSpan.FromSeconds(60))
-                            Pump(20);
-                        Pump(500);
-                        typeof(LoggingJobsTests).GetMethod(job, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { window });
-                        window.Close();
-                        window.Dispose();
-                    }
-                    catch (Exception ex)
-                    {
-                        failure = ex is TargetInvocationException ? ex.InnerException : ex;
-                    }
+                            MessageTexts.Add(box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic)?.GetValue(box) as string);
+                            box.Close();
+                        }
+                    };
+                    closer.Start();
                 });
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.IsBackground = true;
-                thread.Start();
-                if (!thread.Join(TimeSpan.FromSeconds(120)))
-                    throw new TimeoutException("The job did not finish.");
-                if (failure != null)
-                    throw new Exception(failure.ToString());
             }
         }
 

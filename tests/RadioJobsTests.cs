@@ -79,34 +79,12 @@ namespace Tests
 
             private string[] Start(string folder, Func<string[]> job)
             {
-                Constants.Log4OMFolder = folder;
-                Constants.Log4OMApplicationPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/') + "/";
-                string[] result = null;
-                Exception failure = null;
-                var thread = new Thread(() =>
+                return MainWindowThread.Run(folder, shown =>
                 {
-                    try
-                    {
-                        window = new Log4OMMainWindow(new string[0]);
-                        window.Show();
-                        Assert.True(Pump(() => Storage.Connected, 60));
-                        result = job();
-                        window.Close();
-                        window.Dispose();
-                    }
-                    catch (Exception ex)
-                    {
-                        failure = ex;
-                    }
-                });
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.IsBackground = true;
-                thread.Start();
-                if (!thread.Join(TimeSpan.FromSeconds(240)))
-                    throw new TimeoutException("The main window did not finish (a message box?).");
-                if (failure != null)
-                    throw new Exception(failure.ToString());
-                return result;
+                    window = shown;
+                    Assert.True(Pump(() => Storage.Connected, 60));
+                    return job();
+                }, 240);
             }
 
             /// <summary>
