@@ -369,7 +369,6 @@ namespace Tests
             using (var smtp = new Smtp())
             using (ConnectNotifier())
             {
-                StorageFile.TheProgramConfig.GrowlPort = 23053; // as the notifier window sets it at start
                 StorageFile.CommunicatorRunning = false; // the settings are open to change while stopped
                 StorageFile.TheProgramConfig.SmtpFrom = "station@example.org";
                 StorageFile.TheProgramConfig.SmtpServer = "127.0.0.1";
