@@ -169,13 +169,10 @@ namespace LogOMUI
 
                 try
                 {
-                    var pat = @"eor";
-                    // The record count is the number of pieces left after splitting on "eor" in
+                    var pat = @"<eor>";
+                    // The record count is the number of pieces left after splitting on "<eor>" in
                     // any case, minus one, so text after the last end-of-record marker is not
-                    // counted. Example: three records followed by a trailing newline split into
-                    // four pieces, giving 3. The header marker is removed first so it does not add
-                    // a piece, but any other occurrence of the letters "eor", even inside a field
-                    // value, adds one.
+                    // counted.
                     var list1 = Regex.Split(text.Replace("<EOH>", string.Empty), pat, RegexOptions.IgnoreCase | RegexOptions.Compiled);
                     var recordCount = list1.Count() - 1;
 
