@@ -72,10 +72,10 @@ namespace GalvoTra.BL
                         break;
 
                     // The Portable, Mobile and Qrp flags are only ever set from the call suffix
-                    // here, never cleared. The suffix test runs on the raw value, not the
-                    // uppercased one, so it is case-sensitive. "DL1ABC/p" sets no flag.
+                    // here, never cleared. The suffix test runs on the uppercased value, so
+                    // "DL1ABC/p" sets the Portable flag.
                     case "CALL":
-                        theQso.Call = fieldValue.ToUpper();
+                        theQso.Call = fieldValue = fieldValue.ToUpper();
                         if (fieldValue.EndsWith("/P"))
                         {
                             theQso.Portable = true;
