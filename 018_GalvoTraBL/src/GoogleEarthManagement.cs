@@ -203,17 +203,19 @@ namespace GalvoTra.BL {
 						}
 					}
 
-					//Add me
+					//Add me: a profile with no home locator has no own-QTH placemark.
 					var me = MaidenheadLocator.LocatorToLatLong(Storage.Storage.TheUserConfiguration.My_gridsquare);
-					outputfile.WriteLine(@"<Placemark id=""placemarkxme01"">");
-					outputfile.WriteLine(@" <description><![CDATA[Personal QTH at location " + me.Long.ToString().Replace(@",", @".") + @",");
-					outputfile.WriteLine(me.Lat.ToString().Replace(@",", @".") + @".]]></description>");
-					outputfile.WriteLine(@" <styleUrl>#mestyle</styleUrl>");
-					outputfile.WriteLine(@" <Point id=""pointme01"">");
-					outputfile.WriteLine(@"  <altitudeMode>absolute</altitudeMode>");
-					outputfile.WriteLine(@"  <coordinates>" + me.Long.ToString().Replace(@",", @".") + @"," + me.Lat.ToString().Replace(@",", @".") + @",0</coordinates>");
-					outputfile.WriteLine(@" </Point>");
-					outputfile.WriteLine(@"</Placemark>");
+					if (me != null) {
+						outputfile.WriteLine(@"<Placemark id=""placemarkxme01"">");
+						outputfile.WriteLine(@" <description><![CDATA[Personal QTH at location " + me.Long.ToString().Replace(@",", @".") + @",");
+						outputfile.WriteLine(me.Lat.ToString().Replace(@",", @".") + @".]]></description>");
+						outputfile.WriteLine(@" <styleUrl>#mestyle</styleUrl>");
+						outputfile.WriteLine(@" <Point id=""pointme01"">");
+						outputfile.WriteLine(@"  <altitudeMode>absolute</altitudeMode>");
+						outputfile.WriteLine(@"  <coordinates>" + me.Long.ToString().Replace(@",", @".") + @"," + me.Lat.ToString().Replace(@",", @".") + @",0</coordinates>");
+						outputfile.WriteLine(@" </Point>");
+						outputfile.WriteLine(@"</Placemark>");
+					}
 
 					//End
 					outputfile.WriteLine(@"</Document>");
