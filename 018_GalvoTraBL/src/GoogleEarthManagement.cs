@@ -94,7 +94,7 @@ namespace GalvoTra.BL {
 
 							var description = @"<![CDATA[Work with ";
 							foreach (var attachedQso in selectedGrid.AttachedLog) {
-								description += attachedQso.Call + @" " + attachedQso.ShortLogInformation() + @" ";
+								description += attachedQso.Call + @" " + attachedQso.ShortLogInformation() + @"<br />";
 							}
 							description += @"]]>";
 
