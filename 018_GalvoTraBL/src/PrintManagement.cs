@@ -176,10 +176,10 @@ namespace GalvoTra.BL
             lpage.addTable(ltable1, 25, 560);
             lpage.addText(Storage.Storage.TheResourceStrings.GetString(Strings.Logbook) + " : " +
                 logOfCallsign, 550, 570, predefinedFont.csCourier, 14);
-            lpage.addText(Storage.Storage.TheResourceStrings.GetString(Strings.Page) + " : ", 50, 30, predefinedFont.csCourier, 10);
+            lpage.addText(Storage.Storage.TheResourceStrings.GetString(Strings.Page) + " : " + pageNumber.ToString(), 50, 30, predefinedFont.csCourier, 10);
 
             lpage.addText(Strings.Version + Assembly.GetExecutingAssembly().GetName().Version.ToString(), 650, 30, predefinedFont.csCourier, 8);
-            lpage.addText(Strings.Callsign + " : " + pageNumber.ToString(), 650, 40, predefinedFont.csCourier, 8);
+            lpage.addText(Strings.Callsign + " : " + logOfCallsign, 650, 40, predefinedFont.csCourier, 8);
 
             ltable1 = null;
 
