@@ -266,10 +266,7 @@ namespace GalvoTra.BL
 
                 try
                 {
-                    // The round-trip "o" format includes colons, for example
-                    // "2024-03-05T14:07:09.1234567Z", which Windows does not allow in file names;
-                    // the catch below only logs the failure.
-                    string fileZipADI = zipFolder + dt.ToString("o", CultureInfo.InvariantCulture) + "_" + fileName + ".adi";
+                    string fileZipADI = zipFolder + newFilename;
 
                     LogWriter.Write("New file in ZIP " + fileZipADI, LogWriter.Log4OmLogLevel.Trace);
                     File.Copy(fileADI, fileZipADI, true);
@@ -315,9 +312,7 @@ namespace GalvoTra.BL
             try
             {
                 string revName1 = dt.ToString("yyyyMMdd_HHmmss") + "_z.zip";
-                // Unlike revName1, this uses the "o" format under the current culture. Its colons
-                // can make the copy to the zip folder fail, and that failure is caught below.
-                string revName2 = dt.ToString("o") + "_z.zip";
+                string revName2 = revName1;
                 using (ZipOutputStream ZipOut = new ZipOutputStream(File.Create(Constants.Log4OMTemporaryFolder + revName1)))
                 {
                     // Level 9 is the highest Deflate compression that SharpZipLib offers.
