@@ -115,9 +115,11 @@ namespace Tests
         {
             string file = folder + "import.adi";
             // A header in lower case, as some programs write it: its fields stay out of the records.
+            // George holds the letters eor (counted as a record), dl1abc/p a lower-case portable suffix.
             File.WriteAllText(file, "Exported log\r\n<adif_ver:5>3.1.0 <programid:6>Logger <eoh>\r\n"
-                + "<CALL:5>G4ABC <QSO_DATE:8>20240101 <TIME_ON:4>1200 <BAND:3>20m <MODE:3>SSB <eor>\r\n"
-                + "<CALL:6>JA1XYZ <QSO_DATE:8>20240102 <TIME_ON:4>0800 <BAND:3>40m <MODE:2>CW <eor>\r\n");
+                + "<CALL:5>G4ABC <QSO_DATE:8>20240101 <TIME_ON:4>1200 <BAND:3>20m <MODE:3>SSB <NAME:6>George <eor>\r\n"
+                + "<CALL:6>JA1XYZ <QSO_DATE:8>20240102 <TIME_ON:4>0800 <BAND:3>40m <MODE:2>CW <eor>\r\n"
+                + "<CALL:8>dl1abc/p <QSO_DATE:8>20240103 <TIME_ON:4>0900 <BAND:3>40m <MODE:2>CW <eor>\r\n");
             using (var form = new FormImport())
             {
                 form.Show();
@@ -126,9 +128,11 @@ namespace Tests
 
                 Assert.Equal(new[] { "Import: " + Storage.TheResourceStrings.GetString("Done importing") }, boxes);
                 Assert.Empty(Field<ListBox>(form, "lstMessages").Items);
+                Assert.Equal("3", Field<Label>(form, "label3").Text);
             }
             Log log = DatabaseManagement.CurrentDatabase.GetLog();
-            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, log.Select(q => q.Call).OrderBy(c => c));
+            Assert.Equal(new[] { "DL1ABC/P", "G4ABC", "JA1XYZ" }, log.Select(q => q.Call).OrderBy(c => c));
+            Assert.Equal(new[] { "DL1ABC/P" }, log.Where(q => q.Portable).Select(q => q.Call));
             Assert.All(log, q => Assert.Equal(string.Empty, q.Programid));
             Assert.Equal("CW", log.Single(q => q.Call == "JA1XYZ").Mode);
         }
