@@ -216,6 +216,9 @@ namespace Tests
             Assert.Equal(pages, System.Text.RegularExpressions.Regex.Matches(pdf, @"/Type /Page\b").Count);
             Assert.Equal(workMode == 1, pdf.Contains("(DK1XYZ)"));
             Assert.Equal(workMode != 3, pdf.Contains("(DL1XYZ/P)"));
+            // The footer: the last page's number after "Page :", the log's callsign after "Callsign :".
+            Assert.Contains("(" + Storage.TheResourceStrings.GetString(Strings.Page) + " : " + pages + ")", pdf);
+            Assert.Contains("(" + Strings.Callsign + " : DL1XYZ)", pdf);
         }
 
         [Theory]
