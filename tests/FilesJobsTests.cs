@@ -233,37 +233,45 @@ namespace Tests
             Assert.StartsWith(outlineStart, MaidenheadLocator.LocatorCoordinates(locator, 0, true));
         }
 
-        [Fact]
-        public void KmlWindow_WritesAPlacemarkPerLocatorOfTheShownQsos()
+        [Theory]
+        [InlineData("JO62qm", "placemarkIO placemarkJO placemarkxme01")]
+        // A profile with no home locator (no window sets one) gets no own-QTH placemark.
+        [InlineData("", "placemarkIO placemarkJO")]
+        public void KmlWindow_WritesAPlacemarkPerLocatorOfTheShownQsos(string home, string ids)
         {
             DatabaseManagement.CurrentDatabase.SaveQso(Qso("G4ABC", "20240101", "120000", "20m", "SSB"));
             QSO berlin = Qso("DL2ABC", "20240102", "080000", "40m", "CW");
             berlin.Gridsquare = "JO62qm";
             DatabaseManagement.CurrentDatabase.SaveQso(berlin);
+            berlin.Call = "DL3ABC";
+            DatabaseManagement.CurrentDatabase.SaveQso(berlin);
             QSO noLocator = Qso("JA1XYZ", "20240103", "080000", "40m", "CW");
             noLocator.Gridsquare = string.Empty;
             DatabaseManagement.CurrentDatabase.SaveQso(noLocator);
-            Storage.TheUserConfiguration.My_gridsquare = "JO62qm";
+            Storage.TheUserConfiguration.My_gridsquare = home;
             using (var form = new LogOMUI.KML.PlotKmlForm())
             {
                 form.SetLog(DatabaseManagement.CurrentDatabase.GetLog());
                 form.Show();
                 // The map takes the QSOs that the window's grid shows, once it has loaded them.
-                Run(delegate { }, () => Field<DataGridViewCustom.Log4OMDataGrid>(form, "log4OMDataGrid1").dataGridViewMain.Rows.Count == 3);
+                Run(delegate { }, () => Field<DataGridViewCustom.Log4OMDataGrid>(form, "log4OMDataGrid1").dataGridViewMain.Rows.Count == 4);
                 // Fields (two characters) keep the test short: finer levels make the window
                 // generate every subsquare of the world first.
                 Field<RadioButton>(form, "rbLocator2digits").Checked = true;
+                Field<CheckBox>(form, "cbExtended").Checked = true;
                 Button generate = Field<Button>(form, "btnGenerate");
                 Assert.Empty(Run(generate.PerformClick, () => generate.Enabled));
             }
             var kml = System.Xml.Linq.XDocument.Load(Directory.GetFiles(Constants.Log4OMTemporaryFolder, "*.kml").Single());
             System.Xml.Linq.XNamespace ns = "http://www.opengis.net/kml/2.2";
             var placemarks = kml.Root.Element(ns + "Document").Elements(ns + "Placemark").ToList();
-            Assert.Equal(new[] { "placemarkIO", "placemarkJO", "placemarkxme01" }, placemarks.Select(p => (string)p.Attribute("id")).OrderBy(i => i));
+            Assert.Equal(ids.Split(' '), placemarks.Select(p => (string)p.Attribute("id")).OrderBy(i => i));
             var io = placemarks.Single(p => (string)p.Attribute("id") == "placemarkIO");
             Assert.Contains("G4ABC", (string)io.Element(ns + "description"));
-            // The field IO spans 20 degrees west to the meridian and 50 to 60 degrees north.
-            Assert.Equal("-20,50,0 -20,60,0 0,60,0 0,50,0 -20,50,0", io.Descendants(ns + "LinearRing").Single().Value.Trim());
+            // The field IO spans 20 degrees west to the meridian and 50 to 60 degrees north; the
+            // height is 10000 a "<br />"-separated part of the balloon, one more than its QSOs.
+            Assert.Equal("-20,50,20000 -20,60,20000 0,60,20000 0,50,20000 -20,50,20000", io.Descendants(ns + "LinearRing").Single().Value.Trim());
+            Assert.EndsWith(",30000", placemarks.Single(p => (string)p.Attribute("id") == "placemarkJO").Descendants(ns + "LinearRing").Single().Value.Trim());
         }
 
         [Fact]
