@@ -327,7 +327,8 @@ namespace Tests
             string zip = Directory.GetFiles(Constants.Log4OMBackupFolder, "*_z.zip").Single();
             using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(zip))
                 Assert.Equal(new[] { "lotw.ini" }, archive.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => e.Name));
-            Assert.Equal(2, Directory.GetFiles(Constants.Log4OMBackupFolder + "Zip/").Length);
+            // The zip folder's copies take the backup's own names (no colons, which Windows refuses).
+            Assert.Equal(new[] { copies[2], Path.GetFileName(zip) }, Directory.GetFiles(Constants.Log4OMBackupFolder + "Zip/").Select(Path.GetFileName).OrderBy(f => f));
         }
 
         [Fact]
