@@ -269,7 +269,7 @@ namespace Tests
             var io = placemarks.Single(p => (string)p.Attribute("id") == "placemarkIO");
             Assert.Contains("G4ABC", (string)io.Element(ns + "description"));
             // The field IO spans 20 degrees west to the meridian and 50 to 60 degrees north; the
-            // height is 10000 a "<br />"-separated part of the balloon, one more than its QSOs.
+            // height is 10000 per "<br />"-separated part of the balloon (one more than its QSOs).
             Assert.Equal("-20,50,20000 -20,60,20000 0,60,20000 0,50,20000 -20,50,20000", io.Descendants(ns + "LinearRing").Single().Value.Trim());
             Assert.EndsWith(",30000", placemarks.Single(p => (string)p.Attribute("id") == "placemarkJO").Descendants(ns + "LinearRing").Single().Value.Trim());
         }
