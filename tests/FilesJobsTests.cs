@@ -35,9 +35,14 @@ namespace Tests
                 {
                     var language = (ToolStripMenuItem)typeof(Log4OMMainWindow).GetField("languageMenuItem", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
                     string before = Storage.TheResourceStrings.GetString("Logbook");
+                    var settings = (System.Configuration.ApplicationSettingsBase)typeof(Log4OMMainWindow).Assembly.GetType("LogOMUI.Properties.Settings").GetProperty("Default").GetValue(null);
+                    settings["Culture"] = "it-IT";
+                    settings.Save();
                     ToolStripItem item = language.DropDownItems.Cast<ToolStripItem>().Single();
                     item.PerformClick();
-                    return new[] { item.Text, before, Storage.TheResourceStrings.GetString("Logbook"), ((ToolStripMenuItem)language.DropDownItems[0]).Checked.ToString() };
+                    // The choice is kept for the next start.
+                    settings.Reload();
+                    return new[] { item.Text, before, Storage.TheResourceStrings.GetString("Logbook"), ((ToolStripMenuItem)language.DropDownItems[0]).Checked.ToString(), (string)settings["Culture"] };
                 });
             }
         }
@@ -319,6 +324,7 @@ namespace Tests
         public void SupportWindow_ZipsTheReportAndTheLogIntoTheTemporaryFolder()
         {
             SaveTwoQsos();
+            new FileManagement().SaveConfig(new ProgramConfiguration());
             using (var form = new SupportForm())
             {
                 form.Show();
@@ -337,7 +343,7 @@ namespace Tests
             Assert.Contains(zip, Assert.Single(boxes));
             using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(zip))
             {
-                Assert.Equal(new[] { Constants.Log4OMADIFBackupFileName, Constants.InfoFileName }, archive.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => e.Name).OrderBy(n => n));
+                Assert.Equal(new[] { Constants.Log4OMADIFBackupFileName, Constants.InfoFileName, "Log4OM2.SQLite", "Log4OMConfig.bin" }, archive.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => e.Name).OrderBy(n => n));
                 string info = new StreamReader(archive.GetInputStream(archive.GetEntry(Constants.InfoFileName))).ReadToEnd();
                 Assert.Contains("The rig does not connect", info);
                 Assert.Contains("<CALL:5>G4ABC", new StreamReader(archive.GetInputStream(archive.GetEntry(Constants.Log4OMADIFBackupFileName))).ReadToEnd());
@@ -362,32 +368,6 @@ namespace Tests
                 form.Close();
             }
             LogWriter.Write("After closing", LogWriter.Log4OmLogLevel.Info);
-        }
-
-        [Fact]
-        public void NetCallEntry_FindsTheCountryOfTheTypedCall()
-        {
-            Countries countries = Storage.TheCountries;
-            Storage.TheCountries = new FileManagement().LoadCountries(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "countries.xml"));
-            try
-            {
-                var form = new LogOMUI.NetControl.NetCallEntry();
-                form.Show();
-                TextBox call = Field<TextBox>(form, "txtCall");
-                call.Text = "G4ABC";
-                typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(call, new object[] { new KeyEventArgs(Keys.C) });
-                Field<TextBox>(form, "txtName").Text = " Bob ";
-                Field<Button>(form, "btnDone").PerformClick();
-
-                Assert.Equal(DialogResult.OK, form.DialogResult);
-                QSO entered = form.GetQso();
-                Assert.Equal(new[] { "G4ABC", "Bob", "England", "223" }, new[] { entered.Call, entered.Name, entered.Country, entered.Dxcc });
-                form.Dispose();
-            }
-            finally
-            {
-                Storage.TheCountries = countries;
-            }
         }
 
         [Fact]
@@ -471,7 +451,7 @@ namespace Tests
                 string[] result = start.Run(folder);
                 Assert.Equal("en-US", result[0]);
                 Assert.StartsWith("Key<Logbook> does not exist", result[1]);
-                Assert.Equal(new[] { "Logbook", "True" }, result.Skip(2));
+                Assert.Equal(new[] { "Logbook", "True", "en-US" }, result.Skip(2));
             }
             finally
             {

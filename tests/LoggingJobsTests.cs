@@ -495,6 +495,47 @@ namespace Tests
         }
 
         /// <summary>
+        /// Job 42: Tools > Net control logs each call entered in its dialog, with the country the
+        /// dialog finds, and shows it empty for the next call until the user closes it.
+        /// </summary>
+        private static void NetControl(Log4OMMainWindow window)
+        {
+            string next = null;
+            var timer = new System.Windows.Forms.Timer { Interval = 200 };
+            timer.Tick += delegate
+            {
+                var entry = Application.OpenForms.OfType<LogOMUI.NetControl.NetCallEntry>().FirstOrDefault(f => f.Visible);
+                if (entry == null)
+                    return;
+                TextBox call = Field<TextBox>(entry, "txtCall");
+                if (next != null || call.Text.Length > 0)
+                    return;
+                if (DatabaseManagement.CurrentDatabase.CountQso() > 0)
+                {
+                    next = call.Text;
+                    timer.Stop();
+                    entry.Close();
+                    return;
+                }
+                call.Text = "G4ABC";
+                typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(call, new object[] { new KeyEventArgs(Keys.C) });
+                Field<TextBox>(entry, "txtName").Text = " Bob ";
+                Field<Button>(entry, "btnDone").PerformClick();
+            };
+            timer.Start();
+            Field<ToolStripMenuItem>(window, "netControlMenuItem").PerformClick();
+
+            QSO saved = DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Single();
+            Assert.Equal(new[] { "G4ABC", "Bob", "England", "223", string.Empty }, new[] { saved.Call, saved.Name, saved.Country, saved.Dxcc, next });
+        }
+
+        [Fact]
+        public void NetControl_LogsEachEnteredCallUntilClosed()
+        {
+            Start(nameof(NetControl));
+        }
+
+        /// <summary>
         /// The callsign analysis rests on splitting a call into the station's own call and the
         /// prefix it works under; a call without a slash is a call of its own.
         /// </summary>

@@ -564,7 +564,7 @@ namespace LogOMUI
 
         /// <summary>
         /// The language menu lists the cultures of the localization file; choosing one switches
-        /// the texts taken from it.
+        /// the texts taken from it and keeps the choice for the next start.
         /// </summary>
         private void InitializeLocalization()
         {
@@ -575,6 +575,8 @@ namespace LogOMUI
                 item.Click += delegate
                 {
                     Thread.CurrentThread.CurrentUICulture = new CultureInfo(culture);
+                    Properties.Settings.Default.Culture = culture;
+                    Properties.Settings.Default.Save();
                     InitializeLocalization();
                 };
                 languageMenuItem.DropDownItems.Add(item);

@@ -17,7 +17,6 @@ namespace LogOMUI
         private System.Windows.Forms.ToolStripMenuItem eqslDownloadMenuItem;
         private System.Windows.Forms.ToolStripMenuItem lotwUploadMenuItem;
         private System.Windows.Forms.ToolStripMenuItem lotwDownloadMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem csvExportMenuItem;
         private System.Windows.Forms.ToolStripMenuItem winKeyerMenuItem;
         private System.Windows.Forms.ToolStripMenuItem memoryMenuItem;
         private System.Windows.Forms.ToolStripMenuItem tuneReminderMenuItem;
@@ -1383,7 +1382,6 @@ namespace LogOMUI
             this.eqslDownloadMenuItem = new System.Windows.Forms.ToolStripMenuItem("eQSL download");
             this.lotwUploadMenuItem = new System.Windows.Forms.ToolStripMenuItem("LoTW upload");
             this.lotwDownloadMenuItem = new System.Windows.Forms.ToolStripMenuItem("LoTW download");
-            this.csvExportMenuItem = new System.Windows.Forms.ToolStripMenuItem("CSV export");
             this.winKeyerMenuItem = new System.Windows.Forms.ToolStripMenuItem("WinKeyer");
             this.memoryMenuItem = new System.Windows.Forms.ToolStripMenuItem("Frequency memories");
             this.tuneReminderMenuItem = new System.Windows.Forms.ToolStripMenuItem("Tune reminders");
@@ -1396,7 +1394,6 @@ namespace LogOMUI
             this.supportMenuItem = new System.Windows.Forms.ToolStripMenuItem("Support");
             this.qslMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.eqslUploadMenuItem, this.eqslDownloadMenuItem, this.lotwUploadMenuItem, this.lotwDownloadMenuItem });
             this.logMenuItem.DropDownItems.Add(this.qslMenuItem);
-            this.fileMenuItem.DropDownItems.Insert(2, this.csvExportMenuItem);
             this.toolsMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.winKeyerMenuItem, this.memoryMenuItem, this.tuneReminderMenuItem, this.netControlMenuItem });
             this.helpMenuItem.DropDownItems.Add(this.supportMenuItem);
             this.rigInterfaceMenuItem.DropDownItems.Insert(1, this.omniRigMenuItem);
@@ -1422,7 +1419,6 @@ namespace LogOMUI
             this.adifImportMenuItem.Click += (s, e) => this.OpenDialog(new FormImport());
             this.exportMenuItem.Click += (s, e) => this.OpenDialog(new FormExport());
             this.adifExportMenuItem.Click += (s, e) => this.OpenDialog(new FormExport());
-            this.csvExportMenuItem.Click += (s, e) => this.OpenDialog(new FormExportCSV(this.logGridSecondary.GetCurrentLog()));
             this.gridExportMenuItem.Click += (s, e) => this.OpenDialog(new FormExportCSV(this.logGridSecondary.GetCurrentLog()));
             this.printMenuItem.Click += (s, e) => this.OpenDialog(new PrintLogbookForm());
             this.gridPrintMenuItem.Click += (s, e) => this.OpenDialog(new PrintLogbookForm(this.logGridSecondary.GetCurrentLog(), string.Empty));
@@ -1475,7 +1471,7 @@ namespace LogOMUI
             this.winKeyerMenuItem.Click += (s, e) => ShowForm(() => new GalvoTra.WinKeyer.WinKeyerUI());
             this.memoryMenuItem.Click += (s, e) => { var memoryForm = new System.Windows.Forms.Form { Text = "Frequency memories", ClientSize = new System.Drawing.Size(420, 360) }; var memory = new GalvoTra.Memory.MemoryReminder { Dock = System.Windows.Forms.DockStyle.Fill }; memory.FreqUpdatedEvent += f => this.dda(this.searchTextBox.Text, f, string.Empty, null, true); memoryForm.Controls.Add(memory); memoryForm.Show(); };
             this.tuneReminderMenuItem.Click += (s, e) => ShowForm(() => new LogOMUI.TR.TuneReminderPopupForm());
-            this.netControlMenuItem.Click += (s, e) => ShowForm(() => new LogOMUI.NetControl.NetCallEntry());
+            this.netControlMenuItem.Click += (s, e) => { for (var netCallEntry = new LogOMUI.NetControl.NetCallEntry(); netCallEntry.ShowDialog(this) == System.Windows.Forms.DialogResult.OK; netCallEntry = new LogOMUI.NetControl.NetCallEntry()) this.AddQSOToLog(netCallEntry.GetQso()); };
             this.supportMenuItem.Click += (s, e) => this.OpenDialog(new SupportForm());
             this.Load += new System.EventHandler(this.InitializeApplication);
             ((System.ComponentModel.ISupportInitialize)(this.autoUpDownTwo)).EndInit();

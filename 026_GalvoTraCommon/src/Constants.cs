@@ -24,8 +24,8 @@ namespace GalvoTra.Common
         public static string Log4OMQSLFolder = Log4OMFolder + "QSL\\";
 
         public const string InfoFileName = "info.txt";
-        public const string DBConfigFileName = "dbconfig.xml";
-        public const string Log4OMDataFileName = "data.sqlite";
+        public const string DBConfigFileName = "Log4OMConfig.bin";
+        public const string Log4OMDataFileName = "Log4OM2.SQLite";
         public const string Log4OMADIFBackupFileName = "backup.adi";
         public const string RST_MODES_FILENAME = "rst_modes.txt";
         public const string RST_PHONE_FILENAME = "rst_phone.txt";

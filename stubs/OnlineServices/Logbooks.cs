@@ -65,12 +65,6 @@ namespace OnlineServices
                 Reply(context, 200, "text/plain", "RESULT=AUTH&REASON=invalid api key");
                 return;
             }
-            if (action == "FETCH")
-            {
-                string adif = Adif.Write(Uploads("qrzlogbook").Where(u => u.Owner == account.Callsign).Select(u => u.Record), "OnlineServices");
-                Reply(context, 200, "text/plain", "RESULT=OK&COUNT=" + Uploads("qrzlogbook").Count(u => u.Owner == account.Callsign) + "&ADIF=" + WebUtility.UrlEncode(adif));
-                return;
-            }
             List<AdifRecord> qsos = Records(form["ADIF"]);
             string missing = qsos.Count == 0 ? "CALL" : MissingField(qsos[0]);
             if (action != "INSERT" || missing != null)

@@ -86,11 +86,12 @@ namespace LogOMUI.Properties
             get { return (int)this["ClusterHeartbeat"]; }
         }
 
-        [global::System.Configuration.ApplicationScopedSetting]
+        [global::System.Configuration.UserScopedSetting]
         [global::System.Configuration.DefaultSettingValue("en-US")]
         public string Culture
         {
             get { return (string)this["Culture"]; }
+            set { this["Culture"] = value; }
         }
 
         [global::System.Configuration.ApplicationScopedSetting]
