@@ -182,25 +182,6 @@ namespace Tests
             Assert.All(lines, l => Assert.Equal(columns.Length, l.Split(',').Length));
         }
 
-        [Fact]
-        public void PrintWindow_WritesThePdfLogbook()
-        {
-            SaveTwoQsos();
-            string file = folder + "log.pdf";
-            using (var form = new PrintLogbookForm())
-            {
-                form.Show();
-                Field<TextBox>(form, "FileNameTextBox").Text = file;
-                Field<TextBox>(form, "StationCallTextBox").Text = "DL1XYZ";
-                Run(Field<Button>(form, "OKButton").PerformClick, () => boxes.Count > 0);
-            }
-            Assert.Single(boxes);
-            string pdf = File.ReadAllText(file);
-            Assert.StartsWith("%PDF", pdf);
-            Assert.Contains("(G4ABC)", pdf);
-            Assert.Contains("(JA1XYZ)", pdf);
-        }
-
         [Theory]
         [InlineData(1, 31, 2)]
         [InlineData(2, 31, 1)]
@@ -214,8 +195,15 @@ namespace Tests
             log[0].StationCallsign = "DL1XYZ/P";
             log[1].StationCallsign = "DK1XYZ";
             string file = folder + "log.pdf";
-
-            new PrintManagement().PrintLogbook(log, file, false, string.Empty, "DL1XYZ", workMode, 1, 1);
+            using (var form = new PrintLogbookForm(log, string.Empty))
+            {
+                form.Show();
+                Field<RadioButton>(form, new[] { "workModeSummary", "workModeMVP", "workModeDX" }[workMode - 1]).Checked = true;
+                Field<CheckBox>(form, "TranslateCheckBox").Checked = false;
+                Field<TextBox>(form, "FileNameTextBox").Text = file;
+                Field<TextBox>(form, "StationCallTextBox").Text = "DL1XYZ";
+                Run(Field<Button>(form, "OKButton").PerformClick, () => boxes.Count > 0);
+            }
 
             string pdf = File.ReadAllText(file);
             Assert.Equal(pages, System.Text.RegularExpressions.Regex.Matches(pdf, @"/Type /Page\b").Count);

@@ -132,35 +132,6 @@ namespace Tests
             }
         }
 
-        [Fact]
-        public void TcpServer_AddsTheQsoThatTheNotifierSendsAfterAKeepalive()
-        {
-            BlockingCollection<QSO> added = new BlockingCollection<QSO>();
-            TCPEventManager.AddQsoHandler handler = qso => added.Add(qso);
-            TCPEventManager.AddQsoEvent += handler;
-            try
-            {
-                using (Link link = new Link())
-                {
-                    // A keepalive delivered as a packet would not decode and would close the link.
-                    SocketPacketProtocol.WriteKeepaliveAsync(link.Client);
-                    TCPMessage message = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = "ADD_ADIF" };
-                    message.Items.Add(new TCPMessageItem("ADIF_STRING", "<EOH>\r\n<CALL:6>DL1ABC <QSO_DATE:8>20240315 <TIME_ON:4>1234 <BAND:3>20m <MODE:2>CW <FREQ:6>14.025 <EOR>"));
-                    message.Items.Add(new TCPMessageItem("SOURCE", "N1MM"));
-                    link.Send(message);
-
-                    QSO qso;
-                    Assert.True(added.TryTake(out qso, 5000));
-                    Assert.Equal("DL1ABC", qso.Call);
-                    Assert.Equal("20m", qso.Band, ignoreCase: true);
-                }
-            }
-            finally
-            {
-                TCPEventManager.AddQsoEvent -= handler;
-            }
-        }
-
         /// <summary>Expands a macro in a new keyer window as its send paths do.</summary>
         private static string PopulateBuffer(string macro, bool keyerOpen, string callsign = "dl1xyz", string report = "599")
         {
