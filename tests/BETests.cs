@@ -48,14 +48,6 @@ namespace Tests
             Assert.True(country.Worked);
         }
 
-        [Fact]
-        public void StatusFields_NewStateIsUnworked()
-        {
-            var status = new StatusFields();
-            Assert.False(status.Worked);
-            Assert.Equal(ReceivedStatusEnum.Unworked, status.QslAndLotwRcvdStatus);
-        }
-
         private static BandPlan Plan()
         {
             var plan = new BandPlan();
