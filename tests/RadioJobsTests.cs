@@ -135,7 +135,7 @@ namespace Tests
                     var result = new[] { StorageFile.Frequency.ToString(CultureInfo.InvariantCulture), StorageFile.Band, StorageFile.CatConnected.ToString(),
                         Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), datagram.Result };
                     TCPClientManager.ForceClose();
-                    Pump(() => !Storage.TCPRunning, 30);
+                    Run(TCPServer.StopServices);
                     TCPManagement.StopPstRotatorService();
                     return result;
                 });

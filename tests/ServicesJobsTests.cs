@@ -83,9 +83,16 @@ namespace Tests
             {
                 Constants.Log4OMApplicationPath = TempFolder();
                 Storage.TheBandPlan = new BandPlan { new BandPlanRange { Band = "20m", Start = 14000m, End = 14350m } };
+                TCPServer.TCPConnectedEvent += KeepRunningFlag;
                 // Without a synchronization context the server raises its events on its own threads.
                 Task.Run(() => TCPServer.RunServices(Port)).Wait();
                 Storage.TCPRunning = true;
+            }
+
+            /// <summary>The main window keeps Storage.TCPRunning in step with the server.</summary>
+            private static void KeepRunningFlag(bool running)
+            {
+                Storage.TCPRunning = running;
             }
 
             /// <summary>The server knows a client once its accept handler has run.</summary>
@@ -99,6 +106,7 @@ namespace Tests
             {
                 TCPClientManager.ForceClose();
                 TCPServer.StopServices();
+                TCPServer.TCPConnectedEvent -= KeepRunningFlag;
                 Storage.TCPRunning = false;
                 Storage.CATRunning = false;
                 Constants.Log4OMApplicationPath = applicationPath;
@@ -463,6 +471,14 @@ namespace Tests
                     window.Control<Button>("shutdownButton").PerformClick();
                     Assert.True(PumpUntil(() => status.Text == "Closed"));
                     Assert.True(window.Control<Button>("startButton").Enabled);
+
+                    // The notifier left once: the logbook still sends to it when it is back.
+                    window.Control<Button>("startButton").PerformClick();
+                    Assert.True(PumpUntil(() => status.Text.StartsWith("Connected")));
+                    server.WaitForClient();
+                    ServerEvents.RotateBeam(45, "JA1ABC", 14025m);
+                    Assert.True(PumpUntil(() => rotator.Available > 0));
+                    Assert.Equal("<PST><AZIMUTH>45</AZIMUTH></PST>", Encoding.ASCII.GetString(rotator.Receive(ref from)));
                 }
             }
         }

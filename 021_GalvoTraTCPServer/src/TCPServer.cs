@@ -88,37 +88,19 @@ namespace GalvoTra.TCPServer
 
         private static void ReleaseSocketResource(ServerChildTcpSocket socket)
         {
-            try
-            {
-                //LOG...
-                LogWriter.Write("Closing ServerChildTcpSocket...", LogWriter.Log4OmLogLevel.Info);
+            // One client leaving leaves the server running for the others: only
+            // ReleaseSocketsResources signals the server stopped.
+            //LOG...
+            LogWriter.Write("Closing ServerChildTcpSocket...", LogWriter.Log4OmLogLevel.Info);
 
-                //Disconnect
-                if (socket != null)
-                {
-                    socket.Close();
-                }
-
-                //Clear
-                SocketList.Remove(socket);
-            }
-            finally
+            //Disconnect
+            if (socket != null)
             {
-                //Signal connection changed to all subscribers
-                if (TCPConnectedEvent != null && Storage.Storage.TCPRunning)
-                {
-                    TCPConnectedEvent(false);
-                    try
-                    {
-                        CheckSockets.Enabled = false;
-                        CheckSockets.Elapsed -= CheckSockets_Elapsed;
-                    }
-                    catch
-                    {
-                        //In case it does not exist click
-                    }
-                }
+                socket.Close();
             }
+
+            //Clear
+            SocketList.Remove(socket);
         }
 
         private static void AcceptSocketHandler(AsyncResultEventArgs<ServerChildTcpSocket> result)
