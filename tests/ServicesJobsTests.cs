@@ -317,10 +317,13 @@ namespace Tests
         {
             var deleted = new BlockingCollection<QSO>();
             var stopped = new ManualResetEventSlim();
+            var exited = new ManualResetEventSlim();
             ServerEvents.DelQsoHandler onDelete = qso => deleted.Add(qso);
             StorageFile.ShutdownHandler onStop = () => stopped.Set();
+            StorageFile.ShutdownApplicationHandler onExit = () => exited.Set();
             ServerEvents.DelQsoEvent += onDelete;
             StorageFile.ShutdownEvent += onStop;
+            StorageFile.ShutdownApplicationEvent += onExit;
             try
             {
                 using (ConnectNotifier())
@@ -335,12 +338,15 @@ namespace Tests
 
                     TCPServer.StopServices();
                     Assert.True(stopped.Wait(5000));
+                    // The notifier program exits too.
+                    Assert.True(exited.Wait(5000));
                 }
             }
             finally
             {
                 ServerEvents.DelQsoEvent -= onDelete;
                 StorageFile.ShutdownEvent -= onStop;
+                StorageFile.ShutdownApplicationEvent -= onExit;
             }
         }
 

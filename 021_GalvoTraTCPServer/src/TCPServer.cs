@@ -260,6 +260,7 @@ namespace GalvoTra.TCPServer
                 LogWriter.Write("Closing TCP.", LogWriter.Log4OmLogLevel.Info);
 
                 //Shut down communicator
+                ShutdownCommunicator(); // its exit message: under Mono its process is not found by name below
                 TCPEventManager.ShutdownCommunicator();
                 System.Threading.Thread.Sleep(1000);
 
