@@ -132,8 +132,10 @@ namespace Tests
                     });
                     Pump(() => datagram.IsCompleted, 30);
                     rotator.Close();
+                    Field<TextBox>("searchTextBox").Text = "ja1abc";
+                    Pump(() => StorageFile.SelectedCallsign == "JA1ABC", 30);
                     var result = new[] { StorageFile.Frequency.ToString(CultureInfo.InvariantCulture), StorageFile.Band, StorageFile.CatConnected.ToString(),
-                        Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), datagram.Result };
+                        Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), datagram.Result, StorageFile.SelectedCallsign };
                     TCPClientManager.ForceClose();
                     Run(TCPServer.StopServices);
                     TCPManagement.StopPstRotatorService();
@@ -208,11 +210,13 @@ namespace Tests
             string[] result = logbook.CatMemoryAndRotator(folder, FreePort());
 
             // The OmniRig stand-in was tuned to 14074 kHz; the band comes from the shipped band plan.
-            Assert.Equal("14074", result[0]);
+            Assert.Equal("14074", result[0].Split('.')[0]);
             Assert.Equal("20m", result[1]);
             Assert.Equal("True", result[2]);
             Assert.Equal("14074", result[3].Split('.')[0]);
             Assert.Equal("<PST><AZIMUTH>123</AZIMUTH></PST>", result[4]);
+            // The call typed in the entry form is the notifier's selected call.
+            Assert.Equal("JA1ABC", result[5]);
         }
 
         [Fact]

@@ -272,6 +272,7 @@ namespace LogOMUI
             clusterTimer.Stop();
 
             pendingTextTwo = searchTextBox.Text;
+            GalvoTra.TCPServer.TCPEventManager.UpdatedQsoInformation(searchTextBox.Text, RadioFrequencyPanel.Value);
 
             countryLabel.Visible = false;
             if (searchTextBox.Text.Trim().Length >= 1)
