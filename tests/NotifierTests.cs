@@ -123,7 +123,7 @@ namespace Tests
                         received.Task.Wait(100);
                     }
                 }
-                Assert.Equal("<call:4>AA1A<eor>|AdifString|ADIF", received.Task.Result);
+                Assert.Equal("<call:4>AA1A<eor>|AdifString|" + UDPManagement.AdifServiceName, received.Task.Result);
 
                 Constants.ShutdownTokenSource.Cancel();
                 Assert.True(service.Wait(5000));

@@ -574,6 +574,7 @@ namespace Tests
                             Thread.Sleep(100);
                             return calls.Count == 5;
                         }, 10000), string.Join(",", calls.Keys));
+                        Assert.True(StorageFile.QarTestRunning && StorageFile.N1MMRunning && StorageFile.UdpRunning);
                     }
                 }
                 Assert.Equal(new[] { "MO1N", "NM1M", "QA1R", "TC1P", "UD1P" }, calls.Keys.OrderBy(call => call));

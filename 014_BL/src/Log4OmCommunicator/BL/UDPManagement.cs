@@ -8,9 +8,10 @@ namespace Log4OmCommunicator.BL
     /// </summary>
     public static class UDPManagement
     {
-        public const string QarTestServiceName = "QarTest";
-        public const string N1MMServiceName = "N1MM";
-        public const string AdifServiceName = "ADIF";
+        // The names that the notifier's window compares with (hidden strings).
+        public static readonly string QarTestServiceName = StringTable.Get(-498979456);
+        public static readonly string N1MMServiceName = StringTable.Get(-498979419);
+        public static readonly string AdifServiceName = StringTable.Get(-498979496);
 
         public static void QarTestListenerService()
         {
