@@ -226,12 +226,13 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
 
             var xmlNode = Functions.GetXmlNode(cqDataXml.DocumentElement, "contactinfo");
             qso.Call = Functions.GetXMLKey(xmlNode, "call");
-            qso.QsoDate = Functions.GetXMLKey(xmlNode, "timestamp");
-            // TimeOn and TimeOff both take the timestamp text with the current UTC seconds
-            // appended, because the incoming value carries no seconds. The same seconds are used
-            // for both, so the contact has zero length.
-            qso.TimeOn = Functions.GetXMLKey(xmlNode, "timestamp") + DateTime.UtcNow.ToString("ss");
-            qso.TimeOff = Functions.GetXMLKey(xmlNode, "timestamp") + DateTime.UtcNow.ToString("ss");
+            // The timestamp holds date and time ("2026-12-14 08:30:00"): the date is stored as
+            // yyyyMMdd, TimeOn and TimeOff as its HHmm with the current UTC seconds appended. The
+            // same seconds are used for both, so the contact has zero length.
+            DateTime timestamp = GalvoTra.Common.Functions.ConvertDateTime(Functions.GetXMLKey(xmlNode, "timestamp"));
+            qso.QsoDate = timestamp.ToString("yyyyMMdd");
+            qso.TimeOn = timestamp.ToString("HHmm") + DateTime.UtcNow.ToString("ss");
+            qso.TimeOff = timestamp.ToString("HHmm") + DateTime.UtcNow.ToString("ss");
             // The band is set only when the received band value is a key in QarTestBands. An
             // unknown value leaves Band unset, while Freq below still takes the raw value.
             if (StorageFile.QarTestBands.TryGetValue(Functions.GetXMLKey(xmlNode, "band"), out string qarTestBand))

@@ -103,7 +103,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
                 decimal theRxPwr;
                 if (decimal.TryParse(Functions.GetXMLKey(theQsoNode, "tx_pwr"), out theRxPwr))
                 {
-                    theQso.RxPwrDecimal = theRxPwr;
+                    theQso.TxPwrDecimal = theRxPwr;
                 }
 
                 theQso.Contest = true;
