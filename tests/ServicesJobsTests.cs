@@ -590,44 +590,24 @@ namespace Tests
         [Fact]
         public void Webcam_TheFrameIsUploadedToHrdLogWithTheUsersKey()
         {
-            object settings = Type.GetType("Log4OmCommunicator.Properties.Settings, GalvoTra.TCPComunicator").GetProperty("Default").GetValue(null);
-            var setting = settings.GetType().GetProperty("Item", new[] { typeof(string) });
-            object address = setting.GetValue(settings, new object[] { "HRDWebcamUploadURL" });
-            int port = FreePort();
-            setting.SetValue(settings, "http://127.0.0.1:" + port + "/hrdlog/webcam", new object[] { "HRDWebcamUploadURL" });
-            using (var hrdLog = new HttpListener())
+            // HRDLog's stand-in at the address of the notifier's settings.
+            using (var hrdLog = new OnlineServices.Server(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OnlineServicesData"), 8089, FreePort()))
+            using (var window = new NotifierWindow(new ProgramConfig { GrowlEnabled = false }))
             {
-                hrdLog.Prefixes.Add("http://127.0.0.1:" + port + "/");
                 hrdLog.Start();
-                Task<string> upload = hrdLog.GetContextAsync().ContinueWith(t =>
-                {
-                    string body = new StreamReader(t.Result.Request.InputStream).ReadToEnd();
-                    byte[] answer = Encoding.UTF8.GetBytes("<QSL_FILE>webcam.jpg</QSL_FILE>");
-                    t.Result.Response.OutputStream.Write(answer, 0, answer.Length);
-                    t.Result.Response.Close();
-                    return body;
-                });
-                try
-                {
-                    using (var window = new NotifierWindow(new ProgramConfig { GrowlEnabled = false }))
-                    {
-                        window.Control<TabControl>("mainTabControl").SelectedTab = window.Control<TabPage>("controlTabPage");
-                        window.Control<TextBox>("hrdLogUserBox").Text = "IK1ABC ";
-                        window.Control<TextBox>("hrdLogUploadCodeBox").Text = "SECRET";
-                        window.Control<Button>("startButton2").PerformClick();
-                        Assert.True(upload.Wait(5000));
-                        Assert.True(window.Control<Button>("stopButton").Enabled);
-                        window.Control<Button>("stopButton").PerformClick();
-                        Assert.True(window.Control<Button>("startButton2").Enabled);
-                    }
-                    Assert.StartsWith("user_callsign=IK1ABC&user_key=SECRET&cmd=WEBCAM&bin=", upload.Result);
-                    byte[] image = Convert.FromBase64String(upload.Result.Substring(upload.Result.IndexOf("&bin=") + 5));
-                    Assert.Equal(new byte[] { 0xFF, 0xD8 }, image.Take(2));
-                }
-                finally
-                {
-                    setting.SetValue(settings, address, new object[] { "HRDWebcamUploadURL" });
-                }
+                window.Control<TabControl>("mainTabControl").SelectedTab = window.Control<TabPage>("controlTabPage");
+                window.Control<TextBox>("hrdLogUserBox").Text = "G4ABC ";
+                // Without the upload code nothing is uploaded, and Start stays usable.
+                window.Control<Button>("startButton2").PerformClick();
+                Assert.True(window.Control<Button>("startButton2").Enabled);
+                Assert.Empty(hrdLog.Webcams);
+
+                window.Control<TextBox>("hrdLogUploadCodeBox").Text = "HRDCODE1";
+                window.Control<Button>("startButton2").PerformClick();
+                Assert.True(window.Control<Button>("stopButton").Enabled);
+                window.Control<Button>("stopButton").PerformClick();
+                Assert.True(window.Control<Button>("startButton2").Enabled);
+                Assert.Equal(new byte[] { 0xFF, 0xD8 }, hrdLog.Webcams["G4ABC"].Take(2));
             }
         }
 

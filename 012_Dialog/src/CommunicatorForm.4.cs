@@ -252,8 +252,8 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
 
     private void OnStartButtonClick(object sender, EventArgs e)
     {
-        // StartCapture rethrows its errors. Any failure here puts the buttons and text boxes back
-        // into the stopped state.
+        // StartCapture rethrows its errors, also a missing user or upload code. Any failure here
+        // uploads nothing and puts the buttons and text boxes back into the stopped state.
         try
         {
             // connect to the selected device
@@ -415,7 +415,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             if (!theFieldsArePopulated)
             {
                 LogWriter.Write("Please set user name and Upload code in the settings first", LogWriter.Log4OmLogLevel.Debug);
-                return;
+                throw new InvalidOperationException("No user name or upload code");
             }
 
             if (selectedDevice != null)

@@ -1,7 +1,7 @@
 // Part of the stand-in for the online services (see Server.cs): the online logs and QSL services.
-// Uploads (HamQTH, QRZ.com logbook, HRDLog, ClubLog, eQSL, LoTW) are checked against accounts.xml
-// and kept; eQSL's inbox and card images and LoTW's confirmations are served from what the other
-// stations uploaded, LoTW's user list from who uploaded. Own code.
+// Uploads (HamQTH, QRZ.com logbook, HRDLog and its webcam images, ClubLog, eQSL, LoTW) are checked
+// against accounts.xml and kept; eQSL's inbox and card images and LoTW's confirmations are served
+// from what the other stations uploaded, LoTW's user list from who uploaded. Own code.
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
@@ -123,6 +123,11 @@ namespace OnlineServices
                 Reply(context, 200, "image/png", PropagationMap(form["grid"], form["bands"]));
                 return;
             }
+            if (lower == "/hrdlog/webcam")
+            {
+                Webcam(context, form);
+                return;
+            }
             XNamespace ns = "urn:fields";
             Account account = Login("hrdlog", form["CALLSIGN"], form["UPLOADCODE"]);
             if (account == null)
@@ -177,6 +182,36 @@ namespace OnlineServices
                 }
             }
             ReplyXml(context, new XElement(ns + "HRDLog", new XElement(ns + answer, "OK"), new XElement(ns + "LOGID", upload.Id)));
+        }
+
+        /// <summary>The latest webcam image of each station (HRDLog webcam).</summary>
+        public Dictionary<string, byte[]> Webcams { get; } = new Dictionary<string, byte[]>(StringComparer.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// HRDLog webcam: a post of user_callsign, user_key (the upload code), cmd=WEBCAM and bin
+        /// (the JPEG in base64, not URL-encoded) keeps the image; a GET with user_callsign serves it.
+        /// </summary>
+        private void Webcam(HttpListenerContext context, NameValueCollection form)
+        {
+            byte[] image;
+            if (context.Request.HttpMethod == "GET")
+            {
+                lock (sync)
+                    Webcams.TryGetValue(form["user_callsign"] ?? string.Empty, out image);
+                Reply(context, image == null ? 404 : 200, "image/jpeg", image ?? new byte[0]);
+                return;
+            }
+            Account account = Login("hrdlog", form["user_callsign"], form["user_key"]);
+            if (account == null || form["cmd"] != "WEBCAM")
+            {
+                Reply(context, 200, "text/xml", "<HRDLog><ERROR>Invalid callsign, upload code or command</ERROR></HRDLog>");
+                return;
+            }
+            // Form decoding turned the base64 '+' into spaces.
+            image = Convert.FromBase64String((form["bin"] ?? string.Empty).Replace(' ', '+'));
+            lock (sync)
+                Webcams[account.Callsign] = image;
+            Reply(context, 200, "text/xml", "<HRDLog><QSL_FILE>" + account.Callsign + ".jpg</QSL_FILE></HRDLog>");
         }
 
         private class OnAirStatus

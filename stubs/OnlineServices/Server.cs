@@ -1,7 +1,7 @@
 // Stand-in for the online services that the logbook program calls (they can't be reached here):
 // the callbooks HamQTH, QRZ.com and QRZCQ and the QSL manager directory, the online logs and QSL
 // services eQSL, LoTW, HRDLog, ClubLog, HamQTH and the QRZ.com logbook, HRDLog's on-air status,
-// SuperCluster and propagation map, and the download sites of the reference data (countries,
+// its webcam upload (which the notifier program calls), SuperCluster and propagation map, and the download sites of the reference data (countries,
 // IOTA, ClubLog, special callsign lists, LoTW users, awards, BRATAVEX, solar data). One HTTP
 // listener (default http://localhost:8089/) and one FTP listener (default port 8021). Callsign
 // records and accounts come from its data folder; uploads are kept and served back; reference

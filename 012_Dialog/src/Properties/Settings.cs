@@ -23,10 +23,10 @@ namespace Log4OmCommunicator.Properties
         }
 
         /// <summary>
-        /// Where the webcam image is posted; points at this machine.
+        /// Where the webcam image is posted: the HRDLog webcam route of the local stand-in (stubs/OnlineServices).
         /// </summary>
         [ApplicationScopedSetting]
-        [DefaultSettingValue("http://127.0.0.1:8080/hrdlog/webcam")]
+        [DefaultSettingValue("http://127.0.0.1:8089/hrdlog/webcam")]
         public string HRDWebcamUploadURL
         {
             get { return (string)this["HRDWebcamUploadURL"]; }
