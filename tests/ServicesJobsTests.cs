@@ -83,9 +83,16 @@ namespace Tests
             {
                 Constants.Log4OMApplicationPath = TempFolder();
                 Storage.TheBandPlan = new BandPlan { new BandPlanRange { Band = "20m", Start = 14000m, End = 14350m } };
+                TCPServer.TCPConnectedEvent += KeepRunningFlag;
                 // Without a synchronization context the server raises its events on its own threads.
                 Task.Run(() => TCPServer.RunServices(Port)).Wait();
                 Storage.TCPRunning = true;
+            }
+
+            /// <summary>The main window keeps Storage.TCPRunning in step with the server.</summary>
+            private static void KeepRunningFlag(bool running)
+            {
+                Storage.TCPRunning = running;
             }
 
             /// <summary>The server knows a client once its accept handler has run.</summary>
@@ -99,6 +106,7 @@ namespace Tests
             {
                 TCPClientManager.ForceClose();
                 TCPServer.StopServices();
+                TCPServer.TCPConnectedEvent -= KeepRunningFlag;
                 Storage.TCPRunning = false;
                 Storage.CATRunning = false;
                 Constants.Log4OMApplicationPath = applicationPath;
@@ -309,10 +317,13 @@ namespace Tests
         {
             var deleted = new BlockingCollection<QSO>();
             var stopped = new ManualResetEventSlim();
+            var exited = new ManualResetEventSlim();
             ServerEvents.DelQsoHandler onDelete = qso => deleted.Add(qso);
             StorageFile.ShutdownHandler onStop = () => stopped.Set();
+            StorageFile.ShutdownApplicationHandler onExit = () => exited.Set();
             ServerEvents.DelQsoEvent += onDelete;
             StorageFile.ShutdownEvent += onStop;
+            StorageFile.ShutdownApplicationEvent += onExit;
             try
             {
                 using (ConnectNotifier())
@@ -327,12 +338,15 @@ namespace Tests
 
                     TCPServer.StopServices();
                     Assert.True(stopped.Wait(5000));
+                    // The notifier program exits too.
+                    Assert.True(exited.Wait(5000));
                 }
             }
             finally
             {
                 ServerEvents.DelQsoEvent -= onDelete;
                 StorageFile.ShutdownEvent -= onStop;
+                StorageFile.ShutdownApplicationEvent -= onExit;
             }
         }
 
@@ -463,6 +477,14 @@ namespace Tests
                     window.Control<Button>("shutdownButton").PerformClick();
                     Assert.True(PumpUntil(() => status.Text == "Closed"));
                     Assert.True(window.Control<Button>("startButton").Enabled);
+
+                    // The notifier left once: the logbook still sends to it when it is back.
+                    window.Control<Button>("startButton").PerformClick();
+                    Assert.True(PumpUntil(() => status.Text.StartsWith("Connected")));
+                    server.WaitForClient();
+                    ServerEvents.RotateBeam(45, "JA1ABC", 14025m);
+                    Assert.True(PumpUntil(() => rotator.Available > 0));
+                    Assert.Equal("<PST><AZIMUTH>45</AZIMUTH></PST>", Encoding.ASCII.GetString(rotator.Receive(ref from)));
                 }
             }
         }
@@ -510,8 +532,8 @@ namespace Tests
         [Fact]
         public void Notifier_ForwardsTheQsosOfItsListenersAndOfTheMonitoredFile()
         {
-            var calls = new ConcurrentDictionary<string, bool>();
-            ServerEvents.AddQsoHandler onAdd = qso => calls[qso.Call] = true;
+            var calls = new ConcurrentDictionary<string, QSO>();
+            ServerEvents.AddQsoHandler onAdd = qso => calls[qso.Call] = qso;
             ServerEvents.AddQsoEvent += onAdd;
             string file = TempFolder() + "monitor.adi";
             File.WriteAllText(file, "<EOH>\n<CALL:4>MO1N <QSO_DATE:8>20240315 <TIME_ON:4>1234 <BAND:3>20m <MODE:2>CW <EOR>\n");
@@ -524,8 +546,8 @@ namespace Tests
             var datagrams = new Dictionary<int, string>
             {
                 { config.UdpAdifIncomingPort, "<CALL:4>UD1P <QSO_DATE:8>20240315 <TIME_ON:4>1235 <BAND:3>20m <MODE:2>CW <EOR>" },
-                { config.UdpN1MMIncomingPort, "<contactinfo><qso_add_record><qso_date>20240315123600</qso_date><callsign>NM1M</callsign><txfreq>1407400</txfreq><application>FT8</application></qso_add_record></contactinfo>" },
-                { config.UdpQarIncomingPort, "<contactinfo><call>QA1R</call><timestamp>20240315</timestamp><band>14000</band><mode>SSB</mode></contactinfo>" }
+                { config.UdpN1MMIncomingPort, "<contactinfo><qso_add_record><qso_date>20240315123600</qso_date><callsign>NM1M</callsign><txfreq>1407400</txfreq><application>FT8</application><tx_pwr>100</tx_pwr></qso_add_record></contactinfo>" },
+                { config.UdpQarIncomingPort, "<contactinfo><call>QA1R</call><timestamp>2024-03-15 12:38:00</timestamp><band>14000</band><mode>SSB</mode></contactinfo>" }
             };
             try
             {
@@ -552,9 +574,12 @@ namespace Tests
                             Thread.Sleep(100);
                             return calls.Count == 5;
                         }, 10000), string.Join(",", calls.Keys));
+                        Assert.True(StorageFile.QarTestRunning && StorageFile.N1MMRunning && StorageFile.UdpRunning);
                     }
                 }
                 Assert.Equal(new[] { "MO1N", "NM1M", "QA1R", "TC1P", "UD1P" }, calls.Keys.OrderBy(call => call));
+                Assert.Equal(new[] { "20240315", "1238" }, new[] { calls["QA1R"].QsoDate, calls["QA1R"].TimeOn.Substring(0, 4) });
+                Assert.Equal(100m, calls["NM1M"].TxPwrDecimal);
             }
             finally
             {
@@ -565,44 +590,24 @@ namespace Tests
         [Fact]
         public void Webcam_TheFrameIsUploadedToHrdLogWithTheUsersKey()
         {
-            object settings = Type.GetType("Log4OmCommunicator.Properties.Settings, GalvoTra.TCPComunicator").GetProperty("Default").GetValue(null);
-            var setting = settings.GetType().GetProperty("Item", new[] { typeof(string) });
-            object address = setting.GetValue(settings, new object[] { "HRDWebcamUploadURL" });
-            int port = FreePort();
-            setting.SetValue(settings, "http://127.0.0.1:" + port + "/hrdlog/webcam", new object[] { "HRDWebcamUploadURL" });
-            using (var hrdLog = new HttpListener())
+            // HRDLog's stand-in at the address of the notifier's settings.
+            using (var hrdLog = new OnlineServices.Server(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OnlineServicesData"), 8089, FreePort()))
+            using (var window = new NotifierWindow(new ProgramConfig { GrowlEnabled = false }))
             {
-                hrdLog.Prefixes.Add("http://127.0.0.1:" + port + "/");
                 hrdLog.Start();
-                Task<string> upload = hrdLog.GetContextAsync().ContinueWith(t =>
-                {
-                    string body = new StreamReader(t.Result.Request.InputStream).ReadToEnd();
-                    byte[] answer = Encoding.UTF8.GetBytes("<QSL_FILE>webcam.jpg</QSL_FILE>");
-                    t.Result.Response.OutputStream.Write(answer, 0, answer.Length);
-                    t.Result.Response.Close();
-                    return body;
-                });
-                try
-                {
-                    using (var window = new NotifierWindow(new ProgramConfig { GrowlEnabled = false }))
-                    {
-                        window.Control<TabControl>("mainTabControl").SelectedTab = window.Control<TabPage>("controlTabPage");
-                        window.Control<TextBox>("hrdLogUserBox").Text = "IK1ABC ";
-                        window.Control<TextBox>("hrdLogUploadCodeBox").Text = "SECRET";
-                        window.Control<Button>("startButton2").PerformClick();
-                        Assert.True(upload.Wait(5000));
-                        Assert.True(window.Control<Button>("stopButton").Enabled);
-                        window.Control<Button>("stopButton").PerformClick();
-                        Assert.True(window.Control<Button>("startButton2").Enabled);
-                    }
-                    Assert.StartsWith("user_callsign=IK1ABC&user_key=SECRET&cmd=WEBCAM&bin=", upload.Result);
-                    byte[] image = Convert.FromBase64String(upload.Result.Substring(upload.Result.IndexOf("&bin=") + 5));
-                    Assert.Equal(new byte[] { 0xFF, 0xD8 }, image.Take(2));
-                }
-                finally
-                {
-                    setting.SetValue(settings, address, new object[] { "HRDWebcamUploadURL" });
-                }
+                window.Control<TabControl>("mainTabControl").SelectedTab = window.Control<TabPage>("controlTabPage");
+                window.Control<TextBox>("hrdLogUserBox").Text = "G4ABC ";
+                // Without the upload code nothing is uploaded, and Start stays usable.
+                window.Control<Button>("startButton2").PerformClick();
+                Assert.True(window.Control<Button>("startButton2").Enabled);
+                Assert.Empty(hrdLog.Webcams);
+
+                window.Control<TextBox>("hrdLogUploadCodeBox").Text = "HRDCODE1";
+                window.Control<Button>("startButton2").PerformClick();
+                Assert.True(window.Control<Button>("stopButton").Enabled);
+                window.Control<Button>("stopButton").PerformClick();
+                Assert.True(window.Control<Button>("startButton2").Enabled);
+                Assert.Equal(new byte[] { 0xFF, 0xD8 }, hrdLog.Webcams["G4ABC"].Take(2));
             }
         }
 
