@@ -118,10 +118,20 @@ namespace GalvoTra.Common
         public const string _RefreshQsoStatus = "Refresh QSO status";
 
         /// <summary>
-        /// A named text of the award views: the name itself.
+        /// A named text of the award views: the name itself, but for the WAZ cell texts that the
+        /// WAZ view compares with what its ResolveCellStatus writes, which are those texts.
         /// </summary>
         public static string S(string name)
         {
+            switch (name)
+            {
+                case "DataGridColumnTextNotNeeded": return TranslateManager.SENTBUTUNMATCHED.NAME;
+                case "DataGridColumnTextArrlSubmitted": return TranslateManager.SENTVIALOTW.NAME;
+                case "DataGridColumnTextConfirmed": return TranslateManager.ALREADYWORKED.NAME;
+                case "DataGridColumnTextNotWorked": return TranslateManager.MAILEDTOUS.NAME;
+                case "DataGridColumnTextInProcess": return TranslateManager.SENTELECTRONIC.NAME;
+                case "DataGridColumnTextWorked": return TranslateManager.NEEDONLYCALL.NAME;
+            }
             return name;
         }
     }
