@@ -41,7 +41,7 @@ namespace AwardControl
                             param.ParamName = "Dxcc";
                             param.ParamOperator = "=";
                             param.ParamValue = cell.Value.ToString();
-                            param.TableColumn = "qso";
+                            param.TableColumn = "country";
                             parameters.Add(param);
 
                             using (FormShowQsl newForm = new FormShowQsl(parameters))
@@ -68,14 +68,14 @@ namespace AwardControl
                             // The Dxcc value comes from the row's Dxcc cell, not the clicked cell,
                             // which holds a band.
                             param.ParamValue = ((DataGridView) sender).Rows[e.RowIndex].Cells[@"Dxcc"].Value.ToString();
-                            param.TableColumn = "qso";
+                            param.TableColumn = "country";
                             parameters.Add(param);
 
                             QueryParameter param2 = new QueryParameter();
                             param2.ParamName = "Band";
                             param2.ParamOperator = "=";
                             param2.ParamValue = ((Band) (cell.Tag)).BandName;
-                            param2.TableColumn = "qso";
+                            param2.TableColumn = "band";
                             parameters.Add(param2);
 
                             using (FormShowQsl newForm = new FormShowQsl(parameters))

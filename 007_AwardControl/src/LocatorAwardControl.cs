@@ -275,9 +275,10 @@ namespace AwardControl
 
                     QueryParameter tempQueryParameter = new QueryParameter();
                     tempQueryParameter.ParamName = "dgvAwardGridsqureColumn";
-                    tempQueryParameter.ParamOperator = "=";
-                    // A cell with a null value throws here, and the catch below logs it.
-                    tempQueryParameter.ParamValue = cell.Value.ToString();
+                    tempQueryParameter.ParamOperator = "LIKE";
+                    // A cell with a null value throws here, and the catch below logs it. The
+                    // 4-character square matches the log's squares that start with it.
+                    tempQueryParameter.ParamValue = cell.Value.ToString() + "%";
                     tempQueryParameter.TableColumn = "GRID_SQUARE";
 
                     tempQueryParameters.Add(tempQueryParameter);
@@ -302,10 +303,10 @@ namespace AwardControl
 
                     QueryParameter tempQueryParameter = new QueryParameter();
                     tempQueryParameter.ParamName = "dgvAwardGridsqureColumn";
-                    tempQueryParameter.ParamOperator = "=";
+                    tempQueryParameter.ParamOperator = "LIKE";
                     // The grid square is read from the row, because the clicked cell holds only
                     // the band mark.
-                    tempQueryParameter.ParamValue = (sender as DataGridView).Rows[e.RowIndex].Cells["dgvAwardGridsqureColumn"].Value.ToString();
+                    tempQueryParameter.ParamValue = (sender as DataGridView).Rows[e.RowIndex].Cells["dgvAwardGridsqureColumn"].Value.ToString() + "%";
                     tempQueryParameter.TableColumn = "GRID_SQUARE";
                     tempQueryParameters.Add(tempQueryParameter);
 

@@ -129,8 +129,8 @@ namespace AwardControl
                             // never build up on the award itself between clicks.
                             QueryParameters parameters = award.AwardSearchParameters.Clone();
                             parameters.Add(new QueryParameter(Properties.Resources.AwardTableName(), 
+                                                              Properties.Resources.AwardTableName(),
                                                               Properties.Resources.EqualsOperator(),
-                                                              Properties.Resources.AndPreposition(),
                                                               statistic.Key.ToUpper().Trim()));
                             string tabCaption = string.Empty;
                             string tabToolTip = string.Empty;
@@ -172,12 +172,12 @@ namespace AwardControl
                             QueryParameters parameters = award.AwardSearchParameters.Clone();
 
                             parameters.Add(new QueryParameter(Properties.Resources.AwardTableName(), 
+                                                              Properties.Resources.AwardTableName(),
                                                               Properties.Resources.EqualsOperator(),
-                                                              Properties.Resources.AndPreposition(),
                                                               statistic.Key.ToUpper().Trim()));
                             parameters.Add(new QueryParameter(Properties.Resources.BandTableName(), 
+                                                              Properties.Resources.BandTableName(),
                                                               Properties.Resources.EqualsOperator(),
-                                                              Properties.Resources.AndPreposition(),
                                                               band.BandName));
 
                             // These are the same mode filters as on the empty-cell branch, but

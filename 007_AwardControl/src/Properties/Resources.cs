@@ -14,8 +14,7 @@ namespace AwardControl.Properties
             get { return background ?? (background = new Bitmap(16, 16)); }
         }
 
-        internal static string AndPreposition() { return "AND"; }
-        internal static string AwardTableName() { return "Continent"; }
+        internal static string AwardTableName() { return "Cont"; }
         internal static string BandTableName() { return "Band"; }
         internal static string ContactTableName() { return "Call"; }
         internal static string EmtpyString() { return string.Empty; }
