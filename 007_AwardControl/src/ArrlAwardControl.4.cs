@@ -46,11 +46,11 @@ namespace AwardControl
 
                     if (e.RowIndex >= 0)
                     {
-                        // The contact for a row is kept in the Tag of the "QsoDetailsCol" cell,
+                        // The contact for a row is kept in the Tag of the "QSOINFORMATION" cell,
                         // and the row's Statistic in the row Tag. A null contact or an empty call
                         // means the row has no matching contact, so only the statistic can be
                         // offered.
-                        QSO qso = (QSO)awardGrid.Rows[e.RowIndex].Cells["QsoDetailsCol"].Tag;
+                        QSO qso = (QSO)awardGrid.Rows[e.RowIndex].Cells[Resources.LastContacted].Tag;
                         Statistic stat = (Statistic)awardGrid.Rows[e.RowIndex].Tag;
 
                         if (qso == null || string.IsNullOrEmpty(qso.Call))

@@ -266,6 +266,10 @@ namespace AwardControl
                 awardGrid.Columns.Add("New DXCC", "New DXCC");
                 awardGrid.Columns.Add("New One", "New One");
                 awardGrid.Columns.Add("Missing Qsl Info", "Missing Qsl Info");
+                // The contact columns that FillGridRow fills and the grid menu reads.
+                awardGrid.Columns.Add(Resources.Status, Resources.Status);
+                awardGrid.Columns.Add(Resources.Detail, Resources.Detail);
+                awardGrid.Columns.Add(Resources.Count, Resources.WorkedColumn);
 
                 awardGrid.AutoResizeRows();
 

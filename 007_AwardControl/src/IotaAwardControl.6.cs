@@ -111,9 +111,9 @@ namespace AwardControl
 
                         if (e.RowIndex >= 0)
                         {
-                            // The row's contact sits in the Tag of the gridCallsign cell and the
-                            // row's statistic sits in the row Tag; either may be missing.
-                            QSO qso = (QSO)awardGrid.Rows[e.RowIndex].Cells["gridCallsign"].Tag;
+                            // The row's contact sits in the Tag of the DetailsInformation cell
+                            // and the row's statistic sits in the row Tag; either may be missing.
+                            QSO qso = (QSO)awardGrid.Rows[e.RowIndex].Cells[Resources.Detail].Tag;
                             IotaStatistic iotaStatistic = (IotaStatistic)awardGrid.Rows[e.RowIndex].Tag;
 
                             // With no contact (null or empty call) the only action offered is

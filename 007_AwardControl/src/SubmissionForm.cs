@@ -570,9 +570,10 @@ namespace AwardControl
                     dataGridViewTextBox7.Text = qso.Band;
                     dataGridViewTextBox8.Text = qso.Mode;
 
-                    // Country-wide status for any band or mode: above Requested counts as
-                    // confirmed.
-                    if (_countryStatistic.WorkedStatus.QslAndLotwRcvdStatus > ReceivedStatusEnum.Requested)
+                    // Country-wide status for any band or mode: a status before Requested in the
+                    // enum order (Verified, Submitted, Confirmed) counts as confirmed, here and in
+                    // the mode and band answers below.
+                    if (_countryStatistic.WorkedStatus.QslAndLotwRcvdStatus < ReceivedStatusEnum.Requested)
                     {
                         dataGridViewTextBox6.Text = "Yes";
                         dataGridViewTextBox6.BackColor = Color.LightGreen;
@@ -594,7 +595,7 @@ namespace AwardControl
                     var band = _countryStatistic.TheBands.GetBand(qso.Band);
                     if (mode.IsCW)
                     {
-                        if (_countryStatistic.WorkedStatus.Cw.QslAndLotwRcvdStatus > ReceivedStatusEnum.Requested)
+                        if (_countryStatistic.WorkedStatus.Cw.QslAndLotwRcvdStatus < ReceivedStatusEnum.Requested)
                         {
                             textBox4.Text = "Yes";
                             textBox4.BackColor = Color.LightGreen;
@@ -607,7 +608,7 @@ namespace AwardControl
                             textBox4.ForeColor = Color.DarkGray;
                         }
 
-                        if (band.WorkedStatus.Cw.QslAndLotwRcvdStatus > ReceivedStatusEnum.Requested)
+                        if (band.WorkedStatus.Cw.QslAndLotwRcvdStatus < ReceivedStatusEnum.Requested)
                         {
                             textBox17.Text = "Yes";
                             textBox17.BackColor = Color.LightGreen;
@@ -622,7 +623,7 @@ namespace AwardControl
                     }
                     else if (mode.IsDigital)
                     {
-                        if (_countryStatistic.WorkedStatus.Digital.QslAndLotwRcvdStatus > ReceivedStatusEnum.Requested)
+                        if (_countryStatistic.WorkedStatus.Digital.QslAndLotwRcvdStatus < ReceivedStatusEnum.Requested)
                         {
                             textBox4.Text = "Yes";
                             textBox4.BackColor = Color.LightGreen;
@@ -635,7 +636,7 @@ namespace AwardControl
                             textBox4.ForeColor = Color.DarkGray;
                         }
 
-                        if (band.WorkedStatus.Digital.QslAndLotwRcvdStatus > ReceivedStatusEnum.Requested)
+                        if (band.WorkedStatus.Digital.QslAndLotwRcvdStatus < ReceivedStatusEnum.Requested)
                         {
                             textBox17.Text = "Yes";
                             textBox17.BackColor = Color.LightGreen;
@@ -650,7 +651,7 @@ namespace AwardControl
                     }
                     else if (mode.IsPhone)
                     {
-                        if (_countryStatistic.WorkedStatus.Phone.QslAndLotwRcvdStatus > ReceivedStatusEnum.Requested)
+                        if (_countryStatistic.WorkedStatus.Phone.QslAndLotwRcvdStatus < ReceivedStatusEnum.Requested)
                         {
                             textBox4.Text = "Yes";
                             textBox4.BackColor = Color.LightGreen;
@@ -663,7 +664,7 @@ namespace AwardControl
                             textBox4.ForeColor = Color.DarkGray;
                         }
 
-                        if (band.WorkedStatus.Phone.QslAndLotwRcvdStatus > ReceivedStatusEnum.Requested)
+                        if (band.WorkedStatus.Phone.QslAndLotwRcvdStatus < ReceivedStatusEnum.Requested)
                         {
                             textBox17.Text = "Yes";
                             textBox17.BackColor = Color.LightGreen;
@@ -687,7 +688,7 @@ namespace AwardControl
                     }
 
                     // Band status regardless of mode.
-                    if (band.WorkedStatus.QslAndLotwRcvdStatus > ReceivedStatusEnum.Requested)
+                    if (band.WorkedStatus.QslAndLotwRcvdStatus < ReceivedStatusEnum.Requested)
                     {
                         dataGridViewTextBox1.Text = "Yes";
                         dataGridViewTextBox1.BackColor = Color.LightGreen;

@@ -75,10 +75,11 @@ namespace AwardControl
         {
             try
             {
-                // Cells with no value or an empty value ignore the click. Empty band cells are
-                // therefore filtered out here, before the Band tag is checked.
-                if (resultsGrid.Rows[pE.RowIndex].Cells[pE.ColumnIndex].Value == null ||
-                    String.IsNullOrEmpty(resultsGrid.Rows[pE.RowIndex].Cells[pE.ColumnIndex].Value.ToString()))
+                // Cells with no value or an empty value ignore the click, but for band cells: an
+                // empty band cell leads to the submission form below.
+                if ((resultsGrid.Rows[pE.RowIndex].Cells[pE.ColumnIndex].Value == null ||
+                    String.IsNullOrEmpty(resultsGrid.Rows[pE.RowIndex].Cells[pE.ColumnIndex].Value.ToString())) &&
+                    !(resultsGrid.Rows[pE.RowIndex].Cells[pE.ColumnIndex].Tag is Band))
                     return;
 
                 // Header clicks give a row index of -1, and indexing Rows with it throws. The

@@ -45,7 +45,7 @@ namespace AwardControl
                     // Always true here because the outer test already excludes -1.
                     if (e.RowIndex >= 0)
                     {
-                        QSO qso = (QSO)resultsGrid.Rows[e.RowIndex].Cells["QSO"].Tag;
+                        QSO qso = (QSO)resultsGrid.Rows[e.RowIndex].Cells[Properties.Resources.QsoTableName()].Tag;
                         AwardStatistic info = (AwardStatistic)resultsGrid.Rows[e.RowIndex].Tag;
 
                         // A row with no QSO, or one whose QSO has no call, is a statistics row.

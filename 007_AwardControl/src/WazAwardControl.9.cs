@@ -40,10 +40,10 @@ namespace AwardControl {
                     gridContextMenu.Items.Add(mi0);
 
                     if (e.RowIndex >= 0) {
-                        // The call cell's Tag holds the QSO counted for this row; a null QSO or
+                        // The contact cell's Tag holds the QSO counted for this row; a null QSO or
                         // empty call means the zone has no contact yet, so only the "confirm
                         // without QSO" entry can apply.
-                        var qso = (QSO)awardGrid.Rows[e.RowIndex].Cells["dgdt_Call"].Tag;
+                        var qso = (QSO)awardGrid.Rows[e.RowIndex].Cells[LogConstants.COLUMN_QSO_LOG].Tag;
                         // The row Tag must be an AwardStatistic; a different type throws here and
                         // is caught and logged, and no menu is shown.
                         var awardStat = (AwardStatistic)awardGrid.Rows[e.RowIndex].Tag;

@@ -209,7 +209,8 @@ namespace GalvoTra.Common
     }
 
     /// <summary>
-    /// Grid columns, values and texts of the WAZ submission view.
+    /// Grid columns, values and texts of the WAZ submission view; the QSO columns are the ones the
+    /// WAZ view's LoadGrid creates (call, contact, status and the LoTW check box, named "").
     /// </summary>
     public static class LogConstants
     {
@@ -222,10 +223,10 @@ namespace GalvoTra.Common
         public const string COLUMN_COMMAND__PHONE_SEARCH_PARAMETER = "Phone";
         public const string COLUMN_LOG_QSL_RCVD_VALUE_Y_CHAR = "Y";
         public const string COLUMN_LOG_QSL_RCVD_VALUE_Y_WORD = "YES";
-        public const string COLUMN_LOG_STATE = "State";
-        public const string COLUMN_QSO_CALL = "Call";
-        public const string COLUMN_QSO_INCLUDE_LOTW = "LoTW";
-        public const string COLUMN_QSO_LOG = "Log";
+        public const string COLUMN_LOG_STATE = "CallSign";
+        public const string COLUMN_QSO_CALL = "Worked";
+        public const string COLUMN_QSO_INCLUDE_LOTW = "";
+        public const string COLUMN_QSO_LOG = "Confirmed";
         public const string CONFIRM = "Confirm";
         public const string OPERATION_ERROR = "Operation error";
         public const string QSO_CONFIRMED = "Confirmed";
