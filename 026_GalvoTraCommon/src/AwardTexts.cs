@@ -292,7 +292,8 @@ namespace GalvoTra.Common
     }
 
     /// <summary>
-    /// Award codes, QSL flags, mode selector texts, query conditions and texts of the ARRL award view.
+    /// Award codes, QSL flags, mode selector texts, query conditions and texts of the ARRL award view;
+    /// the mode credits are "DXCC" and the mode selector's text, as its granted/submitted lists look them up.
     /// </summary>
     public static class UiLabelKeys
     {
@@ -301,9 +302,9 @@ namespace GalvoTra.Common
         public const string ErrorBandPlanNotDefined = "Error Band Plan Not Defined";
         public const string ErrorCreditIsAlreadyGranted = "Error Credit Is Already Granted";
         public const string LabelArrlAllBands = "DXCC";
-        public const string LabelArrlCw = "DXCC_CW";
-        public const string LabelArrlDigital = "DXCC_DIGITAL";
-        public const string LabelArrlMixedMode = "DXCC_MIXED";
+        public const string LabelArrlCw = "DXCCCW";
+        public const string LabelArrlDigital = "DXCCDIGITAL";
+        public const string LabelArrlMixedMode = "DXCCMIXED";
         public const string LabelArrlTriBand = "DXCC_TRIBAND";
         public const string OnlyCW = "CW";
         public const string OnlyDigital = "DIGITAL";
