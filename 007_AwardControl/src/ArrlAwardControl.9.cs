@@ -101,7 +101,7 @@ namespace AwardControl
                         parameters.Add(new QueryParameter(Constants.SingleDigitalSearch));
                     }
                     parameters.AddDigitalSearch(Storage.TheModeList);
-                    parameters.Add(new QueryParameter(DatabaseManagement.CurrentDatabase.DifferentArrlCodeCondition(award.AwardCode, award.AwardCode, Constants.And2)));
+                    parameters.AddRange(DatabaseManagement.CurrentDatabase.DifferentArrlCodeCondition(award.AwardCode, award.AwardCode));
                     theLog = DatabaseManagement.CurrentDatabase.GetLog(parameters);
                 }
                 catch (Exception pException)

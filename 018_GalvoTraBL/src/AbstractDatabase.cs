@@ -124,12 +124,16 @@ namespace GalvoTra.BL
         #endregion
 
         /// <summary>
-        /// Condition on the log's credit columns: the first award code among the submitted credits
-        /// and the second among the granted ones, joined by the given operator.
+        /// Conditions on the log's credit columns, both to hold: the first award code among the
+        /// submitted credits and the second among the granted ones, as parameter values.
         /// </summary>
-        public string DifferentArrlCodeCondition(string submittedCode, string grantedCode, string joint)
+        public QueryParameters DifferentArrlCodeCondition(string submittedCode, string grantedCode)
         {
-            return "(credit_submitted LIKE '%" + submittedCode.Replace("'", "''") + "%'" + joint + "credit_granted LIKE '%" + grantedCode.Replace("'", "''") + "%')";
+            return new QueryParameters
+            {
+                new QueryParameter("CreditSubmitted", "credit_submitted", "LIKE", "%" + submittedCode + "%"),
+                new QueryParameter("CreditGranted", "credit_granted", "LIKE", "%" + grantedCode + "%")
+            };
         }
     }
 }
