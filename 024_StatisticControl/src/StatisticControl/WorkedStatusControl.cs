@@ -100,6 +100,9 @@ namespace StatisticControl
                             l.Text = "L";
                         }
                         break;
+                    // A QSL received (Confirmed) has the look of Worked, a QSL submitted that of
+                    // Requested.
+                    case ReceivedStatusEnum.Confirmed:
                     case ReceivedStatusEnum.Worked:
                         {
                             l.BackColor = Color.Green;
@@ -107,6 +110,7 @@ namespace StatisticControl
                             l.Text = "X";
                         }
                         break;
+                    case ReceivedStatusEnum.Submitted:
                     case ReceivedStatusEnum.Requested:
                         {
                             l.BackColor = Color.Red;
