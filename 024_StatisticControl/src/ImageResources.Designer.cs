@@ -61,17 +61,31 @@ internal sealed class ImageResources {
     }
 
     private static global::System.Drawing.Bitmap blank;
+    private static global::System.Drawing.Bitmap filledSquare;
+    private static global::System.Drawing.Bitmap emptySquare;
 
-    // The art of these is missing: each is the blank placeholder.
+    // The art of these is missing: true and false, which must differ, are a filled and an empty
+    // square, the detach image is the blank placeholder.
     internal static global::System.Drawing.Bitmap GetTrueImage() {
-        return blank ?? (blank = new global::System.Drawing.Bitmap(16, 16));
+        return filledSquare ?? (filledSquare = Square(true));
     }
 
     internal static global::System.Drawing.Bitmap GetFalseImage() {
-        return GetTrueImage();
+        return emptySquare ?? (emptySquare = Square(false));
     }
 
     internal static global::System.Drawing.Bitmap GetDetachImage() {
-        return GetTrueImage();
+        return blank ?? (blank = new global::System.Drawing.Bitmap(16, 16));
+    }
+
+    private static global::System.Drawing.Bitmap Square(bool filled) {
+        global::System.Drawing.Bitmap image = new global::System.Drawing.Bitmap(16, 16);
+        using (global::System.Drawing.Graphics graphics = global::System.Drawing.Graphics.FromImage(image)) {
+            if (filled)
+                graphics.FillRectangle(global::System.Drawing.Brushes.Black, 2, 2, 12, 12);
+            else
+                graphics.DrawRectangle(global::System.Drawing.Pens.Black, 2, 2, 11, 11);
+        }
+        return image;
     }
 }
