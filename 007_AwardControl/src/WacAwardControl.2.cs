@@ -201,8 +201,7 @@ namespace AwardControl
 
                         }
 
-                        // The paper QSL passes never set found, and "QSO In Log" is false here
-                        // because the contact is not LoTW-confirmed.
+                        // "QSO In Log" is false here because the contact is not LoTW-confirmed.
                         if (!found)
                         {
                             foreach (GalvoTra.BE.QSO q in matchLog)
@@ -215,9 +214,7 @@ namespace AwardControl
                                     dvr.Cells["QSO In Log"].Value = false;
                                     dvr.Cells["QSO Confimed"].Value = "Confirmed";
                                     dvr.Cells["QSO Confimed"].Style.BackColor = Color.Gold;
-                                    // Without found being set, when both a "Y" and an "E" contact
-                                    // exist, the "E" pass also runs and overwrites this row with
-                                    // the "E" contact.
+                                    found = true;
                                     break;
                                 }
                             }

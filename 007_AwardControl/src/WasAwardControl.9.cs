@@ -161,8 +161,6 @@ namespace AwardControl
                             }
                         }
                     }
-                    // The last two tiers leave flag false, so when a paper QSL "Y" match fills the
-                    // row, the "R" tier still runs and a match there overwrites it.
                     if (!flag)
                     {
                         foreach (QSO qso5 in this.AuditLog)
@@ -177,6 +175,7 @@ namespace AwardControl
                                 row.Cells["colStamp"].Value = false;
                                 row.Cells["colCurrent"].Value = "OK";
                                 row.Cells["colCurrent"].Style.BackColor = Color.Gold;
+                                flag = true;
                                 break;
                             }
                         }

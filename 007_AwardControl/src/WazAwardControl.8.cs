@@ -246,6 +246,7 @@ namespace AwardControl
                                         _dataGridViewRow.Cells[LogConstants.COLUMN_LOG_STATE].Value = LogConstants.QSO_CONFIRMED;
                                         _dataGridViewRow.Cells[LogConstants.COLUMN_LOG_STATE].Style.BackColor = System.Drawing.Color.Gold;
 
+                                        _entityFound = true;
                                         break;
                                     }
                                 }
@@ -255,7 +256,7 @@ namespace AwardControl
                             {
                                 // Sixth pass: the same check for a paper QSL recorded in the
                                 // long-word form. This pass runs only if the fifth one found
-                                // nothing, because _entityFound is still false after it.
+                                // nothing.
                                 foreach (QSO _qso in this.backupLog)
                                 {
                                     if (_qso.Cqz.ToString() == _awardStatistic.Key.ToUpper().Trim() && _qso.QslRcvd == LogConstants.COLUMN_LOG_QSL_RCVD_VALUE_Y_WORD)
