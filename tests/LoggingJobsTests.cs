@@ -483,7 +483,7 @@ namespace Tests
             SaveClick(window);
 
             QSO saved = DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Single();
-            Assert.Equal("WWFF-GFF-0001", saved.QsoAwards);
+            Assert.Equal("WWFF@GFF-0001", saved.QsoAwards);
             Assert.Equal("EU-005", saved.Iota);
             Assert.Equal("G/LD-001", saved.BratavexRef);
         }

@@ -371,10 +371,11 @@ namespace ActivationsControl
                         QsoActivation activation = (QsoActivation)cmbActivation.SelectedItem;
                         if (activation != null)
                         {
-                            // Codes are stored as RealProgramCode-ActivationCode, for example
-                            // "ABC" and "12" give "ABC-12". The background scan uses the same
-                            // format, so the duplicate check covers both sources.
-                            string qsoActivationCode = activation.RealProgramCode + "-" + activation.ActivationCode;
+                            // Codes are stored as RealProgramCode@ActivationCode, for example
+                            // "ABC" and "12" give "ABC@12", as the readers split them. The
+                            // background scan uses the same format, so the duplicate check covers
+                            // both sources.
+                            string qsoActivationCode = activation.RealProgramCode + "@" + activation.ActivationCode;
                             if (!checkedListActivationInQso.Items.Contains(qsoActivationCode))
                             {
                                 checkedListActivationInQso.Items.Add(qsoActivationCode);
@@ -498,7 +499,7 @@ namespace ActivationsControl
                     {
                         foreach (QsoActivation qAct in (List<QsoActivation>)e.Result)
                         {
-                            string qsoActivationCode = qAct.RealProgramCode + "-" + qAct.ActivationCode;
+                            string qsoActivationCode = qAct.RealProgramCode + "@" + qAct.ActivationCode;
                             if (!checkedListActivationInQso.Items.Contains(qsoActivationCode))
                             {
                                 checkedListActivationInQso.Items.Add(qsoActivationCode);
