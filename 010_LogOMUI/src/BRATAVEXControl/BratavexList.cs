@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using GalvoTra.BE;
 using GalvoTra.BL;
+using GalvoTra.Common;
 
 namespace BRATAVEXControl
 {
@@ -41,8 +42,16 @@ namespace BRATAVEXControl
             };
             mapLinkLabel.LinkClicked += delegate
             {
-                if (GetSummit() != string.Empty)
-                    System.Diagnostics.Process.Start(ExternalUrl + GetSummit());
+                // A failure to open the page is logged, so a click never ends the program.
+                try
+                {
+                    if (GetSummit() != string.Empty)
+                        System.Diagnostics.Process.Start(ExternalUrl + GetSummit());
+                }
+                catch (Exception ex)
+                {
+                    LogWriter.Write(ex);
+                }
             };
         }
 
