@@ -42,6 +42,49 @@ namespace Tests
             new FileManagement().SaveAwardList(new Awards { new Award { AwardCode = code, AwardName = code, Band = band, AwardSponsor = sponsor } });
         }
 
+        /// <summary>
+        /// The award definitions that the program ships; the award named name is chosen in the
+        /// control's award list.
+        /// </summary>
+        private static void ShippedAwards()
+        {
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Awards.bin"), Constants.Log4OMFolder + "Awards.bin", true);
+        }
+
+        private static void Choose(object control, string list, string name)
+        {
+            ComboBox awards = Field<ComboBox>(control, list);
+            awards.SelectedItem = awards.Items.Cast<Award>().Single(a => a.AwardName == name);
+        }
+
+        private static void Call(object control, string name, params object[] args)
+        {
+            control.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, args);
+        }
+
+        private static DataGridViewCellMouseEventArgs Click(DataGridView grid, DataGridViewRow row, string column, MouseButtons button)
+        {
+            return new DataGridViewCellMouseEventArgs(grid.Columns[column].Index, row.Index, 0, 0, new MouseEventArgs(button, 1, 0, 0, 0));
+        }
+
+        /// <summary>
+        /// The window of type T that the action shows as a dialog, closed as soon as it is shown.
+        /// </summary>
+        private static T Shown<T>(Action action) where T : Form
+        {
+            T shown = null;
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                shown = Application.OpenForms.OfType<T>().FirstOrDefault();
+                shown?.Close();
+            };
+            timer.Start();
+            action();
+            timer.Stop();
+            return shown;
+        }
+
         private static QSO Qso(string call, string band, string mode, string qslRcvd = "N", string lotwRcvd = "N")
         {
             return new QSO { Call = call, QsoDate = "20240101", TimeOn = "1200", Band = band, Mode = mode, QslRcvd = qslRcvd, LotwQslRcvd = lotwRcvd, Action = QsoAction.Insert };
@@ -62,22 +105,28 @@ namespace Tests
         /// </summary>
         private static string Cell(DataGridView grid, string keyColumn, string key, string column)
         {
-            DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells[keyColumn].Value) == key);
-            return Convert.ToString(row.Cells[column].Value);
+            return Convert.ToString(Row(grid, keyColumn, key).Cells[column].Value);
+        }
+
+        private static DataGridViewRow Row(DataGridView grid, string keyColumn, string key)
+        {
+            return grid.Rows.Cast<DataGridViewRow>().Single(r => Convert.ToString(r.Cells[keyColumn].Value) == key);
         }
 
         [Fact]
         public void Wac_ContinentIsConfirmedByPaperOrLotwAndWorkedWithout()
         {
             File.WriteAllLines(Constants.Log4OMFolder + "Files/ContinentsPrefixes.txt", new[] { "AF;Africa", "AS;Asia", "EU;Europe", "NA;North America", "OC;Oceania", "SA;South America", "AN;Antarctica" });
-            SaveAward("WAC", "20m|40m", AwardSponsorEnum.ARRL_WAC);
+            ShippedAwards();
             QSO europe = Qso("G4ABC", "20m", "SSB", qslRcvd: "Y");
             europe.Cont = "EU";
             QSO asia = Qso("JA1XYZ", "40m", "CW");
             asia.Cont = "AS";
             QSO america = Qso("W1AW", "20m", "FT8", lotwRcvd: "Y");
             america.Cont = "NA";
-            db.SaveLog(new Log { europe, asia, america });
+            QSO requested = Qso("DL1ABC", "40m", "CW", qslRcvd: "R");
+            requested.Cont = "EU";
+            db.SaveLog(new Log { europe, asia, america, requested });
 
             var control = new AwardControl.WacAwardControl();
 
@@ -90,6 +139,9 @@ namespace Tests
             Assert.Equal("1 / 3", Text(control, "infoLabel11"));
             Assert.Equal("1 / 3", Text(control, "infoLabel15"));
             Assert.Equal("1 / 3", Text(control, "requestedLabel"));
+
+            // A worked band cell without a status text opens the submission form.
+            Assert.NotNull(Shown<AwardControl.SubmissionForm>(() => Call(control, "HandleGridCellMouseClick", grid, Click(grid, Row(grid, Resource.LANG_AwardControl_Key, "EU"), "40m", MouseButtons.Left))));
         }
 
         private static void SetCountries()
@@ -105,7 +157,7 @@ namespace Tests
         public void Dxcc_BandCellsShowQslLotwAndWorkedPerMode()
         {
             SetCountries();
-            SaveAward("DXCC", "20m", AwardSponsorEnum.ARRL);
+            ShippedAwards();
             QSO england = Qso("G4ABC", "20m", "SSB", qslRcvd: "Y");
             england.Dxcc = "223";
             QSO japan = Qso("JA1XYZ", "20m", "CW", lotwRcvd: "Y");
@@ -117,6 +169,7 @@ namespace Tests
 
             var control = new AwardControl.ArrlAwardControl();
             control.LoadSubmissionList(Storage.TheStatistics);
+            Choose(control, "awardComboBox", "DXCC 20m");
 
             DataGridView grid = Field<DataGridView>(control, "awardGrid");
             Assert.Equal("Q", Cell(grid, "Country", "England", "20m"));
@@ -127,6 +180,19 @@ namespace Tests
             Assert.Equal("1 / 3", Text(control, "confirmedLabel"));
             Assert.Equal("1 / 3", Text(control, "confirmedLabel2"));
             Assert.Equal("1 / 3", Text(control, "neededLabel"));
+
+            // The menu of a worked country offers to pick its QSO for the credit.
+            Call(control, "_GridAward_CellMouseDown", grid, Click(grid, Row(grid, "Country", "United States"), "Country", MouseButtons.Right));
+            Assert.Contains(Field<ContextMenuStrip>(control, "gridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "showStatToolStripMenuItem");
+
+            // The submission form reads the QSL-confirmed country as confirmed.
+            var form = new AwardControl.SubmissionForm(new QueryParameters(), Storage.TheStatistics.GetCountryByDxcc("223"), "", "");
+            DataGridView submission = Field<DataGridView>(form, "dataGridView");
+            submission.Columns.Add("Call", "Call");
+            int row = submission.Rows.Add();
+            submission.Rows[row].Tag = england;
+            Call(form, "dataGridView_CellClick", submission, new DataGridViewCellEventArgs(0, row));
+            Assert.Equal("Yes", Field<Label>(form, "dataGridViewTextBox6").Text);
 
             // Only the CW contacts count on the CW view: the phone card of England is left out.
             Field<ToolStripComboBox>(control, "modeComboBox").SelectedItem = "CW";
@@ -143,7 +209,7 @@ namespace Tests
             Storage.TheIotaDatabase.Groups.Add(new IotaGroup { Refno = "EU-005", Name = "Great Britain", Dxcc = "England" });
             Storage.TheIotaDatabase.Groups.Add(new IotaGroup { Refno = "AS-007", Name = "Honshu", Dxcc = "Japan" });
             Storage.TheIotaDatabase.Groups.Add(new IotaGroup { Refno = "OC-001", Name = "Australia", Dxcc = "Australia" });
-            SaveAward("IOTA", "20m", AwardSponsorEnum.RSGB);
+            ShippedAwards();
             QSO britain = Qso("G4ABC", "20m", "SSB", qslRcvd: "Y");
             britain.Iota = "EU-005";
             QSO honshu = Qso("JA1XYZ", "20m", "CW", qslRcvd: "R");
@@ -155,6 +221,7 @@ namespace Tests
 
             var control = new AwardControl.IotaAwardControl();
             control.LoadSubmissionList(Storage.TheIotaStatistics);
+            Choose(control, "awardSelector", "IOTA 20m");
 
             DataGridView grid = Field<DataGridView>(control, "awardGrid");
             Assert.Equal("Confirmed", Cell(grid, "Refno", "EU-005", "20m"));
@@ -163,22 +230,32 @@ namespace Tests
             Assert.Equal("2/3", Text(control, "workedLabel"));
             Assert.Equal("1/2", Text(control, "confirmedLabel"));
             Assert.Equal("1/2", Text(control, "OtherStatusLabel"));
+
+            // The menu of a confirmed reference offers to pick its QSO for the credit.
+            Call(control, "OnAwardGridCellMouseDown", grid, Click(grid, Row(grid, "Refno", "EU-005"), "Refno", MouseButtons.Right));
+            Assert.Contains(Field<ContextMenuStrip>(control, "contextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "menuSentReq");
         }
 
         [Fact]
         public void Was_StateCellsShowLotwCardAndWorked()
         {
             Storage.WasStates = new Dictionary<string, string> { { "CT", "Connecticut" }, { "MA", "Massachusetts" }, { "NY", "New York" }, { "TX", "Texas" } };
-            SaveAward("WAS-20M", "20m", AwardSponsorEnum.ARRL_WAS);
+            ShippedAwards();
             QSO connecticut = Qso("W1AW", "20m", "CW", lotwRcvd: "Y");
             connecticut.State = "CT";
             QSO massachusetts = Qso("K1ABC", "20m", "SSB", qslRcvd: "Y");
             massachusetts.State = "MA";
             QSO newYork = Qso("W2XYZ", "20m", "FT8");
             newYork.State = "NY";
-            db.SaveLog(new Log { connecticut, massachusetts, newYork });
+            // A state outside the United States (DXCC 291) does not count.
+            QSO texasElsewhere = Qso("VE3ABC", "20m", "CW");
+            texasElsewhere.State = "TX";
+            foreach (QSO qso in new[] { connecticut, massachusetts, newYork })
+                qso.Dxcc = "291";
+            db.SaveLog(new Log { connecticut, massachusetts, newYork, texasElsewhere });
 
             var control = new AwardControl.WasAwardControl();
+            Choose(control, "SponsorFilter", "WAS 20m");
 
             DataGridView grid = Field<DataGridView>(control, "ResultsGrid");
             Assert.Equal("R", Cell(grid, "TheKey", "CT", "20m"));
@@ -194,16 +271,17 @@ namespace Tests
         [Fact]
         public void Waz_ZoneCellsShowLotwCardAndWorked()
         {
-            SaveAward("WAZ-20M", "20m", AwardSponsorEnum.CQ_WAZ);
+            ShippedAwards();
             QSO europe = Qso("G4ABC", "20m", "SSB", qslRcvd: "Y");
             europe.Cqz = 14;
-            QSO japan = Qso("JA1XYZ", "20m", "CW", lotwRcvd: "Y");
+            QSO japan = Qso("JA1XYZ", "20m", "SSB", lotwRcvd: "Y");
             japan.Cqz = 25;
             QSO america = Qso("W1AW", "20m", "FT8");
             america.Cqz = 5;
             db.SaveLog(new Log { europe, japan, america });
 
             var control = new AwardControl.WazAwardControl();
+            Choose(control, "awardComboBox", "WAZ 20m");
 
             DataGridView grid = Field<DataGridView>(control, "awardGrid");
             Assert.Equal("E+LOTW", Cell(grid, "Zone", "14", "20m"));
@@ -214,6 +292,15 @@ namespace Tests
             Assert.Equal("1\\3", Text(control, "confirmedLabel"));
             Assert.Equal("1\\3", Text(control, "PartialLabel"));
             Assert.Equal("1\\3", Text(control, "NotReceivedLabel"));
+
+            // Credits: the QSOs found for the confirmed zones are submitted for the CQ credit.
+            Call(control, "LoadMatchingQsos", null, EventArgs.Empty);
+            Call(control, "BtnSubmitCq_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditSubmitted("CQ")).Select(q => q.Call).OrderBy(c => c));
+
+            // The phone view (code WAZ) counts the LoTW-confirmed zone as confirmed.
+            SaveAward("WAZ", "20m", AwardSponsorEnum.CQ_WAZ);
+            Assert.Equal("1" + Strings.S("WaxBandAllBands") + "3", Text(new AwardControl.WazAwardControl(), "confirmedLabel"));
         }
 
         [Fact]

@@ -121,6 +121,15 @@ namespace Tests
         }
 
         [Fact]
+        public void BratavexList_MapLinkThatCannotOpenThePageDoesNotThrow()
+        {
+            var summits = new BRATAVEXControl.BratavexList { ExternalUrl = "/nonexistent/" };
+            summits.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = "G/LD-001";
+            typeof(LinkLabel).GetMethod("OnLinkClicked", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(summits.Controls.OfType<LinkLabel>().Single(), new object[] { new LinkLabelLinkClickedEventArgs(null) });
+        }
+
+        [Fact]
         public void FrequencyControl_ShowsMegahertzAndKilohertz()
         {
             var control = new RSTControl.FrequencyControl();
@@ -269,18 +278,26 @@ namespace Tests
             Assert.False(((EXBoolListViewSubItem)band20.SubItems[2]).BoolValue);
             Assert.IsNotType<EXBoolListViewSubItem>(band20.SubItems[3]);
             Assert.IsNotType<EXBoolListViewSubItem>(list.Items[1].SubItems[1]);
+            // Confirmed and worked-only cells show different images.
+            var phone = (EXBoolColumnHeader)list.Columns[1];
+            Assert.NotEqual(((Bitmap)phone.TrueImage).GetPixel(8, 8), ((Bitmap)phone.FalseImage).GetPixel(8, 8));
         }
 
         [Fact]
         public void StatisticGrid_ShowsEveryCountryAndTheSelectedBands()
         {
             var control = new StatisticControl.Log4OMStatisticControlGrid();
-            control.Initialize(WorkedEngland(TwoCountries()), new List<string> { "20M", "40M" });
+            Countries countries = TwoCountries();
+            CountryStatistics statistics = WorkedEngland(countries);
+            statistics.AddCountryBand("40M", "SSB", "Y", "N", "N", "N", "N", "N", "223", SubmissionStatusEnum.NotSent, countries);
+            control.Initialize(statistics, new List<string> { "20M", "40M" });
 
             var grid = control.Controls.OfType<DataGridView>().Single();
             Assert.Equal(2, grid.Rows.Count);
             Assert.Equal("40M", grid.Columns[grid.Columns.Count - 1].Tag);
             Assert.IsType<Bitmap>(grid.Rows[0].Cells["20M"].Value);
+            // A paper QSL on 40M phone has the confirmed look (green), not the needed one.
+            Assert.Equal(Color.Green.ToArgb(), ((Bitmap)grid.Rows[0].Cells["40M"].Value).GetPixel(14, 1).ToArgb());
         }
 
         [Fact]

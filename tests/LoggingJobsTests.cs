@@ -415,14 +415,31 @@ namespace Tests
         }
 
         /// <summary>
+        /// The calls that the QSO list shown by click lists.
+        /// </summary>
+        private static string[] Listed(Action click)
+        {
+            string[] calls = null;
+            WhenShown<AwardControl.FormShowQsl>(list =>
+            {
+                Pump(1000);
+                calls = Qsos(Grid(list)).Select(q => q.Call).ToArray();
+                list.Close();
+            });
+            click();
+            return calls;
+        }
+
+        /// <summary>
         /// Job 23: the awards (Window menu) open in the statistics window; a summit's band cell of
         /// the BRATAVEX award lists its QSOs, and their ADIF export opens the export window with
-        /// them.
+        /// them; so do the 20m cells of the shipped WAC, IOTA and Locator awards.
         /// </summary>
         private static void Awards(Log4OMMainWindow window)
         {
-            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G4ABC", QsoDate = "20240101", TimeOn = "120000", Band = "20m", Mode = "SSB", BratavexRef = "G/LD-001", Action = QsoAction.Insert });
+            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G4ABC", QsoDate = "20240101", TimeOn = "120000", Band = "20m", Mode = "SSB", BratavexRef = "G/LD-001", Cont = "EU", Country = "England", Iota = "EU-005", Gridsquare = "IO91wm", Action = QsoAction.Insert });
             Store("JA1XYZ");
+            DatabaseManagement.CurrentDatabase.RecalculateStatistics();
             Field<ToolStripMenuItem>(window, "viewAwardsMenuItem").PerformClick();
             Pump(2000);
             FormStatistics statistics = Application.OpenForms.OfType<FormStatistics>().Single();
@@ -452,6 +469,22 @@ namespace Tests
             Call(bratavex, "awardGrid_CellClick", award, new DataGridViewCellEventArgs(summit.Cells["20m"].ColumnIndex, summit.Index));
             Assert.Equal(new[] { "G4ABC" }, listed.Select(q => q.Call));
             Assert.Equal(new[] { "G4ABC" }, exported.Select(q => q.Call));
+
+            var left = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
+            Control wac = Field<Control>(statistics, "wacAwardControl");
+            award = Field<DataGridView>(wac, "resultsGrid");
+            DataGridViewRow europe = award.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Key"].Value == "EU");
+            Assert.Equal(new[] { "G4ABC" }, Listed(() => Call(wac, "HandleGridCellMouseClick", award, new DataGridViewCellMouseEventArgs(award.Columns["20m"].Index, europe.Index, 0, 0, left))));
+            Control iota = Field<Control>(statistics, "iotaAwardControl");
+            ComboBox iotaAwards = Field<ComboBox>(iota, "awardSelector");
+            iotaAwards.SelectedItem = iotaAwards.Items.Cast<Award>().Single(a => a.AwardName == "IOTA 20m");
+            award = Field<DataGridView>(iota, "awardGrid");
+            DataGridViewRow britain = award.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["Refno"].Value == "EU-005");
+            Assert.Equal(new[] { "G4ABC" }, Listed(() => Call(iota, "OnAwardGridCellMouseDown", award, new DataGridViewCellMouseEventArgs(award.Columns["20m"].Index, britain.Index, 0, 0, left))));
+            Control locator = Field<Control>(statistics, "locatorAwardControl");
+            award = Field<DataGridView>(locator, "dgvAward");
+            DataGridViewRow square = award.Rows.Cast<DataGridViewRow>().Single(r => (string)r.Cells["dgvAwardGridsqureColumn"].Value == "IO91");
+            Assert.Equal(new[] { "G4ABC" }, Listed(() => Call(locator, "dgvAward_CellClick", award, new DataGridViewCellEventArgs(award.Columns["20m"].Index, square.Index))));
             statistics.Close();
         }
 
