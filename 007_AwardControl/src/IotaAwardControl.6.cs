@@ -41,7 +41,7 @@ namespace AwardControl
                             param.ParamName = "Dxcc";
                             param.ParamOperator = "=";
                             param.ParamValue = cell.Value.ToString();
-                            param.TableColumn = "qso";
+                            param.TableColumn = "country";
                             parameters.Add(param);
 
                             using (FormShowQsl newForm = new FormShowQsl(parameters))
@@ -68,14 +68,14 @@ namespace AwardControl
                             // The Dxcc value comes from the row's Dxcc cell, not the clicked cell,
                             // which holds a band.
                             param.ParamValue = ((DataGridView) sender).Rows[e.RowIndex].Cells[@"Dxcc"].Value.ToString();
-                            param.TableColumn = "qso";
+                            param.TableColumn = "country";
                             parameters.Add(param);
 
                             QueryParameter param2 = new QueryParameter();
                             param2.ParamName = "Band";
                             param2.ParamOperator = "=";
                             param2.ParamValue = ((Band) (cell.Tag)).BandName;
-                            param2.TableColumn = "qso";
+                            param2.TableColumn = "band";
                             parameters.Add(param2);
 
                             using (FormShowQsl newForm = new FormShowQsl(parameters))
@@ -111,9 +111,9 @@ namespace AwardControl
 
                         if (e.RowIndex >= 0)
                         {
-                            // The row's contact sits in the Tag of the gridCallsign cell and the
-                            // row's statistic sits in the row Tag; either may be missing.
-                            QSO qso = (QSO)awardGrid.Rows[e.RowIndex].Cells["gridCallsign"].Tag;
+                            // The row's contact sits in the Tag of the DetailsInformation cell
+                            // and the row's statistic sits in the row Tag; either may be missing.
+                            QSO qso = (QSO)awardGrid.Rows[e.RowIndex].Cells[Resources.Detail].Tag;
                             IotaStatistic iotaStatistic = (IotaStatistic)awardGrid.Rows[e.RowIndex].Tag;
 
                             // With no contact (null or empty call) the only action offered is

@@ -75,10 +75,11 @@ namespace AwardControl
         {
             try
             {
-                // Cells with no value or an empty value ignore the click. Empty band cells are
-                // therefore filtered out here, before the Band tag is checked.
-                if (resultsGrid.Rows[pE.RowIndex].Cells[pE.ColumnIndex].Value == null ||
-                    String.IsNullOrEmpty(resultsGrid.Rows[pE.RowIndex].Cells[pE.ColumnIndex].Value.ToString()))
+                // Cells with no value or an empty value ignore the click, but for band cells: an
+                // empty band cell leads to the submission form below.
+                if ((resultsGrid.Rows[pE.RowIndex].Cells[pE.ColumnIndex].Value == null ||
+                    String.IsNullOrEmpty(resultsGrid.Rows[pE.RowIndex].Cells[pE.ColumnIndex].Value.ToString())) &&
+                    !(resultsGrid.Rows[pE.RowIndex].Cells[pE.ColumnIndex].Tag is Band))
                     return;
 
                 // Header clicks give a row index of -1, and indexing Rows with it throws. The
@@ -129,8 +130,8 @@ namespace AwardControl
                             // never build up on the award itself between clicks.
                             QueryParameters parameters = award.AwardSearchParameters.Clone();
                             parameters.Add(new QueryParameter(Properties.Resources.AwardTableName(), 
+                                                              Properties.Resources.AwardTableName(),
                                                               Properties.Resources.EqualsOperator(),
-                                                              Properties.Resources.AndPreposition(),
                                                               statistic.Key.ToUpper().Trim()));
                             string tabCaption = string.Empty;
                             string tabToolTip = string.Empty;
@@ -172,12 +173,12 @@ namespace AwardControl
                             QueryParameters parameters = award.AwardSearchParameters.Clone();
 
                             parameters.Add(new QueryParameter(Properties.Resources.AwardTableName(), 
+                                                              Properties.Resources.AwardTableName(),
                                                               Properties.Resources.EqualsOperator(),
-                                                              Properties.Resources.AndPreposition(),
                                                               statistic.Key.ToUpper().Trim()));
                             parameters.Add(new QueryParameter(Properties.Resources.BandTableName(), 
+                                                              Properties.Resources.BandTableName(),
                                                               Properties.Resources.EqualsOperator(),
-                                                              Properties.Resources.AndPreposition(),
                                                               band.BandName));
 
                             // These are the same mode filters as on the empty-cell branch, but

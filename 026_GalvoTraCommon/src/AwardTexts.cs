@@ -118,10 +118,20 @@ namespace GalvoTra.Common
         public const string _RefreshQsoStatus = "Refresh QSO status";
 
         /// <summary>
-        /// A named text of the award views: the name itself.
+        /// A named text of the award views: the name itself, but for the WAZ cell texts that the
+        /// WAZ view compares with what its ResolveCellStatus writes, which are those texts.
         /// </summary>
         public static string S(string name)
         {
+            switch (name)
+            {
+                case "DataGridColumnTextNotNeeded": return TranslateManager.SENTBUTUNMATCHED.NAME;
+                case "DataGridColumnTextArrlSubmitted": return TranslateManager.SENTVIALOTW.NAME;
+                case "DataGridColumnTextConfirmed": return TranslateManager.ALREADYWORKED.NAME;
+                case "DataGridColumnTextNotWorked": return TranslateManager.MAILEDTOUS.NAME;
+                case "DataGridColumnTextInProcess": return TranslateManager.SENTELECTRONIC.NAME;
+                case "DataGridColumnTextWorked": return TranslateManager.NEEDONLYCALL.NAME;
+            }
             return name;
         }
     }
@@ -199,7 +209,8 @@ namespace GalvoTra.Common
     }
 
     /// <summary>
-    /// Grid columns, values and texts of the WAZ submission view.
+    /// Grid columns, values and texts of the WAZ submission view; the QSO columns are the ones the
+    /// WAZ view's LoadGrid creates (call, contact, status and the LoTW check box, named "").
     /// </summary>
     public static class LogConstants
     {
@@ -212,10 +223,10 @@ namespace GalvoTra.Common
         public const string COLUMN_COMMAND__PHONE_SEARCH_PARAMETER = "Phone";
         public const string COLUMN_LOG_QSL_RCVD_VALUE_Y_CHAR = "Y";
         public const string COLUMN_LOG_QSL_RCVD_VALUE_Y_WORD = "YES";
-        public const string COLUMN_LOG_STATE = "State";
-        public const string COLUMN_QSO_CALL = "Call";
-        public const string COLUMN_QSO_INCLUDE_LOTW = "LoTW";
-        public const string COLUMN_QSO_LOG = "Log";
+        public const string COLUMN_LOG_STATE = "CallSign";
+        public const string COLUMN_QSO_CALL = "Worked";
+        public const string COLUMN_QSO_INCLUDE_LOTW = "";
+        public const string COLUMN_QSO_LOG = "Confirmed";
         public const string CONFIRM = "Confirm";
         public const string OPERATION_ERROR = "Operation error";
         public const string QSO_CONFIRMED = "Confirmed";
@@ -281,7 +292,8 @@ namespace GalvoTra.Common
     }
 
     /// <summary>
-    /// Award codes, QSL flags, mode selector texts, query conditions and texts of the ARRL award view.
+    /// Award codes, QSL flags, mode selector texts, query conditions and texts of the ARRL award view;
+    /// the mode credits are "DXCC" and the mode selector's text, as its granted/submitted lists look them up.
     /// </summary>
     public static class UiLabelKeys
     {
@@ -290,9 +302,9 @@ namespace GalvoTra.Common
         public const string ErrorBandPlanNotDefined = "Error Band Plan Not Defined";
         public const string ErrorCreditIsAlreadyGranted = "Error Credit Is Already Granted";
         public const string LabelArrlAllBands = "DXCC";
-        public const string LabelArrlCw = "DXCC_CW";
-        public const string LabelArrlDigital = "DXCC_DIGITAL";
-        public const string LabelArrlMixedMode = "DXCC_MIXED";
+        public const string LabelArrlCw = "DXCCCW";
+        public const string LabelArrlDigital = "DXCCDIGITAL";
+        public const string LabelArrlMixedMode = "DXCCMIXED";
         public const string LabelArrlTriBand = "DXCC_TRIBAND";
         public const string OnlyCW = "CW";
         public const string OnlyDigital = "DIGITAL";
