@@ -81,10 +81,10 @@ namespace GalvoTra.BL
         #region Messages
         internal const string Comma = ", ";
         internal const string Period = ".";
-        internal const string InfoPrefix = "Info: ";
-        internal const string ErrorPrefix = "Error: ";
-        internal const string EqslWarning = "Warning: ";
-        internal const string OtherWarningPrefix = "Caution: ";
+        internal const string InfoPrefix = "Success|";
+        internal const string ErrorPrefix = "Fail|";
+        internal const string EqslWarning = "Duplicate|";
+        internal const string OtherWarningPrefix = "Queued|";
         internal const string SendLogStarted = "eQSL: sending the log";
         internal const string SendLogError = "eQSL: error while sending the log";
         internal const string SendSingleQsoStarted = "eQSL: sending one QSO";

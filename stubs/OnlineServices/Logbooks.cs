@@ -340,7 +340,7 @@ namespace OnlineServices
                     lines.Add("Error: No QSO records in the ADIF data");
                 lines.Insert(0, "Result: " + added + " out of " + qsos.Count + " records added");
             }
-            Reply(context, 200, "text/html", "<HTML><HEAD><TITLE>eQSL ADIF upload</TITLE></HEAD>\n<BODY>\n<CENTER>" + string.Join("<BR>\n", lines) + "<BR>\n</CENTER></BODY></HTML>");
+            Reply(context, 200, "text/html", "<HTML><HEAD><TITLE>eQSL ADIF upload</TITLE></HEAD>\n<BODY>\n<CENTER><BR>\n" + string.Join("<BR>\n", lines) + "<BR>\n</CENTER></BODY></HTML>");
         }
 
         /// <summary>
