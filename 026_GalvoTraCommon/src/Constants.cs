@@ -64,11 +64,11 @@ namespace GalvoTra.Common
         #endregion
 
         #region Commands of the QSO context menu and their messages
-        public const string cjj = "HRDLOG";
+        public const string cjj = "HRDLogQso";
         public const string cjk = "Internet connection is not available.";
-        public const string cjl = "CLUBLOG";
-        public const string cjm = "QRZCOM";
-        public const string cjn = "HAMQTH";
+        public const string cjl = "ClubLogQso";
+        public const string cjm = "QrzCom";
+        public const string cjn = "HamQTHQso";
         public const string cjo = "WEBLOOKUP";
         #endregion
 
