@@ -69,6 +69,7 @@ namespace LogOMUI
                         Constants.Log4OMLabelFolder = Constants.Log4OMFolder + "QSLLabels\\";
                         Constants.Log4OMAudioFolder = Constants.Log4OMFolder + "Audio\\";
                         Constants.Log4OMAwardsFolder = Constants.Log4OMFolder + "Awards\\";
+                        Constants.Log4OMQSLFolder = Constants.Log4OMFolder + "QSL\\";
                         Constants.Log4OMTemporaryFolder = Constants.Log4OMFolder + "Temporary\\";
 
                         // The temporary folder is emptied on every start. A file that cannot be
