@@ -340,8 +340,10 @@ namespace GalvoTra.BL
                     }                    
                 }
 
-                // We only save the QSO if there wasn't at least a warnng
-                if (qso.Dirty)
+                // We only save the QSO if there wasn't at least a warnng, and only one that the
+                // reply marked (an update): a QSO that comes dirty from its caller, still an
+                // insert, is the caller's to save (it would be a second row).
+                if (qso.Dirty && qso.Action == QsoAction.Update)
                 {
                     if (saveQso)
                         DatabaseManagement.CurrentDatabase.SaveQso(qso);
@@ -612,9 +614,9 @@ namespace GalvoTra.BL
 
                         Dictionary<string, string> fieldsToBeUpdated = new Dictionary<string, string>();
                         fieldsToBeUpdated.Add(Resources.EqslQslReceived, Resources.Y);
-                        // The received date is set to the QSO date from the downloaded record, not
-                        // to today.
-                        fieldsToBeUpdated.Add(Resources.EqslQslrdate, qso.QsoDate);
+                        // The received date is the day of the download (UTC), as the upload stamps
+                        // its sent date.
+                        fieldsToBeUpdated.Add(Resources.EqslQslrdate, DateTime.UtcNow.ToString("yyyyMMdd"));
 
                         if (DatabaseManagement.CurrentDatabase.EditQso(fieldsToBeUpdated, queryParameters))
                         {
