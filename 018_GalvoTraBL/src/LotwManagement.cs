@@ -166,10 +166,9 @@ namespace GalvoTra.BL
             {
                 SendMessageEvent?.Invoke("Processing Log...");
 
-                // Credentials go into the query string without URL encoding, so characters such as
-                // & or # in the user name or password change the request. The password is masked
-                // only in the log line below.
-                string url = _url + "?login=" + uloginuser + "&password=" + ulogincode + "&qso_query=1&qso_qsl=yes";
+                // Credentials are URL-encoded into the query string. The password is masked only
+                // in the log line below.
+                string url = _url + "?login=" + HttpUtility.UrlEncode(uloginuser) + "&password=" + HttpUtility.UrlEncode(ulogincode) + "&qso_query=1&qso_qsl=yes";
 
                 SendMessageEvent?.Invoke("Log User: " + uloginuser);
 
@@ -188,7 +187,7 @@ namespace GalvoTra.BL
                     SendMessageEvent?.Invoke("Query callsign: " + ownCall.ToUpper().Trim());
                 }
 
-                LogWriter.Write("Requesting LoTW data: " + url.Replace("&password=" + ulogincode, "&password=********"), LogWriter.Log4OmLogLevel.Info);
+                LogWriter.Write("Requesting LoTW data: " + url.Replace("&password=" + HttpUtility.UrlEncode(ulogincode), "&password=********"), LogWriter.Log4OmLogLevel.Info);
                 HttpWebRequest tqReq = (HttpWebRequest)WebRequest.Create(url);
                 tqReq.UserAgent = "Log4OM";
 
@@ -284,14 +283,13 @@ namespace GalvoTra.BL
                         query.ParamValue = q.Call;
                         queries.Add(query);
                         query = new QueryParameter();
-                        // Both bounds go through Date() on the concatenated date and time, and the
-                        // shifted timestamps are cut to the hour by "yyyyMMddHH". The ±30 minutes
-                        // therefore widens the match to whole days rather than a half-hour window.
-                        // For example, 20240101 2350 gives bounds of 2024010123 and 2024010200.
-                        query.Query = "Date(" + DatabaseManagement.CurrentDatabase.ConcatenateFields("QSO_Date", "Time_On") + ") >= Date('" + GalvoTra.Common.Functions.ConvertDateTime(q.QsoDate + q.TimeOn).AddMinutes(-30).ToString("yyyyMMddHH") + "')";
+                        // The concatenated date and time are compared as text with yyyyMMddHHmm
+                        // bounds thirty minutes either side, as the eQSL match does. For example,
+                        // 20240101 2350 gives bounds of 202401012320 and 202401020020.
+                        query.Query = "(" + DatabaseManagement.CurrentDatabase.ConcatenateFields("QSO_Date", "Time_On") + " >= '" + GalvoTra.Common.Functions.ConvertDateTime(q.QsoDate + q.TimeOn).AddMinutes(-30).ToString("yyyyMMddHHmm") + "')";
                         queries.Add(query);
                         query = new QueryParameter();
-                        query.Query = "Date(" + DatabaseManagement.CurrentDatabase.ConcatenateFields("QSO_Date", "Time_On") + ") <= Date('" + GalvoTra.Common.Functions.ConvertDateTime(q.QsoDate + q.TimeOn).AddMinutes(+30).ToString("yyyyMMddHH") + "')";
+                        query.Query = "(" + DatabaseManagement.CurrentDatabase.ConcatenateFields("QSO_Date", "Time_On") + " <= '" + GalvoTra.Common.Functions.ConvertDateTime(q.QsoDate + q.TimeOn).AddMinutes(+30).ToString("yyyyMMddHHmm") + "')";
                         queries.Add(query);
                         query = new QueryParameter
                         {
@@ -1052,7 +1050,7 @@ namespace GalvoTra.BL
                     }
 
                     //Reading callsigns..
-                    foreach (XmlNode node in Functions.GetXmlNode(rootNode, "StationData").ChildNodes)
+                    foreach (XmlNode node in rootNode.SelectNodes("StationData"))
                     {
                         Arr.Add(Functions.GetXMLAttrib(node, "name", "NotFound"));
                     }
