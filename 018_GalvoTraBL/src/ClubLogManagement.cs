@@ -95,11 +95,11 @@ namespace GalvoTra.BL
                 AdifManagement adifManagement = new AdifManagement();
                 string adifRow = adifManagement.CreateClubLogAdifRow(qso);
 
-                string data = c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555457) + email;
-                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555468) + password;
-                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555427) + callsign;
+                string data = c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555457) + HttpUtility.UrlEncode(email);
+                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555468) + HttpUtility.UrlEncode(password);
+                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555427) + HttpUtility.UrlEncode(callsign);
                 data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555410) + HttpUtility.UrlEncode(adifRow);
-                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555421) + apiKey;
+                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555421) + HttpUtility.UrlEncode(apiKey);
                 // The row is logged before encoding, at Verbose level only; the credentials are
                 // kept out of this message.
                 LogWriter.Write(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555401) + adifRow, LogWriter.Log4OmLogLevel.Verbose);
@@ -117,8 +117,7 @@ namespace GalvoTra.BL
 
                 // ContentLength is set to data.Length in characters, and the writer encodes with
                 // ASCII, one byte per character, so the two agree only while the body is pure
-                // ASCII. The ADIF row is URL-encoded, but email, password, callsign and apiKey are
-                // appended raw.
+                // ASCII; every value is URL-encoded.
                 StreamWriter writer = new StreamWriter(request.GetRequestStream(), Encoding.ASCII);
                 writer.Write(data);
                 writer.Close();

@@ -9,6 +9,7 @@ using System.IO;
 using System.Net;
 using System.Text;
 using System.Threading;
+using System.Web;
 using System.Xml;
 
 namespace GalvoTra.BL
@@ -236,12 +237,12 @@ namespace GalvoTra.BL
                 AdifManagement adif = new AdifManagement();
                 string phs = adif.CreateHrdLogAdifRow(QsoToSend);
 
-                // The values are concatenated without URL encoding, so an '&' or '=' in the ADIF
-                // row or the credentials changes how the form fields are split.
-                string postData = $"CALLSIGN={_callsign}";
-                postData += $"&UPLOADCODE={_uploadCode}";
+                // The values are URL-encoded, so an '&' or '=' in the ADIF row or the
+                // credentials stays inside its form field.
+                string postData = $"CALLSIGN={HttpUtility.UrlEncode(_callsign)}";
+                postData += $"&UPLOADCODE={HttpUtility.UrlEncode(_uploadCode)}";
                 postData += $"&APPNAME=Log4OM";
-                postData += $"&ADIFDATA={phs}";
+                postData += $"&ADIFDATA={HttpUtility.UrlEncode(phs)}";
 
                 // The upload code is masked before logging so it never appears in plain text in
                 // the log.
@@ -285,14 +286,14 @@ namespace GalvoTra.BL
                 previousCall += $"<TIME_ON:{previousSend.OriginalTimeOn.Length}>{previousSend.OriginalTimeOn}<EOR>";
 
 
-                string postData = $"CALLSIGN={_callsign}";
+                string postData = $"CALLSIGN={HttpUtility.UrlEncode(_callsign)}";
                 postData += $"&APPNAME=Log4OM";
                 // The old CALL, QSO_DATE and TIME_ON are sent as a separate record in ADIF, and
                 // the new data in ADIFDATA.
-                postData += $"&ADIF={previousCall}";
-                postData += $"&UPLOADCODE={_uploadCode}";
+                postData += $"&ADIF={HttpUtility.UrlEncode(previousCall)}";
+                postData += $"&UPLOADCODE={HttpUtility.UrlEncode(_uploadCode)}";
                 postData += $"&APPNAME=Log4OM";
-                postData += $"&ADIFDATA={phs}";
+                postData += $"&ADIFDATA={HttpUtility.UrlEncode(phs)}";
 
                 LogWriter.Write($"Data: {HideUploadCode(postData, _uploadCode)}", LogWriter.Log4OmLogLevel.Debug);
 
@@ -317,7 +318,7 @@ namespace GalvoTra.BL
         {
             if (string.IsNullOrEmpty(text) || string.IsNullOrEmpty(uploadCode))
                 return text;
-            return text.Replace(uploadCode, "***");
+            return text.Replace(HttpUtility.UrlEncode(uploadCode), "***").Replace(uploadCode, "***");
         }
 
         /// <summary>
