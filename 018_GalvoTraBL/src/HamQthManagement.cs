@@ -291,10 +291,14 @@ namespace GalvoTra.BL
 
                 resultQSO.Address += Functions.GetXMLKey(root, "h:search/h:adr_street1", manager);
                 // A US state gets a line of its own, with a break on each side, placed between the
-                // street and the city.
+                // street and the city; without one, a break follows the street.
                 if (!String.IsNullOrEmpty(Functions.GetXMLKey(root, "h:search/h:us_state", manager)))
                 {
                     resultQSO.Address = resultQSO.Address + "\r\n" + Functions.GetXMLKey(root, "h:search/h:us_state", manager) + "\r\n";
+                }
+                else if (resultQSO.Address.Length != LengthTest)
+                {
+                    resultQSO.Address += "\r\n";
                 }
 
                 resultQSO.Address = resultQSO.Address + Functions.GetXMLKey(root, "h:search/h:adr_city", manager);

@@ -316,8 +316,7 @@ namespace GalvoTra.BL
 
                 qso.HomepageUrl = Functions.GetXMLKey(root, "//ns:www", xmlNamespaceResolver);
 
-                // mqsl fills QslVia and is also tested for "1" below to set QslUser.
-                qso.QslVia = Functions.GetXMLKey(root, "//ns:mqsl", xmlNamespaceResolver);
+                qso.QslVia = Functions.GetXMLKey(root, "//ns:qslmgr", xmlNamespaceResolver);
 
                 if (!string.IsNullOrEmpty(ExternalManagerSourceUrl))
                 {
@@ -328,7 +327,7 @@ namespace GalvoTra.BL
                     if (manager.GetManager(callsign, ExternalManagerSourceUrl, out sourceName, out sourceId, out sourceLink))
                     {
                         // The external manager reference is appended in the form " (name link-id)"
-                        // after whatever mqsl supplied.
+                        // after whatever qslmgr supplied.
                         qso.QslVia += " (" + sourceName + " " + sourceLink + "-" + sourceId.ToString() + ")";
                     }
                 }

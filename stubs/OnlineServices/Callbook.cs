@@ -136,7 +136,7 @@ namespace OnlineServices
                         new XElement(q + "county", Field(s, "county")), new XElement(q + "grid", Field(s, "grid")), new XElement(q + "lat", Field(s, "lat")),
                         new XElement(q + "lon", Field(s, "lon")), new XElement(q + "cqzone", Field(s, "cq")), new XElement(q + "ituzone", Field(s, "itu")),
                         new XElement(q + "iota", Field(s, "iota")), new XElement(q + "email", Field(s, "email")), new XElement(q + "www", Field(s, "web")),
-                        new XElement(q + "mqsl", YesOne(Field(s, "mqsl"))), new XElement(q + "lotw", YesOne(Field(s, "lotw"))), new XElement(q + "eqsl", YesOne(Field(s, "eqsl"))));
+                        new XElement(q + "qslmgr", Field(s, "qslvia")), new XElement(q + "mqsl", YesOne(Field(s, "mqsl"))), new XElement(q + "lotw", YesOne(Field(s, "lotw"))), new XElement(q + "eqsl", YesOne(Field(s, "eqsl"))));
                 }
             }
             var session = new XElement(q + "Session", key == null ? null : new XElement(q + "Key", key), error == null ? null : new XElement(q + "Error", error));
