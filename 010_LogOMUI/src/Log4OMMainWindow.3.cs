@@ -802,7 +802,7 @@ namespace LogOMUI
 					decimal rxFreq = Storage.CurrentRadioInformation.GetRxFreq();
 					if (rxFreq > 0m)
 					{
-						UpdateHrdStatus(rxFreq, modeControl.Text);
+						UpdateHrdStatus(rxFreq * 1000m, modeControl.Text);
 					}
 					else
 					{
@@ -882,8 +882,7 @@ namespace LogOMUI
 				decimal rxFreq = Storage.CurrentRadioInformation.GetRxFreq();
 				if (rxFreq > 0m)
 				{
-					// Here the frequency is scaled by 1000 before sending, while
-					// SendCurrentFrequency passes the raw value.
+					// The rig's kHz are sent as Hz, as SendCurrentFrequency does.
 					UpdateHrdStatus(rxFreq * 1000m, modeControl.Text);
 				}
 				else if (RadioFrequencyPanel.Value > 0m && !string.IsNullOrEmpty(modeControl.Text))
