@@ -734,10 +734,8 @@ namespace GalvoTra.BL
 
                 LogWriter.Write("Processing...", LogWriter.Log4OmLogLevel.Info);
 
-                // OpenWrite does not truncate, so a shorter download leaves the end of the
-                // previous file in place.
                 using (sourceStream)
-                using (Stream destinationStream = File.OpenWrite(Constants.Log4OMFolder + "lotw-user-activity.csv"))
+                using (Stream destinationStream = File.Create(Constants.Log4OMFolder + "lotw-user-activity.csv"))
                 {
                     byte[] buffer = new byte[8192];
                     int bytesRead;
@@ -2533,10 +2531,8 @@ namespace GalvoTra.BL
 
                 LogWriter.Write("Processing...", LogWriter.Log4OmLogLevel.Info);
 
-                // OpenWrite does not truncate, so a shorter download leaves the end of the
-                // previous file in place.
                 using (sourceStream)
-                using (Stream destinationStream = File.OpenWrite(Constants.Log4OMFolder + "sotaanasummitfinder.csv"))
+                using (Stream destinationStream = File.Create(Constants.Log4OMFolder + "sotaanasummitfinder.csv"))
                 {
                     byte[] buffer = new byte[8192];
                     int bytesRead;
@@ -2568,7 +2564,7 @@ namespace GalvoTra.BL
                 LogWriter.Write("Processing...", LogWriter.Log4OmLogLevel.Info);
 
                 using (sourceStream)
-                using (Stream destinationStream = File.OpenWrite(Constants.Log4OMFolder + "summitslist.csv"))
+                using (Stream destinationStream = File.Create(Constants.Log4OMFolder + "summitslist.csv"))
                 {
                     byte[] buffer = new byte[8192];
                     int bytesRead;
