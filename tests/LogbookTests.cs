@@ -43,7 +43,7 @@ namespace Tests
                         Application.DoEvents();
                         Thread.Sleep(20);
                     }
-                    string[] result = new[] { Storage.Connected.ToString(), Storage.TheUserConfiguration.DbConfiguration.Path }
+                    string[] result = new[] { Storage.Connected.ToString(), Storage.TheUserConfiguration.DbConfiguration.Path, Constants.Log4OMQSLFolder }
                         .Concat(LogGrid(window).Rows.Cast<DataGridViewRow>().SelectMany(row => row.Cells.Cast<DataGridViewCell>()).Select(cell => cell.Value as string).Where(text => text != null)).ToArray();
                     foreach (string call in callsToSave)
                         DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = call, QsoDate = "20240101", TimeOn = "120000", Band = "20m", Mode = "SSB", Action = QsoAction.Insert });
@@ -86,6 +86,8 @@ namespace Tests
             Assert.StartsWith(folder, first[1]);
             Assert.True(File.Exists(first[1]));
             Assert.True(File.Exists(folder + "countries.xml"));
+            // eQSL cards go under the data folder, as the other folders do.
+            Assert.Equal(folder + "QSL\\", first[2]);
 
             string[] later = Start(folder, 2);
             Assert.Equal("True", later[0]);

@@ -128,7 +128,7 @@ namespace Tests
         /// </summary>
         [Theory]
         [InlineData(1, "Klaus", "Manager: DL9XYZ")]
-        [InlineData(2, "Klaus Becker", "(DL9XYZ Direct or bureau-2019)")]
+        [InlineData(2, "Klaus Becker", "via DL9XYZ (DL9XYZ Direct or bureau-2019)")]
         [InlineData(3, "Klaus Becker", "(ID=DL9XYZ ")]
         public void CallbookLookup_FillsTheQsoOfTheLookupEvent(int source, string name, string manager)
         {
@@ -167,6 +167,7 @@ namespace Tests
             Assert.False(found.IsError, found.ErrorMessage);
             Assert.Equal(new object[] { "DL1ABC", name, "230", "JO30LW", 14, 28 }, new object[] { found.Call.ToUpper(), found.Name, found.Dxcc, found.Gridsquare, found.Cqz, found.Ituz });
             Assert.Contains("Koeln", found.Address);
+            Assert.DoesNotContain("5Koeln", found.Address);
             Assert.Contains(manager, found.QslVia);
         }
 
@@ -236,16 +237,27 @@ namespace Tests
         }
 
         /// <summary>
-        /// The log grid's QRZ.com command uploads the QSO and marks it uploaded in the log.
+        /// The QRZ.com command of the log grid (main window or QSO archive) uploads the QSO and
+        /// marks it uploaded in the log.
         /// </summary>
-        [Fact]
-        public void GridQrzUpload_UploadsTheQsoAndMarksIt()
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void GridQrzUpload_UploadsTheQsoAndMarksIt(bool archive)
         {
             QSO qso = NewLogWithQso();
             Storage.InternetConnected = true;
             Storage.TheUserConfiguration.QrzcomApiKey = "AB12-CD34-EF56-7890";
-            using (var window = NewMainWindow())
-                Call(window, "ProcessQsoCommand", Constants.cjm, qso.QsoId.ToString());
+            if (archive)
+                using (var form = new LogOMUI.QSOArchiveForm())
+                {
+                    form.Show();
+                    object grid = form.GetType().GetField("qsoGrid", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+                    Call(grid, "contexMenuStrip_ItemClicked", null, new System.Windows.Forms.ToolStripItemClickedEventArgs(new System.Windows.Forms.ToolStripMenuItem { Name = Constants.cjm, Tag = qso }));
+                }
+            else
+                using (var window = NewMainWindow())
+                    Call(window, "ProcessQsoCommand", Constants.cjm, qso.QsoId.ToString());
 
             Assert.True(WaitFor(() => LoggedQso().QrzcomQsoUploadStatus == "Y"));
             Assert.Equal("W1AW", server.Uploads("qrzlogbook").Single().Record.Get("CALL"));
@@ -253,7 +265,40 @@ namespace Tests
 
         #endregion
 
-        #region C19 eQSL download
+        #region C19 eQSL upload and download
+
+        /// <summary>
+        /// eQSL upload (Log > QSL): the window sends the log and lists the service's answer for
+        /// each QSO. (The upload row is a hidden string, so the service finds no EQSL_USER in it.)
+        /// The other QSL windows open laid out too; the automatic upload adds no row.
+        /// </summary>
+        [Fact]
+        public void EqslUploadWindow_ListsTheAnswerOfTheService()
+        {
+            NewLogWithQso();
+            Storage.InternetConnected = true;
+            var c = Storage.TheUserConfiguration;
+            (c.EqslUserId, c.EqslPassword, c.EqslHome) = ("G4ABC", "eqsl-pw", "Home");
+            Assert.Equal(new[] { "eQSL download", "LoTW upload", "LoTW download" }, new[] { typeof(LogOMUI.QSL.FormDownloadEQSL), typeof(LogOMUI.QSL.FormUploadLOTW), typeof(LogOMUI.QSL.FormDownloadLOTW) }
+                .Select(type => { using (var window = (System.Windows.Forms.Form)Activator.CreateInstance(type)) return window.Text; }));
+            using (var form = new LogOMUI.QSL.FormUploadEQSL())
+            {
+                form.Show();
+                Call(form, "Eqsl_Click", null, EventArgs.Empty);
+                var list = (System.Windows.Forms.ListBox)form.GetType().GetField("listboxEqslResult", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
+                Assert.StartsWith("Fail|", Wait(() => list.Items.Count > 0 ? (string)list.Items[0] : null));
+                Assert.Contains("EQSL_USER", (string)list.Items[0]);
+            }
+            // The automatic upload gets the QSO just saved, still an insert: it stays one row.
+            QSO saved = LoggedQso();
+            (saved.Action, saved.Dirty) = (QsoAction.Insert, true);
+            var eqsl = new EqslManagement();
+            bool sent = false;
+            eqsl.QsoUploadCompletedEvent += () => sent = true;
+            eqsl.SendSingleQso(saved, Setting("EqslURL"));
+            Assert.True(WaitFor(() => sent));
+            Assert.Single(DatabaseManagement.CurrentDatabase.GetLog());
+        }
 
         /// <summary>
         /// eQSL download with card images: W1AW's card for the QSO confirms it in the log and its
@@ -279,8 +324,8 @@ namespace Tests
 
             Assert.True(WaitFor(() => completed != null, 30));
             QSO logged = LoggedQso();
-            Assert.Equal(new object[] { confirmed, confirmed ? "Y" : "", confirmed ? 1 : 0 },
-                new object[] { completed, logged.EqslQslRcvd ?? "", QSLDocumentManagement.GetQSLFileCount(logged, AttachmentType.EQSL) });
+            Assert.Equal(new object[] { confirmed, confirmed ? "Y" : "", confirmed ? DateTime.UtcNow.ToString("yyyyMMdd") : "", confirmed ? 1 : 0 },
+                new object[] { completed, logged.EqslQslRcvd ?? "", logged.EqslQslrdate ?? "", QSLDocumentManagement.GetQSLFileCount(logged, AttachmentType.EQSL) });
         }
 
         #endregion
@@ -298,9 +343,11 @@ namespace Tests
         public void LotwUpload_SignsPostsAndMarksTheQsosSent(string location, bool signed)
         {
             NewLogWithQso();
-            Directory.CreateDirectory(folder + "tqsl");
-            File.WriteAllText(folder + "tqsl/station_data", "<StationDataFile><StationData><Station name=\"Home\"><CALL>G4ABC</CALL><GRIDSQUARE>IO91IR</GRIDSQUARE></Station></StationData></StationDataFile>");
-            Environment.SetEnvironmentVariable("TQSLDIR", folder + "tqsl");
+            Directory.CreateDirectory(folder + "TrustedQSL");
+            File.WriteAllText(folder + "TrustedQSL/station_data", "<StationDataFile><StationData name=\"Home\"><CALL>G4ABC</CALL><GRIDSQUARE>IO91IR</GRIDSQUARE></StationData></StationDataFile>");
+            // TQSL's folder in the user's configuration folder, where the upload window reads its
+            // station locations.
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", folder);
             Storage.TheUserConfiguration.LotwExecutablePath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "tqsl.exe");
             Storage.TheUserConfiguration.LotwTemporaryPath = folder + "lotw";
             var lotw = new LotwManagement();
@@ -311,12 +358,13 @@ namespace Tests
             lotw.SendMessageEvent += message => { lock (messages) messages.Add(message); };
             try
             {
+                Assert.Equal(new[] { "Home" }, lotw.ReadLOTWStationData("station_data"));
                 lotw.UploadLotw(DatabaseManagement.CurrentDatabase.GetLog(), Setting("LOTWUpload"), "G4ABC", "lotw-pw", location);
                 Assert.True(WaitFor(() => uploaded != null, 60));
             }
             finally
             {
-                Environment.SetEnvironmentVariable("TQSLDIR", null);
+                Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", null);
             }
 
             Assert.True(signed == uploaded, string.Join("\n", messages));
@@ -327,8 +375,7 @@ namespace Tests
 
         /// <summary>
         /// LoTW download: the QSOs that W1AW confirmed by its own upload come back as the
-        /// confirmation report and are read. (Marking them received in the log rests on the given
-        /// query's Date('yyyyMMddHH'), which the log databases don't take.)
+        /// confirmation report and mark the logged QSO LoTW received.
         /// </summary>
         [Fact]
         public void LotwDownload_ReadsTheConfirmationsOfTheOtherStation()
@@ -347,11 +394,14 @@ namespace Tests
             lotw.QsoDownloadCompleteEvent += ok => completed = ok;
             lotw.SendMessageEvent += message => { lock (messages) messages.Add(message); };
 
-            lotw.ReceiveLog("G4ABC", "lotw-pw", Setting("LOTWDownload"), DateTime.UtcNow.AddDays(-1), "G4ABC");
+            // A password that holds the query string's own characters goes out URL-encoded.
+            server.Accounts.Add(new Account { Service = "lotw", User = "G4ABC", Password = "pw&x=1+#", Callsign = "G4ABC" });
+            lotw.ReceiveLog("G4ABC", "pw&x=1+#", Setting("LOTWDownload"), DateTime.UtcNow.AddDays(-1), "G4ABC");
 
             Assert.True(WaitFor(() => completed != null, 30));
             Assert.True(completed, string.Join("\n", messages));
             Assert.Contains("Recordes received 1...", messages);
+            Assert.Equal("Y", LoggedQso().LotwQslRcvd);
         }
 
         #endregion
@@ -359,11 +409,13 @@ namespace Tests
         #region C21, G36 HRDLog
 
         /// <summary>
-        /// The on-air announce of the main window's timer sends the rig's frequency to HRDLog,
-        /// where it shows among the stations on the air.
+        /// The on-air announce of the main window's timer (and its every sixth tick) sends the rig's
+        /// frequency to HRDLog, where it shows among the stations on the air.
         /// </summary>
-        [Fact]
-        public void OnAirAnnounce_ShowsTheStationOnHrdLog()
+        [Theory]
+        [InlineData("AnnounceRxFrequency")]
+        [InlineData("SendCurrentFrequency")]
+        public void OnAirAnnounce_ShowsTheStationOnHrdLog(string announce)
         {
             bool savedCat = Storage.CATRunning;
             RadioInformation savedRadio = Storage.CurrentRadioInformation;
@@ -375,7 +427,7 @@ namespace Tests
             try
             {
                 using (var window = NewMainWindow())
-                    Call(window, "AnnounceRxFrequency", null, EventArgs.Empty);
+                    Call(window, announce, announce == "SendCurrentFrequency" ? new object[0] : new object[] { null, EventArgs.Empty });
                 Assert.True(WaitFor(() => new WebClient().DownloadString(Setting("HrdLogSuperCluster") + "ALL").Contains("<frequency>14074000</frequency>")));
             }
             finally
@@ -450,6 +502,15 @@ namespace Tests
             string shipped = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data") + "/";
             foreach (string file in new[] { "countries.xml", "activation.l4om", "summitslist.csv", "sotaanasummitfinder.csv", "lotw-user-activity.csv" })
                 File.Copy(shipped + file, folder + file);
+            // Files of an earlier update: the downloads replace the longer ones whole. The WWFF list
+            // fails to download: the local list (mod.scl, here holding DL0NP) still loads.
+            string[] csv = { "summitslist.csv", "sotaanasummitfinder.csv", "lotw-user-activity.csv" };
+            foreach (string file in csv)
+                File.AppendAllText(folder + file, new string('x', 1 << 20) + "\nOLD TAIL");
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OnlineServicesData/scl/wwff.scl"), folder + "mod.scl");
+            var settings = (System.Configuration.ApplicationSettingsBase)typeof(LogOMUI.Log4OMMainWindow).Assembly.GetType("LogOMUI.Properties.Settings").GetProperty("Default").GetValue(null);
+            string scl = Setting("DownloadSCC");
+            settings["DownloadSCC"] = scl + ".missing";
             Storage.TheCountries = new FileManagement().LoadCountries();
             Storage.ActivationProgramListUpdated(new ActivationManagement().GetActivationList());
             try
@@ -468,10 +529,12 @@ namespace Tests
                     Assert.True(WaitFor(() => Storage.LoTWusers.ContainsKey("K1JT")), "LoTW users");
                     Assert.True(WaitFor(() => Storage.TheActivationProgramList.Cast<QsoActivationProgram>().Any(p => p.ActivationProgramCode == "WWFF" && p.LastUpdate == new DateTime(2024, 6, 1))), "awards");
                     Assert.True(WaitFor(() => Storage.TheBratavexDatabase.Cast<Summit>().Any(s => s.SummitCode == "DM/NW-001")), "BRATAVEX");
+                    Assert.DoesNotContain("OLD TAIL", string.Concat(csv.Select(file => File.ReadAllText(folder + file))));
                 }
             }
             finally
             {
+                settings["DownloadSCC"] = scl;
                 (Storage.TheCountries, Storage.TheIotaDatabase, Storage.TheClubLogDatabase, Storage.MostWantedRanking, Storage.TheScl, _, Storage.TheActivationProgramList, Storage.TheBratavexDatabase) = saved;
                 Storage.LoTWusers.Clear();
                 foreach (var user in saved.Item6)
