@@ -62,8 +62,8 @@ namespace GalvoTra.BL
 
                 if (References.TryGetValue("dx-world", out serverPath))
                 {
-                    // A failed download is logged and the local file (if any) is merged, so the
-                    // other lists still load into the freshly reset TheScl.
+                    // A failed download is logged and the other lists still load into the
+                    // freshly reset TheScl.
                     Download(serverPath, Constants.Log4OMFolder + @"dx-world_5.scl");
                     Scl dxWorld = LoadScl(Constants.Log4OMFolder + @"dx-world_5.scl");
                     Storage.Storage.TheScl.Merge(dxWorld);
@@ -148,7 +148,7 @@ namespace GalvoTra.BL
 
         /// <summary>
         /// Downloads over HTTP(S) with an explicit User-Agent, overwriting fileName. Failures are
-        /// logged and leave the file as it was.
+        /// logged; the caller goes on with the other lists.
         /// </summary>
         public void Download(string URL, string fileName)
         {
