@@ -227,18 +227,18 @@ namespace Tests
         }
 
         /// <summary>
-        /// Job 4: the worked-before list of the typed call shows its earlier QSOs, and the name of
-        /// the last one is taken over.
+        /// Job 4: the worked-before list of the typed call (a call with a zero) shows its earlier
+        /// QSOs, and the name of the last one is taken over.
         /// </summary>
         private static void WorkedBefore(Log4OMMainWindow window)
         {
             Storage.TheUserConfiguration.RealtimeQsoLookup = true;
             Storage.TheUserConfiguration.UsePreviousQsoInformations = true;
             Storage.TheUserConfiguration.RealTimeCountryChecks = true;
-            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G4ABC", Name = "John", QsoDate = "20240101", TimeOn = "120000", Band = "40m", Mode = "CW", Action = QsoAction.Insert });
+            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G0ABC", Name = "John", QsoDate = "20240101", TimeOn = "120000", Band = "40m", Mode = "CW", Action = QsoAction.Insert });
             Store("JA1XYZ");
-            TypeCall(window, "G4ABC");
-            Assert.Equal(new[] { "G4ABC" }, Qsos(Grid(Field<Control>(window, "logGridPrimary"))).Select(q => q.Call));
+            TypeCall(window, "G0ABC");
+            Assert.Equal(new[] { "G0ABC" }, Qsos(Grid(Field<Control>(window, "logGridPrimary"))).Select(q => q.Call));
             Assert.Equal("John", Field<TextBox>(window, "NameTextBox").Text);
         }
 
@@ -249,14 +249,16 @@ namespace Tests
         }
 
         /// <summary>
-        /// Job 7: the lookup button lists the special-callsign entries of the typed call.
+        /// Job 7: the lookup button lists the special-callsign entries of the typed call (a call
+        /// with a zero).
         /// </summary>
         private static void SpecialCallsign(Log4OMMainWindow window)
         {
-            TypeCall(window, "GB2RN");
+            Storage.TheScl.Items[0].Callsign = "GB0RN";
+            TypeCall(window, "GB0RN");
             Field<Button>(window, "lookupButton").PerformClick();
             Pump(600);
-            Assert.Contains(MessageTexts, t => t != null && t.StartsWith("GB2RN 223") && t.Contains("via bureau"));
+            Assert.Contains(MessageTexts, t => t != null && t.StartsWith("GB0RN 223") && t.Contains("via bureau"));
         }
 
         [Fact]

@@ -63,7 +63,7 @@ namespace LogOMUI
                 // Lists at most 17 entries, because the check runs after the counter is
                 // incremented and only breaks once it passes 15. Errors are swallowed, so a failed
                 // lookup shows nothing.
-                foreach (SCLItem refEntry in Storage.TheScl.GetByCallsign(searchTextBox.Text.Trim().Replace("0", string.Empty)))
+                foreach (SCLItem refEntry in Storage.TheScl.GetByCallsign(searchTextBox.Text.Trim()))
                 {
                     sPasses += refEntry + "\r\n";
                     if (iCount++ > 15) break;
@@ -279,10 +279,9 @@ namespace LogOMUI
                 isFilterActive = true;
                 lastCallsign = string.Empty;
                 Country oCountry;
-                // Every '0' is stripped before lookup, so "DL0ABC" is looked up as "DLABC". The
-                // same stripping is applied in ShowCallsignLookup, so both paths query the same
-                // form of the callsign.
-                string sCallsign = searchTextBox.Text.Trim().Replace("0", string.Empty);
+                // The call is looked up as typed (trimmed), as in ShowCallsignLookup; zeros stay,
+                // so "DL0ABC" is not looked up as "DLABC".
+                string sCallsign = searchTextBox.Text.Trim();
 
                 // ExtractCallsign fills lastCallsign and isInitialized. An empty lastCallsign is
                 // treated like a failed extraction, and the form is cleared in the else branch.
