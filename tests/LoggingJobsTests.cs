@@ -157,7 +157,7 @@ namespace Tests
         /// Job 2: the entry form's band and mode lists come from the data folder; Save stores the
         /// QSO with its country, contest serials and satellite fields, the sent serial goes on by
         /// one, and the log grid shows it. In contest mode an empty received exchange stops the
-        /// first save.
+        /// first save; a save the log refuses keeps the typed QSO on the form.
         /// </summary>
         private static void EnterAndSave(Log4OMMainWindow window)
         {
@@ -172,6 +172,10 @@ namespace Tests
             Field<ComboBox>(window, "clusterBandComboBox").Text = "AO-91 | FM";
             Field<RSTControl.BandControl>(window, "bandControlTwo").SetBand("2m");
             Field<RSTControl.ModeControl>(window, "modeControlTwo").SetMode("U/V");
+            DatabaseManagement.CurrentDatabase.ExecuteArbitraryQuery("CREATE TRIGGER refuse BEFORE INSERT ON log BEGIN SELECT RAISE(ABORT, 'refused'); END");
+            SaveClick(window);
+            Assert.Equal("JA1XYZ", Field<TextBox>(window, "searchTextBox").Text);
+            DatabaseManagement.CurrentDatabase.ExecuteArbitraryQuery("DROP TRIGGER refuse");
             SaveClick(window);
 
             QSO saved = DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Single();

@@ -418,16 +418,17 @@ namespace LogOMUI
 				}
 				catch (Exception exception)
 				{
-					// A save failure still refreshes the view and is shown to the user, and the
-					// form is then cleared, so the entered data is not kept.
+					// A save failure still refreshes the view and is shown to the user; the form
+					// is then left as typed, so the QSO can be saved again.
 					RefreshAfterSave();
 					MessageBox.Show(exception.Message, StringTable.ec(1076327373), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+					return;
 				}
 
 				ScrollDown(true);
 
-				// The form is cleared only after a save attempt; every early return above leaves
-				// the entered data in place.
+				// The form is cleared only after a successful save; every early return above,
+				// and a failed save, leaves the entered data in place.
 				ResetEntryForm(true);
 			}
 			catch (Exception e)
