@@ -509,6 +509,7 @@ namespace Tests
         [InlineData("EA8/G4ABC", true, "G4ABC", "EA8")]
         [InlineData("G4ABC/EA8", true, "G4ABC", "EA8")]
         [InlineData("G4ABC/P", true, "G4ABC", "")]
+        [InlineData("G4ABC/MM", true, "G4ABC", "")]
         [InlineData("4U1UN/XX", false, "", "")]
         [InlineData("G4 ABC", false, "", "")]
         public void ExtractCallsign_SplitsCallAndPrefix(string text, bool found, string call, string prefix)

@@ -744,20 +744,17 @@ namespace GalvoTra.BL
                     tempCallsign.EndsWith("/J") || tempCallsign.EndsWith("/1") || tempCallsign.EndsWith("/2") ||
                     tempCallsign.EndsWith("/3") || tempCallsign.EndsWith("/4") || tempCallsign.EndsWith("/5"))
                 {
-                    // Every suffix in this group is two characters including the slash, hence the
-                    // fixed cut of 2.
-                    tempCallsign = tempCallsign.Substring(0, tempCallsign.Length - 2);
+                    // The suffixes differ in length (/M, /MM, /PM), so the cut is at the last slash.
+                    tempCallsign = tempCallsign.Substring(0, tempCallsign.LastIndexOf('/'));
                 }
                 if (tempCallsign.EndsWith("/AM") ||
                     tempCallsign.EndsWith("/AE") || tempCallsign.EndsWith("/QRP"))
                 {
-                    tempCallsign = tempCallsign.Substring(0, tempCallsign.Length - 3);
+                    tempCallsign = tempCallsign.Substring(0, tempCallsign.LastIndexOf('/'));
                 }
                 if (tempCallsign.EndsWith("/MOBILE"))
                 {
-
-                    // The cut here is a fixed 4 characters.
-                    tempCallsign = tempCallsign.Substring(0, tempCallsign.Length - 4);
+                    tempCallsign = tempCallsign.Substring(0, tempCallsign.LastIndexOf('/'));
                 }
 
 
