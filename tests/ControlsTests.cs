@@ -222,7 +222,7 @@ namespace Tests
                 Find<TextBox>(form, "TheValueText").Text = " G4ABC ";
                 add.PerformClick();
 
-                column.SelectedIndex = column.FindStringExact("TimeOn");
+                column.SelectedIndex = column.FindStringExact("Qsl_Sent_Date");
                 operators.SelectedIndex = operators.FindString(">=");
                 Find<DateTimePicker>(form, "BeginDate").Value = new DateTime(2024, 3, 15, 12, 30, 0);
                 add.PerformClick();
@@ -233,7 +233,7 @@ namespace Tests
 
                 Assert.Equal(3, form.Parameters.Count);
                 Assert.Equal(new[] { "call", "LIKE", "G4ABC" }, new[] { form.Parameters[0].TableColumn, form.Parameters[0].ParamOperator, form.Parameters[0].ParamValue });
-                Assert.Equal(new[] { "timeon", ">=", "2024-03-15 12:30:00" }, new[] { form.Parameters[1].TableColumn, form.Parameters[1].ParamOperator, form.Parameters[1].ParamValue });
+                Assert.Equal(new[] { "qslsdate", ">=", "2024-03-15 12:30:00" }, new[] { form.Parameters[1].TableColumn, form.Parameters[1].ParamOperator, form.Parameters[1].ParamValue });
                 Assert.Equal("BAND = '20M'", form.Parameters[2].Query);
                 Assert.Equal(3, Find<ListBox>(form, "TheList").Items.Count);
             }

@@ -273,18 +273,20 @@ namespace Tests
 
         /// <summary>
         /// Job 8: a cell edited in the log grid and a QSO changed in the edit window are stored;
-        /// the columns after IsRepeat are filled; a saved search set filters the grid; a column
-        /// removed in the column window leaves the grid; the detached window shows the rows.
+        /// the columns after IsRepeat are filled (Prefix, Propagation and TimeOn with the QSO's
+        /// values); a saved search set filters the grid; a column removed in the column window
+        /// leaves the grid; the detached window shows the rows.
         /// </summary>
         private static void LogGrid(Log4OMMainWindow window)
         {
-            Store("G4ABC", "JA1XYZ");
+            Store("JA1XYZ");
+            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G4ABC", Pfx = "G4", PropMode = "TR", QsoDate = "20240101", TimeOn = "123400", Band = "20m", Mode = "SSB", Action = QsoAction.Insert });
             Call(window, "RefreshAfterSave");
             Pump(1500);
             var logGrid = Field<DataGridViewCustom.Log4OMDataGrid>(window, "logGridSecondary");
             DataGridView grid = Grid(logGrid);
             DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => ((QSO)r.Tag).Call == "G4ABC");
-            Assert.Equal("SSB", row.Cells["Mode"].Value);
+            Assert.Equal(new object[] { "SSB", "G4", "TR", "12:34" }, new[] { row.Cells["Mode"].Value, row.Cells["Pfx"].Value, row.Cells["PropMode"].Value, row.Cells["TimeOn"].FormattedValue });
 
             grid.CurrentCell = row.Cells["Name"];
             grid.BeginEdit(true);

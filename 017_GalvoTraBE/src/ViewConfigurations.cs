@@ -168,7 +168,7 @@ namespace GalvoTra.BE
             oConfig.ColumnId = "Country";
             oConfig.ColumnName = "Country";
             // This "Country" entry maps to the exchange field COUNTRYPREFIX. The entry that
-            // follows, identified as "CountryPrefix", maps to CQZ.
+            // follows, captioned "Prefix", maps to PFX (the QSO's prefix, not its CQ zone).
             oConfig.ADIFColumn = "COUNTRYPREFIX";
             oConfig.Selectable = true;
             oConfig.ConfigType = ItemType.String;
@@ -178,7 +178,7 @@ namespace GalvoTra.BE
             oConfig.Order = iOrder++;
             oConfig.ColumnId = "CountryPrefix";
             oConfig.ColumnName = "Prefix";
-            oConfig.ADIFColumn = "CQZ";
+            oConfig.ADIFColumn = "PFX";
             oConfig.Selectable = true;
             oConfig.ConfigType = ItemType.String;
             configs.Add(oConfig);
@@ -214,13 +214,13 @@ namespace GalvoTra.BE
 
             oConfig = new ViewConfiguration();
             oConfig.Order = iOrder++;
-            // TimeOn is typed as Date, and so is TimeOff later, unlike the via-op times, which use
-            // Time.
+            // TimeOn is typed as Time, and so is TimeOff later, like the via-op times; a Date
+            // type left both columns empty, as a time of day does not read as a date.
             oConfig.ColumnId = "TimeOn";
             oConfig.ColumnName = "TimeOn";
             oConfig.ADIFColumn = "TIME_ON";
             oConfig.Selectable = true;
-            oConfig.ConfigType = ItemType.Date;
+            oConfig.ConfigType = ItemType.Time;
             configs.Add(oConfig);
 
             oConfig = new ViewConfiguration();
@@ -377,7 +377,7 @@ namespace GalvoTra.BE
             oConfig.ColumnName = "TimeOff";
             oConfig.ADIFColumn = "TIME_OFF";
             oConfig.Selectable = true;
-            oConfig.ConfigType = ItemType.Date;
+            oConfig.ConfigType = ItemType.Time;
             configs.Add(oConfig);
 
             oConfig = new ViewConfiguration();
@@ -410,8 +410,8 @@ namespace GalvoTra.BE
 
             oConfig = new ViewConfiguration();
             oConfig.Order = iOrder++;
-            // This identifier appears again later with the Date type. Identifier lookups return
-            // this String-typed entry, because it comes first.
+            // This identifier appears again later, also as String. Identifier lookups return
+            // this entry, because it comes first.
             oConfig.ColumnId = "Propagation";
             oConfig.ColumnName = "Propagation";
             oConfig.ADIFColumn = "PROP_MODE";
@@ -907,15 +907,16 @@ namespace GalvoTra.BE
             oConfig.ConfigType = ItemType.String;
             configs.Add(oConfig);
 
-            // This is the second "Propagation" entry, typed as Date. Identifier-based lookups
-            // never reach it, because the earlier entry with the same identifier comes first.
+            // This is the second "Propagation" entry, typed as String like the first: both fill
+            // the first column's cell, which a Date type blanked. Identifier-based lookups never
+            // reach it, because the earlier entry with the same identifier comes first.
             oConfig = new ViewConfiguration();
             oConfig.Order = iOrder++;
             oConfig.ColumnId = "Propagation";
             oConfig.ColumnName = "Propagation";
             oConfig.ADIFColumn = "PROP_MODE";
             oConfig.Selectable = true;
-            oConfig.ConfigType = ItemType.Date;
+            oConfig.ConfigType = ItemType.String;
             configs.Add(oConfig);
 
             oConfig = new ViewConfiguration();
