@@ -275,7 +275,8 @@ namespace Tests
         /// Job 8: a cell edited in the log grid and a QSO changed in the edit window are stored;
         /// the columns after IsRepeat are filled (Prefix, Propagation and TimeOn with the QSO's
         /// values); a saved search set filters the grid; a column removed in the column window
-        /// leaves the grid; the detached window shows the rows.
+        /// leaves the grid; the detached window shows the rows; Edit > Delete deletes the selected
+        /// QSO.
         /// </summary>
         private static void LogGrid(Log4OMMainWindow window)
         {
@@ -333,6 +334,14 @@ namespace Tests
             Call(logGrid, "toolStripBtnDetachForm_Click", null, EventArgs.Empty);
             Pump(1500);
             Assert.Equal(new[] { "G4ABC" }, Qsos(Grid(Application.OpenForms.OfType<DataGridViewCustom.ExternalLookup>().Single())).Select(q => q.Call));
+
+            // In multi-select mode the delete asks nothing.
+            logGrid.MultiSelect = true;
+            grid.Rows[0].Selected = true;
+            Field<ToolStripMenuItem>(window, "deleteMenuItem").PerformClick();
+            Pump(1500);
+            Assert.Equal(new[] { "JA1XYZ" }, DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Select(q => q.Call));
+            Assert.DoesNotContain("G4ABC", Qsos(grid).Select(q => q.Call));
         }
 
         [Fact]

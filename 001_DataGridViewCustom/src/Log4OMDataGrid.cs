@@ -1294,6 +1294,20 @@ namespace DataGridViewCustom
         }
 
         /// <summary>
+        /// Deletes the QSOs of the selected rows through the handler above (same confirmation) for
+        /// the menus' Delete: Mono's DataGridView never raises UserDeletingRow. False when nothing
+        /// was deleted.
+        /// </summary>
+        public bool DeleteSelectedRows()
+        {
+            if (dataGridViewMain.SelectedRows.Count == 0)
+                return false;
+            var deleting = new DataGridViewRowCancelEventArgs(dataGridViewMain.SelectedRows[0]);
+            dataGridViewMain_UserDeletingRow(dataGridViewMain, deleting);
+            return !deleting.Cancel;
+        }
+
+        /// <summary>
         /// Each grid has at most one detached window, found by a form Name equal to
         /// mExternalFormId. An open one is brought to the front instead of creating another.
         /// </summary>

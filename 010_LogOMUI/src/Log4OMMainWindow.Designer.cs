@@ -1440,6 +1440,9 @@ namespace LogOMUI
             this.filterClearMenuItem.Click += (s, e) => this.ApplyLogFilter(false);
             this.refreshButton.Click += (s, e) => this.RefreshAfterSave();
             this.gridRefreshMenuItem.Click += (s, e) => this.RefreshAfterSave();
+            System.EventHandler deleteQsos = (s, e) => { if (this.logGridSecondary.DeleteSelectedRows()) this.RefreshAfterSave(); };
+            this.deleteMenuItem.Click += deleteQsos;
+            this.gridDeleteMenuItem.Click += deleteQsos;
             this.gridColumnsMenuItem.Click += new System.EventHandler(this.ConfigureLogColumns);
             this.logFormatMenuItem.Click += new System.EventHandler(this.ConfigureLogColumns);
             this.mapMenuItem.Click += (s, e) => ShowForm(() => { var plotKmlForm = new LogOMUI.KML.PlotKmlForm(); plotKmlForm.SetLog(this.logGridSecondary.GetCurrentLog()); return plotKmlForm; });
