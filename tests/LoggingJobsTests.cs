@@ -352,7 +352,8 @@ namespace Tests
 
         /// <summary>
         /// Job 9: the archive (Window menu, Log) finds QSOs by date range (as the log keeps dates) and
-        /// mode, modifies the selected ones in bulk and deletes a row once deleting is allowed.
+        /// mode, modifies the selected ones in bulk, edits one offline and deletes a row once
+        /// deleting is allowed.
         /// </summary>
         private static void Archive(Log4OMMainWindow window)
         {
@@ -386,6 +387,16 @@ namespace Tests
             Field<ToolStripButton>(archive, "tsBtnModifyMassiveQso").PerformClick();
             Pump(1500);
             Assert.Equal(new[] { "G4ABC=bulk", "JA1XYZ=", "K1ABC=bulk" }, DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Select(q => q.Call + "=" + q.Comment).OrderBy(c => c));
+
+            Storage.InternetConnected = false;
+            QSO edited = Qsos(grid).First();
+            WhenShown<UpdateQSOForm>(edit =>
+            {
+                edit.Qso.Name = "Offline";
+                Field<Button>(edit, "okButton").PerformClick();
+            });
+            Call(Descendants(archive).OfType<DataGridViewCustom.Log4OMDataGrid>().Single(), "dataGridViewMain_CellDoubleClick", grid, new DataGridViewCellEventArgs(0, 0));
+            Assert.Equal("Offline", DatabaseManagement.CurrentDatabase.GetQsoById(edited.QsoId.ToString()).Name);
 
             Field<CheckBox>(archive, "cbAllowModifyQso").Checked = true;
             Field<CheckBox>(archive, "cbAllowDeleteQso").Checked = true;

@@ -120,8 +120,8 @@ namespace LogOMUI
                     this.qsoGrid.MaxItems = 5000;
                 }
                 // This handler is async, so the uploads below run off the UI thread while the form
-                // stays responsive. Without an internet connection each action only writes a log
-                // entry and gives the user no message.
+                // stays responsive. Without an internet connection each upload action only writes a
+                // log entry and gives the user no message; editing needs no connection.
                 this.qsoGrid.ContextMenuClickEvent += async delegate (string action, string qsoId)
                 {
                     try
@@ -130,11 +130,6 @@ namespace LogOMUI
                         {
                             case "edit":
                                 {
-                                    if (!Storage.InternetConnected)
-                                    {
-                                        LogWriter.Write("Internet connection is not available. Edit qso.", LogWriter.Log4OmLogLevel.Info);
-                                        return;
-                                    }
                                     UpdateQSOForm updateForm = new UpdateQSOForm();
                                     // The contact is read and the database connection is disposed
                                     // before the dialog opens, so no connection is held while the
