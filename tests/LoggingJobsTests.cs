@@ -351,9 +351,9 @@ namespace Tests
         }
 
         /// <summary>
-        /// Job 9: the archive (Window menu, Log) finds QSOs by date range (as the log keeps dates) and
-        /// mode, modifies the selected ones in bulk, edits one offline and deletes a row once
-        /// deleting is allowed.
+        /// Job 9: the archive (Window menu, Log) finds QSOs by date range (as the log keeps dates),
+        /// call (typed with a trailing space) and mode, modifies the selected ones in bulk, edits
+        /// one offline and deletes a row once deleting is allowed.
         /// </summary>
         private static void Archive(Log4OMMainWindow window)
         {
@@ -371,6 +371,7 @@ namespace Tests
             Assert.Equal(new[] { "K1ABC" }, Qsos(grid).Select(q => q.Call));
 
             Field<CheckBox>(archive, "cbQsoDateRange").Checked = false;
+            Field<ToolStripTextBox>(archive, "tsCallsignTextbox").Text = "ABC ";
             Field<CheckBox>(archive, "cbQsoMode").Checked = true;
             Field<ComboBox>(archive, "cbMode").SelectedItem = "SSB";
             query.PerformClick();

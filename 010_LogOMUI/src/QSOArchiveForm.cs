@@ -238,8 +238,6 @@ namespace LogOMUI
         private QueryParameters BuildQueryParameters()
         {
             QueryParameters parameters = new QueryParameters();
-            // The emptiness test uses the trimmed text, but the untrimmed text goes into the query
-            // value.
             if (!string.IsNullOrEmpty(this.tsCallsignTextbox.Text.Trim()))
             {
                 QueryParameter callsignParameter = new QueryParameter();
@@ -248,7 +246,7 @@ namespace LogOMUI
                 callsignParameter.ParamOperator = "like";
                 // Only a leading wildcard is added, so this matches callsigns that end with the
                 // typed text. For example, "1AW" matches "W1AW".
-                callsignParameter.ParamValue = "%" + this.tsCallsignTextbox.Text;
+                callsignParameter.ParamValue = "%" + this.tsCallsignTextbox.Text.Trim();
                 parameters.Add(callsignParameter);
             }
             if (this.cbQsoDateRange.Checked)
