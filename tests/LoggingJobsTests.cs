@@ -276,7 +276,7 @@ namespace Tests
         /// the columns after IsRepeat are filled (Prefix, Propagation and TimeOn with the QSO's
         /// values); a saved search set filters the grid; a column removed in the column window
         /// leaves the grid; the detached window shows the rows; Edit > Delete deletes the selected
-        /// QSO.
+        /// QSO. The edit window, shown modeless, closes on OK.
         /// </summary>
         private static void LogGrid(Log4OMMainWindow window)
         {
@@ -301,6 +301,7 @@ namespace Tests
             editWindow.Show();
             Field<Button>(editWindow, "okButton").PerformClick();
             Assert.Equal(DialogResult.OK, editWindow.DialogResult);
+            Assert.True(editWindow.IsDisposed, "closed");
             Assert.Equal("Taro", DatabaseManagement.CurrentDatabase.GetLogByCallsign("JA1XYZ")[0].Name);
 
             WhenShown<DataGridViewCustom.DefineSearchParameters>(search =>

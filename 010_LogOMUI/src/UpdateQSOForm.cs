@@ -29,6 +29,8 @@ namespace LogOMUI
             Controls.Add(buttonPanel);
             CancelButton = cancelButton;
             okButton.Click += OnSave;
+            // Shown modeless (WCF EditQSO), a DialogResult alone does not close the window.
+            cancelButton.Click += (s, e) => { if (!Modal) Close(); };
         }
 
         public QSO Qso
@@ -54,6 +56,7 @@ namespace LogOMUI
                 qso.Action = QsoAction.Update;
                 DatabaseManagement.CurrentDatabase.SaveQso(qso);
                 DialogResult = DialogResult.OK;
+                if (!Modal) Close();
             }
             catch (Exception ex)
             {
