@@ -255,7 +255,10 @@ namespace Tests
         public void WorkedBands_ShowsTheWorkedModesOfEachSelectedBand()
         {
             Storage.TheUserConfiguration.SelectedStatisticBand = new List<string> { "20M", "40M" };
-            Statistic england = WorkedEngland(TwoCountries()).GetCountryByDxcc("223");
+            Countries countries = TwoCountries();
+            CountryStatistics worked = WorkedEngland(countries);
+            worked.AddCountryBand("40M", "FT8", "N", "N", "N", "N", "N", "N", "223", SubmissionStatusEnum.NotSent, countries);
+            Statistic england = worked.GetCountryByDxcc("223");
             var control = new StatisticControl.WorkedBands();
 
             control.ShowInformation(england, "20M", false);
@@ -264,11 +267,12 @@ namespace Tests
             Assert.Equal(new[] { "20M", "40M" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
             ListViewItem band20 = list.Items[0];
             Assert.Equal(Color.LightGreen, band20.BackColor);
-            // Phone confirmed by QSL and LoTW, CW only worked, digital not worked.
+            // 20M: phone confirmed by QSL and LoTW, CW only worked, digital not worked; 40M: FT8 is digital.
             Assert.True(((EXBoolListViewSubItem)band20.SubItems[1]).BoolValue);
             Assert.False(((EXBoolListViewSubItem)band20.SubItems[2]).BoolValue);
             Assert.IsNotType<EXBoolListViewSubItem>(band20.SubItems[3]);
             Assert.IsNotType<EXBoolListViewSubItem>(list.Items[1].SubItems[1]);
+            Assert.IsType<EXBoolListViewSubItem>(list.Items[1].SubItems[3]);
         }
 
         [Fact]

@@ -28,7 +28,7 @@ namespace GalvoTra.BE
         {
             get
             {
-                // Phone is tested before digital, so the five phone names never report DIGITAL.
+                // Phone is tested before digital, so the four phone names never report DIGITAL.
                 // Only CW reaches the CW branch, and an empty name reports DIGITAL.
                 if (IsPhone)
                     return BandPlanEmissionTypeEnum.PHONE;
@@ -46,9 +46,9 @@ namespace GalvoTra.BE
         {
             get
             {
-                // Any name outside the six listed counts as digital, including an empty or
-                // lower-case one. FT8 is listed among phone modes here.
-                if (radioModeName != "SSB" && radioModeName != "FM" && radioModeName != "AM" && radioModeName != "FT8" && radioModeName != "CW" && radioModeName != "SSTV")
+                // Any name outside the five listed counts as digital (FT8 too), including an empty
+                // or lower-case one.
+                if (radioModeName != "SSB" && radioModeName != "FM" && radioModeName != "AM" && radioModeName != "CW" && radioModeName != "SSTV")
                     return true;
                 else
                     return false;
@@ -72,7 +72,7 @@ namespace GalvoTra.BE
         {
             get
             {
-                if (radioModeName == "SSB" || radioModeName == "FM" || radioModeName == "AM" || radioModeName == "FT8" || radioModeName == "SSTV")
+                if (radioModeName == "SSB" || radioModeName == "FM" || radioModeName == "AM" || radioModeName == "SSTV")
                     return true;
                 else
                     return false;
