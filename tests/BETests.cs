@@ -81,25 +81,6 @@ namespace Tests
             Assert.Equal(string.Empty, Plan().GetBand(7.000m));
         }
 
-        [Theory]
-        [InlineData("CW", BandPlanEmissionTypeEnum.CW)]
-        [InlineData("SSB", BandPlanEmissionTypeEnum.PHONE)]
-        [InlineData("RTTY", BandPlanEmissionTypeEnum.DIGITAL)]
-        public void Mode_KnowsItsEmissionType(string mode, BandPlanEmissionTypeEnum emission)
-        {
-            Assert.Equal(emission, new Mode(mode).ModeType);
-        }
-
-        [Theory]
-        [InlineData("G4ABC", "20M", 2)]
-        [InlineData("EA8/G4ABC", "40M", 1)]
-        [InlineData("K1ABC", "20M", 0)]
-        public void Log_WorkedComparesTheStationsOwnCallsign(string callsign, string band, int worked)
-        {
-            var log = new Log { new QSO { Call = "G4ABC/P", Band = "20M" } };
-            Assert.Equal(worked, log.Worked(callsign, band));
-        }
-
         [Fact]
         public void ProgramConfiguration_KeepsTheUserProfileThroughTheConfigFile()
         {

@@ -231,7 +231,7 @@ namespace Tests
                 Find<TextBox>(form, "TheValueText").Text = " G4ABC ";
                 add.PerformClick();
 
-                column.SelectedIndex = column.FindStringExact("TimeOn");
+                column.SelectedIndex = column.FindStringExact("Qsl_Sent_Date");
                 operators.SelectedIndex = operators.FindString(">=");
                 Find<DateTimePicker>(form, "BeginDate").Value = new DateTime(2024, 3, 15, 12, 30, 0);
                 add.PerformClick();
@@ -242,7 +242,7 @@ namespace Tests
 
                 Assert.Equal(3, form.Parameters.Count);
                 Assert.Equal(new[] { "call", "LIKE", "G4ABC" }, new[] { form.Parameters[0].TableColumn, form.Parameters[0].ParamOperator, form.Parameters[0].ParamValue });
-                Assert.Equal(new[] { "timeon", ">=", "2024-03-15 12:30:00" }, new[] { form.Parameters[1].TableColumn, form.Parameters[1].ParamOperator, form.Parameters[1].ParamValue });
+                Assert.Equal(new[] { "qslsdate", ">=", "2024-03-15 12:30:00" }, new[] { form.Parameters[1].TableColumn, form.Parameters[1].ParamOperator, form.Parameters[1].ParamValue });
                 Assert.Equal("BAND = '20M'", form.Parameters[2].Query);
                 Assert.Equal(3, Find<ListBox>(form, "TheList").Items.Count);
             }
@@ -264,7 +264,10 @@ namespace Tests
         public void WorkedBands_ShowsTheWorkedModesOfEachSelectedBand()
         {
             Storage.TheUserConfiguration.SelectedStatisticBand = new List<string> { "20M", "40M" };
-            Statistic england = WorkedEngland(TwoCountries()).GetCountryByDxcc("223");
+            Countries countries = TwoCountries();
+            CountryStatistics worked = WorkedEngland(countries);
+            worked.AddCountryBand("40M", "FT8", "N", "N", "N", "N", "N", "N", "223", SubmissionStatusEnum.NotSent, countries);
+            Statistic england = worked.GetCountryByDxcc("223");
             var control = new StatisticControl.WorkedBands();
 
             control.ShowInformation(england, "20M", false);
@@ -273,11 +276,12 @@ namespace Tests
             Assert.Equal(new[] { "20M", "40M" }, list.Items.Cast<ListViewItem>().Select(i => i.Text));
             ListViewItem band20 = list.Items[0];
             Assert.Equal(Color.LightGreen, band20.BackColor);
-            // Phone confirmed by QSL and LoTW, CW only worked, digital not worked.
+            // 20M: phone confirmed by QSL and LoTW, CW only worked, digital not worked; 40M: FT8 is digital.
             Assert.True(((EXBoolListViewSubItem)band20.SubItems[1]).BoolValue);
             Assert.False(((EXBoolListViewSubItem)band20.SubItems[2]).BoolValue);
             Assert.IsNotType<EXBoolListViewSubItem>(band20.SubItems[3]);
             Assert.IsNotType<EXBoolListViewSubItem>(list.Items[1].SubItems[1]);
+            Assert.IsType<EXBoolListViewSubItem>(list.Items[1].SubItems[3]);
             // Confirmed and worked-only cells show different images.
             var phone = (EXBoolColumnHeader)list.Columns[1];
             Assert.NotEqual(((Bitmap)phone.TrueImage).GetPixel(8, 8), ((Bitmap)phone.FalseImage).GetPixel(8, 8));

@@ -157,7 +157,7 @@ namespace Tests
         /// Job 2: the entry form's band and mode lists come from the data folder; Save stores the
         /// QSO with its country, contest serials and satellite fields, the sent serial goes on by
         /// one, and the log grid shows it. In contest mode an empty received exchange stops the
-        /// first save.
+        /// first save; a save the log refuses keeps the typed QSO on the form.
         /// </summary>
         private static void EnterAndSave(Log4OMMainWindow window)
         {
@@ -172,6 +172,10 @@ namespace Tests
             Field<ComboBox>(window, "clusterBandComboBox").Text = "AO-91 | FM";
             Field<RSTControl.BandControl>(window, "bandControlTwo").SetBand("2m");
             Field<RSTControl.ModeControl>(window, "modeControlTwo").SetMode("U/V");
+            DatabaseManagement.CurrentDatabase.ExecuteArbitraryQuery("CREATE TRIGGER refuse BEFORE INSERT ON log BEGIN SELECT RAISE(ABORT, 'refused'); END");
+            SaveClick(window);
+            Assert.Equal("JA1XYZ", Field<TextBox>(window, "searchTextBox").Text);
+            DatabaseManagement.CurrentDatabase.ExecuteArbitraryQuery("DROP TRIGGER refuse");
             SaveClick(window);
 
             QSO saved = DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Single();
@@ -227,19 +231,22 @@ namespace Tests
         }
 
         /// <summary>
-        /// Job 4: the worked-before list of the typed call shows its earlier QSOs, and the name of
-        /// the last one is taken over.
+        /// Job 4: the worked-before list of the typed call (a call with a zero) shows its earlier
+        /// QSOs, and the name of the last one is taken over.
         /// </summary>
         private static void WorkedBefore(Log4OMMainWindow window)
         {
             Storage.TheUserConfiguration.RealtimeQsoLookup = true;
             Storage.TheUserConfiguration.UsePreviousQsoInformations = true;
             Storage.TheUserConfiguration.RealTimeCountryChecks = true;
-            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G4ABC", Name = "John", QsoDate = "20240101", TimeOn = "120000", Band = "40m", Mode = "CW", Action = QsoAction.Insert });
+            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G0ABC", Name = "John", QsoDate = "20240101", TimeOn = "120000", Band = "40m", Mode = "CW", Action = QsoAction.Insert });
             Store("JA1XYZ");
-            TypeCall(window, "G4ABC");
-            Assert.Equal(new[] { "G4ABC" }, Qsos(Grid(Field<Control>(window, "logGridPrimary"))).Select(q => q.Call));
+            SetBandAndMode(window, "20m", "CW");
+            TypeCall(window, "G0ABC/P");
+            Assert.Equal(new[] { "G0ABC" }, Qsos(Grid(Field<Control>(window, "logGridPrimary"))).Select(q => q.Call));
             Assert.Equal("John", Field<TextBox>(window, "NameTextBox").Text);
+            // The worked label: the station's own call was worked, on another band.
+            Assert.Equal("1076311786", Field<Label>(window, "countryLabel").Text);
         }
 
         [Fact]
@@ -249,14 +256,16 @@ namespace Tests
         }
 
         /// <summary>
-        /// Job 7: the lookup button lists the special-callsign entries of the typed call.
+        /// Job 7: the lookup button lists the special-callsign entries of the typed call (a call
+        /// with a zero).
         /// </summary>
         private static void SpecialCallsign(Log4OMMainWindow window)
         {
-            TypeCall(window, "GB2RN");
+            Storage.TheScl.Items[0].Callsign = "GB0RN";
+            TypeCall(window, "GB0RN");
             Field<Button>(window, "lookupButton").PerformClick();
             Pump(600);
-            Assert.Contains(MessageTexts, t => t != null && t.StartsWith("GB2RN 223") && t.Contains("via bureau"));
+            Assert.Contains(MessageTexts, t => t != null && t.StartsWith("GB0RN 223") && t.Contains("via bureau"));
         }
 
         [Fact]
@@ -267,18 +276,21 @@ namespace Tests
 
         /// <summary>
         /// Job 8: a cell edited in the log grid and a QSO changed in the edit window are stored;
-        /// the columns after IsRepeat are filled; a saved search set filters the grid; a column
-        /// removed in the column window leaves the grid; the detached window shows the rows.
+        /// the columns after IsRepeat are filled (Prefix, Propagation and TimeOn with the QSO's
+        /// values); a saved search set filters the grid; a column removed in the column window
+        /// leaves the grid; the detached window shows the rows; Edit > Delete deletes the selected
+        /// QSO. The edit window, shown modeless, closes on OK.
         /// </summary>
         private static void LogGrid(Log4OMMainWindow window)
         {
-            Store("G4ABC", "JA1XYZ");
+            Store("JA1XYZ");
+            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G4ABC", Pfx = "G4", PropMode = "TR", QsoDate = "20240101", TimeOn = "123400", Band = "20m", Mode = "SSB", Action = QsoAction.Insert });
             Call(window, "RefreshAfterSave");
             Pump(1500);
             var logGrid = Field<DataGridViewCustom.Log4OMDataGrid>(window, "logGridSecondary");
             DataGridView grid = Grid(logGrid);
             DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => ((QSO)r.Tag).Call == "G4ABC");
-            Assert.Equal("SSB", row.Cells["Mode"].Value);
+            Assert.Equal(new object[] { "SSB", "G4", "TR", "12:34" }, new[] { row.Cells["Mode"].Value, row.Cells["Pfx"].Value, row.Cells["PropMode"].Value, row.Cells["TimeOn"].FormattedValue });
 
             grid.CurrentCell = row.Cells["Name"];
             grid.BeginEdit(true);
@@ -292,6 +304,7 @@ namespace Tests
             editWindow.Show();
             Field<Button>(editWindow, "okButton").PerformClick();
             Assert.Equal(DialogResult.OK, editWindow.DialogResult);
+            Assert.True(editWindow.IsDisposed, "closed");
             Assert.Equal("Taro", DatabaseManagement.CurrentDatabase.GetLogByCallsign("JA1XYZ")[0].Name);
 
             WhenShown<DataGridViewCustom.DefineSearchParameters>(search =>
@@ -325,6 +338,14 @@ namespace Tests
             Call(logGrid, "toolStripBtnDetachForm_Click", null, EventArgs.Empty);
             Pump(1500);
             Assert.Equal(new[] { "G4ABC" }, Qsos(Grid(Application.OpenForms.OfType<DataGridViewCustom.ExternalLookup>().Single())).Select(q => q.Call));
+
+            // In multi-select mode the delete asks nothing.
+            logGrid.MultiSelect = true;
+            grid.Rows[0].Selected = true;
+            Field<ToolStripMenuItem>(window, "deleteMenuItem").PerformClick();
+            Pump(1500);
+            Assert.Equal(new[] { "JA1XYZ" }, DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Select(q => q.Call));
+            Assert.DoesNotContain("G4ABC", Qsos(grid).Select(q => q.Call));
         }
 
         [Fact]
@@ -334,8 +355,9 @@ namespace Tests
         }
 
         /// <summary>
-        /// Job 9: the archive (Window menu, Log) finds QSOs by date range (as the log keeps dates) and
-        /// mode, modifies the selected ones in bulk and deletes a row once deleting is allowed.
+        /// Job 9: the archive (Window menu, Log) finds QSOs by date range (as the log keeps dates),
+        /// call (typed with a trailing space) and mode, modifies the selected ones in bulk, edits
+        /// one offline and deletes a row once deleting is allowed.
         /// </summary>
         private static void Archive(Log4OMMainWindow window)
         {
@@ -353,6 +375,7 @@ namespace Tests
             Assert.Equal(new[] { "K1ABC" }, Qsos(grid).Select(q => q.Call));
 
             Field<CheckBox>(archive, "cbQsoDateRange").Checked = false;
+            Field<ToolStripTextBox>(archive, "tsCallsignTextbox").Text = "ABC ";
             Field<CheckBox>(archive, "cbQsoMode").Checked = true;
             Field<ComboBox>(archive, "cbMode").SelectedItem = "SSB";
             query.PerformClick();
@@ -369,6 +392,16 @@ namespace Tests
             Field<ToolStripButton>(archive, "tsBtnModifyMassiveQso").PerformClick();
             Pump(1500);
             Assert.Equal(new[] { "G4ABC=bulk", "JA1XYZ=", "K1ABC=bulk" }, DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Select(q => q.Call + "=" + q.Comment).OrderBy(c => c));
+
+            Storage.InternetConnected = false;
+            QSO edited = Qsos(grid).First();
+            WhenShown<UpdateQSOForm>(edit =>
+            {
+                edit.Qso.Name = "Offline";
+                Field<Button>(edit, "okButton").PerformClick();
+            });
+            Call(Descendants(archive).OfType<DataGridViewCustom.Log4OMDataGrid>().Single(), "dataGridViewMain_CellDoubleClick", grid, new DataGridViewCellEventArgs(0, 0));
+            Assert.Equal("Offline", DatabaseManagement.CurrentDatabase.GetQsoById(edited.QsoId.ToString()).Name);
 
             Field<CheckBox>(archive, "cbAllowModifyQso").Checked = true;
             Field<CheckBox>(archive, "cbAllowDeleteQso").Checked = true;
@@ -577,6 +610,7 @@ namespace Tests
         [InlineData("EA8/G4ABC", true, "G4ABC", "EA8")]
         [InlineData("G4ABC/EA8", true, "G4ABC", "EA8")]
         [InlineData("G4ABC/P", true, "G4ABC", "")]
+        [InlineData("G4ABC/MM", true, "G4ABC", "")]
         [InlineData("4U1UN/XX", false, "", "")]
         [InlineData("G4 ABC", false, "", "")]
         public void ExtractCallsign_SplitsCallAndPrefix(string text, bool found, string call, string prefix)
