@@ -262,14 +262,22 @@ namespace Tests
             };
             try
             {
+                // Rig > Interface chosen after the rig commands were first used: the next ones go to Hamlib.
+                Storage.TheUserConfiguration.SelectedCat = CatSoftwareEnum.OmniRig;
+                CatManagementHub.SetPTT(false);
                 Storage.TheUserConfiguration.SelectedCat = CatSoftwareEnum.Hamlib;
                 HamlibManagement.PollingStart(port, "127.0.0.1", 50);
                 // The dummy rig starts on 145 MHz FM; rigctld answers in Hz without a unit.
                 Assert.True(seen(info => info.GetRxFreq() == 145000m && info.GetTxFreq() == 145000m && info.Mode == "FM" && info.ModeForLog == "FM"));
 
-                // A 2 m transverter on a 10 m rig: the rig is set 116 MHz lower and read back with it.
+                // A whole kHz (a spot's frequency) tunes that kHz; the offset counts only with its box ticked.
                 Storage.OffsetVfoA = 116000m;
-                HamlibManagement.SetFrequency(144074.5m);
+                CatManagementHub.SetFrequency(14074m);
+                Assert.True(seen(info => info.GetRxFreq() == 14074m));
+
+                // A 2 m transverter on a 10 m rig: the rig is set 116 MHz lower and read back with it.
+                Storage.EnableOffsetVfoA = true;
+                CatManagementHub.SetFrequency(144074.5m);
                 Assert.True(seen(info => info.GetRxFreq() == 144074.5m));
                 HamlibManagement.SetPTT(true);
                 using (var rig = new TcpClient("127.0.0.1", port))
@@ -290,6 +298,7 @@ namespace Tests
                 HamlibManagement.PollingStop();
                 HamlibManagement.CatInformationUpdatedEvent -= handler;
                 Storage.OffsetVfoA = 0m;
+                Storage.EnableOffsetVfoA = false;
                 Storage.TheUserConfiguration.SelectedCat = selected;
                 rigctld.Kill();
             }

@@ -10,10 +10,12 @@ namespace GalvoTra.BL
     public static class CatManagementHub
     {
         /// <summary>
-        /// Read once when the static class is first used; changing SelectedCat afterwards has no
-        /// effect until the process restarts.
+        /// Read from the profile on each call, so a change of Rig > Interface takes effect at once.
         /// </summary>
-        private static CatSoftwareEnum selectedCat = Storage.Storage.TheUserConfiguration.SelectedCat;
+        private static CatSoftwareEnum selectedCat
+        {
+            get { return Storage.Storage.TheUserConfiguration.SelectedCat; }
+        }
 
         public static void SetPTT(bool on)
         {

@@ -61,21 +61,21 @@ namespace GalvoTra.BL
 
 		public static void SetFrequency(decimal frequency)
 		{
-			// The VFO A offset is subtracted only from positive values. writeResponse adds it back
-			// to positive readings, so the offset cancels out across a set and a read.
-			if (frequency > 0m)
+			// The VFO A offset, when enabled, is subtracted only from positive values. writeResponse adds
+			// it back to positive readings, so the offset cancels out across a set and a read.
+			if (frequency > 0m && GalvoTra.Storage.Storage.EnableOffsetVfoA)
 			{
 				frequency -= GalvoTra.Storage.Storage.OffsetVfoA;
 			}
 			LogWriter.Write("SetFrequency to transceiver : " + frequency, LogWriter.Log4OmLogLevel.Info);
 			// Worked example: 14074.5 splits into "14074" and "5", and the tail is padded to
-			// "500", giving "F 14074500". With no decimal part, "500" is appended, so 14074 also
-			// gives "F 14074500". The current culture's decimal separator is replaced by "."
+			// "500", giving "F 14074500". With no decimal part, "000" is appended, so 14074
+			// gives "F 14074000". The current culture's decimal separator is replaced by "."
 			// first, so the split works in any locale.
 			string[] array = frequency.ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".").Split('.');
 			string text = string.Empty;
 			text = "F " + array[0];
-			text += ((array.Length != 2) ? "500" : array[1].PadRight(3, '0'));
+			text += ((array.Length != 2) ? "000" : array[1].PadRight(3, '0'));
 			lock (LockCustomList)
 			{
 				custCmdList.Add(text);
@@ -389,7 +389,7 @@ namespace GalvoTra.BL
 					validResponse = true;
 					commTimeout = 0;
 					decimal num = decimal.Parse(match.Groups["freq"].ToString()) / 1000m;
-					if (num > 0m)
+					if (num > 0m && GalvoTra.Storage.Storage.EnableOffsetVfoA)
 					{
 						num += GalvoTra.Storage.Storage.OffsetVfoA;
 					}
