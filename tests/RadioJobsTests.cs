@@ -113,6 +113,10 @@ namespace Tests
                     Storage.TheUserConfiguration.SelectedCat = CatSoftwareEnum.OmniRig;
                     Field<ToolStripMenuItem>("rigConnectMenuItem").PerformClick();
                     Assert.True(Pump(() => Storage.CATRunning, 30));
+                    // The rig receives on VFO B (A on 40 m), in CW.
+                    OmniRigManagement.Rig1.FreqA = 7000000;
+                    OmniRigManagement.Rig1.Vfo = OmniRig.RigParamX.PM_VFOB;
+                    OmniRigManagement.Rig1.Mode = OmniRig.RigParamX.PM_CW_U;
 
                     Field<ToolStripMenuItem>("memoryMenuItem").PerformClick();
                     MemoryReminder memory = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<MemoryReminder>()).Single();
@@ -133,7 +137,8 @@ namespace Tests
                     Pump(() => datagram.IsCompleted, 30);
                     rotator.Close();
                     var result = new[] { StorageFile.Frequency.ToString(CultureInfo.InvariantCulture), StorageFile.Band, StorageFile.CatConnected.ToString(),
-                        Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), datagram.Result };
+                        Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), datagram.Result,
+                        Field<RSTControl.ModeControl>("modeControl").Text };
                     TCPClientManager.ForceClose();
                     Pump(() => !Storage.TCPRunning, 30);
                     TCPManagement.StopPstRotatorService();
@@ -207,12 +212,14 @@ namespace Tests
             RunningLogbook logbook = StartLogbook(out folder);
             string[] result = logbook.CatMemoryAndRotator(folder, FreePort());
 
-            // The OmniRig stand-in was tuned to 14074 kHz; the band comes from the shipped band plan.
+            // The OmniRig stand-in was tuned to 14074 kHz on VFO B; the band comes from the shipped band plan.
             Assert.Equal("14074", result[0]);
             Assert.Equal("20m", result[1]);
             Assert.Equal("True", result[2]);
             Assert.Equal("14074", result[3].Split('.')[0]);
             Assert.Equal("<PST><AZIMUTH>123</AZIMUTH></PST>", result[4]);
+            // The entry form takes the rig's mode.
+            Assert.Equal("CW", result[5]);
         }
 
         [Fact]

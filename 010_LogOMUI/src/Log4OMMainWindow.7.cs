@@ -230,6 +230,10 @@ namespace LogOMUI
                     UpdateRadioDisplay(radioInformation);
                     if (radioInformation.GetRxFreq() > 0m && !Storage.CATSuspended)
                         Storage.ActualFreq = radioInformation.GetRxFreq();
+                    // The entry form takes the rig's mode in its log form, as the band follows
+                    // the rig's frequency; a mode the form does not list leaves its mode as it is.
+                    if (Storage.TheModeList.Contains(radioInformation.ModeForLog))
+                        modeControl.SetMode(radioInformation.ModeForLog);
                 }));
             }
             catch (Exception ex)

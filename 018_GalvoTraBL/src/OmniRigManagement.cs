@@ -1312,15 +1312,15 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig1.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig1.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            // When the rig reports VFO B, RX and TX are still set to A here. Split
-                            // with a non-zero B frequency moves only TX to B.
-                            ri.RxVfo = RadioInformation.VFO.VfoA;
-                            ri.TxVfo = RadioInformation.VFO.VfoA;
+                            // When the rig reports VFO B, RX and TX are on B. Split with a non-zero
+                            // A frequency moves only TX to A.
+                            ri.RxVfo = RadioInformation.VFO.VfoB;
+                            ri.TxVfo = RadioInformation.VFO.VfoB;
                             if (Rig1.Split == RigParamX.PM_SPLITON)
                             {
-                                if (Rig1.FreqB > 0)
+                                if (Rig1.FreqA > 0)
                                 {
-                                    ri.TxVfo = RadioInformation.VFO.VfoB;
+                                    ri.TxVfo = RadioInformation.VFO.VfoA;
                                 }
                             }
                             
@@ -1541,13 +1541,13 @@ namespace GalvoTra.BL
                             ri.VfoA = (decimal)(Rig2.FreqA / 1000.0);
                             ri.VfoB = (decimal)(Rig2.FreqB / 1000.0);
                             ri.VfoUndefined = 0;
-                            ri.RxVfo = RadioInformation.VFO.VfoA;
-                            ri.TxVfo = RadioInformation.VFO.VfoA;
+                            ri.RxVfo = RadioInformation.VFO.VfoB;
+                            ri.TxVfo = RadioInformation.VFO.VfoB;
                             if (Rig2.Split == RigParamX.PM_SPLITON)
                             {
-                                if (Rig2.FreqB > 0)
+                                if (Rig2.FreqA > 0)
                                 {
-                                    ri.TxVfo = RadioInformation.VFO.VfoB;
+                                    ri.TxVfo = RadioInformation.VFO.VfoA;
                                 }
                             }
                             if (ri.VfoB == 0)
