@@ -326,6 +326,10 @@ namespace Tests
                 ft8.Nodes.Add(new TreeNode("14074 -> 20 m") { Tag = 14074m });
                 radio.Nodes.Add(ft8);
                 tree.Nodes.Add(radio);
+                // A save that fails (a folder in the file's place) keeps the tree for the next save.
+                Directory.CreateDirectory(Constants.Log4OMFolder + "mymemory.xml");
+                saved.Save();
+                Directory.Delete(Constants.Log4OMFolder + "mymemory.xml");
                 saved.Save();
 
                 var read = new MemoryReminder();

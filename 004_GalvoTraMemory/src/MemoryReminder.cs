@@ -70,8 +70,6 @@ namespace GalvoTra.Memory
             catch (Exception ex)
             {
                 LogWriter.Write(ex);
-                // A failed save replaces the shown tree with the default root.
-                SetDefaultTree();
             }
         }
         public void XmlToTreeView(string path, TreeView treeView)
