@@ -409,8 +409,20 @@ namespace Tests
         [Fact]
         public void ClusterView_ColoursTheNoteOfASpotThatAProfileRuleMatches()
         {
-            var rule = new RegularExpressionFilter { Enabled = true, RuleDescription = "Split", BackColor = Color.Yellow, ForeColor = Color.Red };
-            rule.RegularExpressionValue.Add("UP\\s*\\d");
+            // The rule as the rule editor saves it, one expression a line (Mono's TextBox gives LF).
+            var made = new RegularExpressionFilters();
+            var editor = new RSTControl.RegularExpressionEditor(made);
+            editor.Show();
+            Func<string, object> part = name => typeof(RSTControl.RegularExpressionEditor).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+            Action<string> click = name => typeof(RSTControl.RegularExpressionEditor).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, new object[] { null, EventArgs.Empty });
+            click("btnAdd_Click");
+            ((TextBox)part("txtRuleName")).Text = "Split";
+            ((TextBox)part("txtExpressions")).Text = "UP\\s*\\d\nQSX";
+            click("btnSave_Click");
+            editor.Dispose();
+            RegularExpressionFilter rule = made.Single();
+            rule.Enabled = true;
+            rule.BackColor = Color.Yellow;
             RegularExpressionFilters savedRules = Storage.RegExpFiltersCluster;
             Storage.RegExpFiltersCluster = new RegularExpressionFilters { rule };
             Storage.TheUserConfiguration.SelectedClusterBand = new List<string> { "20M" };
@@ -419,7 +431,8 @@ namespace Tests
             Storage.TheCluster = new ClusterItems
             {
                 new ClusterItem { Callsign = "JA1ABC", Band = "20M", EmissionType = BandPlanEmissionTypeEnum.CW, Frequency = 14025m, Note = "up 2" },
-                new ClusterItem { Callsign = "G4ABC", Band = "20M", EmissionType = BandPlanEmissionTypeEnum.CW, Frequency = 14030m, Note = "cq" }
+                new ClusterItem { Callsign = "G4ABC", Band = "20M", EmissionType = BandPlanEmissionTypeEnum.CW, Frequency = 14030m, Note = "cq" },
+                new ClusterItem { Callsign = "K1ABC", Band = "20M", EmissionType = BandPlanEmissionTypeEnum.CW, Frequency = 14035m, Note = "qsx 14040" }
             };
             var form = new Form();
             try
@@ -433,6 +446,7 @@ namespace Tests
                 int note = grid.Columns.Cast<DataGridViewColumn>().Single(c => split.Cells[c.Index].Value as string == "up 2").Index;
                 Assert.Equal(Color.Yellow, split.Cells[note].Style.BackColor);
                 Assert.NotEqual(Color.Yellow, plain.Cells[note].Style.BackColor);
+                Assert.Equal(Color.Yellow, grid.Rows.Cast<DataGridViewRow>().Single(r => ((ClusterItem)r.Tag).Callsign == "K1ABC").Cells[note].Style.BackColor);
             }
             finally
             {

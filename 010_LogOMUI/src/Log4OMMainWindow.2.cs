@@ -399,6 +399,7 @@ namespace LogOMUI
             try
             {
                 Storage.Storage.RegExpFiltersCluster = fileMan.LoadRegExpFilters(FileManagement.RegExpAreaEnum.Cluster);
+                clusterViewControl.LoadRules();
             }
             catch (Exception exception)
             {

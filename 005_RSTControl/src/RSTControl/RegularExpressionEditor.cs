@@ -171,8 +171,9 @@ namespace RSTControl
 					txtRuleName.Focus();
 					return;
 				}
-				// Only CRLF separates patterns, and lines are stored untrimmed.
-				List<string> lines = Regex.Split(txtExpressions.Text, "\r\n").ToList<string>();
+				// A line break (CRLF, or LF as Mono's TextBox gives) separates patterns, and lines are
+				// stored untrimmed.
+				List<string> lines = Regex.Split(txtExpressions.Text, "\r?\n").ToList<string>();
 				// Check every non-blank pattern before touching currentFilter, so one bad pattern
 				// throws and leaves the rule unchanged.
 				foreach (string expression in lines)
@@ -240,7 +241,7 @@ namespace RSTControl
 			{
 				lblMatch.Visible = false;
 				lblNoMatch.Visible = false;
-				List<string> lines = Regex.Split(txtExpressions.Text, "\r\n").ToList<string>();
+				List<string> lines = Regex.Split(txtExpressions.Text, "\r?\n").ToList<string>();
 				// Any one matching pattern is enough. Invalid patterns are skipped without a
 				// message, and the unsaved text in the box is what gets tested.
 				foreach (string expression in lines)

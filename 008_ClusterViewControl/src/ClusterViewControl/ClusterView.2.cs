@@ -112,10 +112,14 @@ namespace ClusterViewControl
                 WorkedDisplayMode = (ClusterVisualization)comboBoxRelation.SelectedItem;
                 RefreshView();
             };
-            // The note colouring rules: edited ones are kept in the profile's cluster rules, and
-            // checking a rule or the rule refresh rebuilds the view.
+            // The note colouring rules: edited and ticked ones are kept in the profile's cluster
+            // rules, and checking a rule or the rule refresh rebuilds the view.
             regularExpressionControlCallsign.FiltersUpdatedEvent += filters => Storage.RegExpFiltersCluster = filters;
-            regularExpressionControlCallsign.CheckedUpdatedEvent += () => UpdateFilter(regularExpressionControlCallsign, EventArgs.Empty);
+            regularExpressionControlCallsign.CheckedUpdatedEvent += () =>
+            {
+                Storage.RegExpFiltersCluster = regularExpressionControlCallsign.GetValues();
+                UpdateFilter(regularExpressionControlCallsign, EventArgs.Empty);
+            };
             regularExpressionControlCallsign.RefreshRequiredEvent += RefreshView;
         }
 
@@ -134,6 +138,15 @@ namespace ClusterViewControl
             }
             cmbBand.SelectedIndex = Math.Max(0, cmbBand.FindStringExact(band));
             cmbBand.SelectedIndexChanged += UpdateFilter;
+        }
+
+        /// <summary>
+        /// Gives the note rules the profile's cluster rules; the host calls it once it has read
+        /// them (under Mono this control's Load runs before its form's Load reads them).
+        /// </summary>
+        public void LoadRules()
+        {
+            regularExpressionControlCallsign.Init(Storage.RegExpFiltersCluster);
         }
 
         #region Handlers
