@@ -195,6 +195,62 @@ namespace Tests
                     return boxes.Select(b => b.Text).Concat(new[] { boxes.Select(b => b.Top).Distinct().Count().ToString() }).ToArray();
                 });
             }
+
+            /// <summary>
+            /// A cluster note rule kept from the last run is ticked. Then W1AW goes on the air on
+            /// the stand-in's HRDLog, a profile rule asks for its alert, and the cluster window
+            /// (tool bar) loads with its auto-refresh; its spot is double-clicked, the refresh
+            /// turned off. Returns the rules listed, the spot's call, the alert, the entry form's
+            /// call, frequency and band, whether the map was drawn, which status icons were shown
+            /// (loaded, off) and whether the tick was kept.
+            /// </summary>
+            public string[] ClusterRulesAndWindow(string folder)
+            {
+                var server = new OnlineServices.Server(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OnlineServicesData"), 8089, 8021, folder + "ftp");
+                server.Start();
+                var rule = new RegularExpressionFilter { RuleDescription = "Split" };
+                rule.RegularExpressionValue.Add("QSX");
+                string[] result;
+                try
+                {
+                    result = MainWindowThread.Run(folder, shown =>
+                    {
+                        window = shown;
+                        Assert.True(Pump(() => Storage.Connected, 60));
+                        var rules = (CheckedListBox)window.Controls.Find("_clbFilters", true)[0];
+                        string listed = string.Join(",", rules.Items.Cast<object>());
+                        rules.SetItemChecked(0, true);
+
+                        object settings = typeof(Log4OMMainWindow).Assembly.GetType("LogOMUI.Properties.Settings").GetProperty("Default").GetValue(null);
+                        new HRDLogManagement().UpdateStatus(14074000m, "FT8", "W1AW", "IC-7300", "W1AW", "HRDCODE2", (string)settings.GetType().GetProperty("HRDLogOnAir").GetValue(settings));
+                        Storage.TheProgramConfig.AudioAlertEnabled = true;
+                        Storage.TheUserConfiguration.UserNotificationList.Add(new SpotNotification { Enabled = true, DxCallsign = "W1AW", AudioAlert = true });
+                        Field<ToolStripButton>("clusterToolButton").PerformClick();
+                        Form cluster = Application.OpenForms.Cast<Form>().Single(f => f is SuperClusterForm);
+                        var grid = (DataGridView)cluster.Controls.Find("_theDgv", true)[0];
+                        var refresh = (CheckBox)cluster.Controls.Find("cbAutoRefresh", true)[0];
+                        refresh.Checked = true;
+                        Assert.True(Pump(() => grid.Rows.Count > 0 && Application.OpenForms.OfType<AlertBox>().Any(), 30));
+                        string alert = Application.OpenForms.OfType<AlertBox>().Single().Controls.OfType<TextBox>().Single().Text;
+                        typeof(SuperClusterForm).GetMethod("_theDgv_CellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(cluster, new object[] { grid, new DataGridViewCellEventArgs(1, 0) });
+                        bool drawn = !ReferenceEquals(((PictureBox)cluster.Controls.Find("_postCluster", true)[0]).Image, Storage.TheWorldImageWithSun);
+                        // The status icons are blank placeholders, one per image name.
+                        Func<string, object> icon = name => typeof(Log4OMMainWindow).Assembly.GetType("ImageResources").GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                        var status = Field<ToolStripStatusLabel>("ConnectionStatusLabel");
+                        bool loaded = ReferenceEquals(status.Image, icon("GetImage078"));
+                        refresh.Checked = false;
+                        return new[] { listed, grid.Rows[0].Cells["Station"].Value.ToString(), alert, Field<TextBox>("searchTextBox").Text,
+                            Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), Field<RSTControl.BandControl>("bandControl").Text,
+                            drawn.ToString(), loaded + "," + ReferenceEquals(status.Image, icon("GetImage190")) };
+                    }, 240, () => new GalvoTra.BL.FileManagement().SaveRegExpFilters(new RegularExpressionFilters { rule }, GalvoTra.BL.FileManagement.RegExpAreaEnum.Cluster));
+                }
+                finally
+                {
+                    server.Stop();
+                }
+                return result.Concat(new[] { new GalvoTra.BL.FileManagement().LoadRegExpFilters(GalvoTra.BL.FileManagement.RegExpAreaEnum.Cluster).Single().Enabled.ToString() }).ToArray();
+            }
         }
 
         private static RunningLogbook StartLogbook(out string folder)
@@ -236,6 +292,21 @@ namespace Tests
             Assert.Equal("14025", result[4].Split('.')[0]);
             // The reminders are kept for the next start.
             Assert.Contains("AMP", File.ReadAllText(folder + "LOg4OMTune.xml"));
+        }
+
+        [Fact]
+        public void RunningLogbook_KeepsTheClusterNoteRules_AndTheClusterWindowListsAlertsFillsAndMapsTheHrdLogSpots()
+        {
+            string folder;
+            string[] result = StartLogbook(out folder).ClusterRulesAndWindow(folder);
+
+            Assert.Equal("Split", result[0]);
+            Assert.Equal("W1AW", result[1]);
+            Assert.Contains("W1AW", result[2]);
+            Assert.Equal(new[] { "W1AW", "14074", "20m" }, new[] { result[3], result[4].Split('.')[0], result[5] });
+            Assert.Equal("True", result[6]);
+            Assert.Equal("True,True", result[7]);
+            Assert.Equal("True", result[8]);
         }
 
         [Fact]

@@ -180,11 +180,14 @@ namespace LogOMUI
 			{
 				switch (state)
 				{
-				// Only Closed and Error change the icon; other states leave the current image in
-				// place.
+				// The cluster window reports Connected while its auto-refresh is on (warning set
+				// while a load runs) and Disconnected when it is turned off; other states leave the
+				// current image in place.
+				case ConnState.Disconnected:
 				case ConnState.Closed:
 					ConnectionStatusLabel.Image = ImageResources.GetImage190();
 					break;
+				case ConnState.Connected:
 				case ConnState.Error:
 					if (warning)
 					{
