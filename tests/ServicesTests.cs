@@ -199,5 +199,13 @@ namespace Tests
         {
             Assert.Equal(string.Empty, PopulateBuffer("cq {##CALL##}", false));
         }
+
+        [Fact]
+        public void WinKeyer_SettingsSendTheSpeedPotSpanFromMinToMax()
+        {
+            WinKeyerHardware.SetWinkeyUserSettings(new WinKeyerConfiguration { WK_WpmMin = 10, WK_WpmMax = 35 });
+            // The byte that the set-all-modes command sends as the pot's range.
+            Assert.Equal((byte)25, typeof(WinKeyerHardware).GetField("winkey_wpm_range", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null));
+        }
     }
 }

@@ -488,8 +488,8 @@ namespace GalvoTra.WinKeyer
         }
 
         /// <summary>
-        /// Copies all settings from config and sends them in one write. WK_WpmMax is stored as the
-        /// range value without subtracting the minimum.
+        /// Copies all settings from config and sends them in one write. The pot range sent is
+        /// WK_WpmMax less WK_WpmMin, so the pot runs from the minimum to the maximum.
         /// </summary>
         public static void SetWinkeyUserSettings(WinKeyerConfiguration config)
         {
@@ -502,7 +502,7 @@ namespace GalvoTra.WinKeyer
                 winkey_lead_in_time = config.WK_LeadIn;
                 winkey_tail_time = config.WK_Tail;
                 winkey_wpm_min = config.WK_WpmMin;
-                winkey_wpm_range = config.WK_WpmMax;
+                winkey_wpm_range = (byte)(config.WK_WpmMax - config.WK_WpmMin);
                 winkey_x2_mode = config.WK_X2mode;
                 winkey_kcomp = config.WK_Kcomp;
                 winkey_farns_wpm = config.WK_Farns;
