@@ -113,6 +113,10 @@ namespace Tests
                     Storage.TheUserConfiguration.SelectedCat = CatSoftwareEnum.OmniRig;
                     Field<ToolStripMenuItem>("rigConnectMenuItem").PerformClick();
                     Assert.True(Pump(() => Storage.CATRunning, 30));
+                    // The rig receives on VFO B (A on 40 m), in CW.
+                    OmniRigManagement.Rig1.FreqA = 7000000;
+                    OmniRigManagement.Rig1.Vfo = OmniRig.RigParamX.PM_VFOB;
+                    OmniRigManagement.Rig1.Mode = OmniRig.RigParamX.PM_CW_U;
 
                     Field<ToolStripMenuItem>("memoryMenuItem").PerformClick();
                     MemoryReminder memory = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<MemoryReminder>()).Single();
@@ -135,7 +139,8 @@ namespace Tests
                     Field<TextBox>("searchTextBox").Text = "ja1abc";
                     Pump(() => StorageFile.SelectedCallsign == "JA1ABC", 30);
                     var result = new[] { StorageFile.Frequency.ToString(CultureInfo.InvariantCulture), StorageFile.Band, StorageFile.CatConnected.ToString(),
-                        Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), datagram.Result, StorageFile.SelectedCallsign };
+                        Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), datagram.Result, StorageFile.SelectedCallsign,
+                        Field<RSTControl.ModeControl>("modeControl").Text };
                     TCPClientManager.ForceClose();
                     Run(TCPServer.StopServices);
                     TCPManagement.StopPstRotatorService();
@@ -192,6 +197,62 @@ namespace Tests
                     return boxes.Select(b => b.Text).Concat(new[] { boxes.Select(b => b.Top).Distinct().Count().ToString() }).ToArray();
                 });
             }
+
+            /// <summary>
+            /// A cluster note rule kept from the last run is ticked. Then W1AW goes on the air on
+            /// the stand-in's HRDLog, a profile rule asks for its alert, and the cluster window
+            /// (tool bar) loads with its auto-refresh; its spot is double-clicked, the refresh
+            /// turned off. Returns the rules listed, the spot's call, the alert, the entry form's
+            /// call, frequency and band, whether the map was drawn, which status icons were shown
+            /// (loaded, off) and whether the tick was kept.
+            /// </summary>
+            public string[] ClusterRulesAndWindow(string folder)
+            {
+                var server = new OnlineServices.Server(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OnlineServicesData"), 8089, 8021, folder + "ftp");
+                server.Start();
+                var rule = new RegularExpressionFilter { RuleDescription = "Split" };
+                rule.RegularExpressionValue.Add("QSX");
+                string[] result;
+                try
+                {
+                    result = MainWindowThread.Run(folder, shown =>
+                    {
+                        window = shown;
+                        Assert.True(Pump(() => Storage.Connected, 60));
+                        var rules = (CheckedListBox)window.Controls.Find("_clbFilters", true)[0];
+                        string listed = string.Join(",", rules.Items.Cast<object>());
+                        rules.SetItemChecked(0, true);
+
+                        object settings = typeof(Log4OMMainWindow).Assembly.GetType("LogOMUI.Properties.Settings").GetProperty("Default").GetValue(null);
+                        new HRDLogManagement().UpdateStatus(14074000m, "FT8", "W1AW", "IC-7300", "W1AW", "HRDCODE2", (string)settings.GetType().GetProperty("HRDLogOnAir").GetValue(settings));
+                        Storage.TheProgramConfig.AudioAlertEnabled = true;
+                        Storage.TheUserConfiguration.UserNotificationList.Add(new SpotNotification { Enabled = true, DxCallsign = "W1AW", AudioAlert = true });
+                        Field<ToolStripButton>("clusterToolButton").PerformClick();
+                        Form cluster = Application.OpenForms.Cast<Form>().Single(f => f is SuperClusterForm);
+                        var grid = (DataGridView)cluster.Controls.Find("_theDgv", true)[0];
+                        var refresh = (CheckBox)cluster.Controls.Find("cbAutoRefresh", true)[0];
+                        refresh.Checked = true;
+                        Assert.True(Pump(() => grid.Rows.Count > 0 && Application.OpenForms.OfType<AlertBox>().Any(), 30));
+                        string alert = Application.OpenForms.OfType<AlertBox>().Single().Controls.OfType<TextBox>().Single().Text;
+                        typeof(SuperClusterForm).GetMethod("_theDgv_CellDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
+                            .Invoke(cluster, new object[] { grid, new DataGridViewCellEventArgs(1, 0) });
+                        bool drawn = !ReferenceEquals(((PictureBox)cluster.Controls.Find("_postCluster", true)[0]).Image, Storage.TheWorldImageWithSun);
+                        // The status icons are blank placeholders, one per image name.
+                        Func<string, object> icon = name => typeof(Log4OMMainWindow).Assembly.GetType("ImageResources").GetMethod(name, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, null);
+                        var status = Field<ToolStripStatusLabel>("ConnectionStatusLabel");
+                        bool loaded = ReferenceEquals(status.Image, icon("GetImage078"));
+                        refresh.Checked = false;
+                        return new[] { listed, grid.Rows[0].Cells["Station"].Value.ToString(), alert, Field<TextBox>("searchTextBox").Text,
+                            Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), Field<RSTControl.BandControl>("bandControl").Text,
+                            drawn.ToString(), loaded + "," + ReferenceEquals(status.Image, icon("GetImage190")) };
+                    }, 240, () => new GalvoTra.BL.FileManagement().SaveRegExpFilters(new RegularExpressionFilters { rule }, GalvoTra.BL.FileManagement.RegExpAreaEnum.Cluster));
+                }
+                finally
+                {
+                    server.Stop();
+                }
+                return result.Concat(new[] { new GalvoTra.BL.FileManagement().LoadRegExpFilters(GalvoTra.BL.FileManagement.RegExpAreaEnum.Cluster).Single().Enabled.ToString() }).ToArray();
+            }
         }
 
         private static RunningLogbook StartLogbook(out string folder)
@@ -209,7 +270,7 @@ namespace Tests
             RunningLogbook logbook = StartLogbook(out folder);
             string[] result = logbook.CatMemoryAndRotator(folder, FreePort());
 
-            // The OmniRig stand-in was tuned to 14074 kHz; the band comes from the shipped band plan.
+            // The OmniRig stand-in was tuned to 14074 kHz on VFO B; the band comes from the shipped band plan.
             Assert.Equal("14074", result[0].Split('.')[0]);
             Assert.Equal("20m", result[1]);
             Assert.Equal("True", result[2]);
@@ -217,6 +278,8 @@ namespace Tests
             Assert.Equal("<PST><AZIMUTH>123</AZIMUTH></PST>", result[4]);
             // The call typed in the entry form is the notifier's selected call.
             Assert.Equal("JA1ABC", result[5]);
+            // The entry form takes the rig's mode.
+            Assert.Equal("CW", result[6]);
         }
 
         [Fact]
@@ -233,6 +296,21 @@ namespace Tests
             Assert.Equal("14025", result[4].Split('.')[0]);
             // The reminders are kept for the next start.
             Assert.Contains("AMP", File.ReadAllText(folder + "LOg4OMTune.xml"));
+        }
+
+        [Fact]
+        public void RunningLogbook_KeepsTheClusterNoteRules_AndTheClusterWindowListsAlertsFillsAndMapsTheHrdLogSpots()
+        {
+            string folder;
+            string[] result = StartLogbook(out folder).ClusterRulesAndWindow(folder);
+
+            Assert.Equal("Split", result[0]);
+            Assert.Equal("W1AW", result[1]);
+            Assert.Contains("W1AW", result[2]);
+            Assert.Equal(new[] { "W1AW", "14074", "20m" }, new[] { result[3], result[4].Split('.')[0], result[5] });
+            Assert.Equal("True", result[6]);
+            Assert.Equal("True,True", result[7]);
+            Assert.Equal("True", result[8]);
         }
 
         [Fact]
@@ -266,14 +344,22 @@ namespace Tests
             };
             try
             {
+                // Rig > Interface chosen after the rig commands were first used: the next ones go to Hamlib.
+                Storage.TheUserConfiguration.SelectedCat = CatSoftwareEnum.OmniRig;
+                CatManagementHub.SetPTT(false);
                 Storage.TheUserConfiguration.SelectedCat = CatSoftwareEnum.Hamlib;
                 HamlibManagement.PollingStart(port, "127.0.0.1", 50);
                 // The dummy rig starts on 145 MHz FM; rigctld answers in Hz without a unit.
                 Assert.True(seen(info => info.GetRxFreq() == 145000m && info.GetTxFreq() == 145000m && info.Mode == "FM" && info.ModeForLog == "FM"));
 
-                // A 2 m transverter on a 10 m rig: the rig is set 116 MHz lower and read back with it.
+                // A whole kHz (a spot's frequency) tunes that kHz; the offset counts only with its box ticked.
                 Storage.OffsetVfoA = 116000m;
-                HamlibManagement.SetFrequency(144074.5m);
+                CatManagementHub.SetFrequency(14074m);
+                Assert.True(seen(info => info.GetRxFreq() == 14074m));
+
+                // A 2 m transverter on a 10 m rig: the rig is set 116 MHz lower and read back with it.
+                Storage.EnableOffsetVfoA = true;
+                CatManagementHub.SetFrequency(144074.5m);
                 Assert.True(seen(info => info.GetRxFreq() == 144074.5m));
                 HamlibManagement.SetPTT(true);
                 using (var rig = new TcpClient("127.0.0.1", port))
@@ -294,6 +380,7 @@ namespace Tests
                 HamlibManagement.PollingStop();
                 HamlibManagement.CatInformationUpdatedEvent -= handler;
                 Storage.OffsetVfoA = 0m;
+                Storage.EnableOffsetVfoA = false;
                 Storage.TheUserConfiguration.SelectedCat = selected;
                 rigctld.Kill();
             }
@@ -314,6 +401,10 @@ namespace Tests
                 ft8.Nodes.Add(new TreeNode("14074 -> 20 m") { Tag = 14074m });
                 radio.Nodes.Add(ft8);
                 tree.Nodes.Add(radio);
+                // A save that fails (a folder in the file's place) keeps the tree for the next save.
+                Directory.CreateDirectory(Constants.Log4OMFolder + "mymemory.xml");
+                saved.Save();
+                Directory.Delete(Constants.Log4OMFolder + "mymemory.xml");
                 saved.Save();
 
                 var read = new MemoryReminder();
@@ -393,8 +484,20 @@ namespace Tests
         [Fact]
         public void ClusterView_ColoursTheNoteOfASpotThatAProfileRuleMatches()
         {
-            var rule = new RegularExpressionFilter { Enabled = true, RuleDescription = "Split", BackColor = Color.Yellow, ForeColor = Color.Red };
-            rule.RegularExpressionValue.Add("UP\\s*\\d");
+            // The rule as the rule editor saves it, one expression a line (Mono's TextBox gives LF).
+            var made = new RegularExpressionFilters();
+            var editor = new RSTControl.RegularExpressionEditor(made);
+            editor.Show();
+            Func<string, object> part = name => typeof(RSTControl.RegularExpressionEditor).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+            Action<string> click = name => typeof(RSTControl.RegularExpressionEditor).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(editor, new object[] { null, EventArgs.Empty });
+            click("btnAdd_Click");
+            ((TextBox)part("txtRuleName")).Text = "Split";
+            ((TextBox)part("txtExpressions")).Text = "UP\\s*\\d\nQSX";
+            click("btnSave_Click");
+            editor.Dispose();
+            RegularExpressionFilter rule = made.Single();
+            rule.Enabled = true;
+            rule.BackColor = Color.Yellow;
             RegularExpressionFilters savedRules = Storage.RegExpFiltersCluster;
             Storage.RegExpFiltersCluster = new RegularExpressionFilters { rule };
             Storage.TheUserConfiguration.SelectedClusterBand = new List<string> { "20M" };
@@ -403,7 +506,8 @@ namespace Tests
             Storage.TheCluster = new ClusterItems
             {
                 new ClusterItem { Callsign = "JA1ABC", Band = "20M", EmissionType = BandPlanEmissionTypeEnum.CW, Frequency = 14025m, Note = "up 2" },
-                new ClusterItem { Callsign = "G4ABC", Band = "20M", EmissionType = BandPlanEmissionTypeEnum.CW, Frequency = 14030m, Note = "cq" }
+                new ClusterItem { Callsign = "G4ABC", Band = "20M", EmissionType = BandPlanEmissionTypeEnum.CW, Frequency = 14030m, Note = "cq" },
+                new ClusterItem { Callsign = "K1ABC", Band = "20M", EmissionType = BandPlanEmissionTypeEnum.CW, Frequency = 14035m, Note = "qsx 14040" }
             };
             var form = new Form();
             try
@@ -417,6 +521,7 @@ namespace Tests
                 int note = grid.Columns.Cast<DataGridViewColumn>().Single(c => split.Cells[c.Index].Value as string == "up 2").Index;
                 Assert.Equal(Color.Yellow, split.Cells[note].Style.BackColor);
                 Assert.NotEqual(Color.Yellow, plain.Cells[note].Style.BackColor);
+                Assert.Equal(Color.Yellow, grid.Rows.Cast<DataGridViewRow>().Single(r => ((ClusterItem)r.Tag).Callsign == "K1ABC").Cells[note].Style.BackColor);
             }
             finally
             {
