@@ -298,9 +298,9 @@ namespace Tests
             Call(control, "BtnSubmitCq_Click", null, EventArgs.Empty);
             Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditSubmitted("CQ")).Select(q => q.Call).OrderBy(c => c));
 
-            // The phone view (code WAZ) counts the LoTW-confirmed zone as confirmed.
+            // The phone view (code WAZ) counts the LoTW-confirmed zone as confirmed, of the two phone zones (FT8 is digital).
             SaveAward("WAZ", "20m", AwardSponsorEnum.CQ_WAZ);
-            Assert.Equal("1" + Strings.S("WaxBandAllBands") + "3", Text(new AwardControl.WazAwardControl(), "confirmedLabel"));
+            Assert.Equal("1" + Strings.S("WaxBandAllBands") + "2", Text(new AwardControl.WazAwardControl(), "confirmedLabel"));
         }
 
         [Fact]
