@@ -401,21 +401,12 @@ namespace Tests
             Assert.Equal(new[] { "before", "after" }, File.ReadAllLines(ran));
         }
 
-        private static int FreePort()
-        {
-            var listener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((System.Net.IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         [Fact]
         public void SettingsWindow_StartsTheServicesOnTheNameAndPortItKeepsInTheProfile()
         {
             WCFConfiguration saved = Storage.TheUserConfiguration.WcfConfiguration;
-            Storage.TheUserConfiguration.WcfConfiguration = new WCFConfiguration { TcpPort = FreePort() };
-            int port = FreePort();
+            Storage.TheUserConfiguration.WcfConfiguration = new WCFConfiguration { TcpPort = ServicesJobsTests.FreePort() };
+            int port = ServicesJobsTests.FreePort();
             string applicationPath = Constants.Log4OMApplicationPath;
             Constants.Log4OMApplicationPath = folder; // the notifier program is not started beside the tests
             try

@@ -3,19 +3,11 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using System.Threading;
-using System.Threading.Tasks;
 using Log4OmCommunicator.BE;
 using Log4OmCommunicator.BL;
 using Log4OmCommunicator.Common;
 using Log4OmCommunicator.Storage;
-using Log4OmCommunicator.TCPClient;
-using GalvoTra.BE;
-using GalvoTra.Shared;
-using GalvoTra.TCPServer;
-using ServerEvents = GalvoTra.TCPServer.TCPEventManager;
 using Xunit;
-using LogbookStorage = GalvoTra.Storage.Storage;
 
 namespace Tests
 {
@@ -24,15 +16,6 @@ namespace Tests
     /// </summary>
     public class NotifierTests
     {
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         private static string TempFolder()
         {
             var folder = Path.Combine(Path.GetTempPath(), "notifier-" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;

@@ -34,15 +34,6 @@ namespace Tests
     /// </summary>
     public class RadioJobsTests
     {
-        private static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         /// <summary>
         /// The running logbook: the main window on an empty data folder of its own, in an
         /// application domain of its own (the program keeps its state in static classes), driven
@@ -97,7 +88,7 @@ namespace Tests
             {
                 return Start(folder, () =>
                 {
-                    int port = FreePort();
+                    int port = ServicesJobsTests.FreePort();
                     StorageFile.TheProgramConfig = new ProgramConfig();
                     StorageFile.TheProgramConfig.PstConfiguration.PortPstRotator = rotatorPort;
                     StorageFile.TheProgramConfig.PstConfiguration.PstRotatorAzimuth = true;
@@ -268,7 +259,7 @@ namespace Tests
         {
             string folder;
             RunningLogbook logbook = StartLogbook(out folder);
-            string[] result = logbook.CatMemoryAndRotator(folder, FreePort());
+            string[] result = logbook.CatMemoryAndRotator(folder, ServicesJobsTests.FreePort());
 
             // The OmniRig stand-in was tuned to 14074 kHz on VFO B; the band comes from the shipped band plan.
             Assert.Equal("14074", result[0].Split('.')[0]);
@@ -327,7 +318,7 @@ namespace Tests
         [Fact]
         public void Hamlib_DummyRigIsPolledAndTunedThroughTheTransverterOffset_AndKeyed()
         {
-            int port = FreePort();
+            int port = ServicesJobsTests.FreePort();
             var rigctld = Process.Start(new ProcessStartInfo("rigctld", "-m 1 -P RIG -t " + port) { UseShellExecute = false });
             CatSoftwareEnum selected = Storage.TheUserConfiguration.SelectedCat;
             var readings = new System.Collections.Concurrent.BlockingCollection<RadioInformation>();

@@ -36,7 +36,7 @@ namespace Tests
     /// </summary>
     public class ServicesJobsTests
     {
-        private static int FreePort()
+        internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
