@@ -8,16 +8,10 @@ using System.Resources;
 // is a blank placeholder, one per name, so that images the code tells apart (status icons) differ.
 internal sealed class BlankImageResourceManager : ResourceManager
 {
-    private static Bitmap _blank;
     private static readonly Dictionary<string, Bitmap> _blanks = new Dictionary<string, Bitmap>();
 
     internal BlankImageResourceManager(string baseName, Assembly assembly) : base(baseName, assembly)
     {
-    }
-
-    internal static Bitmap Blank
-    {
-        get { return _blank ?? (_blank = new Bitmap(16, 16)); }
     }
 
     public override object GetObject(string name, CultureInfo culture)
