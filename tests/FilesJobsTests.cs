@@ -122,17 +122,21 @@ namespace Tests
             // A header in lower case, as some programs write it: its fields stay out of the records.
             // George holds the letters eor (counted as a record), dl1abc/p a lower-case portable suffix.
             File.WriteAllText(file, "Exported log\r\n<adif_ver:5>3.1.0 <programid:6>Logger <eoh>\r\n"
-                + "<CALL:5>G4ABC <QSO_DATE:8>20240101 <TIME_ON:4>1200 <BAND:3>20m <MODE:3>SSB <NAME:6>George <eor>\r\n"
+                + "<CALL:5>G4ABC <QSO_DATE:8>20240101 <TIME_ON:4>1200 <BAND:3>20m <MODE:3>SSB <NAME:6>George <DXCC:3>230 <eor>\r\n"
                 + "<CALL:6>JA1XYZ <QSO_DATE:8>20240102 <TIME_ON:4>0800 <BAND:3>40m <MODE:2>CW <eor>\r\n"
                 + "<CALL:8>dl1abc/p <QSO_DATE:8>20240103 <TIME_ON:4>0900 <BAND:3>40m <MODE:2>CW <eor>\r\n");
             using (var form = new FormImport())
             {
                 form.Show();
                 Field<TextBox>(form, "TxtFileLocation").Text = file;
+                // "Fix missing countries" replaces G4ABC's wrong DXCC and says so, new value first.
+                Storage.TheCountries = new Countries();
+                Storage.TheCountries.CountryList.Add(new Country { CountryName = "England", Dxcc = "223", PrefixList = "^G[0-9]", Active = true });
+                Field<CheckBox>(form, "CbCheckDoubles").Checked = true;
                 Run(Field<Button>(form, "btnStart").PerformClick, () => Field<Button>(form, "button1").Enabled);
 
                 Assert.Equal(new[] { "Import: " + Storage.TheResourceStrings.GetString("Done importing") }, boxes);
-                Assert.Empty(Field<ListBox>(form, "lstMessages").Items);
+                Assert.EndsWith("] updated 223 instead of 230", Field<ListBox>(form, "lstMessages").Items.Cast<string>().Single());
                 Assert.Equal("3", Field<Label>(form, "label3").Text);
             }
             Log log = DatabaseManagement.CurrentDatabase.GetLog();
@@ -253,6 +257,8 @@ namespace Tests
                 Field<RadioButton>(form, "rbLocator2digits").Checked = true;
                 Field<CheckBox>(form, "cbExtended").Checked = true;
                 Button generate = Field<Button>(form, "btnGenerate");
+                // The options panel opens at its width, Generate inside it.
+                Assert.True(Field<SplitContainer>(form, "splitContainer1").Panel2.Width > generate.Right);
                 Assert.Empty(Run(generate.PerformClick, () => generate.Enabled));
             }
             var kml = System.Xml.Linq.XDocument.Load(Directory.GetFiles(Constants.Log4OMTemporaryFolder, "*.kml").Single());

@@ -38,6 +38,9 @@ namespace Tests
             Directory.CreateDirectory(Constants.Log4OMTemporaryFolder);
             Storage.TheUserConfiguration = new UserConfiguration { Station_callsign = "G4ABC" };
             server = new Server(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OnlineServicesData"), 8089, 8021, folder + "ftp");
+            // An account on each service whose password must be URL-encoded.
+            foreach (string service in new[] { "hamqth", "qrz", "qrzcq", "eqsl", "hrdlog", "lotw" })
+                server.Accounts.Add(new Account { Service = service, User = "G4ABC", Password = "pw&x=1+#", Callsign = "G4ABC" });
             server.Start();
         }
 
@@ -135,9 +138,7 @@ namespace Tests
             var c = Storage.TheUserConfiguration;
             c.ExternalSource = source;
             c.HamQthUser = c.QrzComUser = c.QrzCQUser = "G4ABC";
-            c.HamQthPassword = "hamqth-pw";
-            c.QrzComPassword = "qrz-pw";
-            c.QrzCQPassword = "qrzcq-pw";
+            c.HamQthPassword = c.QrzComPassword = c.QrzCQPassword = "pw&x=1+#";
             HamQthManagement.HamQTHSearchLink = Setting("HamQTHSearchLink");
             HamQthManagement.HamQTHSearchNamespace = Setting("HamQTHSearchNamespace");
             HamQthManagement.IK3QARManagerUrl = Setting("VALDEVEXManagerUrl");
@@ -305,7 +306,7 @@ namespace Tests
         /// image is stored as the QSO's eQSL attachment; a refused login changes nothing.
         /// </summary>
         [Theory]
-        [InlineData("eqsl-pw", true)]
+        [InlineData("pw&x=1+#", true)]
         [InlineData("wrong-pw", false)]
         public void EqslDownload_ConfirmsTheQsoAndStoresTheCard(string password, bool confirmed)
         {
@@ -395,7 +396,6 @@ namespace Tests
             lotw.SendMessageEvent += message => { lock (messages) messages.Add(message); };
 
             // A password that holds the query string's own characters goes out URL-encoded.
-            server.Accounts.Add(new Account { Service = "lotw", User = "G4ABC", Password = "pw&x=1+#", Callsign = "G4ABC" });
             lotw.ReceiveLog("G4ABC", "pw&x=1+#", Setting("LOTWDownload"), DateTime.UtcNow.AddDays(-1), "G4ABC");
 
             Assert.True(WaitFor(() => completed != null, 30));
@@ -423,7 +423,7 @@ namespace Tests
             Storage.CurrentRadioInformation = new RadioInformation { VfoA = 14074m, RxVfo = RadioInformation.VFO.VfoA };
             Storage.TheUserConfiguration.HrdAutoAnnounce = true;
             Storage.TheUserConfiguration.HrdLogUser = "G4ABC";
-            Storage.TheUserConfiguration.HrdUploadCode = "HRDCODE1";
+            Storage.TheUserConfiguration.HrdUploadCode = "pw&x=1+#";
             try
             {
                 using (var window = NewMainWindow())

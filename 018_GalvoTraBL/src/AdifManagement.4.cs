@@ -190,12 +190,12 @@ namespace GalvoTra.BL
                                         // Get external information
                                         SharedFunctionsManagement.GetExternalInformation(qso, qso.Call, qso.QsoDate, fullChecks, fullChecks, fullChecks, historic);
                                         if (prefix != qso.Dxcc)
-                                            WorkedEvent?.Invoke(recordNumber, qso.LogInformation() + " updated " + prefix + " instead of " + qso.Dxcc);
+                                            WorkedEvent?.Invoke(recordNumber, qso.LogInformation() + " updated " + qso.Dxcc + " instead of " + prefix);
                                         // A country change is reported only when the DXCC is
                                         // unchanged, so a record whose prefix changed produces one
                                         // message, not two.
                                         if (country != qso.Country && prefix == qso.Dxcc)
-                                            WorkedEvent?.Invoke(recordNumber, qso.LogInformation() + " updated country " + country + " instead of " + qso.Country);
+                                            WorkedEvent?.Invoke(recordNumber, qso.LogInformation() + " updated country " + qso.Country + " instead of " + country);
                                     }
 
                                     try

@@ -473,7 +473,7 @@ namespace GalvoTra.BL
                     return;
                 }
 
-                string urlParameters = this._url + Resources.EqslUsernameParameter + this._userId + Resources.EqslPasswordParameter + this._password + Resources.EqslQthNickname + this._qth;
+                string urlParameters = this._url + Resources.EqslUsernameParameter + HttpUtility.UrlEncode(this._userId) + Resources.EqslPasswordParameter + HttpUtility.UrlEncode(this._password) + Resources.EqslQthNickname + this._qth;
                 // Dates are sent as MM/DD/YYYY with zero-padded month and day, so 5 March 2021
                 // becomes 03/05/2021 before URL encoding. MinValue leaves that bound off.
                 if (!_checkForLatest)
@@ -694,7 +694,7 @@ namespace GalvoTra.BL
                 if (log.Count == 0)
                     return false;
 
-                queryUrl = queryUrl + Resources.EqslUsernameParameter + this._userId + Resources.EqslPasswordParameter + this._password + Resources.EqslQsoCall + qso.Call + Resources.EqslQsoBand + qso.Band;
+                queryUrl = queryUrl + Resources.EqslUsernameParameter + HttpUtility.UrlEncode(this._userId) + Resources.EqslPasswordParameter + HttpUtility.UrlEncode(this._password) + Resources.EqslQsoCall + qso.Call + Resources.EqslQsoBand + qso.Band;
                 // QsoDate must be yyyyMMdd and TimeOn at least HHmm; shorter values make Substring
                 // throw, and the outer catch returns false.
                 queryUrl = queryUrl + Resources.EqslQsoMode + qso.Mode + Resources.EqslQsoYear + qso.QsoDate.Substring(0, 4) + Resources.EqslQsoMonth + qso.QsoDate.Substring(4, 2);

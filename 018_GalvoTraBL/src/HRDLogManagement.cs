@@ -373,15 +373,15 @@ namespace GalvoTra.BL
                 request.ContentType = "application/x-www-form-urlencoded";
                 request.UserAgent = "Log4OM";
                 
-                string cnfm  = $"CALLSIGN={_callsign}";
-                cnfm += $"&UPLOADCODE={_uploadCode}";
+                string cnfm  = $"CALLSIGN={HttpUtility.UrlEncode(_callsign)}";
+                cnfm += $"&UPLOADCODE={HttpUtility.UrlEncode(_uploadCode)}";
                 cnfm += $"&APPNAME=Log4OM";
                 cnfm += $"&CMD=STATUS";
-                cnfm += $"&STATION={e_data["stationName"]}";
+                cnfm += $"&STATION={HttpUtility.UrlEncode(e_data["stationName"])}";
                 cnfm += $"&FREQ={e_data["frequency"]}";
                 cnfm += $"&MODE={e_data["mode"]}";
-                // In the radio name only, '=' and '&' are replaced so they cannot split the form
-                // fields. The other fields are not escaped.
+                // In the radio name, '=' and '&' are replaced so they cannot split the form
+                // fields; the call, upload code and station are URL-encoded.
                 cnfm += $"&RADIO={e_data["radioName"].Replace('=', ' ').Replace('&', 'e')}";
 
                 LogWriter.Write(HideUploadCode(cnfm, _uploadCode), LogWriter.Log4OmLogLevel.Debug);

@@ -95,7 +95,7 @@ namespace GalvoTra.BL
 
                 // Placeholders are replaced in this order, so USER is substituted before PASSWORD.
                 string URL = dxStaticUrl+ "?u=USER&p=PASSWORD";
-                URL = URL.Replace("USER", Storage.Storage.TheUserConfiguration.HamQthUser).Replace("PASSWORD", Storage.Storage.TheUserConfiguration.HamQthPassword);
+                URL = URL.Replace("USER", HttpUtility.UrlEncode(Storage.Storage.TheUserConfiguration.HamQthUser)).Replace("PASSWORD", HttpUtility.UrlEncode(Storage.Storage.TheUserConfiguration.HamQthPassword));
 
                 LogWriter.Write("HamQth Login URL:" + dxStaticUrl, LogWriter.Log4OmLogLevel.Debug);
 

@@ -3,6 +3,7 @@ using GalvoTra.Common;
 using GalvoTra.Storage;
 using System;
 using System.ComponentModel;
+using System.Web;
 using System.Xml;
 
 namespace GalvoTra.BL
@@ -388,7 +389,7 @@ namespace GalvoTra.BL
                     string httpQueryLogin = staticUrl + "username={0}&password={1}&agent={2}";
                     // The password is put into the query string. The verbose log line below writes
                     // only the base URL.
-                    httpQueryLogin = httpQueryLogin.Replace("{0}", Storage.Storage.TheUserConfiguration.QrzCQUser).Replace("{1}", Storage.Storage.TheUserConfiguration.QrzCQPassword).Replace("{2}", "qrz.lookup.example");
+                    httpQueryLogin = httpQueryLogin.Replace("{0}", HttpUtility.UrlEncode(Storage.Storage.TheUserConfiguration.QrzCQUser)).Replace("{1}", HttpUtility.UrlEncode(Storage.Storage.TheUserConfiguration.QrzCQPassword)).Replace("{2}", "qrz.lookup.example");
 
                     LogWriter.Write("Query URL: " + staticUrl, LogWriter.Log4OmLogLevel.Verbose);
 

@@ -26,7 +26,8 @@ namespace OnlineServices
             else if (lower == "/qrz/xml/current/")
                 QrzCom(context, form, site + "/qrz");
             else if (lower.StartsWith("/qrzcq/xml/"))
-                QrzCq(context, path.Substring("/qrzcq/xml/".Length), form, site + "/qrzcq");
+                // The login's fields are in the path: read it as sent, before its escapes are undone.
+                QrzCq(context, context.Request.RawUrl.Split('?')[0].Substring("/qrzcq/xml/".Length), form, site + "/qrzcq");
             else if (lower == "/qslmanager/")
                 QslManager(context, form);
             else if (lower == "/hamqth/qso_realtime.php")
