@@ -291,6 +291,11 @@ namespace Tests
             DataGridView grid = Grid(logGrid);
             DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => ((QSO)r.Tag).Call == "G4ABC");
             Assert.Equal(new object[] { "SSB", "G4", "TR", "12:34" }, new[] { row.Cells["Mode"].Value, row.Cells["Pfx"].Value, row.Cells["PropMode"].Value, row.Cells["TimeOn"].FormattedValue });
+            Cursor.Position = grid.PointToScreen(grid.GetCellDisplayRectangle(row.Cells["Mode"].ColumnIndex, row.Index, false).Location + new System.Drawing.Size(2, 2));
+            Call(logGrid, "dataGridViewMain_CellMouseDown", grid, new DataGridViewCellMouseEventArgs(row.Cells["Mode"].ColumnIndex, row.Index, 2, 2, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0)));
+            var menu = Field<ContextMenuStrip>(logGrid, "contextMenuStrip");
+            Assert.Equal(new[] { "", Constants.cjj, Constants.cjl, Constants.cjn, Constants.cjm, "edit", Constants.cjo }, menu.Items.Cast<ToolStripItem>().Select(i => i.Name));
+            menu.Close();
 
             grid.CurrentCell = row.Cells["Name"];
             grid.BeginEdit(true);

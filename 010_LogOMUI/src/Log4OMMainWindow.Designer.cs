@@ -1118,6 +1118,11 @@ namespace LogOMUI
             this.logGridPrimary.Dock = System.Windows.Forms.DockStyle.Fill;
             this.logGridSecondary.Dock = System.Windows.Forms.DockStyle.Fill;
             this.logGridSecondary.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.UseQueryParameters;
+            this.logGridSecondary.ShowLookup = true;
+            this.logGridSecondary.ShowHrdLog = true;
+            this.logGridSecondary.ShowClublog = true;
+            this.logGridSecondary.ShowQrzCom = true;
+            this.logGridSecondary.ShowHamQth = true;
             this.gridViewMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.gridFormatMenuItem, this.gridColumnsMenuItem, this.gridRefreshMenuItem, this.gridResetMenuItem, this.gridSaveMenuItem, this.gridZoomMenuItem });
             this.gridViewMenuItem.Text = "Grid";
             this.gridFormatMenuItem.Text = "Format";
