@@ -321,6 +321,16 @@ namespace Tests
                 Call(search, "btnOK_Click", null, EventArgs.Empty);
                 Field<TextBox>(search, "txtSearchName").Text = "mine";
                 Call(search, "btnSaveSearch_Click", null, EventArgs.Empty);
+                Call(search, "btnClear_Click", null, EventArgs.Empty);
+                Call(search, "btnCW_Click", null, EventArgs.Empty);
+                Field<Button>(search, "btnOK").PerformClick();
+            });
+            Field<ToolStripButton>(window, "searchToolButton").PerformClick();
+            Pump(1500);
+            Assert.Equal(new[] { "JA1XYZ" }, Qsos(grid).Select(q => q.Call));
+            WhenShown<DataGridViewCustom.DefineSearchParameters>(search =>
+            {
+                Call(search, "btnLoadSearch_Click", null, EventArgs.Empty);
                 Field<Button>(search, "btnOK").PerformClick();
             });
             Field<ToolStripButton>(window, "searchToolButton").PerformClick();

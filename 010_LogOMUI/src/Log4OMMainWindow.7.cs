@@ -658,7 +658,7 @@ namespace LogOMUI
 
         private void DefineLogSearch(object sender, EventArgs e)
         {
-            var filter = new DataGridViewCustom.DefineSearchParameters(logGridSecondary.Parameters ?? new QueryParameters());
+            var filter = new DataGridViewCustom.DefineSearchParameters((logGridSecondary.Parameters ?? new QueryParameters()).Clone());
             if (filter.ShowDialog(this) == DialogResult.OK)
                 logGridSecondary.Update(filter.Parameters);
         }
