@@ -37,6 +37,8 @@ namespace Tests
                     return typeof(LoggingJobsTests).GetMethod(job, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { window });
                 }, prepare: () =>
                 {
+                    // Launcher's culture (its default setting), which the localized messages are looked up in.
+                    Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
                     var closer = new System.Windows.Forms.Timer { Interval = 200 };
                     closer.Tick += delegate
                     {
@@ -277,9 +279,10 @@ namespace Tests
         /// <summary>
         /// Job 8: a cell edited in the log grid and a QSO changed in the edit window are stored;
         /// the columns after IsRepeat are filled (Prefix, Propagation and TimeOn with the QSO's
-        /// values); a saved search set filters the grid; a column removed in the column window
-        /// leaves the grid; the detached window shows the rows; Edit > Delete deletes the selected
-        /// QSO. The edit window, shown modeless, closes on OK.
+        /// values); the right-click menu offers the uploads and the lookup; a saved search set loaded
+        /// after another search replaces it; a column removed in the column window leaves the grid;
+        /// the detached window shows the rows; Edit > Delete asks first (in single-select mode) and
+        /// deletes the selected QSO. The edit window, shown modeless, closes on OK.
         /// </summary>
         private static void LogGrid(Log4OMMainWindow window)
         {
@@ -354,6 +357,10 @@ namespace Tests
             Pump(1500);
             Assert.Equal(new[] { "G4ABC" }, Qsos(Grid(Application.OpenForms.OfType<DataGridViewCustom.ExternalLookup>().Single())).Select(q => q.Call));
 
+            grid.Rows[0].Selected = true;
+            Field<ToolStripMenuItem>(window, "deleteMenuItem").PerformClick();
+            Pump(600);
+            Assert.Contains("Delete the selected QSO from the log?", MessageTexts);
             // In multi-select mode the delete asks nothing.
             logGrid.MultiSelect = true;
             grid.Rows[0].Selected = true;
