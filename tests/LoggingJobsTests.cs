@@ -259,12 +259,12 @@ namespace Tests
 
         /// <summary>
         /// Job 7: the lookup button lists the special-callsign entries of the typed call (a call
-        /// with a zero).
+        /// with a zero, typed in lower case).
         /// </summary>
         private static void SpecialCallsign(Log4OMMainWindow window)
         {
             Storage.TheScl.Items[0].Callsign = "GB0RN";
-            TypeCall(window, "GB0RN");
+            TypeCall(window, "gb0rn");
             Field<Button>(window, "lookupButton").PerformClick();
             Pump(600);
             Assert.Contains(MessageTexts, t => t != null && t.StartsWith("GB0RN 223") && t.Contains("via bureau"));

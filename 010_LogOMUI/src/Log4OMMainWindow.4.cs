@@ -63,7 +63,7 @@ namespace LogOMUI
                 // Lists at most 17 entries, because the check runs after the counter is
                 // incremented and only breaks once it passes 15. Errors are swallowed, so a failed
                 // lookup shows nothing.
-                foreach (SCLItem refEntry in Storage.TheScl.GetByCallsign(searchTextBox.Text.Trim()))
+                foreach (SCLItem refEntry in Storage.TheScl.GetByCallsign(searchTextBox.Text.Trim().ToUpper()))
                 {
                     sPasses += refEntry + "\r\n";
                     if (iCount++ > 15) break;
