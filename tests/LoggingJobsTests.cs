@@ -379,7 +379,7 @@ namespace Tests
         /// <summary>
         /// Job 9: the archive (Window menu, Log) finds QSOs by date range (as the log keeps dates),
         /// call (typed with a trailing space) and mode, modifies the selected ones in bulk, edits
-        /// one offline and deletes a row once deleting is allowed.
+        /// one offline and deletes a row by the Delete key once deleting is allowed.
         /// </summary>
         private static void Archive(Log4OMMainWindow window)
         {
@@ -432,8 +432,10 @@ namespace Tests
             DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => ((QSO)r.Tag).Call == "K1ABC");
             grid.ClearSelection();
             row.Selected = true;
-            Call(Descendants(archive).OfType<DataGridViewCustom.Log4OMDataGrid>().Single(), "dataGridViewMain_UserDeletingRow", grid, new DataGridViewRowCancelEventArgs(row));
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Delete) });
+            Pump(1500);
             Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Select(q => q.Call).OrderBy(c => c));
+            Assert.DoesNotContain("K1ABC", Qsos(grid).Select(q => q.Call));
             archive.Close();
         }
 

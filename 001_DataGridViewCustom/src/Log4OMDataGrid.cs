@@ -1308,6 +1308,19 @@ namespace DataGridViewCustom
         }
 
         /// <summary>
+        /// The Delete key deletes through DeleteSelectedRows too. Mono's grid then removes the
+        /// selected rows itself, so the selection is cleared first and a done delete reloads.
+        /// </summary>
+        private void dataGridViewMain_KeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode != Keys.Delete || !dataGridViewMain.AllowUserToDeleteRows)
+                return;
+            if (DeleteSelectedRows())
+                UpdateStatus();
+            dataGridViewMain.ClearSelection();
+        }
+
+        /// <summary>
         /// Each grid has at most one detached window, found by a form Name equal to
         /// mExternalFormId. An open one is brought to the front instead of creating another.
         /// </summary>
@@ -1627,6 +1640,7 @@ namespace DataGridViewCustom
             this.dataGridViewMain.CellDoubleClick += new System.Windows.Forms.DataGridViewCellEventHandler(this.dataGridViewMain_CellDoubleClick);
             this.dataGridViewMain.CellMouseDown += new System.Windows.Forms.DataGridViewCellMouseEventHandler(this.dataGridViewMain_CellMouseDown);
             this.dataGridViewMain.UserDeletingRow += new System.Windows.Forms.DataGridViewRowCancelEventHandler(this.dataGridViewMain_UserDeletingRow);
+            this.dataGridViewMain.KeyDown += new System.Windows.Forms.KeyEventHandler(this.dataGridViewMain_KeyDown);
             // 
             // contextMenuStrip
             // 
