@@ -586,11 +586,15 @@ namespace Tests
 
         /// <summary>
         /// Job 42: Tools > Net control logs each call entered in its dialog, with the country the
-        /// dialog finds, and shows it empty for the next call until the user closes it.
+        /// dialog finds, the UTC date and time and the entry form's band, mode and frequency, and
+        /// shows it empty for the next call until the user closes it; Done with no call logs nothing.
         /// </summary>
         private static void NetControl(Log4OMMainWindow window)
         {
             string next = null;
+            bool emptyDone = false;
+            SetBandAndMode(window, "20m", "CW");
+            Field<RSTControl.FrequencyControl>(window, "RadioFrequencyPanel").Value = 14025;
             var timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += delegate
             {
@@ -600,6 +604,12 @@ namespace Tests
                 TextBox call = Field<TextBox>(entry, "txtCall");
                 if (next != null || call.Text.Length > 0)
                     return;
+                if (!emptyDone)
+                {
+                    emptyDone = true;
+                    Field<Button>(entry, "btnDone").PerformClick();
+                    return;
+                }
                 if (DatabaseManagement.CurrentDatabase.CountQso() > 0)
                 {
                     next = call.Text;
@@ -616,7 +626,8 @@ namespace Tests
             Field<ToolStripMenuItem>(window, "netControlMenuItem").PerformClick();
 
             QSO saved = DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Single();
-            Assert.Equal(new[] { "G4ABC", "Bob", "England", "223", string.Empty }, new[] { saved.Call, saved.Name, saved.Country, saved.Dxcc, next });
+            Assert.Equal(new[] { "G4ABC", "Bob", "England", "223", string.Empty, DateTime.UtcNow.ToString("yyyyMMdd"), "20m", "CW", "14025.000" }, new[] { saved.Call, saved.Name, saved.Country, saved.Dxcc, next, saved.QsoDate, saved.Band, saved.Mode, saved.Freq });
+            Assert.Equal(6, saved.TimeOn.Length);
         }
 
         [Fact]

@@ -362,6 +362,23 @@ namespace LogOMUI
         }
 
         /// <summary>
+        /// A call entered in net control is logged at the current UTC time on the entry form's
+        /// band, mode and frequency; an empty call is not logged.
+        /// </summary>
+        private void LogNetCall(QSO qso)
+        {
+            if (string.IsNullOrEmpty(qso.Call))
+                return;
+            qso.QsoDate = DateTime.UtcNow.ToString("yyyyMMdd");
+            qso.TimeOn = DateTime.UtcNow.ToString("HHmmss");
+            qso.Band = bandControl.Text.Trim();
+            qso.Mode = modeControl.Text.Trim();
+            if (RadioFrequencyPanel.Value != 0)
+                qso.Freq = RadioFrequencyPanel.Value.ToString(CultureInfo.InvariantCulture);
+            AddQSOToLog(qso);
+        }
+
+        /// <summary>
         /// Shows a QSO added from outside (WCF, TCP) in the log grid and the counter.
         /// </summary>
         private void dde(QSO qso)

@@ -1479,7 +1479,7 @@ namespace LogOMUI
             this.winKeyerMenuItem.Click += (s, e) => ShowForm(() => new GalvoTra.WinKeyer.WinKeyerUI());
             this.memoryMenuItem.Click += (s, e) => { var memoryForm = new System.Windows.Forms.Form { Text = "Frequency memories", ClientSize = new System.Drawing.Size(420, 360) }; var memory = new GalvoTra.Memory.MemoryReminder { Dock = System.Windows.Forms.DockStyle.Fill }; memory.FreqUpdatedEvent += f => this.dda(this.searchTextBox.Text, f, string.Empty, null, true); memoryForm.Controls.Add(memory); memoryForm.Show(); };
             this.tuneReminderMenuItem.Click += (s, e) => ShowForm(() => new LogOMUI.TR.TuneReminderPopupForm());
-            this.netControlMenuItem.Click += (s, e) => { for (var netCallEntry = new LogOMUI.NetControl.NetCallEntry(); netCallEntry.ShowDialog(this) == System.Windows.Forms.DialogResult.OK; netCallEntry = new LogOMUI.NetControl.NetCallEntry()) this.AddQSOToLog(netCallEntry.GetQso()); };
+            this.netControlMenuItem.Click += (s, e) => { for (var netCallEntry = new LogOMUI.NetControl.NetCallEntry(); netCallEntry.ShowDialog(this) == System.Windows.Forms.DialogResult.OK; netCallEntry = new LogOMUI.NetControl.NetCallEntry()) this.LogNetCall(netCallEntry.GetQso()); };
             this.supportMenuItem.Click += (s, e) => this.OpenDialog(new SupportForm());
             this.Load += new System.EventHandler(this.InitializeApplication);
             ((System.ComponentModel.ISupportInitialize)(this.autoUpDownTwo)).EndInit();
