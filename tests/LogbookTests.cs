@@ -43,8 +43,10 @@ namespace Tests
                         Application.DoEvents();
                         Thread.Sleep(20);
                     }
-                    string[] result = new[] { Storage.Connected.ToString(), Storage.TheUserConfiguration.DbConfiguration.Path, Constants.Log4OMQSLFolder }
+                    string[] result = new[] { Storage.Connected.ToString(), Storage.TheUserConfiguration.DbConfiguration.Path, Constants.Log4OMQSLFolder, Storage.OffsetVfoA + "/" + Storage.OffsetVfoB }
                         .Concat(LogGrid(window).Rows.Cast<DataGridViewRow>().SelectMany(row => row.Cells.Cast<DataGridViewCell>()).Select(cell => cell.Value as string).Where(text => text != null)).ToArray();
+                    Offset(window, "autoUpDownTwo").Value = 116;
+                    Offset(window, "autoUpDownOne").Value = -50;
                     foreach (string call in callsToSave)
                         DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = call, QsoDate = "20240101", TimeOn = "120000", Band = "20m", Mode = "SSB", Action = QsoAction.Insert });
                     return result;
@@ -56,6 +58,11 @@ namespace Tests
         {
             var logGrid = (Control)typeof(Log4OMMainWindow).GetField("logGridSecondary", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
             return Descendants(logGrid).OfType<DataGridView>().First();
+        }
+
+        private static NumericUpDown Offset(Log4OMMainWindow window, string name)
+        {
+            return (NumericUpDown)typeof(Log4OMMainWindow).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
         }
 
         private static System.Collections.Generic.IEnumerable<Control> Descendants(Control control)
@@ -94,6 +101,8 @@ namespace Tests
             Assert.Equal(first[1], later[1]);
             Assert.Contains("G4ABC", later.Skip(2));
             Assert.Contains("JA1XYZ", later.Skip(2));
+            // The transverter offsets typed in the first start are set again.
+            Assert.Equal("116/-50", later[3]);
         }
     }
 }

@@ -675,14 +675,14 @@ namespace LogOMUI
             }
         }
         /// <summary>
-        /// Copies the second offset spinner into the VFO B offset; it is also detached while
-        /// storage pushes a new offset.
+        /// Copies the second offset spinner into the VFO B offset and the profile's; it is also
+        /// detached while storage pushes a new offset.
         /// </summary>
         void OnVfoBOffsetChanged(object sender, EventArgs e)
         {
             try
             {
-                Storage.Storage.OffsetVfoB = autoUpDownOne.Value;
+                Storage.Storage.OffsetVfoB = Storage.Storage.TheUserConfiguration.TransverterAmountVfoB = autoUpDownOne.Value;
             }
             catch (Exception exception)
             {
@@ -691,14 +691,14 @@ namespace LogOMUI
         }
 
         /// <summary>
-        /// Copies the first offset spinner into the VFO A offset; it is also detached while storage
-        /// pushes a new offset.
+        /// Copies the first offset spinner into the VFO A offset and the profile's; it is also
+        /// detached while storage pushes a new offset.
         /// </summary>
         void OnVfoAOffsetChanged(object sender, EventArgs e)
         {
             try
             {
-                Storage.Storage.OffsetVfoA = autoUpDownTwo.Value;
+                Storage.Storage.OffsetVfoA = Storage.Storage.TheUserConfiguration.TransverterAmount = autoUpDownTwo.Value;
             }
             catch (Exception exception)
             {
