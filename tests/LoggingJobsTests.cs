@@ -37,6 +37,8 @@ namespace Tests
                     return typeof(LoggingJobsTests).GetMethod(job, BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { window });
                 }, prepare: () =>
                 {
+                    // Launcher's culture (its default setting), which the localized messages are looked up in.
+                    Thread.CurrentThread.CurrentUICulture = new System.Globalization.CultureInfo("en-US");
                     var closer = new System.Windows.Forms.Timer { Interval = 200 };
                     closer.Tick += delegate
                     {
@@ -257,12 +259,12 @@ namespace Tests
 
         /// <summary>
         /// Job 7: the lookup button lists the special-callsign entries of the typed call (a call
-        /// with a zero).
+        /// with a zero, typed in lower case).
         /// </summary>
         private static void SpecialCallsign(Log4OMMainWindow window)
         {
             Storage.TheScl.Items[0].Callsign = "GB0RN";
-            TypeCall(window, "GB0RN");
+            TypeCall(window, "gb0rn");
             Field<Button>(window, "lookupButton").PerformClick();
             Pump(600);
             Assert.Contains(MessageTexts, t => t != null && t.StartsWith("GB0RN 223") && t.Contains("via bureau"));
@@ -277,9 +279,10 @@ namespace Tests
         /// <summary>
         /// Job 8: a cell edited in the log grid and a QSO changed in the edit window are stored;
         /// the columns after IsRepeat are filled (Prefix, Propagation and TimeOn with the QSO's
-        /// values); a saved search set filters the grid; a column removed in the column window
-        /// leaves the grid; the detached window shows the rows; Edit > Delete deletes the selected
-        /// QSO. The edit window, shown modeless, closes on OK.
+        /// values); the right-click menu offers the uploads and the lookup; a saved search set loaded
+        /// after another search replaces it; a column removed in the column window leaves the grid;
+        /// the detached window shows the rows; Edit > Delete asks first (in single-select mode) and
+        /// deletes the selected QSO. The edit window, shown modeless, closes on OK.
         /// </summary>
         private static void LogGrid(Log4OMMainWindow window)
         {
@@ -291,6 +294,11 @@ namespace Tests
             DataGridView grid = Grid(logGrid);
             DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => ((QSO)r.Tag).Call == "G4ABC");
             Assert.Equal(new object[] { "SSB", "G4", "TR", "12:34" }, new[] { row.Cells["Mode"].Value, row.Cells["Pfx"].Value, row.Cells["PropMode"].Value, row.Cells["TimeOn"].FormattedValue });
+            Cursor.Position = grid.PointToScreen(grid.GetCellDisplayRectangle(row.Cells["Mode"].ColumnIndex, row.Index, false).Location + new System.Drawing.Size(2, 2));
+            Call(logGrid, "dataGridViewMain_CellMouseDown", grid, new DataGridViewCellMouseEventArgs(row.Cells["Mode"].ColumnIndex, row.Index, 2, 2, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0)));
+            var menu = Field<ContextMenuStrip>(logGrid, "contextMenuStrip");
+            Assert.Equal(new[] { "", Constants.cjj, Constants.cjl, Constants.cjn, Constants.cjm, "edit", Constants.cjo }, menu.Items.Cast<ToolStripItem>().Select(i => i.Name));
+            menu.Close();
 
             grid.CurrentCell = row.Cells["Name"];
             grid.BeginEdit(true);
@@ -316,6 +324,16 @@ namespace Tests
                 Call(search, "btnOK_Click", null, EventArgs.Empty);
                 Field<TextBox>(search, "txtSearchName").Text = "mine";
                 Call(search, "btnSaveSearch_Click", null, EventArgs.Empty);
+                Call(search, "btnClear_Click", null, EventArgs.Empty);
+                Call(search, "btnCW_Click", null, EventArgs.Empty);
+                Field<Button>(search, "btnOK").PerformClick();
+            });
+            Field<ToolStripButton>(window, "searchToolButton").PerformClick();
+            Pump(1500);
+            Assert.Equal(new[] { "JA1XYZ" }, Qsos(grid).Select(q => q.Call));
+            WhenShown<DataGridViewCustom.DefineSearchParameters>(search =>
+            {
+                Call(search, "btnLoadSearch_Click", null, EventArgs.Empty);
                 Field<Button>(search, "btnOK").PerformClick();
             });
             Field<ToolStripButton>(window, "searchToolButton").PerformClick();
@@ -339,6 +357,10 @@ namespace Tests
             Pump(1500);
             Assert.Equal(new[] { "G4ABC" }, Qsos(Grid(Application.OpenForms.OfType<DataGridViewCustom.ExternalLookup>().Single())).Select(q => q.Call));
 
+            grid.Rows[0].Selected = true;
+            Field<ToolStripMenuItem>(window, "deleteMenuItem").PerformClick();
+            Pump(600);
+            Assert.Contains("Delete the selected QSO from the log?", MessageTexts);
             // In multi-select mode the delete asks nothing.
             logGrid.MultiSelect = true;
             grid.Rows[0].Selected = true;
@@ -357,7 +379,7 @@ namespace Tests
         /// <summary>
         /// Job 9: the archive (Window menu, Log) finds QSOs by date range (as the log keeps dates),
         /// call (typed with a trailing space) and mode, modifies the selected ones in bulk, edits
-        /// one offline and deletes a row once deleting is allowed.
+        /// one offline and deletes a row by the Delete key once deleting is allowed.
         /// </summary>
         private static void Archive(Log4OMMainWindow window)
         {
@@ -410,8 +432,10 @@ namespace Tests
             DataGridViewRow row = grid.Rows.Cast<DataGridViewRow>().First(r => ((QSO)r.Tag).Call == "K1ABC");
             grid.ClearSelection();
             row.Selected = true;
-            Call(Descendants(archive).OfType<DataGridViewCustom.Log4OMDataGrid>().Single(), "dataGridViewMain_UserDeletingRow", grid, new DataGridViewRowCancelEventArgs(row));
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid, new object[] { new KeyEventArgs(Keys.Delete) });
+            Pump(1500);
             Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Select(q => q.Call).OrderBy(c => c));
+            Assert.DoesNotContain("K1ABC", Qsos(grid).Select(q => q.Call));
             archive.Close();
         }
 
@@ -562,11 +586,15 @@ namespace Tests
 
         /// <summary>
         /// Job 42: Tools > Net control logs each call entered in its dialog, with the country the
-        /// dialog finds, and shows it empty for the next call until the user closes it.
+        /// dialog finds, the UTC date and time and the entry form's band, mode and frequency, and
+        /// shows it empty for the next call until the user closes it; Done with no call logs nothing.
         /// </summary>
         private static void NetControl(Log4OMMainWindow window)
         {
             string next = null;
+            bool emptyDone = false;
+            SetBandAndMode(window, "20m", "CW");
+            Field<RSTControl.FrequencyControl>(window, "RadioFrequencyPanel").Value = 14025;
             var timer = new System.Windows.Forms.Timer { Interval = 200 };
             timer.Tick += delegate
             {
@@ -576,6 +604,12 @@ namespace Tests
                 TextBox call = Field<TextBox>(entry, "txtCall");
                 if (next != null || call.Text.Length > 0)
                     return;
+                if (!emptyDone)
+                {
+                    emptyDone = true;
+                    Field<Button>(entry, "btnDone").PerformClick();
+                    return;
+                }
                 if (DatabaseManagement.CurrentDatabase.CountQso() > 0)
                 {
                     next = call.Text;
@@ -592,7 +626,8 @@ namespace Tests
             Field<ToolStripMenuItem>(window, "netControlMenuItem").PerformClick();
 
             QSO saved = DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Single();
-            Assert.Equal(new[] { "G4ABC", "Bob", "England", "223", string.Empty }, new[] { saved.Call, saved.Name, saved.Country, saved.Dxcc, next });
+            Assert.Equal(new[] { "G4ABC", "Bob", "England", "223", string.Empty, DateTime.UtcNow.ToString("yyyyMMdd"), "20m", "CW", "14025.000" }, new[] { saved.Call, saved.Name, saved.Country, saved.Dxcc, next, saved.QsoDate, saved.Band, saved.Mode, saved.Freq });
+            Assert.Equal(6, saved.TimeOn.Length);
         }
 
         [Fact]

@@ -1118,6 +1118,11 @@ namespace LogOMUI
             this.logGridPrimary.Dock = System.Windows.Forms.DockStyle.Fill;
             this.logGridSecondary.Dock = System.Windows.Forms.DockStyle.Fill;
             this.logGridSecondary.VisualizationMethod = DataGridViewCustom.DataGridVisualizationMethod.UseQueryParameters;
+            this.logGridSecondary.ShowLookup = true;
+            this.logGridSecondary.ShowHrdLog = true;
+            this.logGridSecondary.ShowClublog = true;
+            this.logGridSecondary.ShowQrzCom = true;
+            this.logGridSecondary.ShowHamQth = true;
             this.gridViewMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] { this.gridFormatMenuItem, this.gridColumnsMenuItem, this.gridRefreshMenuItem, this.gridResetMenuItem, this.gridSaveMenuItem, this.gridZoomMenuItem });
             this.gridViewMenuItem.Text = "Grid";
             this.gridFormatMenuItem.Text = "Format";
@@ -1474,7 +1479,7 @@ namespace LogOMUI
             this.winKeyerMenuItem.Click += (s, e) => ShowForm(() => new GalvoTra.WinKeyer.WinKeyerUI());
             this.memoryMenuItem.Click += (s, e) => { var memoryForm = new System.Windows.Forms.Form { Text = "Frequency memories", ClientSize = new System.Drawing.Size(420, 360) }; var memory = new GalvoTra.Memory.MemoryReminder { Dock = System.Windows.Forms.DockStyle.Fill }; memory.FreqUpdatedEvent += f => this.dda(this.searchTextBox.Text, f, string.Empty, null, true); memoryForm.Controls.Add(memory); memoryForm.Show(); };
             this.tuneReminderMenuItem.Click += (s, e) => ShowForm(() => new LogOMUI.TR.TuneReminderPopupForm());
-            this.netControlMenuItem.Click += (s, e) => { for (var netCallEntry = new LogOMUI.NetControl.NetCallEntry(); netCallEntry.ShowDialog(this) == System.Windows.Forms.DialogResult.OK; netCallEntry = new LogOMUI.NetControl.NetCallEntry()) this.AddQSOToLog(netCallEntry.GetQso()); };
+            this.netControlMenuItem.Click += (s, e) => { for (var netCallEntry = new LogOMUI.NetControl.NetCallEntry(); netCallEntry.ShowDialog(this) == System.Windows.Forms.DialogResult.OK; netCallEntry = new LogOMUI.NetControl.NetCallEntry()) this.LogNetCall(netCallEntry.GetQso()); };
             this.supportMenuItem.Click += (s, e) => this.OpenDialog(new SupportForm());
             this.Load += new System.EventHandler(this.InitializeApplication);
             ((System.ComponentModel.ISupportInitialize)(this.autoUpDownTwo)).EndInit();
