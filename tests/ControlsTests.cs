@@ -300,8 +300,8 @@ namespace Tests
             Assert.Equal(2, grid.Rows.Count);
             Assert.Equal("40M", grid.Columns[grid.Columns.Count - 1].Tag);
             Assert.IsType<Bitmap>(grid.Rows[0].Cells["20M"].Value);
-            // A paper QSL on 40M phone has the confirmed look (green), not the needed one.
-            Assert.Equal(Color.Green.ToArgb(), ((Bitmap)grid.Rows[0].Cells["40M"].Value).GetPixel(14, 1).ToArgb());
+            // A paper QSL on 40M phone has the QSL-confirmed look (orange), not the worked one (green).
+            Assert.Equal(Color.Orange.ToArgb(), ((Bitmap)grid.Rows[0].Cells["40M"].Value).GetPixel(14, 1).ToArgb());
         }
 
         [Fact]

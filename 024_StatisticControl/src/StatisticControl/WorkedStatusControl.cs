@@ -100,9 +100,13 @@ namespace StatisticControl
                             l.Text = "L";
                         }
                         break;
-                    // A QSL received (Confirmed) has the look of Worked, a QSL submitted that of
-                    // Requested.
                     case ReceivedStatusEnum.Confirmed:
+                        {
+                            l.BackColor = Color.Orange;
+                            l.Text = "Q";
+                        }
+                        break;
+                    // A QSL submitted has the look of Requested.
                     case ReceivedStatusEnum.Worked:
                         {
                             l.BackColor = Color.Green;
