@@ -471,6 +471,8 @@ namespace Tests
         private static void Awards(Log4OMMainWindow window)
         {
             DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G4ABC", QsoDate = "20240101", TimeOn = "120000", Band = "20m", Mode = "SSB", BratavexRef = "G/LD-001", Cont = "EU", Country = "England", Iota = "EU-005", Gridsquare = "IO91wm", Action = QsoAction.Insert });
+            // A QSO of the same country and band without the IOTA reference is not in its list.
+            DatabaseManagement.CurrentDatabase.SaveQso(new QSO { Call = "G3ACT", QsoDate = "20240101", TimeOn = "130000", Band = "20m", Mode = "CW", Country = "England", Action = QsoAction.Insert });
             Store("JA1XYZ");
             DatabaseManagement.CurrentDatabase.RecalculateStatistics();
             Field<ToolStripMenuItem>(window, "viewAwardsMenuItem").PerformClick();

@@ -13,8 +13,8 @@ namespace AwardControl
     public partial class IotaAwardControl : BaseControl
     {
         /// <summary>
-        /// Left click on the Dxcc column lists every contact for that row's Dxcc value; left click
-        /// on a cell whose Tag is a Band lists contacts for that Dxcc value and band. Right click
+        /// Left click on the Dxcc column lists every contact of that row's IOTA reference; left click
+        /// on a cell whose Tag is a Band lists contacts of that reference and band. Right click
         /// builds a context menu whose items depend on whether the row carries a contact. Header
         /// clicks (index -1) are ignored, and any exception is logged rather than raised to the
         /// grid.
@@ -33,15 +33,15 @@ namespace AwardControl
                         // whose Tag were also a Band would open two dialogs in turn.
                         if (((DataGridView)sender).Columns[e.ColumnIndex].Name == "Dxcc")
                         {
-                            // The award's search parameters are cloned so that adding the Dxcc
+                            // The award's search parameters are cloned so that adding the IOTA
                             // filter does not alter the award's stored parameters for later
                             // clicks.
                             QueryParameters parameters = selectedAward.AwardSearchParameters.Clone();
                             QueryParameter param = new QueryParameter();
-                            param.ParamName = "Dxcc";
+                            param.ParamName = "IotaRefNo";
                             param.ParamOperator = "=";
-                            param.ParamValue = cell.Value.ToString();
-                            param.TableColumn = "country";
+                            param.ParamValue = ((IotaStatistic)((DataGridView)sender).Rows[e.RowIndex].Tag).Group.Refno;
+                            param.TableColumn = "iota";
                             parameters.Add(param);
 
                             using (FormShowQsl newForm = new FormShowQsl(parameters))
@@ -63,12 +63,12 @@ namespace AwardControl
                         {
                             QueryParameters parameters = selectedAward.AwardSearchParameters.Clone();
                             QueryParameter param = new QueryParameter();
-                            param.ParamName = "Dxcc";
+                            param.ParamName = "IotaRefNo";
                             param.ParamOperator = "=";
-                            // The Dxcc value comes from the row's Dxcc cell, not the clicked cell,
+                            // The reference comes from the row's statistic, not the clicked cell,
                             // which holds a band.
-                            param.ParamValue = ((DataGridView) sender).Rows[e.RowIndex].Cells[@"Dxcc"].Value.ToString();
-                            param.TableColumn = "country";
+                            param.ParamValue = ((IotaStatistic)((DataGridView)sender).Rows[e.RowIndex].Tag).Group.Refno;
+                            param.TableColumn = "iota";
                             parameters.Add(param);
 
                             QueryParameter param2 = new QueryParameter();
