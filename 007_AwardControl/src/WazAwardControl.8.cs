@@ -69,6 +69,12 @@ namespace AwardControl
                         _tmpQueryParameterss.AddDigitalSearch(GalvoTra.Storage.Storage.TheModeList);
                     }
 
+                    // An award of one band takes only the QSOs of that band.
+                    if (!award.Band.Contains("|"))
+                    {
+                        _tmpQueryParameterss.Add(new QueryParameter("Band", CommonConstants.AdifBand, "=", award.Band));
+                    }
+
                     backupLog = DatabaseManagement.CurrentDatabase.GetLog(_tmpQueryParameterss);
 
                 }
