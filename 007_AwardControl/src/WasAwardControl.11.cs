@@ -39,10 +39,10 @@ namespace AwardControl
 
 						if (e.RowIndex >= 0)
 						{
-							// The Call cell's Tag carries the row's QSO and the row's own Tag
+							// The QSO column's Tag carries the row's QSO and the row's own Tag
 							// carries its AwardStatistic. A missing QSO, or one with an empty
 							// call, leaves only the confirmation-request choice.
-							QSO qso = (QSO)ResultsGrid.Rows[e.RowIndex].Cells["Call"].Tag;
+							QSO qso = (QSO)ResultsGrid.Rows[e.RowIndex].Cells[(int)_columns.worked1].Tag;
 							AwardStatistic statistic = (AwardStatistic)ResultsGrid.Rows[e.RowIndex].Tag;
 							if (qso == null || string.IsNullOrEmpty(qso.Call))
 							{

@@ -63,9 +63,9 @@ namespace AwardControl
                 }
                 foreach (DataGridViewRow row in (IEnumerable) this.ResultsGrid.Rows)
                 {
-                    // Rows that already hold a QSO in the colQso tag, or whose statistic is not
+                    // Rows that already hold a QSO in the tag of the QSO column, or whose statistic is not
                     // Valid, keep their current contents; only empty valid rows are filled.
-                    if (((row.Cells["colQso"].Tag != null) && (row.Cells["colQso"].Tag.GetType() == typeof(QSO))) || !((AwardStatistic) row.Tag).Valid)
+                    if (((row.Cells[(int)_columns.worked1].Tag != null) && (row.Cells[(int)_columns.worked1].Tag.GetType() == typeof(QSO))) || !((AwardStatistic) row.Tag).Valid)
                     {
                         continue;
                     }
@@ -82,15 +82,15 @@ namespace AwardControl
                         {
                             if (((qso.LotwQslRcvd == "Y") || (qso.LotwQslRcvd == "R")) && (qso.GetCreditGranted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0))
                             {
-                                row.Cells["colCall"].Value = qso.Call;
-                                row.Cells["colQso"].Value = qso.ShortLogInformation();
-                                row.Cells["colQso"].Tag = qso;
+                                row.Cells[(int)_columns.qsoid].Value = qso.Call;
+                                row.Cells[(int)_columns.worked1].Value = qso.ShortLogInformation();
+                                row.Cells[(int)_columns.worked1].Tag = qso;
                                 if ((qso.LotwQslRcvd == "Y") || (qso.LotwQslRcvd == "R"))
                                 {
-                                    row.Cells["colStamp"].Value = true;
+                                    row.Cells[(int)_columns.lotwQsl].Value = true;
                                 }
-                                row.Cells["colCurrent"].Value = "OK";
-                                row.Cells["colCurrent"].Style.BackColor = Color.Gold;
+                                row.Cells[(int)_columns.statusCode].Value = "OK";
+                                row.Cells[(int)_columns.statusCode].Style.BackColor = Color.Gold;
                                 flag = true;
                                 break;
                             }
@@ -104,15 +104,15 @@ namespace AwardControl
                             {
                                 if (((qso2.LotwQslRcvd == "Y") || (qso2.LotwQslRcvd == "R")) && (qso2.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0))
                                 {
-                                    row.Cells["colCall"].Value = qso2.Call;
-                                    row.Cells["colQso"].Value = qso2.ShortLogInformation();
-                                    row.Cells["colQso"].Tag = qso2;
+                                    row.Cells[(int)_columns.qsoid].Value = qso2.Call;
+                                    row.Cells[(int)_columns.worked1].Value = qso2.ShortLogInformation();
+                                    row.Cells[(int)_columns.worked1].Tag = qso2;
                                     if ((qso2.LotwQslRcvd == "Y") || (qso2.LotwQslRcvd == "R"))
                                     {
-                                        row.Cells["colStamp"].Value = true;
+                                        row.Cells[(int)_columns.lotwQsl].Value = true;
                                     }
-                                    row.Cells["colCurrent"].Value = "OK";
-                                    row.Cells["colCurrent"].Style.BackColor = Color.Gold;
+                                    row.Cells[(int)_columns.statusCode].Value = "OK";
+                                    row.Cells[(int)_columns.statusCode].Style.BackColor = Color.Gold;
                                     flag = true;
                                     break;
                                 }
@@ -125,17 +125,17 @@ namespace AwardControl
                         {
                             if ((qso3.State.ToUpper().Trim() == ((AwardStatistic) row.Tag).Key.ToUpper().Trim()) && (qso3.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0))
                             {
-                                row.Cells["colCall"].Value = qso3.Call;
-                                row.Cells["colQso"].Value = qso3.ShortLogInformation();
-                                row.Cells["colQso"].Tag = qso3;
+                                row.Cells[(int)_columns.qsoid].Value = qso3.Call;
+                                row.Cells[(int)_columns.worked1].Value = qso3.ShortLogInformation();
+                                row.Cells[(int)_columns.worked1].Tag = qso3;
                                 // A contact with submitted credit may lack LoTW confirmation, so
                                 // the stamp is set only when LoTW shows "Y" or "R".
                                 if ((qso3.LotwQslRcvd == "Y") || (qso3.LotwQslRcvd == "R"))
                                 {
-                                    row.Cells["colStamp"].Value = true;
+                                    row.Cells[(int)_columns.lotwQsl].Value = true;
                                 }
-                                row.Cells["colCurrent"].Value = "OK";
-                                row.Cells["colCurrent"].Style.BackColor = Color.Gold;
+                                row.Cells[(int)_columns.statusCode].Value = "OK";
+                                row.Cells[(int)_columns.statusCode].Style.BackColor = Color.Gold;
                                 flag = true;
                                 break;
                             }
@@ -147,15 +147,15 @@ namespace AwardControl
                         {
                             if ((qso4.State.ToUpper().Trim() == ((AwardStatistic) row.Tag).Key.ToUpper().Trim()) && ((qso4.LotwQslRcvd == "Y") || (qso4.LotwQslRcvd == "R")))
                             {
-                                row.Cells["colCall"].Value = qso4.Call;
-                                row.Cells["colQso"].Value = qso4.ShortLogInformation();
-                                row.Cells["colQso"].Tag = qso4;
+                                row.Cells[(int)_columns.qsoid].Value = qso4.Call;
+                                row.Cells[(int)_columns.worked1].Value = qso4.ShortLogInformation();
+                                row.Cells[(int)_columns.worked1].Tag = qso4;
                                 if ((qso4.LotwQslRcvd == "Y") || (qso4.LotwQslRcvd == "R"))
                                 {
-                                    row.Cells["colStamp"].Value = true;
+                                    row.Cells[(int)_columns.lotwQsl].Value = true;
                                 }
-                                row.Cells["colCurrent"].Value = "OK";
-                                row.Cells["colCurrent"].Style.BackColor = Color.Gold;
+                                row.Cells[(int)_columns.statusCode].Value = "OK";
+                                row.Cells[(int)_columns.statusCode].Style.BackColor = Color.Gold;
                                 flag = true;
                                 break;
                             }
@@ -167,14 +167,14 @@ namespace AwardControl
                         {
                             if ((qso5.State.ToUpper().Trim() == ((AwardStatistic) row.Tag).Key.ToUpper().Trim()) && (qso5.QslRcvd == "Y"))
                             {
-                                row.Cells["colCall"].Value = qso5.Call;
-                                row.Cells["colQso"].Value = qso5.ShortLogInformation();
-                                row.Cells["colQso"].Tag = qso5;
+                                row.Cells[(int)_columns.qsoid].Value = qso5.Call;
+                                row.Cells[(int)_columns.worked1].Value = qso5.ShortLogInformation();
+                                row.Cells[(int)_columns.worked1].Tag = qso5;
                                 // Paper-only confirmation clears the stamp even if an earlier pass
                                 // set it.
-                                row.Cells["colStamp"].Value = false;
-                                row.Cells["colCurrent"].Value = "OK";
-                                row.Cells["colCurrent"].Style.BackColor = Color.Gold;
+                                row.Cells[(int)_columns.lotwQsl].Value = false;
+                                row.Cells[(int)_columns.statusCode].Value = "OK";
+                                row.Cells[(int)_columns.statusCode].Style.BackColor = Color.Gold;
                                 flag = true;
                                 break;
                             }
@@ -186,12 +186,12 @@ namespace AwardControl
                         {
                             if ((qso6.State.ToUpper().Trim() == ((AwardStatistic) row.Tag).Key.ToUpper().Trim()) && (qso6.QslRcvd == "R"))
                             {
-                                row.Cells["colCall"].Value = qso6.Call;
-                                row.Cells["colQso"].Value = qso6.ShortLogInformation();
-                                row.Cells["colQso"].Tag = qso6;
-                                row.Cells["colStamp"].Value = false;
-                                row.Cells["colCurrent"].Value = "OK";
-                                row.Cells["colCurrent"].Style.BackColor = Color.Gold;
+                                row.Cells[(int)_columns.qsoid].Value = qso6.Call;
+                                row.Cells[(int)_columns.worked1].Value = qso6.ShortLogInformation();
+                                row.Cells[(int)_columns.worked1].Tag = qso6;
+                                row.Cells[(int)_columns.lotwQsl].Value = false;
+                                row.Cells[(int)_columns.statusCode].Value = "OK";
+                                row.Cells[(int)_columns.statusCode].Style.BackColor = Color.Gold;
                                 break;
                             }
                         }
@@ -221,9 +221,9 @@ namespace AwardControl
             {
                 foreach (DataGridViewRow row in (IEnumerable) this.ResultsGrid.Rows)
                 {
-                    if ((row.Cells["colQso"].Tag != null) && (row.Cells["colQso"].Tag.GetType() == typeof(QSO)))
+                    if ((row.Cells[(int)_columns.worked1].Tag != null) && (row.Cells[(int)_columns.worked1].Tag.GetType() == typeof(QSO)))
                     {
-                        SubmitQsoCredit((QSO) row.Cells["colQso"].Tag);
+                        SubmitQsoCredit((QSO) row.Cells[(int)_columns.worked1].Tag);
                     }
                 }
             }
@@ -393,9 +393,9 @@ namespace AwardControl
                 Log log = new Log();
                 foreach (DataGridViewRow row in (IEnumerable) this.ResultsGrid.Rows)
                 {
-                    if ((row.Cells["colQso"].Tag != null) && (row.Cells["colQso"].Tag.GetType() == typeof(QSO)))
+                    if ((row.Cells[(int)_columns.worked1].Tag != null) && (row.Cells[(int)_columns.worked1].Tag.GetType() == typeof(QSO)))
                     {
-                        log.Add((QSO) row.Cells["colQso"].Tag);
+                        log.Add((QSO) row.Cells[(int)_columns.worked1].Tag);
                     }
                 }
                 foreach (QSO qso in log)
