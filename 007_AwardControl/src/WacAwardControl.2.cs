@@ -75,9 +75,9 @@ namespace AwardControl
                 // replaces an existing match.
                 foreach (DataGridViewRow dvr in resultsGrid.Rows)
                 {
-                    if (dvr.Cells["QSO Link"].Tag != null)
+                    if (dvr.Cells["QsoInformation"].Tag != null)
                     {
-                        if (dvr.Cells["QSO Link"].Tag.GetType() == typeof(QSO))
+                        if (dvr.Cells["QsoInformation"].Tag.GetType() == typeof(QSO))
                         {
                             continue;
                         }
@@ -99,17 +99,17 @@ namespace AwardControl
                             {
                                 if (q.GetCreditGranted(AwardSponsorEnum.ARRL_WAC, GalvoTra.Storage.Storage.AwardsList).Count > 0)
                                 {
-                                    dvr.Cells["QSO Call"].Value = q.Call;
-                                    dvr.Cells["QSO Link"].Value = q.ShortLogInformation();
-                                    dvr.Cells["QSO Link"].Tag = q;
+                                    dvr.Cells["Call"].Value = q.Call;
+                                    dvr.Cells["QsoInformation"].Value = q.ShortLogInformation();
+                                    dvr.Cells["QsoInformation"].Tag = q;
                                     if (q.LotwQslRcvd == "Y" ||
                                         q.LotwQslRcvd == "E")
                                     {
-                                        dvr.Cells["QSO In Log"].Value = true;
+                                        dvr.Cells["LotW"].Value = true;
                                     }
 
-                                    dvr.Cells["QSO Confimed"].Value = "Confirmed";
-                                    dvr.Cells["QSO Confimed"].Style.BackColor = Color.Gold;
+                                    dvr.Cells["Status"].Value = "Confirmed";
+                                    dvr.Cells["Status"].Style.BackColor = Color.Gold;
                                     found = true;
                                     break;
                                 }
@@ -128,17 +128,17 @@ namespace AwardControl
                                 {
                                     if (q.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAC, GalvoTra.Storage.Storage.AwardsList).Count > 0)
                                     {
-                                        dvr.Cells["QSO Call"].Value = q.Call;
-                                        dvr.Cells["QSO Link"].Value = q.ShortLogInformation();
-                                        dvr.Cells["QSO Link"].Tag = q;
+                                        dvr.Cells["Call"].Value = q.Call;
+                                        dvr.Cells["QsoInformation"].Value = q.ShortLogInformation();
+                                        dvr.Cells["QsoInformation"].Tag = q;
                                         if (q.LotwQslRcvd == "Y" ||
                                             q.LotwQslRcvd == "E")
                                         {
-                                            dvr.Cells["QSO In Log"].Value = true;
+                                            dvr.Cells["LotW"].Value = true;
                                         }
 
-                                        dvr.Cells["QSO Confimed"].Value = "Confirmed";
-                                        dvr.Cells["QSO Confimed"].Style.BackColor = Color.Gold;
+                                        dvr.Cells["Status"].Value = "Confirmed";
+                                        dvr.Cells["Status"].Style.BackColor = Color.Gold;
                                         found = true;
                                         break;
                                     }
@@ -154,17 +154,17 @@ namespace AwardControl
                                 if (q.Cont.ToString() == aws.Key.ToUpper().Trim() &&
                                     q.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAC, GalvoTra.Storage.Storage.AwardsList).Count > 0)
                                 {
-                                    dvr.Cells["QSO Call"].Value = q.Call;
-                                    dvr.Cells["QSO Link"].Value = q.ShortLogInformation();
-                                    dvr.Cells["QSO Link"].Tag = q;
+                                    dvr.Cells["Call"].Value = q.Call;
+                                    dvr.Cells["QsoInformation"].Value = q.ShortLogInformation();
+                                    dvr.Cells["QsoInformation"].Tag = q;
                                     if (q.LotwQslRcvd == "Y" ||
                                         q.LotwQslRcvd == "E")
                                     {
-                                        dvr.Cells["QSO In Log"].Value = true;
+                                        dvr.Cells["LotW"].Value = true;
                                     }
 
-                                    dvr.Cells["QSO Confimed"].Value = "Confirmed";
-                                    dvr.Cells["QSO Confimed"].Style.BackColor = Color.Gold;
+                                    dvr.Cells["Status"].Value = "Confirmed";
+                                    dvr.Cells["Status"].Style.BackColor = Color.Gold;
                                     found = true;
                                     break;
                                 }
@@ -182,17 +182,17 @@ namespace AwardControl
                                     if (q.LotwQslRcvd == "Y" ||
                                         q.LotwQslRcvd == "E")
                                     {
-                                        dvr.Cells["QSO Call"].Value = q.Call;
-                                        dvr.Cells["QSO Link"].Value = q.ShortLogInformation();
-                                        dvr.Cells["QSO Link"].Tag = q;
+                                        dvr.Cells["Call"].Value = q.Call;
+                                        dvr.Cells["QsoInformation"].Value = q.ShortLogInformation();
+                                        dvr.Cells["QsoInformation"].Tag = q;
                                         if (q.LotwQslRcvd == "Y" ||
                                             q.LotwQslRcvd == "E")
                                         {
-                                            dvr.Cells["QSO In Log"].Value = true;
+                                            dvr.Cells["LotW"].Value = true;
                                         }
 
-                                        dvr.Cells["QSO Confimed"].Value = "Confirmed";
-                                        dvr.Cells["QSO Confimed"].Style.BackColor = Color.Gold;
+                                        dvr.Cells["Status"].Value = "Confirmed";
+                                        dvr.Cells["Status"].Style.BackColor = Color.Gold;
                                         found = true;
                                         break;
                                     }
@@ -201,19 +201,19 @@ namespace AwardControl
 
                         }
 
-                        // "QSO In Log" is false here because the contact is not LoTW-confirmed.
+                        // "LotW" is false here because the contact is not LoTW-confirmed.
                         if (!found)
                         {
                             foreach (GalvoTra.BE.QSO q in matchLog)
                             {
                                 if (q.Cont.ToString() == aws.Key.ToUpper().Trim() && q.QslRcvd == "Y")
                                 {
-                                    dvr.Cells["QSO Call"].Value = q.Call;
-                                    dvr.Cells["QSO Link"].Value = q.ShortLogInformation();
-                                    dvr.Cells["QSO Link"].Tag = q;
-                                    dvr.Cells["QSO In Log"].Value = false;
-                                    dvr.Cells["QSO Confimed"].Value = "Confirmed";
-                                    dvr.Cells["QSO Confimed"].Style.BackColor = Color.Gold;
+                                    dvr.Cells["Call"].Value = q.Call;
+                                    dvr.Cells["QsoInformation"].Value = q.ShortLogInformation();
+                                    dvr.Cells["QsoInformation"].Tag = q;
+                                    dvr.Cells["LotW"].Value = false;
+                                    dvr.Cells["Status"].Value = "Confirmed";
+                                    dvr.Cells["Status"].Style.BackColor = Color.Gold;
                                     found = true;
                                     break;
                                 }
@@ -226,12 +226,12 @@ namespace AwardControl
                             {
                                 if (q.Cont.ToString() == aws.Key.ToUpper().Trim() && q.QslRcvd == "E")
                                 {
-                                    dvr.Cells["QSO Call"].Value = q.Call;
-                                    dvr.Cells["QSO Link"].Value = q.ShortLogInformation();
-                                    dvr.Cells["QSO Link"].Tag = q;
-                                    dvr.Cells["QSO In Log"].Value = false;
-                                    dvr.Cells["QSO Confimed"].Value = "Confirmed";
-                                    dvr.Cells["QSO Confimed"].Style.BackColor = Color.Gold;
+                                    dvr.Cells["Call"].Value = q.Call;
+                                    dvr.Cells["QsoInformation"].Value = q.ShortLogInformation();
+                                    dvr.Cells["QsoInformation"].Tag = q;
+                                    dvr.Cells["LotW"].Value = false;
+                                    dvr.Cells["Status"].Value = "Confirmed";
+                                    dvr.Cells["Status"].Style.BackColor = Color.Gold;
                                     break;
                                 }
                             }
@@ -262,9 +262,9 @@ namespace AwardControl
             {
                 foreach (DataGridViewRow dvr in resultsGrid.Rows)
                 {
-                    if (dvr.Cells["QSO Link"].Tag != null)
+                    if (dvr.Cells["QsoInformation"].Tag != null)
                     {
-                        if (dvr.Cells["QSO Link"].Tag.GetType() != typeof(QSO))
+                        if (dvr.Cells["QsoInformation"].Tag.GetType() != typeof(QSO))
                         {
                             continue;
                         }
@@ -272,7 +272,7 @@ namespace AwardControl
                         // SubmitCredit rethrows, so one failing contact stops the loop, and
                         // contacts in later rows stay unsubmitted; the award state is refreshed
                         // either way.
-                        SubmitCredit((QSO)dvr.Cells["QSO Link"].Tag);
+                        SubmitCredit((QSO)dvr.Cells["QsoInformation"].Tag);
                     }
                 }
             }
@@ -454,11 +454,11 @@ namespace AwardControl
 
                 foreach (DataGridViewRow dvr in resultsGrid.Rows)
                 {
-                    if (dvr.Cells["QSO Link"].Tag != null)
+                    if (dvr.Cells["QsoInformation"].Tag != null)
                     {
-                        if (dvr.Cells["QSO Link"].Tag.GetType() == typeof(QSO))
+                        if (dvr.Cells["QsoInformation"].Tag.GetType() == typeof(QSO))
                         {
-                            tempLog.Add((QSO)dvr.Cells["QSO Link"].Tag);
+                            tempLog.Add((QSO)dvr.Cells["QsoInformation"].Tag);
                         }
                     }
                 }
