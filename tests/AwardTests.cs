@@ -142,6 +142,12 @@ namespace Tests
 
             // A worked band cell without a status text opens the submission form.
             Assert.NotNull(Shown<AwardControl.SubmissionForm>(() => Call(control, "HandleGridCellMouseClick", grid, Click(grid, Row(grid, Resource.LANG_AwardControl_Key, "EU"), "40m", MouseButtons.Left))));
+
+            // Refresh results fills each row's confirming QSO, which Submit credits for WAC.
+            Call(control, "RefreshResults", null, EventArgs.Empty);
+            Assert.Equal("Confirmed", Cell(grid, Resource.LANG_AwardControl_Key, "NA", "Status"));
+            Call(control, "SubmitGridCredits", null, EventArgs.Empty);
+            Assert.Equal(new[] { "G4ABC", "W1AW" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditSubmitted("WAC")).Select(q => q.Call).OrderBy(c => c));
         }
 
         private static void SetCountries()
@@ -266,6 +272,13 @@ namespace Tests
             Assert.Equal("1 worked out of 3", Text(control, "CwCountLabel"));
             Assert.Equal("1 worked out of 3", Text(control, "DescriptionLabel"));
             Assert.Equal("1 worked out of 3", Text(control, "TotalWorkedLabel"));
+
+            // Fill QSOs finds the confirmed rows' QSOs, which the row menu offers and Submit all credits submits.
+            Call(control, "ChangeType", null, EventArgs.Empty);
+            Call(control, "HandleGridCellMouseClick", grid, Click(grid, Row(grid, "TheKey", "CT"), "TheKey", MouseButtons.Right));
+            Assert.Contains(Field<ContextMenuStrip>(control, "GridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "show_qso");
+            Call(control, "SubmitAllCredits", null, EventArgs.Empty);
+            Assert.Equal(new[] { "K1ABC", "W1AW" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditSubmitted("ARRL-WAS")).Select(q => q.Call).OrderBy(c => c));
         }
 
         [Fact]
@@ -278,7 +291,10 @@ namespace Tests
             japan.Cqz = 25;
             QSO america = Qso("W1AW", "20m", "FT8");
             america.Cqz = 5;
-            db.SaveLog(new Log { europe, japan, america });
+            // Another band's LoTW-confirmed QSO of zone 14 is no credit for the 20m award.
+            QSO forty = Qso("DL1ABC", "40m", "CW", lotwRcvd: "Y");
+            forty.Cqz = 14;
+            db.SaveLog(new Log { forty, europe, japan, america });
 
             var control = new AwardControl.WazAwardControl();
             Choose(control, "awardComboBox", "WAZ 20m");
