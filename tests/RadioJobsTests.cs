@@ -81,8 +81,8 @@ namespace Tests
             /// <summary>
             /// The notifier connected to the logbook's TCP server and its PstRotator link on
             /// rotatorPort; CAT through the OmniRig stand-in; a frequency memory double-clicked;
-            /// the beam turned. Returns the notifier's rig status, the entry form's frequency and
-            /// the rotator's datagram.
+            /// the beam turned, the rig put on USB. Returns the notifier's rig status, the entry
+            /// form's frequency and mode and the rotator's datagram.
             /// </summary>
             public string[] CatMemoryAndRotator(string folder, int rotatorPort)
             {
@@ -129,9 +129,12 @@ namespace Tests
                     rotator.Close();
                     Field<TextBox>("searchTextBox").Text = "ja1abc";
                     Pump(() => StorageFile.SelectedCallsign == "JA1ABC", 30);
+                    string cw = Field<RSTControl.ModeControl>("modeControl").Text;
+                    OmniRigManagement.Rig1.Mode = OmniRig.RigParamX.PM_SSB_U;
+                    Pump(() => Field<RSTControl.ModeControl>("modeControl").Text != cw, 10);
                     var result = new[] { StorageFile.Frequency.ToString(CultureInfo.InvariantCulture), StorageFile.Band, StorageFile.CatConnected.ToString(),
                         Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), datagram.Result, StorageFile.SelectedCallsign,
-                        Field<RSTControl.ModeControl>("modeControl").Text };
+                        cw, Field<RSTControl.ModeControl>("modeControl").Text };
                     TCPClientManager.ForceClose();
                     Run(TCPServer.StopServices);
                     TCPManagement.StopPstRotatorService();
@@ -269,8 +272,8 @@ namespace Tests
             Assert.Equal("<PST><AZIMUTH>123</AZIMUTH></PST>", result[4]);
             // The call typed in the entry form is the notifier's selected call.
             Assert.Equal("JA1ABC", result[5]);
-            // The entry form takes the rig's mode.
-            Assert.Equal("CW", result[6]);
+            // The entry form takes the rig's mode; USB is logged as SSB.
+            Assert.Equal(new[] { "CW", "SSB" }, result.Skip(6));
         }
 
         [Fact]

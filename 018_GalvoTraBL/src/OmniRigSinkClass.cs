@@ -119,11 +119,11 @@ namespace GalvoTra.BL
                             break;
                         case RigParamX.PM_SSB_L:
                             r.Mode = "LSB";
-                            r.ModeForLog = "LSB";
+                            r.ModeForLog = "SSB";
                             break;
                         case RigParamX.PM_SSB_U:
                             r.Mode = "USB";
-                            r.ModeForLog = "LSB";
+                            r.ModeForLog = "SSB";
                             break;
                     }
                     // The opening parenthesis in this debug text is never closed.
@@ -175,11 +175,11 @@ namespace GalvoTra.BL
                             break;
                         case RigParamX.PM_SSB_L:
                             r.Mode = "LSB";
-                            r.ModeForLog = "LSB";
+                            r.ModeForLog = "SSB";
                             break;
                         case RigParamX.PM_SSB_U:
                             r.Mode = "USB";
-                            r.ModeForLog = "LSB";
+                            r.ModeForLog = "SSB";
                             break;
                     }
                     LogWriter.Write("Radio is set to: " + r.Mode + " (" + r.ModeForLog, LogWriter.Log4OmLogLevel.Debug);
