@@ -178,7 +178,8 @@ namespace Tests
 
             /// <summary>
             /// The keyer window from the Tools menu on a new profile whose first macro is set.
-            /// Returns the ten macro boxes' texts and how many rows they take.
+            /// Closed, it is opened again. Returns the ten macro boxes' texts, how many rows they
+            /// take and whether it shows.
             /// </summary>
             public string[] KeyerWindow(string folder)
             {
@@ -187,8 +188,11 @@ namespace Tests
                     Storage.TheUserConfiguration.WkConfiguration.WkMacros[0] = "CQ TEST";
                     Field<ToolStripMenuItem>("winKeyerMenuItem").PerformClick();
                     Form keyer = Application.OpenForms.Cast<Form>().Single(f => f is GalvoTra.WinKeyer.WinKeyerUI);
+                    // Closed, it opens again.
+                    keyer.Close();
+                    Field<ToolStripMenuItem>("winKeyerMenuItem").PerformClick();
                     List<Control> boxes = Enumerable.Range(1, 10).Select(i => keyer.Controls.Find("textBoxMacro" + i, true)[0]).ToList();
-                    return boxes.Select(b => b.Text).Concat(new[] { boxes.Select(b => b.Top).Distinct().Count().ToString() }).ToArray();
+                    return boxes.Select(b => b.Text).Concat(new[] { boxes.Select(b => b.Top).Distinct().Count().ToString(), keyer.Visible.ToString() }).ToArray();
                 });
             }
 
@@ -196,9 +200,10 @@ namespace Tests
             /// A cluster note rule kept from the last run is ticked. Then W1AW goes on the air on
             /// the stand-in's HRDLog, a profile rule asks for its alert, and the cluster window
             /// (tool bar) loads with its auto-refresh; its spot is double-clicked, the refresh
-            /// turned off. Returns the rules listed, the spot's call, the alert, the entry form's
-            /// call, frequency and band, whether the map was drawn, which status icons were shown
-            /// (loaded, off) and whether the tick was kept.
+            /// turned off; closed, it is opened from the Cluster menu and hidden. Returns the rules
+            /// listed, the spot's call, the alert, the entry form's call, frequency and band, whether
+            /// the map was drawn, which status icons were shown (loaded, off), whether the window
+            /// showed and hid, and whether the tick was kept.
             /// </summary>
             public string[] ClusterRulesAndWindow(string folder)
             {
@@ -236,9 +241,14 @@ namespace Tests
                         var status = Field<ToolStripStatusLabel>("ConnectionStatusLabel");
                         bool loaded = ReferenceEquals(status.Image, icon("GetImage078"));
                         refresh.Checked = false;
+                        // Closed, it opens again from the Cluster menu; Hide hides it.
+                        cluster.Close();
+                        Field<ToolStripMenuItem>("clusterShowMenuItem").PerformClick();
+                        string reopened = cluster.Visible.ToString();
+                        Field<ToolStripMenuItem>("clusterHideMenuItem").PerformClick();
                         return new[] { listed, grid.Rows[0].Cells["Station"].Value.ToString(), alert, Field<TextBox>("searchTextBox").Text,
                             Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), Field<RSTControl.BandControl>("bandControl").Text,
-                            drawn.ToString(), loaded + "," + ReferenceEquals(status.Image, icon("GetImage190")) };
+                            drawn.ToString(), loaded + "," + ReferenceEquals(status.Image, icon("GetImage190")), reopened + "," + cluster.Visible };
                     }, 240, () => new GalvoTra.BL.FileManagement().SaveRegExpFilters(new RegularExpressionFilters { rule }, GalvoTra.BL.FileManagement.RegExpAreaEnum.Cluster));
                 }
                 finally
@@ -304,7 +314,8 @@ namespace Tests
             Assert.Equal(new[] { "W1AW", "14074", "20m" }, new[] { result[3], result[4].Split('.')[0], result[5] });
             Assert.Equal("True", result[6]);
             Assert.Equal("True,True", result[7]);
-            Assert.Equal("True", result[8]);
+            Assert.Equal("True,False", result[8]);
+            Assert.Equal("True", result[9]);
         }
 
         [Fact]
@@ -316,6 +327,7 @@ namespace Tests
             Assert.Equal("CQ TEST", result[0]);
             Assert.All(result.Skip(1).Take(9), text => Assert.Equal(string.Empty, text));
             Assert.Equal("10", result[10]);
+            Assert.Equal("True", result[11]);
         }
 
         [Fact]

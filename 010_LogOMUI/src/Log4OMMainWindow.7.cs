@@ -167,6 +167,7 @@ namespace LogOMUI
             {
                 if (openForm is SuperClusterForm)
                 {
+                    openForm.Show();
                     openForm.Activate();
                     return;
                 }
@@ -631,6 +632,7 @@ namespace LogOMUI
                 {
                     if (openForm is T)
                     {
+                        openForm.Show();
                         openForm.Activate();
                         return;
                     }

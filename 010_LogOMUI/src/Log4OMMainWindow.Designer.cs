@@ -1453,6 +1453,7 @@ namespace LogOMUI
             this.lotwDownloadMenuItem.Click += (s, e) => this.OpenDialog(new LogOMUI.QSL.FormDownloadLOTW());
             // Cluster and rig
             this.clusterShowMenuItem.Click += (s, e) => this.RunCluster();
+            this.clusterHideMenuItem.Click += (s, e) => { foreach (System.Windows.Forms.Form openForm in System.Windows.Forms.Application.OpenForms) if (openForm is SuperClusterForm) openForm.Hide(); };
             this.clusterToolButton.Click += (s, e) => this.RunCluster();
             this.clusterConnectButton.Click += (s, e) => this.RunCluster();
             this.propagationMenuItem.Click += (s, e) => this.RunCluster();
