@@ -313,7 +313,7 @@ namespace Tests
         }
 
         [Fact]
-        public void TcpServer_NamesTheQsoToDelete_AndStoppingTellsTheNotifierToStop()
+        public void TcpServer_NamesTheQsoToDelete_AndRestartingOrStoppingTellsTheNotifierToStop()
         {
             var deleted = new BlockingCollection<QSO>();
             var stopped = new ManualResetEventSlim();
@@ -326,7 +326,7 @@ namespace Tests
             StorageFile.ShutdownApplicationEvent += onExit;
             try
             {
-                using (ConnectNotifier())
+                using (LogbookServer server = ConnectNotifier())
                 {
                     var message = new TCPMessage { MessageType = MessageTypeEnum.QsoMessage, MessageAction = "DEL_ADIF" };
                     message.Items.Add(new TCPMessageItem("ADIF_STRING", "<EOH><CALL:6>DL1ABC <QSO_DATE:8>20240315 <TIME_ON:4>1234 <EOR>"));
@@ -335,6 +335,13 @@ namespace Tests
                     QSO qso;
                     Assert.True(deleted.TryTake(out qso, 5000));
                     Assert.Equal(new[] { "DL1ABC", "20240315" }, new[] { qso.Call, qso.QsoDate });
+
+                    // Services > TCP restarts the server and its notifier: the running one exits first.
+                    Task.Run(() => TCPServer.RunServices(server.Port)).Wait();
+                    Assert.True(exited.Wait(5000));
+                    exited.Reset();
+                    Task.Run(() => TCPClientManager.Connect("127.0.0.1", server.Port)).Wait();
+                    server.WaitForClient();
 
                     TCPServer.StopServices();
                     Assert.True(stopped.Wait(5000));

@@ -226,6 +226,8 @@ namespace GalvoTra.TCPServer
         {
             try
             {
+                ShutdownCommunicator(); // a restart starts a new notifier: the running one exits first
+                if (SocketList.Count > 0) System.Threading.Thread.Sleep(1000);
                 ReleaseSocketsResources();
 
                 TCPServerSocket = new ServerTcpSocket();
