@@ -614,6 +614,7 @@ namespace Tests
                 Assert.True(window.Control<Button>("stopButton").Enabled);
                 window.Control<Button>("stopButton").PerformClick();
                 Assert.True(window.Control<Button>("startButton2").Enabled);
+                Assert.Contains("Stopped HRDLog Webcam Update", File.ReadAllText(NotifierConstants.Log4OMCommunicatorLogFolder + StorageFile.LogFileName));
                 Assert.Equal(new byte[] { 0xFF, 0xD8 }, hrdLog.Webcams["G4ABC"].Take(2));
             }
         }

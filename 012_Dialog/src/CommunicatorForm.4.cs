@@ -275,7 +275,7 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
         }
         finally
         {
-            LogWriter.Write("Started HRDLog Webcam Update", LogWriter.Log4OmLogLevel.Debug);
+            LogWriter.Write("Stopped HRDLog Webcam Update", LogWriter.Log4OmLogLevel.Debug);
         }
     }
 
