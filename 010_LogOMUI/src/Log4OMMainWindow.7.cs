@@ -167,6 +167,7 @@ namespace LogOMUI
             {
                 if (openForm is SuperClusterForm)
                 {
+                    openForm.Show();
                     openForm.Activate();
                     return;
                 }
@@ -648,6 +649,7 @@ namespace LogOMUI
                 {
                     if (openForm is T)
                     {
+                        openForm.Show();
                         openForm.Activate();
                         return;
                     }
