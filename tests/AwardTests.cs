@@ -256,9 +256,12 @@ namespace Tests
             // A state outside the United States (DXCC 291) does not count.
             QSO texasElsewhere = Qso("VE3ABC", "20m", "CW");
             texasElsewhere.State = "TX";
-            foreach (QSO qso in new[] { connecticut, massachusetts, newYork })
+            // Another band's QSO of a state is not this award's.
+            QSO forty = Qso("K1XYZ", "40m", "CW", lotwRcvd: "Y");
+            forty.State = "MA";
+            foreach (QSO qso in new[] { forty, connecticut, massachusetts, newYork })
                 qso.Dxcc = "291";
-            db.SaveLog(new Log { connecticut, massachusetts, newYork, texasElsewhere });
+            db.SaveLog(new Log { forty, connecticut, massachusetts, newYork, texasElsewhere });
 
             var control = new AwardControl.WasAwardControl();
             Choose(control, "SponsorFilter", "WAS 20m");

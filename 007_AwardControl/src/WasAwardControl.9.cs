@@ -55,6 +55,11 @@ namespace AwardControl
                     {
                         awardSearchParameters.AddDigitalSearch(Storage.TheModeList);
                     }
+                    // An award of one band takes only the QSOs of that band.
+                    if (!this.award.Band.Contains("|"))
+                    {
+                        awardSearchParameters.Add(new QueryParameter("Band", CommonConstants.AdifBand, "=", this.award.Band));
+                    }
                     this.AuditLog = DatabaseManagement.CurrentDatabase.GetLog(awardSearchParameters);
                 }
                 catch (Exception exception)
