@@ -370,8 +370,9 @@ namespace LogOMUI
         {
             if (string.IsNullOrEmpty(qso.Call))
                 return;
-            qso.QsoDate = DateTime.UtcNow.ToString("yyyyMMdd");
-            qso.TimeOn = DateTime.UtcNow.ToString("HHmmss");
+            DateTime now = DateTime.UtcNow;
+            qso.QsoDate = now.ToString("yyyyMMdd");
+            qso.TimeOn = now.ToString("HHmmss");
             qso.Band = bandControl.Text.Trim();
             qso.Mode = modeControl.Text.Trim();
             if (RadioFrequencyPanel.Value != 0)
