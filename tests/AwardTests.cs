@@ -43,12 +43,13 @@ namespace Tests
         }
 
         /// <summary>
-        /// The award definitions that the program ships; the award named name is chosen in the
-        /// control's award list.
+        /// The award definitions that the program ships, loaded as the main window loads them; the
+        /// award named name is chosen in the control's award list.
         /// </summary>
         private static void ShippedAwards()
         {
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "Awards.bin"), Constants.Log4OMFolder + "Awards.bin", true);
+            Storage.AwardsList = new FileManagement().LoadAwardList();
         }
 
         private static void Choose(object control, string list, string name)
@@ -83,6 +84,22 @@ namespace Tests
             action();
             timer.Stop();
             return shown;
+        }
+
+        /// <summary>
+        /// Runs the action, answering Yes to the message box that it asks.
+        /// </summary>
+        private static void AnsweringYes(Action action)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += delegate
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name == "MessageBoxForm").ToList())
+                    box.DialogResult = DialogResult.Yes;
+            };
+            timer.Start();
+            action();
+            timer.Stop();
         }
 
         private static QSO Qso(string call, string band, string mode, string qslRcvd = "N", string lotwRcvd = "N")
@@ -237,6 +254,9 @@ namespace Tests
             Assert.Equal("1/2", Text(control, "confirmedLabel"));
             Assert.Equal("1/2", Text(control, "OtherStatusLabel"));
 
+            // A click in the DXCC column lists the reference's QSOs.
+            Assert.NotNull(Shown<AwardControl.FormShowQsl>(() => Call(control, "OnAwardGridCellMouseDown", grid, Click(grid, Row(grid, "Refno", "EU-005"), "DXCC", MouseButtons.Left))));
+
             // The menu of a confirmed reference offers to pick its QSO for the credit.
             Call(control, "OnAwardGridCellMouseDown", grid, Click(grid, Row(grid, "Refno", "EU-005"), "Refno", MouseButtons.Right));
             Assert.Contains(Field<ContextMenuStrip>(control, "contextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "menuSentReq");
@@ -282,6 +302,14 @@ namespace Tests
             Assert.Contains(Field<ContextMenuStrip>(control, "GridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "show_qso");
             Call(control, "SubmitAllCredits", null, EventArgs.Empty);
             Assert.Equal(new[] { "K1ABC", "W1AW" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditSubmitted("ARRL-WAS")).Select(q => q.Call).OrderBy(c => c));
+            Assert.True(db.GetLog().Cast<QSO>().Single(q => q.Call == "W1AW").GetCreditSubmitted("ARRL-WAS-MIX"));
+
+            // Submitted, the QSO is found again: the row menu offers its grant, and Grant award credits grants it.
+            Call(control, "ChangeType", null, EventArgs.Empty);
+            Call(control, "HandleGridCellMouseClick", grid, Click(grid, Row(grid, "TheKey", "CT"), "TheKey", MouseButtons.Right));
+            Assert.Contains(Field<ContextMenuStrip>(control, "GridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "grant_credit");
+            AnsweringYes(() => Call(control, "GrantAwardCredits", null, EventArgs.Empty));
+            Assert.Equal(new[] { "K1ABC", "W1AW" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditGranted("ARRL-WAS")).Select(q => q.Call).OrderBy(c => c));
         }
 
         [Fact]
@@ -315,7 +343,14 @@ namespace Tests
             // Credits: the QSOs found for the confirmed zones are submitted for the CQ credit.
             Call(control, "LoadMatchingQsos", null, EventArgs.Empty);
             Call(control, "BtnSubmitCq_Click", null, EventArgs.Empty);
-            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditSubmitted("CQ")).Select(q => q.Call).OrderBy(c => c));
+            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditSubmitted("CQ") && q.GetCreditSubmitted("WAZ")).Select(q => q.Call).OrderBy(c => c));
+
+            // Submitted, the QSO's row menu offers to revert it, and Grant grants its WAZ codes.
+            Call(control, "LoadMatchingQsos", null, EventArgs.Empty);
+            Call(control, "AwardGrid_CellMouseClick", grid, Click(grid, Row(grid, "Zone", "25"), "Zone", MouseButtons.Right));
+            Assert.Contains(Field<ContextMenuStrip>(control, "gridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "revert_credit");
+            AnsweringYes(() => Call(control, "ToolStripButtonApplyChangesToCheckedCwZones_Click", null, EventArgs.Empty));
+            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditGranted("WAZ")).Select(q => q.Call).OrderBy(c => c));
 
             // The phone view (code WAZ) counts the LoTW-confirmed zone as confirmed, of the two phone zones (FT8 is digital).
             SaveAward("WAZ", "20m", AwardSponsorEnum.CQ_WAZ);

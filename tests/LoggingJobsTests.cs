@@ -259,12 +259,18 @@ namespace Tests
 
         /// <summary>
         /// Job 7: the lookup button lists the special-callsign entries of the typed call (a call
-        /// with a zero, typed in lower case).
+        /// with a zero, typed in lower case); with the list's lookup on, the call gets its country
+        /// from its entry while typing.
         /// </summary>
         private static void SpecialCallsign(Log4OMMainWindow window)
         {
+            Storage.TheUserConfiguration.UseSclLookup = true;
+            Storage.TheUserConfiguration.RealTimeCountryChecks = true;
             Storage.TheScl.Items[0].Callsign = "GB0RN";
+            Storage.TheScl.ActualItems[0].Callsign = "GB0RN";
             TypeCall(window, "gb0rn");
+            Pump(600);
+            Assert.Equal("England", Field<DXCCControl.DXCCControl>(window, "dxccControl").CountryName);
             Field<Button>(window, "lookupButton").PerformClick();
             Pump(600);
             Assert.Contains(MessageTexts, t => t != null && t.StartsWith("GB0RN 223") && t.Contains("via bureau"));

@@ -31,7 +31,7 @@ namespace AwardControl
 
                         // The Dxcc column and band cells are tested separately, so a Dxcc cell
                         // whose Tag were also a Band would open two dialogs in turn.
-                        if (((DataGridView)sender).Columns[e.ColumnIndex].Name == "Dxcc")
+                        if (((DataGridView)sender).Columns[e.ColumnIndex].Name == "DXCC")
                         {
                             // The award's search parameters are cloned so that adding the IOTA
                             // filter does not alter the award's stored parameters for later

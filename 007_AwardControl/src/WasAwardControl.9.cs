@@ -85,7 +85,7 @@ namespace AwardControl
                         // ca" matches a key "CA".
                         if (qso.State.ToUpper().Trim() == ((AwardStatistic) row.Tag).Key.ToUpper().Trim())
                         {
-                            if (((qso.LotwQslRcvd == "Y") || (qso.LotwQslRcvd == "R")) && (qso.GetCreditGranted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0))
+                            if (((qso.LotwQslRcvd == "Y") || (qso.LotwQslRcvd == "R")) && (qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAS, Storage.AwardsList).Count > 0))
                             {
                                 row.Cells[(int)_columns.qsoid].Value = qso.Call;
                                 row.Cells[(int)_columns.worked1].Value = qso.ShortLogInformation();
@@ -107,7 +107,7 @@ namespace AwardControl
                         {
                             if (qso2.State.ToUpper().Trim() == ((AwardStatistic) row.Tag).Key.ToUpper().Trim())
                             {
-                                if (((qso2.LotwQslRcvd == "Y") || (qso2.LotwQslRcvd == "R")) && (qso2.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0))
+                                if (((qso2.LotwQslRcvd == "Y") || (qso2.LotwQslRcvd == "R")) && (qso2.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAS, Storage.AwardsList).Count > 0))
                                 {
                                     row.Cells[(int)_columns.qsoid].Value = qso2.Call;
                                     row.Cells[(int)_columns.worked1].Value = qso2.ShortLogInformation();
@@ -128,7 +128,7 @@ namespace AwardControl
                     {
                         foreach (QSO qso3 in this.AuditLog)
                         {
-                            if ((qso3.State.ToUpper().Trim() == ((AwardStatistic) row.Tag).Key.ToUpper().Trim()) && (qso3.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList).Count > 0))
+                            if ((qso3.State.ToUpper().Trim() == ((AwardStatistic) row.Tag).Key.ToUpper().Trim()) && (qso3.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAS, Storage.AwardsList).Count > 0))
                             {
                                 row.Cells[(int)_columns.qsoid].Value = qso3.Call;
                                 row.Cells[(int)_columns.worked1].Value = qso3.ShortLogInformation();
@@ -394,7 +394,7 @@ namespace AwardControl
             try
             {
                 // Collect the QSOs first so that one SaveLog call writes them all. A QSO with no
-                // submitted ARRL codes gets no new grants but is still in the batch.
+                // submitted WAS codes gets no new grants but is still in the batch.
                 Log log = new Log();
                 foreach (DataGridViewRow row in (IEnumerable) this.ResultsGrid.Rows)
                 {
@@ -405,9 +405,8 @@ namespace AwardControl
                 }
                 foreach (QSO qso in log)
                 {
-                    // Every ARRL code that is submitted is granted, including any that are not WAS
-                    // codes.
-                    foreach (string str in qso.GetCreditSubmitted(AwardSponsorEnum.ARRL, Storage.AwardsList))
+                    // Every submitted code that a WAS award's code holds is granted.
+                    foreach (string str in qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAS, Storage.AwardsList))
                     {
                         qso.SetCreditGranted(str);
                         qso.Dirty = true;

@@ -499,7 +499,7 @@ namespace LogOMUI
                     QrzCQManagement.SearchQrzCQCallsign(lastCallsign);
                     break;
                 default:
-                    StartCountryLookup(searchTextBox.Text.Trim());
+                    StartCountryLookup(searchTextBox.Text.Trim().ToUpper());
                     break;
             }
         }
