@@ -37,11 +37,6 @@ namespace Tests
             Storage.TheModeList = new List<string> { "SSB", "CW", "RTTY", "FT8" };
         }
 
-        private static void SaveAward(string code, string band, AwardSponsorEnum sponsor)
-        {
-            new FileManagement().SaveAwardList(new Awards { new Award { AwardCode = code, AwardName = code, Band = band, AwardSponsor = sponsor } });
-        }
-
         /// <summary>
         /// The award definitions that the program ships, loaded as the main window loads them; the
         /// award named name is chosen in the control's award list.
@@ -279,9 +274,11 @@ namespace Tests
             // Another band's QSO of a state is not this award's.
             QSO forty = Qso("K1XYZ", "40m", "CW", lotwRcvd: "Y");
             forty.State = "MA";
-            foreach (QSO qso in new[] { forty, connecticut, massachusetts, newYork })
+            QSO twoMetres = Qso("W5ABC", "2m", "FT8", lotwRcvd: "Y");
+            twoMetres.State = "TX";
+            foreach (QSO qso in new[] { forty, connecticut, massachusetts, newYork, twoMetres })
                 qso.Dxcc = "291";
-            db.SaveLog(new Log { forty, connecticut, massachusetts, newYork, texasElsewhere });
+            db.SaveLog(new Log { forty, connecticut, massachusetts, newYork, texasElsewhere, twoMetres });
 
             var control = new AwardControl.WasAwardControl();
             Choose(control, "SponsorFilter", "WAS 20m");
@@ -310,6 +307,23 @@ namespace Tests
             Assert.Contains(Field<ContextMenuStrip>(control, "GridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "grant_credit");
             AnsweringYes(() => Call(control, "GrantAwardCredits", null, EventArgs.Empty));
             Assert.Equal(new[] { "K1ABC", "W1AW" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditGranted("ARRL-WAS")).Select(q => q.Call).OrderBy(c => c));
+
+            // WAS Mixed: a QSO of any of its bands, 2m among them, counts in its one status column.
+            Choose(control, "SponsorFilter", "WAS Mixed");
+            string mixed = Storage.AwardsList.GetByAwardCode("ARRL-WAS-MIX").Band;
+            Assert.Equal("R", Cell(grid, "TheKey", "MA", mixed));
+            Assert.Equal("R", Cell(grid, "TheKey", "TX", mixed));
+            Assert.Equal("__", Cell(grid, "TheKey", "NY", mixed));
+            Assert.Equal("4 worked out of 4", Text(control, "ReferenceLabel"));
+            Assert.Equal("3 worked out of 4", Text(control, "CwCountLabel"));
+
+            // Its Fill QSOs passes over the QSOs already granted it, so Submit gives it only to the others, the 2m one among them.
+            Call(control, "ChangeType", null, EventArgs.Empty);
+            Call(control, "SubmitAllCredits", null, EventArgs.Empty);
+            Assert.Equal(new[] { "K1XYZ", "W5ABC" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditSubmitted("ARRL-WAS-MIX")).Select(q => q.Call).OrderBy(c => c));
+            Call(control, "ChangeType", null, EventArgs.Empty);
+            AnsweringYes(() => Call(control, "GrantAwardCredits", null, EventArgs.Empty));
+            Assert.Equal(new[] { "K1ABC", "K1XYZ", "W1AW", "W5ABC" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditGranted("ARRL-WAS-MIX")).Select(q => q.Call).OrderBy(c => c));
         }
 
         [Fact]
@@ -325,7 +339,9 @@ namespace Tests
             // Another band's LoTW-confirmed QSO of zone 14 is no credit for the 20m award.
             QSO forty = Qso("DL1ABC", "40m", "CW", lotwRcvd: "Y");
             forty.Cqz = 14;
-            db.SaveLog(new Log { forty, europe, japan, america });
+            QSO twoMetres = Qso("W0ABC", "2m", "FT8", lotwRcvd: "Y");
+            twoMetres.Cqz = 4;
+            db.SaveLog(new Log { forty, europe, japan, america, twoMetres });
 
             var control = new AwardControl.WazAwardControl();
             Choose(control, "awardComboBox", "WAZ 20m");
@@ -352,9 +368,16 @@ namespace Tests
             AnsweringYes(() => Call(control, "ToolStripButtonApplyChangesToCheckedCwZones_Click", null, EventArgs.Empty));
             Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditGranted("WAZ")).Select(q => q.Call).OrderBy(c => c));
 
-            // The phone view (code WAZ) counts the LoTW-confirmed zone as confirmed, of the two phone zones (FT8 is digital).
-            SaveAward("WAZ", "20m", AwardSponsorEnum.CQ_WAZ);
-            Assert.Equal("1" + Strings.S("WaxBandAllBands") + "2", Text(new AwardControl.WazAwardControl(), "confirmedLabel"));
+            // The all-band view (code WAZ) counts the LoTW-confirmed zone as confirmed, of the two phone zones (FT8 is digital).
+            Choose(control, "awardComboBox", "WAZ");
+            Assert.Equal("1" + Strings.S("WaxBandAllBands") + "2", Text(control, "confirmedLabel"));
+
+            // Its credits take the QSOs of all its bands, 2m among them, and grant them WAZ.
+            Call(control, "LoadMatchingQsos", null, EventArgs.Empty);
+            Call(control, "BtnSubmitCq_Click", null, EventArgs.Empty);
+            Call(control, "LoadMatchingQsos", null, EventArgs.Empty);
+            AnsweringYes(() => Call(control, "ToolStripButtonApplyChangesToCheckedCwZones_Click", null, EventArgs.Empty));
+            Assert.Equal(new[] { "DL1ABC", "G4ABC", "JA1XYZ", "W0ABC" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditGranted("WAZ")).Select(q => q.Call).OrderBy(c => c));
         }
 
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 
 using GalvoTra.BE;
@@ -259,9 +260,9 @@ namespace AwardControl
 
             foreach (QSO qso in logReceived)
             {
-                // The state match ignores case and surrounding spaces, but the band must match
-                // exactly.
-                if (qso.State.ToUpper().Trim() == keyName.ToUpper().Trim() && qso.Band == bandName)
+                // The state match ignores case and surrounding spaces; the band must be one of
+                // bandName's '|'-separated bands.
+                if (qso.State.ToUpper().Trim() == keyName.ToUpper().Trim() && bandName.Split('|').Contains(qso.Band))
                 {
                     // Each entry in usedToPushByte is a credit name to check; the caller passes
                     // only "QSLID".
@@ -283,7 +284,7 @@ namespace AwardControl
             }
             foreach (QSO qso in logReceived)
             {
-                if (qso.State.ToUpper().Trim() == keyName.ToUpper().Trim() && qso.Band == bandName)
+                if (qso.State.ToUpper().Trim() == keyName.ToUpper().Trim() && bandName.Split('|').Contains(qso.Band))
                 {
                     foreach (string ub in usedToPushByte)
                     {
@@ -324,7 +325,7 @@ namespace AwardControl
                         // If several sent QSOs match, the last one in the log is the one kept.
                         foreach (QSO qso in logQslSent)
                         {
-                            if (qso.State.ToUpper().Trim() == keyName.ToUpper().Trim() && qso.Band == bandName)
+                            if (qso.State.ToUpper().Trim() == keyName.ToUpper().Trim() && bandName.Split('|').Contains(qso.Band))
                             {
                                 selectedQso = (QSO)qso.Clone();
                             }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using GalvoTra.BE;
 using GalvoTra.BL;
@@ -103,9 +104,11 @@ namespace AwardControl
                     // loop below enumerates it. Any failure there is caught by the outer handler.
                     statistics = new AwardStatistics(Storage.WasStates);
 
+                    // A QSO of one of the award's '|'-separated bands is keyed under award.Band,
+                    // the name that the status column and GetBand below read.
                     foreach (QSO thisQSO in log)
                     {
-                        statistics.AddKeyBand(thisQSO.Band, thisQSO.Mode, thisQSO.QslRcvd, thisQSO.EqslQslRcvd, thisQSO.LotwQslRcvd, thisQSO.QslSent, thisQSO.EqslQslSent, thisQSO.LotwQslSent, thisQSO.State, thisQSO.GetSubmissionStatus(SubmissionTypeEnum.ARRL), Storage.WasStates);
+                        statistics.AddKeyBand(award.Band.Split('|').Contains(thisQSO.Band) ? award.Band : thisQSO.Band, thisQSO.Mode, thisQSO.QslRcvd, thisQSO.EqslQslRcvd, thisQSO.LotwQslRcvd, thisQSO.QslSent, thisQSO.EqslQslSent, thisQSO.LotwQslSent, thisQSO.State, thisQSO.GetSubmissionStatus(SubmissionTypeEnum.ARRL), Storage.WasStates);
                     }
                 }
                 catch (Exception ex)

@@ -35,11 +35,11 @@ namespace AwardControl
                     // already granted this award code, or contacts not yet granted it.
                     if (this.CloseButton.Checked)
                     {
-                        awardSearchParameters.Add(new QueryParameter(AndOr.None, Field.CreditGranted, Operator.Contains, this.award.AwardCode));
+                        awardSearchParameters.Add(new QueryParameter(AndOr.None, Field.CreditGranted, Operator.Contains, "%" + this.award.AwardCode + "%"));
                     }
                     else
                     {
-                        awardSearchParameters.Add(new QueryParameter(AndOr.None, Field.CreditGranted, Operator.DoesNotContain, this.award.AwardCode));
+                        awardSearchParameters.Add(new QueryParameter(AndOr.None, Field.CreditGranted, Operator.DoesNotContain, "%" + this.award.AwardCode + "%"));
                     }
                     // Mode filters apply only while the combo box is enabled; at most one matches
                     // because the text values differ.

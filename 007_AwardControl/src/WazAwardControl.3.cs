@@ -52,14 +52,14 @@ namespace AwardControl
 					awardGrid.Columns[band].Width = 35;
 					awardGrid.Columns[band].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
 				}
-				awardGrid.Columns.Add(Strings.S("StatisticWorkedColumn"), Strings.S("StatisticWorkedColumn"));
-				awardGrid.Columns.Add(Strings.S("StatisticConfirmedColumn"), Strings.S("StatisticConfirmedColumn"));
-				awardGrid.Columns.Add(Strings.S("StatisticNeededColumn"), Strings.S("StatisticNeededColumn"));
+				awardGrid.Columns.Add(LogConstants.COLUMN_QSO_CALL, Strings.S("StatisticWorkedColumn"));
+				awardGrid.Columns.Add(LogConstants.COLUMN_QSO_LOG, Strings.S("StatisticConfirmedColumn"));
+				awardGrid.Columns.Add(LogConstants.COLUMN_LOG_STATE, Strings.S("StatisticNeededColumn"));
 
 				DataGridViewCheckBoxColumn hiddenCol = new DataGridViewCheckBoxColumn()
 				{
 					HeaderText = Strings.S("StatisticWebcontrolColumn"),
-					Name = Strings.S("StatisticWebcontrolColumn"),
+					Name = LogConstants.COLUMN_QSO_INCLUDE_LOTW,
 					AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells,
 					FlatStyle = FlatStyle.Standard,
 					ThreeState = false,
