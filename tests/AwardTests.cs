@@ -102,6 +102,14 @@ namespace Tests
             return new QSO { Call = call, QsoDate = "20240101", TimeOn = "1200", Band = band, Mode = mode, QslRcvd = qslRcvd, LotwQslRcvd = lotwRcvd, Action = QsoAction.Insert };
         }
 
+        /// <summary>
+        /// The calls of the log's QSOs that hold the credit, in order.
+        /// </summary>
+        private IEnumerable<string> Calls(Func<QSO, bool> credit)
+        {
+            return db.GetLog().Cast<QSO>().Where(credit).Select(q => q.Call).OrderBy(c => c);
+        }
+
         private static T Field<T>(object control, string name)
         {
             return (T)control.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(control);
@@ -159,7 +167,7 @@ namespace Tests
             Call(control, "RefreshResults", null, EventArgs.Empty);
             Assert.Equal("Confirmed", Cell(grid, Resource.LANG_AwardControl_Key, "NA", "Status"));
             Call(control, "SubmitGridCredits", null, EventArgs.Empty);
-            Assert.Equal(new[] { "G4ABC", "W1AW" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditSubmitted("WAC")).Select(q => q.Call).OrderBy(c => c));
+            Assert.Equal(new[] { "G4ABC", "W1AW" }, Calls(q => q.GetCreditSubmitted("WAC")));
         }
 
         private static void SetCountries()
@@ -298,7 +306,7 @@ namespace Tests
             Call(control, "HandleGridCellMouseClick", grid, Click(grid, Row(grid, "TheKey", "CT"), "TheKey", MouseButtons.Right));
             Assert.Contains(Field<ContextMenuStrip>(control, "GridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "show_qso");
             Call(control, "SubmitAllCredits", null, EventArgs.Empty);
-            Assert.Equal(new[] { "K1ABC", "W1AW" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditSubmitted("ARRL-WAS")).Select(q => q.Call).OrderBy(c => c));
+            Assert.Equal(new[] { "K1ABC", "W1AW" }, Calls(q => q.GetCreditSubmitted("ARRL-WAS")));
             Assert.True(db.GetLog().Cast<QSO>().Single(q => q.Call == "W1AW").GetCreditSubmitted("ARRL-WAS-MIX"));
 
             // Submitted, the QSO is found again: the row menu offers its grant, and Grant award credits grants it.
@@ -306,7 +314,7 @@ namespace Tests
             Call(control, "HandleGridCellMouseClick", grid, Click(grid, Row(grid, "TheKey", "CT"), "TheKey", MouseButtons.Right));
             Assert.Contains(Field<ContextMenuStrip>(control, "GridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "grant_credit");
             AnsweringYes(() => Call(control, "GrantAwardCredits", null, EventArgs.Empty));
-            Assert.Equal(new[] { "K1ABC", "W1AW" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditGranted("ARRL-WAS")).Select(q => q.Call).OrderBy(c => c));
+            Assert.Equal(new[] { "K1ABC", "W1AW" }, Calls(q => q.GetCreditGranted("ARRL-WAS")));
 
             // WAS Mixed: a QSO of any of its bands, 2m among them, counts in its one status column.
             Choose(control, "SponsorFilter", "WAS Mixed");
@@ -320,10 +328,10 @@ namespace Tests
             // Its Fill QSOs passes over the QSOs already granted it, so Submit gives it only to the others, the 2m one among them.
             Call(control, "ChangeType", null, EventArgs.Empty);
             Call(control, "SubmitAllCredits", null, EventArgs.Empty);
-            Assert.Equal(new[] { "K1XYZ", "W5ABC" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditSubmitted("ARRL-WAS-MIX")).Select(q => q.Call).OrderBy(c => c));
+            Assert.Equal(new[] { "K1XYZ", "W5ABC" }, Calls(q => q.GetCreditSubmitted("ARRL-WAS-MIX")));
             Call(control, "ChangeType", null, EventArgs.Empty);
             AnsweringYes(() => Call(control, "GrantAwardCredits", null, EventArgs.Empty));
-            Assert.Equal(new[] { "K1ABC", "K1XYZ", "W1AW", "W5ABC" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditGranted("ARRL-WAS-MIX")).Select(q => q.Call).OrderBy(c => c));
+            Assert.Equal(new[] { "K1ABC", "K1XYZ", "W1AW", "W5ABC" }, Calls(q => q.GetCreditGranted("ARRL-WAS-MIX")));
         }
 
         [Fact]
@@ -359,14 +367,14 @@ namespace Tests
             // Credits: the QSOs found for the confirmed zones are submitted for the CQ credit.
             Call(control, "LoadMatchingQsos", null, EventArgs.Empty);
             Call(control, "BtnSubmitCq_Click", null, EventArgs.Empty);
-            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditSubmitted("CQ") && q.GetCreditSubmitted("WAZ")).Select(q => q.Call).OrderBy(c => c));
+            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, Calls(q => q.GetCreditSubmitted("CQ") && q.GetCreditSubmitted("WAZ")));
 
             // Submitted, the QSO's row menu offers to revert it, and Grant grants its WAZ codes.
             Call(control, "LoadMatchingQsos", null, EventArgs.Empty);
             Call(control, "AwardGrid_CellMouseClick", grid, Click(grid, Row(grid, "Zone", "25"), "Zone", MouseButtons.Right));
             Assert.Contains(Field<ContextMenuStrip>(control, "gridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "revert_credit");
             AnsweringYes(() => Call(control, "ToolStripButtonApplyChangesToCheckedCwZones_Click", null, EventArgs.Empty));
-            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditGranted("WAZ")).Select(q => q.Call).OrderBy(c => c));
+            Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, Calls(q => q.GetCreditGranted("WAZ")));
 
             // The all-band view (code WAZ) counts the LoTW-confirmed zone as confirmed, of the two phone zones (FT8 is digital).
             Choose(control, "awardComboBox", "WAZ");
@@ -377,7 +385,7 @@ namespace Tests
             Call(control, "BtnSubmitCq_Click", null, EventArgs.Empty);
             Call(control, "LoadMatchingQsos", null, EventArgs.Empty);
             AnsweringYes(() => Call(control, "ToolStripButtonApplyChangesToCheckedCwZones_Click", null, EventArgs.Empty));
-            Assert.Equal(new[] { "DL1ABC", "G4ABC", "JA1XYZ", "W0ABC" }, db.GetLog().Cast<QSO>().Where(q => q.GetCreditGranted("WAZ")).Select(q => q.Call).OrderBy(c => c));
+            Assert.Equal(new[] { "DL1ABC", "G4ABC", "JA1XYZ", "W0ABC" }, Calls(q => q.GetCreditGranted("WAZ")));
         }
 
         [Fact]
