@@ -307,6 +307,8 @@ namespace Tests
             Assert.Contains(Field<ContextMenuStrip>(control, "GridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "show_qso");
             Call(control, "SubmitAllCredits", null, EventArgs.Empty);
             Assert.Equal(new[] { "K1ABC", "W1AW" }, Calls(q => q.GetCreditSubmitted("ARRL-WAS")));
+            Assert.Equal("WC", Cell(grid, "TheKey", "CT", "20m"));
+            Assert.Equal("2 worked out of 3", Text(control, "MinimumLabel"));
             Assert.True(db.GetLog().Cast<QSO>().Single(q => q.Call == "W1AW").GetCreditSubmitted("ARRL-WAS-MIX"));
 
             // Submitted, the QSO is found again: the row menu offers its grant, and Grant award credits grants it.
@@ -315,23 +317,27 @@ namespace Tests
             Assert.Contains(Field<ContextMenuStrip>(control, "GridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "grant_credit");
             AnsweringYes(() => Call(control, "GrantAwardCredits", null, EventArgs.Empty));
             Assert.Equal(new[] { "K1ABC", "W1AW" }, Calls(q => q.GetCreditGranted("ARRL-WAS")));
+            Assert.Equal("RC", Cell(grid, "TheKey", "MA", "20m"));
+            Assert.Equal("2 worked out of 3", Text(control, "AllWorkedLabel"));
 
             // WAS Mixed: a QSO of any of its bands, 2m among them, counts in its one status column.
             Choose(control, "SponsorFilter", "WAS Mixed");
             string mixed = Storage.AwardsList.GetByAwardCode("ARRL-WAS-MIX").Band;
-            Assert.Equal("R", Cell(grid, "TheKey", "MA", mixed));
+            Assert.Equal("RC", Cell(grid, "TheKey", "MA", mixed));
             Assert.Equal("R", Cell(grid, "TheKey", "TX", mixed));
             Assert.Equal("__", Cell(grid, "TheKey", "NY", mixed));
             Assert.Equal("4 worked out of 4", Text(control, "ReferenceLabel"));
-            Assert.Equal("3 worked out of 4", Text(control, "CwCountLabel"));
+            Assert.Equal("1 worked out of 4", Text(control, "CwCountLabel"));
+            Assert.Equal("2 worked out of 4", Text(control, "AllWorkedLabel"));
 
-            // Its Fill QSOs passes over the QSOs already granted it, so Submit gives it only to the others, the 2m one among them.
+            // Fill QSOs and Submit give it to the 2m QSO too, shown submitted and then granted.
             Call(control, "ChangeType", null, EventArgs.Empty);
             Call(control, "SubmitAllCredits", null, EventArgs.Empty);
-            Assert.Equal(new[] { "K1XYZ", "W5ABC" }, Calls(q => q.GetCreditSubmitted("ARRL-WAS-MIX")));
+            Assert.Equal("WC", Cell(grid, "TheKey", "TX", mixed));
             Call(control, "ChangeType", null, EventArgs.Empty);
             AnsweringYes(() => Call(control, "GrantAwardCredits", null, EventArgs.Empty));
-            Assert.Equal(new[] { "K1ABC", "K1XYZ", "W1AW", "W5ABC" }, Calls(q => q.GetCreditGranted("ARRL-WAS-MIX")));
+            Assert.Equal(new[] { "K1ABC", "W1AW", "W5ABC" }, Calls(q => q.GetCreditGranted("ARRL-WAS-MIX")));
+            Assert.Equal("3 worked out of 4", Text(control, "AllWorkedLabel"));
         }
 
         [Fact]

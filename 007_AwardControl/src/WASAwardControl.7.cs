@@ -264,8 +264,8 @@ namespace AwardControl
                 // bandName's '|'-separated bands.
                 if (qso.State.ToUpper().Trim() == keyName.ToUpper().Trim() && bandName.Split('|').Contains(qso.Band))
                 {
-                    // Each entry in usedToPushByte is a credit name to check; the caller passes
-                    // only "QSLID".
+                    // Each entry in usedToPushByte is a credit code to check, such as LoadAwardResults'
+                    // "ARRL-WAS" and the award's own code.
                     foreach (string ub in usedToPushByte)
                     {
                         if (qso.GetCreditGranted(ub))

@@ -135,13 +135,12 @@ namespace AwardControl
                     LogWriter.Write("Get all worked wacs", ex);
                 }
 
-                // Country prefixes handed to ResolveBandStatus for each row; the list is built
-                // once per load rather than once per row.
+                // The credit codes that WAS Submit writes and WAS Grant grants, handed to
+                // ResolveBandStatus for each row; the list is built once per load rather than once
+                // per row.
                 List<string> theWacCountryList = new List<string>();
-                theWacCountryList.Add("K");
-                theWacCountryList.Add("VE");
-                theWacCountryList.Add("VO");
-                theWacCountryList.Add("VO/NL");
+                theWacCountryList.Add("ARRL-WAS");
+                theWacCountryList.Add(award.AwardCode);
 
                 foreach (AwardStatistic thisVal in statistics)
                 {
