@@ -1,6 +1,7 @@
 namespace DataGridViewCustom
 {
     using System;
+    using System.Globalization;
     using System.Windows.Forms;
     using GalvoTra.BE;
     using GalvoTra.BL;
@@ -272,7 +273,7 @@ namespace DataGridViewCustom
                                 parameter.ParamName = viewConfiguration.ColumnId;
                                 parameter.TableColumn = viewConfiguration.ColumnId;
                                 parameter.ParamOperator = UserOperators.Text.Split(' ')[0];
-                                parameter.ParamValue = ((int)TheValueNumber.Value).ToString();
+                                parameter.ParamValue = TheValueNumber.Value.ToString("0.###", CultureInfo.InvariantCulture);
                                 _Parameters.Add(parameter);
                                 break;
                             }
@@ -415,10 +416,11 @@ namespace DataGridViewCustom
                 }
 
                 bool overwrite = false;
+                _Parameters.SearchSetName = txtSearchName.Text.Trim();
 
                 for (int i = 0; i< _AllParameters.Count; i++)
                 {
-                    if (_AllParameters[i].SearchSetName == txtSearchName.Text)
+                    if (_AllParameters[i].SearchSetName == txtSearchName.Text.Trim())
                     {
                         _AllParameters[i] = _Parameters.Clone();
                         overwrite = true;
