@@ -213,6 +213,10 @@ namespace Tests
             Assert.Same(first, columns[first.ColumnId].Tag);
             Assert.False(columns["urlLogId"].Visible);
             Assert.Equal(configured + 1, columns["urlLogId"].DisplayIndex);
+
+            // A load asked before any log is open leaves the grid ready for the next one.
+            grid.UpdateStatus();
+            Assert.True(((ToolStripButton)grid.GetType().GetField("toolStripBtnRefresh", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(grid)).Enabled);
         }
 
         [Fact]

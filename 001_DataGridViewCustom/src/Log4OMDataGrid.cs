@@ -762,7 +762,13 @@ namespace DataGridViewCustom
                 // Rows are cleared before RefreshColumns_, because Columns.Clear inside it needs
                 // an empty grid to rebuild against.
                 dataGridViewMain.Rows.Clear();
-                if (DatabaseManagement.CurrentDatabase == null) return;
+                if (DatabaseManagement.CurrentDatabase == null)
+                {
+                    dataGridViewMain.ResumeLayout();
+                    dataGridViewMain.CellValueChanged += dataGridViewMain_CellValueChanged;
+                    CursorToWait(false);
+                    return;
+                }
                 RefreshColumns_();
                 // The text box value is the row limit passed to the worker. Non-numeric text is
                 // sent as "0".
@@ -776,6 +782,7 @@ namespace DataGridViewCustom
             {
                 dataGridViewMain.ResumeLayout();
                 dataGridViewMain.CellValueChanged += dataGridViewMain_CellValueChanged;
+                CursorToWait(false);
                 return;
             }
         }
@@ -1341,7 +1348,7 @@ namespace DataGridViewCustom
                 ext.Name = mExternalFormId.ToString();
                 ext.MultiSelect = dataGridViewMain.MultiSelect;
                 ext.AllowUserToDeleteRows = dataGridViewMain.AllowUserToDeleteRows;
-                ext.ReadOnly = dataGridViewMain.ReadOnly;
+                ext.ReadOnly = mReadOnly;
                 ext.MaxItems = mMaxItems;
                 ext.ConfigType = mConfigType;
                 ext.ShowEdit = mShowEdit;
