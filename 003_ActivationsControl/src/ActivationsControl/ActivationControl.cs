@@ -182,8 +182,8 @@ namespace ActivationsControl
                 lblDescription.Text = String.Empty;
                 lblGroup.Text = String.Empty;
                 lblSubGroup.Text = String.Empty;
-                // CancelAsync only requests a stop; the running scan may still finish and add
-                // codes after this Clear.
+                // CancelAsync only requests a stop; the running scan may still finish, but its
+                // result is discarded on completion.
                 if (bgParser != null && bgParser.IsBusy)
                     bgParser.CancelAsync();
             }
@@ -492,7 +492,10 @@ namespace ActivationsControl
             try
             {
                 // Result is null when DoWork threw, so nothing is added. DoWork never sets
-                // e.Cancel, so a cancelled scan still delivers whatever it returned.
+                // e.Cancel, so a cancelled scan is detected through CancellationPending and dropped.
+                BackgroundWorker worker = sender as BackgroundWorker;
+                if (worker != null && worker.CancellationPending)
+                    return;
                 if (e.Result != null && e.Result.GetType() == typeof(List<QsoActivation>))
                 {
                     this.Invoke(new EventHandler(delegate
