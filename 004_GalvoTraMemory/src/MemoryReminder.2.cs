@@ -91,9 +91,8 @@ namespace GalvoTra.Memory
 			{
 				LogWriter.Write(ex);
 
-				// After a failed save the in-memory tree is replaced by the default root, so
-				// unsaved entries are dropped from the view.
-				RootNode();
+				// After a failed save the in-memory tree is kept as it is, so unsaved entries
+				// stay in the view.
 			}
 		}
 
@@ -457,6 +456,14 @@ namespace GalvoTra.Memory
 							MessageBox.Show("В этот узел нельзя добавить память", "Сообщение", MessageBoxButtons.OK, MessageBoxIcon.Warning);
 
 							return;
+						}
+
+						for (TreeNode parentNode = targetNode.Parent; parentNode != null; parentNode = parentNode.Parent)
+						{
+							if (parentNode == oldNode)
+							{
+								return;
+							}
 						}
 
 						// The node is detached before it is added, because a TreeNode can belong

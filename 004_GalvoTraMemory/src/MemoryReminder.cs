@@ -404,6 +404,13 @@ namespace GalvoTra.Memory
                         MessageBox.Show("This node is readonly", "Log4OM", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return;
                     }
+                    for (TreeNode parentNode = targetNode.Parent; parentNode != null; parentNode = parentNode.Parent)
+                    {
+                        if (parentNode == draggedNode)
+                        {
+                            return;
+                        }
+                    }
                     // A TreeNode can belong to only one collection, so it must leave its old
                     // parent before Add.
                     draggedNode.Remove();
