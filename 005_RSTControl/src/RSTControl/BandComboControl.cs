@@ -19,6 +19,8 @@ namespace RSTControl
 
         private List<string> BandList_ = new List<string>();
 
+        private bool m_bSetting;
+
         public BandComboControl()
         {
             InitializeComponent();
@@ -58,6 +60,7 @@ namespace RSTControl
         {
             try
             {
+                m_bSetting = true;
                 for (int i = 0; i < m_clbBox.Items.Count; i++)
                     m_clbBox.SetItemChecked(i, false);
             }
@@ -65,6 +68,7 @@ namespace RSTControl
             { }
             finally
             {
+                m_bSetting = false;
                 SetText();
             }
         }
@@ -73,6 +77,7 @@ namespace RSTControl
         {
             try
             {
+                m_bSetting = true;
                 for (int i = 0; i < m_clbBox.Items.Count; i++)
                 {
                     // The cast lets Contains compare the boxed items, and strings still match by
@@ -93,6 +98,7 @@ namespace RSTControl
             }
             finally
             {
+                m_bSetting = false;
                 SetText();
             }
         }
@@ -121,6 +127,7 @@ namespace RSTControl
         {
             try
             {
+                m_bSetting = true;
                 for (int i = 0; i < m_clbBox.Items.Count; i++)
                     m_clbBox.SetItemChecked(i, true);
             }
@@ -128,6 +135,7 @@ namespace RSTControl
             { }
             finally
             {
+                m_bSetting = false;
                 // This is in finally, so listeners are notified even if ticking stopped partway.
                 CheckedChangedEvent?.Invoke(GetValues());
                 SetText();
@@ -138,6 +146,7 @@ namespace RSTControl
         {
             try
             {
+                m_bSetting = true;
                 for (int i = 0; i < m_clbBox.Items.Count; i++)
                     m_clbBox.SetItemChecked(i, false);
             }
@@ -145,18 +154,20 @@ namespace RSTControl
             { }
             finally
             {
+                m_bSetting = false;
                 CheckedChangedEvent?.Invoke(GetValues());
                 SetText();
             }
         }
 
         /// <summary>
-        /// Both the event and the count are taken from the checked items at this moment.
+        /// Both the event and the count are taken from the checked items once the tick change has been applied.
         /// </summary>
         private void m_clb_SelectedIndexChanged(object sender, EventArgs e)
         {
-            CheckedChangedEvent?.Invoke(GetValues());
-            SetText();
+            if (m_bSetting)
+                return;
+            BeginInvoke(new MethodInvoker(() => { CheckedChangedEvent?.Invoke(GetValues()); SetText(); }));
         }
 
         private void SetText()
@@ -210,7 +221,7 @@ namespace RSTControl
             this.m_clbBox.Name = "m_clbBox";
             this.m_clbBox.Size = new System.Drawing.Size(88, 125);
             this.m_clbBox.TabIndex = 0;
-            this.m_clbBox.SelectedIndexChanged += new System.EventHandler(this.m_clb_SelectedIndexChanged);
+            this.m_clbBox.ItemCheck += new System.Windows.Forms.ItemCheckEventHandler(this.m_clb_SelectedIndexChanged);
             // 
             // m_tssBands
             // 
