@@ -188,6 +188,7 @@ namespace RSTControl
             borderPanel.Dock = DockStyle.Fill;
             borderPanel.Location = new Point(0, 0);
             borderPanel.Margin = new Padding(0);
+            borderPanel.Padding = new Padding(1);
             borderPanel.Name = "borderPanel";
             borderPanel.Size = new Size(81, 21);
             borderPanel.TabIndex = 1;
