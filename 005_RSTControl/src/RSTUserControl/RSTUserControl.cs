@@ -83,7 +83,7 @@ namespace RSTUserControl
                 }
                 else
                 {
-                    cb_RST.Text = value;
+                    tb_RST.Text = value;
                 }
             }
             catch (Exception)
@@ -205,6 +205,7 @@ namespace RSTUserControl
                     {
                         LogWriter.Write("[RSTControl] - RST File is empty", LogWriter.Log4OmLogLevel.Warn);
                         lines.Add(Storage.PHONE + ">52|53**|54|55|56|57|58|59");
+                        lines.Add(Storage.CW + ">CW");
                         lines.Add(Storage.DIGITAL + ">57|58|59");
                         lines.Add(Storage.JT + ">57|58|59");
                     }
