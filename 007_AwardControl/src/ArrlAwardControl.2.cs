@@ -126,8 +126,8 @@ namespace AwardControl
                                                     row.Cells[dataGridViewCheckBoxColumnLotw.Index].Value = true;
                                                 }
 
-                                                row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Value = UiLabelKeys.ErrorCreditIsAlreadyGranted;
-                                                row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Style.BackColor = Color.Gold;
+                                                row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Value = string.Empty;
+                                                row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Style.BackColor = Color.Empty;
                                                 found = true;
                                                 break;
                                             }
@@ -154,8 +154,8 @@ namespace AwardControl
                                                 row.Cells[dataGridViewCheckBoxColumnLotw.Index].Value = true;
                                             }
 
-                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Value = UiLabelKeys.ErrorCreditIsAlreadyGranted;
-                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Style.BackColor = Color.Gold;
+                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Value = string.Empty;
+                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Style.BackColor = Color.Empty;
                                             found = true;
                                             break;
                                         }
@@ -181,8 +181,8 @@ namespace AwardControl
                                                 row.Cells[dataGridViewCheckBoxColumnLotw.Index].Value = true;
                                             }
 
-                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Value = UiLabelKeys.ErrorCreditIsAlreadyGranted;
-                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Style.BackColor = Color.Gold;
+                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Value = string.Empty;
+                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Style.BackColor = Color.Empty;
                                             found = true;
                                             break;
                                         }
@@ -205,8 +205,8 @@ namespace AwardControl
                                             row.Cells[dataGridViewTextBoxColumnCallUs.Index].Value = qso.ShortLogInformation();
                                             row.Cells[dataGridViewTextBoxColumnCallUs.Index].Tag   = qso;
                                             row.Cells[dataGridViewCheckBoxColumnLotw.Index].Value = false;
-                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Value = UiLabelKeys.ErrorCreditIsAlreadyGranted;
-                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Style.BackColor = Color.Gold;
+                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Value = string.Empty;
+                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Style.BackColor = Color.Empty;
                                             found = true;
                                             break;
                                         }
@@ -229,8 +229,8 @@ namespace AwardControl
                                             row.Cells[dataGridViewTextBoxColumnCallUs.Index].Value = qso.ShortLogInformation();
                                             row.Cells[dataGridViewTextBoxColumnCallUs.Index].Tag   = qso;
                                             row.Cells[dataGridViewCheckBoxColumnLotw.Index].Value = false;
-                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Value = UiLabelKeys.ErrorCreditIsAlreadyGranted;
-                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Style.BackColor = Color.Gold;
+                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Value = string.Empty;
+                                            row.Cells[dataGridViewTextBoxColumnCreditsGranted.Index].Style.BackColor = Color.Empty;
                                             break;
                                         }
                                     }
