@@ -274,7 +274,8 @@ namespace AwardControl
                 LogWriter.Write(ex);
             }
 
-            ApplyAwardCodeState();
+            if (award != null)
+                ApplyAwardCodeState();
         }
 
         /// <summary>

@@ -179,9 +179,13 @@ namespace AwardControl
             {
                 countryStatistics = statistics;
                 // Setting index 0 raises SelectedIndexChanged only when the index actually
-                // changes; if item 0 is already selected, the grid is not rebuilt with the new
-                // statistics. With an empty combo box this throws and the catch swallows it.
-                awardComboBox.SelectedIndex = 0;                   // Triggers change that shows the reports
+                // changes; if item 0 is already selected, the handler is called directly so the
+                // grid is rebuilt with the new statistics. With an empty combo box this throws and
+                // the catch swallows it.
+                if (awardComboBox.SelectedIndex == 0)
+                    OnAwardSelectionChanged(awardComboBox, EventArgs.Empty);
+                else
+                    awardComboBox.SelectedIndex = 0;                   // Triggers change that shows the reports
             }
             catch
             {
@@ -201,9 +205,10 @@ namespace AwardControl
             try
             {
                 // SelectedItem is null when nothing is selected; the cast then yields null and
-                // ApplyAwardCodeState fails on award.AwardCode.
+                // the award-code dispatch is skipped.
                 award = (Award)awardComboBox.SelectedItem;
-                ApplyAwardCodeState();
+                if (award != null)
+                    ApplyAwardCodeState();
             }
             finally
             {

@@ -185,9 +185,10 @@ namespace AwardControl
             try
             {
                 // SelectedItem is null when nothing is selected; the cast then leaves award null
-                // and ApplyAwardCodeState fails reading AwardCode.
+                // and the award-code dispatch is skipped.
                 award = (Award)updFilterDropList.SelectedItem;
-                ApplyAwardCodeState();
+                if (award != null)
+                    ApplyAwardCodeState();
             }
             finally
             {
