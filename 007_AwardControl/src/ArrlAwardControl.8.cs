@@ -114,7 +114,7 @@ namespace AwardControl
                     CountryQueryParameters.AddCWSearch();
                     // Matches contacts whose entity award field contains the award code anywhere
                     // in it.
-                    CountryQueryParameters.Add(new QueryParameter(Local.GalvoTra_BL_ArrlAwardControl_Col11 + award.AwardCode + "%' or tLog.EntityAwards LIKE '%" + award.AwardCode + Local.GalvoTra_BL_ArrlAwardControl_Col16));
+                    CountryQueryParameters.Add(new QueryParameter(Local.GalvoTra_BL_ArrlAwardControl_Col11 + award.AwardCode.Replace("'", "''") + "%' or tLog.EntityAwards LIKE '%" + award.AwardCode.Replace("'", "''") + Local.GalvoTra_BL_ArrlAwardControl_Col16));
 
                     MyLog = DatabaseManagement.CurrentDatabase.GetLog(CountryQueryParameters);
                 }

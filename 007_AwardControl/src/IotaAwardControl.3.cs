@@ -82,7 +82,7 @@ namespace AwardControl
                     // to the award's own search parameters.
                     parameters = selectedAward.AwardSearchParameters.Clone();
                     parameters.Add(new QueryParameter(Resources.IotaQueryFilter));
-                    parameters.Add(new QueryParameter(Resources.AwardCodeFilterStart + selectedAward.AwardCode + Resources.AwardCodeFilterMiddle + selectedAward.AwardCode + Resources.AwardCodeFilterEnd));
+                    parameters.Add(new QueryParameter(Resources.AwardCodeFilterStart + selectedAward.AwardCode.Replace("'", "''") + Resources.AwardCodeFilterMiddle + selectedAward.AwardCode.Replace("'", "''") + Resources.AwardCodeFilterEnd));
                     log = DatabaseManagement.CurrentDatabase.GetLog(parameters);
                 }
                 catch (Exception logEx)

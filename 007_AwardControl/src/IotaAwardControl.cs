@@ -162,7 +162,7 @@ namespace AwardControl
                     // pile up on the award across reloads.
                     QueryParameters parameters = selectedAward.AwardSearchParameters.Clone();
                     parameters.Add(new QueryParameter(Strings.AwardQueryFilter));
-                    parameters.Add(new QueryParameter(Strings.AwardQueryStart + selectedAward.AwardCode + Strings.AwardQueryMiddle + selectedAward.AwardCode + Strings.AwardQueryEnd));
+                    parameters.Add(new QueryParameter(Strings.AwardQueryStart + selectedAward.AwardCode.Replace("'", "''") + Strings.AwardQueryMiddle + selectedAward.AwardCode.Replace("'", "''") + Strings.AwardQueryEnd));
                     // If the query throws, the error is logged and currentLog stays an empty Log.
                     // Matching then runs against no QSOs instead of aborting the whole grid.
                     currentLog = DatabaseManagement.CurrentDatabase.GetLog(parameters);
