@@ -219,6 +219,11 @@ namespace Tests
             submission.Rows[row].Tag = england;
             Call(form, "dataGridView_CellClick", submission, new DataGridViewCellEventArgs(0, row));
             Assert.Equal("Yes", Field<Label>(form, "dataGridViewTextBox6").Text);
+            // A QSO that the form loads fills its row under the shipped columns, unticked for Submit.
+            Assert.NotEqual(IntPtr.Zero, form.Handle);
+            Call(form, "loadWorker_ProgressChanged", null, new System.ComponentModel.ProgressChangedEventArgs(0, england));
+            DataGridViewRow loaded = submission.Rows.Cast<DataGridViewRow>().Last(r => r.Tag == england);
+            Assert.Equal(new object[] { false, "G4ABC" }, new[] { loaded.Cells["Submitted"].Value, loaded.Cells["Call"].Value });
 
             // Only the CW contacts count on the CW view: the phone card of England is left out.
             Field<ToolStripComboBox>(control, "modeComboBox").SelectedItem = "CW";

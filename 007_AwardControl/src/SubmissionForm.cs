@@ -281,7 +281,7 @@ namespace AwardControl
                     if (configuration.ConfigType == ItemType.Time)
                     {
                         dataGridView.Columns[configuration.ColumnId].ValueType = Type.GetType("System.Int32");
-                        dataGridView.Columns[configuration.ColumnId].DefaultCellStyle.Format = "dd/MM/yyyy hh:mm:ss";
+                        dataGridView.Columns[configuration.ColumnId].DefaultCellStyle.Format = "dd/MM/yyyy HH:mm:ss";
                     }
                     if (configuration.ConfigType == ItemType.Integer)
                     {
@@ -382,11 +382,11 @@ namespace AwardControl
 
                     foreach (var configuration in _configurations)
                     {
-                        // ColumnId must name a public property of QSO. Otherwise the lookup or
-                        // read throws, and the rest of that row stays unfilled after the exception
-                        // is logged.
+                        // A ColumnId that names no public property of QSO leaves its cell
+                        // empty, and a null value is shown as empty text.
                         var prop = typeof (QSO).GetProperty(configuration.ColumnId);
-                        var text = prop.GetValue(normalQso, null).ToString();
+                        if (prop == null) continue;
+                        var text = Convert.ToString(prop.GetValue(normalQso, null));
                         object value;
                         switch (configuration.ConfigType)
                         {
