@@ -199,14 +199,21 @@ namespace AwardControl
         /// <summary>
         /// Replaces the statistics source, then reselects the first award to refresh the view.
         /// Setting index 0 throws on an empty list, and that exception is swallowed. If index 0 is
-        /// already selected, SelectedIndexChanged is not raised and no reload happens.
+        /// already selected, SelectedIndexChanged is not raised, so the view is reloaded directly.
         /// </summary>
         public void LoadSubmissionList(AwardStatistics statistics)
         {
             try
             {
                 awardStatistics = statistics;
-                updFilterDropList.SelectedIndex = 0;
+                if (updFilterDropList.SelectedIndex == 0)
+                {
+                    OnAwardSelectionChanged2(updFilterDropList, EventArgs.Empty);
+                }
+                else
+                {
+                    updFilterDropList.SelectedIndex = 0;
+                }
             }
             catch
             {
