@@ -96,7 +96,7 @@ namespace AwardControl
                     QueryParameters qps = award.AwardSearchParameters.Clone();
                     if (!string.IsNullOrEmpty(ModeSelector.Text))
                     {
-                        qps.Add(new QueryParameter("DateWorked", "Contains", "Text", ModeSelector.Text));
+                        qps.Add(new QueryParameter("Mode", "Mode", "=", ModeSelector.Text));
                     }
                     // If this query throws, log stays an empty Log and statistics keeps its
                     // previous value, so the state loop below runs over old data.

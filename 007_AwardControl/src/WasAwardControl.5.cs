@@ -92,7 +92,7 @@ namespace AwardControl
                     // An empty mode selector adds no mode condition, so every mode is queried.
                     if (!string.IsNullOrEmpty(ModeSelector.Text))
                     {
-                        tmpSearchParameters.Add(new QueryParameter("Mode", "LIKE", "", ModeSelector.Text));
+                        tmpSearchParameters.Add(new QueryParameter("Mode", "Mode", "LIKE", ModeSelector.Text));
                     }
 
                     tmpSearchParameters.AddDigitalSearch(GalvoTra.Storage.Storage.TheModeList);
