@@ -152,8 +152,9 @@ namespace DXCCControl {
         }
 
         private void DXCCComboControl_Load(object sender, EventArgs e) {
-            // Load attaches the handler again even though FillList and the bulk methods already
-            // reattach it; if both have run, each check is counted twice.
+            // Load attaches the handler, removing it first in case FillList or the bulk methods
+            // already attached it, so each check is counted once.
+            countryListBox.ItemCheck -= CountryListBox_ItemCheck;
             countryListBox.ItemCheck += CountryListBox_ItemCheck;
         }
         protected override void Dispose(bool disposing) {
