@@ -134,8 +134,8 @@ namespace DXCCControl {
 
         private void SetAllCountries() {
             // Invoke runs the rebuild on the thread that owns the control, so the countries list
-            // may be assigned from another thread; it needs the window handle to exist.
-            Invoke(new Action(() => {
+            // may be assigned from another thread; when no invoke is required it runs directly.
+            Action rebuild = new Action(() => {
                 try {
                     cbCountries.Items.Clear();
                     lblContinent.Text = string.Empty;
@@ -156,7 +156,12 @@ namespace DXCCControl {
                     cbCountries.Items.Add(string.Empty);
                     GalvoTra.Common.LogWriter.Write("DXCCControl/SetAllCountries", ex);
                 }
-            }));
+            });
+            if (InvokeRequired) {
+                Invoke(rebuild);
+            } else {
+                rebuild();
+            }
         }
 
         /// <summary>
