@@ -93,6 +93,10 @@ namespace LogOMUI
         {
             this.btnExport.Enabled = true;
             LogWriter.Write("Export Completed", LogWriter.Log4OmLogLevel.Debug);
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, Storage.TheResourceStrings.GetString("cmdDbInvalid"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
         }
 
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
@@ -100,7 +104,8 @@ namespace LogOMUI
             try
             {
                 // The combo box holds enum names, so parsing the text back gives the chosen
-                // version; any failure lands in the catch and is only logged.
+                // version; any failure lands in the catch, is logged and passed on to the
+                // completed handler, which shows it.
                 AdifVersion argument1 = (AdifVersion)Enum.Parse(typeof(AdifVersion), e.Argument.ToString());
                 AdifManagement management1 = new AdifManagement();
                 management1.WorkedEvent += (i, s) =>
@@ -117,12 +122,17 @@ namespace LogOMUI
                 };
 
                 // The file name and check boxes are read from the worker thread at this point, not
-                // captured when export was pressed.
+                // captured when export was pressed. WriteToADIF reports its own failure through
+                // OperationCompletedEvent.
+                Exception failure = null;
+                management1.OperationCompletedEvent += (resultOk, exception) => failure = exception as Exception;
                 management1.WriteToADIF(this.qsoLog, this.txtFileName.Text, this.checkBox1.Checked, argument1, this.checkBox2.Checked);
+                if (failure != null) throw failure;
             }
             catch (Exception exception1)
             {
                 LogWriter.Write("Adif export broke:", exception1);
+                throw;
             }
         }
 

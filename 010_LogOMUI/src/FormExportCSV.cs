@@ -110,6 +110,7 @@ namespace LogOMUI
                 // exactly one.
                 this.progressBar1.Maximum = this.qsoLog.Count<QSO>();
                 this.btnExport.Enabled = false;
+                this.btnExportStandard.Enabled = false;
                 this.worker = new BackgroundWorker();
                 this.worker.DoWork += new DoWorkEventHandler(this.Worker_DoWork);
                 this.worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.Worker_RunWorkerCompleted);
@@ -120,6 +121,7 @@ namespace LogOMUI
             catch (Exception exception1)
             {
                 this.btnExport.Enabled = true;
+                this.btnExportStandard.Enabled = true;
                 MessageBox.Show(exception1.Message, Storage.TheResourceStrings.GetString("cmdDbInvalid"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 LogWriter.Write("CSV export failure", exception1);
             }
@@ -128,6 +130,11 @@ namespace LogOMUI
         private void Worker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
             this.btnExport.Enabled = true;
+            this.btnExportStandard.Enabled = true;
+            if (e.Error != null)
+            {
+                MessageBox.Show(e.Error.Message, Storage.TheResourceStrings.GetString("cmdDbInvalid"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+            }
         }
 
         private void Worker_DoWork(object sender, DoWorkEventArgs e)
@@ -138,12 +145,17 @@ namespace LogOMUI
                 management1.WorkedEvent += new CsvManagement.RecordWorkedHandler(this.OnRecordWorked);
 
                 // The file name, column layout and check box are read here on the worker thread at
-                // the time of writing.
+                // the time of writing. ExportCsv reports its own failure through
+                // OperationCompletedEvent, which is thrown on here so the completed handler shows it.
+                Exception failure = null;
+                management1.OperationCompletedEvent += (resultOk, exception) => failure = exception as Exception;
                 management1.ExportCsv(this.qsoLog, this.txtFileName.Text, this.viewConfigurations, e.Argument.ToString(), this.checkBox1.Checked);
+                if (failure != null) throw failure;
             }
             catch (Exception exception1)
             {
                 LogWriter.Write("CSV export broke:", exception1);
+                throw;
             }
         }
 
@@ -197,9 +209,10 @@ namespace LogOMUI
                 this.viewConfigurations = management1.LoadViewConfiguration(ConfigurationType.ContactedStationQSO);
                 this.progressBar1.Value = 0;
                 this.progressBar1.Maximum = this.qsoLog.Count<QSO>();
-                // Only the other export button is disabled here; this button stays enabled while
-                // the worker runs.
+                // Both export buttons are disabled here so neither can start another worker while
+                // this one runs.
                 this.btnExport.Enabled = false;
+                this.btnExportStandard.Enabled = false;
                 this.worker = new BackgroundWorker();
                 this.worker.DoWork += new DoWorkEventHandler(this.Worker_DoWork);
                 this.worker.RunWorkerCompleted += new RunWorkerCompletedEventHandler(this.Worker_RunWorkerCompleted);
@@ -208,6 +221,7 @@ namespace LogOMUI
             catch (Exception exception1)
             {
                 this.btnExport.Enabled = true;
+                this.btnExportStandard.Enabled = true;
                 MessageBox.Show(exception1.Message, Storage.TheResourceStrings.GetString("cmdDbInvalid"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 LogWriter.Write("CSV export failure", exception1);
             }
