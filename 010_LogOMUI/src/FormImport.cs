@@ -152,8 +152,7 @@ namespace LogOMUI
                 try
                 {
                     // The whole file is read into memory with encoding detection by StreamReader;
-                    // a read failure returns before the buttons are disabled again, so they stay
-                    // disabled.
+                    // a read failure restores the cursor and the file button and returns.
                     using (var reader = new StreamReader(TxtFileLocation.Text))
                     {
                         text = reader.ReadToEnd();
@@ -164,6 +163,8 @@ namespace LogOMUI
                 {
                     LogWriter.Write(Storage.TheResourceStrings.GetString(Resources.FormImport_ReadFile_Progress_Error), ex);
                     MessageBox.Show(ex.Message, Storage.TheResourceStrings.GetString(Resources.FormImport_ReadFile_Progress_Error), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    Cursor = Cursors.Default;
+                    button1.Enabled = true;
                     return;
                 }
 
@@ -206,6 +207,12 @@ namespace LogOMUI
                             {
                                 LogWriter.Write("Error in Import", ex);
                                 e.Result = null;
+                                Invoke(new Action(() =>
+                                    {
+                                        MessageBox.Show(ex.Message, Storage.TheResourceStrings.GetString(Resources.FormImport_ReadFile_Error_importing_file), MessageBoxButtons.OK, MessageBoxIcon.Error);
+                                        Cursor = Cursors.Default;
+                                        button1.Enabled = true;
+                                    }));
                             }
                         };
 
@@ -307,9 +314,9 @@ namespace LogOMUI
                             var save_result = result;
                             Invoke(new Action(() =>
                                 {
-                                    // The cursor and the file button are restored only when the
+                                    // The cursor and the file button are restored here when the
                                     // database reports completion; if SaveLog throws before
-                                    // raising the event, they stay disabled.
+                                    // raising the event, the outer handler restores them.
                                     Cursor = Cursors.Default;
 
                                     button1.Enabled = true;
@@ -353,6 +360,12 @@ namespace LogOMUI
             catch (Exception ex)
             {
                 LogWriter.Write("error_ ", ex);
+                Invoke(new Action(() =>
+                    {
+                        Cursor = Cursors.Default;
+                        button1.Enabled = true;
+                        MessageBox.Show(Storage.TheResourceStrings.GetString(Resources.FormImport_ReadFile_Imoort_Error), Resources.FormImport_ReadFile_Imoort_Error_title, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }));
             }
         }
 
