@@ -261,15 +261,21 @@ namespace LogOMUI
         {
             try
             {
-                // Exceptions are caught and logged inside DoWork. RunWorkerCompleted therefore
-                // still runs, and the completion message appears even when the export failed.
+                // Exceptions, and the failure that the export reports through
+                // OperationCompletedEvent, are logged inside DoWork and passed on, so
+                // RunWorkerCompleted sees them in e.Error and the completion message appears only
+                // when the export succeeded.
                 ObjectForListBox objectForListBox = (ObjectForListBox)e.Argument;
                 var csvManagement = new CsvManagement();
+                Exception failure = null;
+                csvManagement.OperationCompletedEvent += (resultOk, exception) => failure = exception as Exception;
                 csvManagement.ExportBratavexChaser((Log)objectForListBox.TheItem, objectForListBox.Description, false);
+                if (failure != null) throw failure;
             }
             catch (Exception ex)
             {
                 LogWriter.Write(ex);
+                throw;
             }
         }
 
@@ -279,11 +285,15 @@ namespace LogOMUI
             {
                 ObjectForListBox objectForListBox = (ObjectForListBox)e.Argument;
                 var csvManagement = new CsvManagement();
+                Exception failure = null;
+                csvManagement.OperationCompletedEvent += (resultOk, exception) => failure = exception as Exception;
                 csvManagement.ExportBratavexActivator((Log)objectForListBox.TheItem, objectForListBox.Description);
+                if (failure != null) throw failure;
             }
             catch (Exception ex)
             {
                 LogWriter.Write(ex);
+                throw;
             }
         }
 
@@ -293,6 +303,11 @@ namespace LogOMUI
             // not on a worker thread.
             Invoke((EventHandler)delegate
             {
+                if (e.Error != null)
+                {
+                    MessageBox.Show(e.Error.Message, Constants.ERROR_LABEL, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    return;
+                }
                 MessageBox.Show("BRATAVEX Activator export completed.");
             });
         }
