@@ -17,7 +17,21 @@ internal static class Launcher
             string instanceList = string.Empty;
             foreach (Process instance in runningInstances)
             {
-                instanceList = instanceList + instance.ProcessName + StringTable.Get(1076329903) + instance.StartTime.ToString() + StringTable.Get(1076345418);
+                string startTime;
+                try
+                {
+                    startTime = instance.StartTime.ToString();
+                }
+                catch (InvalidOperationException)
+                {
+                    startTime = string.Empty;
+                }
+                catch (System.ComponentModel.Win32Exception)
+                {
+                    startTime = string.Empty;
+                }
+
+                instanceList = instanceList + instance.ProcessName + StringTable.Get(1076329903) + startTime + StringTable.Get(1076345418);
             }
 
             // Only OK continues startup; Cancel or closing the box ends Main before any window
