@@ -341,7 +341,7 @@ namespace LogOMUI
             {
                 MessageBox.Show(Storage.Storage.TheResourceStrings.GetString("General1103") + exception.Message, "GalvoTra exception",
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
-                Storage.Storage.TheIotaDatabase = new IotaDatabase();
+                Storage.Storage.TheBratavexDatabase = new BratavexDatabase();
             }
 
             // tune
