@@ -367,10 +367,14 @@ namespace LogOMUI
 
 						// When the end time of day is earlier than the start time, the contact is
 						// taken to have crossed midnight, so the end date is the start date plus
-						// one day; with equal times the end date is left unset here.
+						// one day; otherwise the end date is the start date.
 						if (endTimePicker.Value.TimeOfDay < dateToPicker.Value.TimeOfDay)
 						{
 							qso.QsoDateOff = LookupDatePicker.Value.AddDays(1).ToString(StringTable.ec(1076333328));
+						}
+						else
+						{
+							qso.QsoDateOff = LookupDatePicker.Value.ToString(StringTable.ec(1076333328));
 						}
 					}
 
