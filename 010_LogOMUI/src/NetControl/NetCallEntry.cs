@@ -299,7 +299,10 @@ namespace LogOMUI.NetControl
       {
         try
         {
-          Storage.Storage.TheUserConfiguration.FormPositions.UpdateFormStatus(this);
+          if (Storage.Storage.TheUserConfiguration != null)
+          {
+            Storage.Storage.TheUserConfiguration.FormPositions.UpdateFormStatus(this);
+          }
 
           dXCCControl1.CountriesList = Storage.Storage.TheCountries;
 
