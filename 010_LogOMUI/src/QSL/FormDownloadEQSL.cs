@@ -88,8 +88,10 @@ namespace LogOMUI.QSL
                 // throws, the catch re-enables it at once.
                 cmdDownload.Enabled = false;
             }
-            catch
+            catch (Exception ex)
             {
+                LogWriter.Write(@"Error starting QSL download", ex);
+                listQso.Items.Add(DateTime.UtcNow + @"  " + ex.Message);
                 cmdDownload.Enabled = true;
             }
         }

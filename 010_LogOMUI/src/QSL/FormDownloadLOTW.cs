@@ -66,8 +66,10 @@ namespace LogOMUI.QSL
                 // Re-enabled only by the completion event, or immediately if setup throws.
                 cmdDownload.Enabled = false;
             }
-            catch
+            catch (Exception ex)
             {
+                LogWriter.Write(@"Error starting QSL download", ex);
+                listQso.Items.Add(DateTime.UtcNow + @"  " + ex.Message);
                 cmdDownload.Enabled = true;
             }
         }
