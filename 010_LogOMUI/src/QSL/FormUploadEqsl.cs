@@ -149,7 +149,11 @@ namespace LogOMUI.QSL
                 // same dialog.
                 this._Eqsl.Enabled = false;
             }
-            catch { }
+            catch (Exception ex)
+            {
+                LogWriter.Write(ex);
+                MessageBox.Show(ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
         }
 
         private void FormUploadEQSL_FormClosing(object sender, FormClosingEventArgs e)

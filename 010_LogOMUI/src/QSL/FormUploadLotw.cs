@@ -353,7 +353,12 @@ namespace LogOMUI.QSL
                 // that is not in the list is also accepted.
                 lm.UploadLotw(this.currentLog, Properties.Settings.Default.LOTWUpload, this._LotwUser.Text.Trim(), this._LotwPassword.Text.Trim(), this.comboTqCallsign.Text.Trim());
             }
-            catch { }
+            catch (Exception ex)
+            {
+                LogWriter.Write(ex);
+                this._Lotw.Enabled = true;
+                MessageBox.Show(Strings.UploadToLotWError, Strings.UploadedToLotW, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+            }
         }
 
         private void _savelotwlist_Click(object sender, EventArgs e)
