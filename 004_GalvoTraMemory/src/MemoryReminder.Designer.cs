@@ -14,6 +14,7 @@ namespace GalvoTra.Memory
     /// <param name="disposing">true if managed resources should be disposed; otherwise, false.</param>
     protected override void Dispose(bool disposing)
     {
+      Storage.Storage.FreqUpdatedEvent -= Storage_FreqUpdatedEvent;
       if (disposing && (components != null))
       {
         components.Dispose();

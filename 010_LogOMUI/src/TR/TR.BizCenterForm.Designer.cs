@@ -14,6 +14,7 @@ namespace LogOMUI.TR
   public sealed class TuneReminderForm : FormBase
   {
     private System.ComponentModel.IContainer components;
+    private Storage.FreqUpdatedHandler freqUpdatedHandler;
     private ComboBox comboBand;
     private Label label1;
     private Label label2;
@@ -221,6 +222,7 @@ namespace LogOMUI.TR
     }
     protected override void Dispose(bool disposing)
     {
+      Storage.FreqUpdatedEvent -= this.freqUpdatedHandler;
       if (disposing && this.components != null)
       {
         this.components.Dispose();
@@ -427,7 +429,7 @@ namespace LogOMUI.TR
       this.Load += (EventHandler) ((_param1, _param2) => {
         Storage.TheUserConfiguration.FormPositions.UpdateFormStatus((Form) this);
         this.frequencyControl1.Value = Storage.ActualFreq;
-        Storage.FreqUpdatedEvent += (Storage.FreqUpdatedHandler) (freq => {
+        Storage.FreqUpdatedEvent += this.freqUpdatedHandler = (Storage.FreqUpdatedHandler) (freq => {
           try
           {
             this.frequencyControl1.Value = freq;

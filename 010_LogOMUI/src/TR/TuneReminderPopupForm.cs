@@ -255,6 +255,7 @@ namespace LogOMUI.TR
         /// <param name="disposing"></param>
         protected override void Dispose(bool disposing)
         {
+            Storage.FreqUpdatedEvent -= Storage_FreqUpdatedEvent;
             if (disposing && (components != null))
             {
                 components.Dispose();
