@@ -554,7 +554,7 @@ namespace Tests
             {
                 { config.UdpAdifIncomingPort, "<CALL:4>UD1P <QSO_DATE:8>20240315 <TIME_ON:4>1235 <BAND:3>20m <MODE:2>CW <EOR>" },
                 { config.UdpN1MMIncomingPort, "<contactinfo><qso_add_record><qso_date>20240315123600</qso_date><callsign>NM1M</callsign><txfreq>1407400</txfreq><application>FT8</application><tx_pwr>100</tx_pwr></qso_add_record></contactinfo>" },
-                { config.UdpQarIncomingPort, "<contactinfo><call>QA1R</call><timestamp>2024-03-15 12:38:00</timestamp><band>14000</band><mode>SSB</mode></contactinfo>" }
+                { config.UdpQarIncomingPort, "<contactinfo><call>QA1R</call><timestamp>2024-03-15 12:38:00</timestamp><band>14000</band><mode>SSB</mode><rsttx>59</rsttx><rstrx>57</rstrx></contactinfo>" }
             };
             try
             {
@@ -586,6 +586,8 @@ namespace Tests
                 }
                 Assert.Equal(new[] { "MO1N", "NM1M", "QA1R", "TC1P", "UD1P" }, calls.Keys.OrderBy(call => call));
                 Assert.Equal(new[] { "20240315", "1238" }, new[] { calls["QA1R"].QsoDate, calls["QA1R"].TimeOn.Substring(0, 4) });
+                // QARTest's tx fields are what the other station sent, as its serials are read.
+                Assert.Equal(new[] { "59", "57" }, new[] { calls["QA1R"].RstRcvd, calls["QA1R"].RstSent });
                 Assert.Equal(100m, calls["NM1M"].TxPwrDecimal);
             }
             finally

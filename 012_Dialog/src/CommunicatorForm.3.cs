@@ -241,9 +241,10 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             }
             qso.Freq = Functions.GetXMLKey(xmlNode, "band");
             qso.Mode = Functions.GetXMLKey(xmlNode, "mode");
-            // Both RST fields are read from "rsttx".
+            // The received RST is read from "rsttx" and the sent RST from "rstrx", as the serials
+            // below.
             qso.RstRcvd = Functions.GetXMLKey(xmlNode, "rsttx");
-            qso.RstSent = Functions.GetXMLKey(xmlNode, "rsttx");
+            qso.RstSent = Functions.GetXMLKey(xmlNode, "rstrx");
             qso.Contest = true;
             // The received serial is copied into the Srx fields and the sent serial into the Stx
             // fields. The numeric Srx and Stx fields are filled only when the text is numeric,
