@@ -317,9 +317,12 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
         {
             // Runs even if the shutdown steps threw, so the status file always gets the exit
             // marker and end time once closing is confirmed.
-            StorageFile.StatusInfo[StringTable.Get(-498980327)][StringTable.Get(-498980338)] = StringTable.Get(-498980592);
-            StorageFile.StatusInfo[StringTable.Get(-498980327)][StringTable.Get(-498980407)] = DateTime.UtcNow.ToString();
-            Common.Functions.WriteStatusInfo(StorageFile.StatusInfo, StorageFile.StatusPath);
+            if (!e.Cancel)
+            {
+                StorageFile.StatusInfo[StringTable.Get(-498980327)][StringTable.Get(-498980338)] = StringTable.Get(-498980592);
+                StorageFile.StatusInfo[StringTable.Get(-498980327)][StringTable.Get(-498980407)] = DateTime.UtcNow.ToString();
+                Common.Functions.WriteStatusInfo(StorageFile.StatusInfo, StorageFile.StatusPath);
+            }
         }
     }
 
