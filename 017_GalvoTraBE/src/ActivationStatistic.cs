@@ -100,7 +100,7 @@ namespace GalvoTra.BE
         /// A reference counts as worked once it holds at least one band.
         /// </summary>
         [DataMember]
-        public bool Worked { get { return theBands.Count > 0; } }
+        public bool Worked { get { return theBands.Count > 0; } private set { } }
 
         [DataMember]
         public StatusFields WorkedStatus { get => workedStatus; set => workedStatus = value; }
