@@ -146,8 +146,8 @@ namespace GalvoTra.BE
 		#region ICloneable Members
 
 		/// <summary>
-		/// Device names and ids are copied as they are, but the copy always gets a new empty audio
-		/// file dictionary. Stored audio file entries are never carried into the clone.
+		/// Device names and ids are copied as they are, and the copy gets its own audio file
+		/// dictionary holding the same entries as the original.
 		/// </summary>
 		public object Clone()
 		{
@@ -155,7 +155,7 @@ namespace GalvoTra.BE
 
 			// Without this line the clone and the original would share one dictionary, so changes
 			// through one would show in the other.
-			ac.audioFileDictionary = new Dictionary<int, string>();
+			ac.audioFileDictionary = audioFileDictionary == null ? new Dictionary<int, string>() : new Dictionary<int, string>(audioFileDictionary);
 
 			return ac;
 		}
