@@ -191,6 +191,10 @@ namespace GalvoTra.BE
 			{
 				return theBands.Count > 0;
 			}
+			private set
+			{
+				// Worked is derived from TheBands, so a deserialized value is ignored.
+			}
 		}
 
 		/// <summary>
