@@ -8,9 +8,13 @@ namespace GalvoTra.BE
         /// <summary>
         /// Implicit numbering starts at zero, so Hamlib is the default value.
         /// </summary>
+        [EnumMember]
         Hamlib,
+        [EnumMember]
         OmniRig,
+        [EnumMember]
         FLRig,
+        [EnumMember]
         External
     }
 
