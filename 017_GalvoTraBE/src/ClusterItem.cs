@@ -117,6 +117,10 @@ namespace GalvoTra.BE
             {
                 return this.iotaName;
             }
+            private set
+            {
+                iotaName = value;
+            }
         }
 
         /// <summary>
@@ -130,8 +134,7 @@ namespace GalvoTra.BE
             {
                 try
                 {
-                    Regex rxIOTA = new Regex(@"($|\s)((CL|IOTA|CULTURE)\s*)(weekend|holiday|spot|contest|activity|festival|event|park|promotion|length|operation|prize|opportunity=?)
-                +[^\r\n]*", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.Singleline);
+                    Regex rxIOTA = new Regex(@"\b(AS|EU|NA|SA|OC|AF|AN)(-?)(\d{3})\b", RegexOptions.Compiled | RegexOptions.IgnoreCase | RegexOptions.Singleline);
 
                     Match match;
                     foreach(var n in noteList)
@@ -144,7 +147,7 @@ namespace GalvoTra.BE
                                             match.Groups[1].ToString().ToUpper() == "OC" | match.Groups[1].ToString().ToUpper() == "AF" | match.Groups[1].ToString().ToUpper() == "AN")
                                             || n.ToUpper().Contains(@" IOTA "))
                         {
-                            iotaName = match.Groups[1].ToString().ToUpper() + " " + match.Groups[3].ToString();
+                            iotaName = match.Groups[1].ToString().ToUpper() + "-" + match.Groups[3].ToString();
                             return true;
                         }
 
@@ -156,7 +159,7 @@ namespace GalvoTra.BE
                                         match.Groups[1].ToString().ToUpper() == "OC" | match.Groups[1].ToString().ToUpper() == "AF" | match.Groups[1].ToString().ToUpper() == "AN"))
                                         || note.ToUpper().Contains(@" IOTA "))
                     {
-                        iotaName = match.Groups[1].ToString().ToUpper() + " " + match.Groups[3].ToString();
+                        iotaName = match.Groups[1].ToString().ToUpper() + "-" + match.Groups[3].ToString();
                         return true;
                     }
 
@@ -166,6 +169,9 @@ namespace GalvoTra.BE
                 {
                     return false;
                 }
+            }
+            private set
+            {
             }
         }
 
