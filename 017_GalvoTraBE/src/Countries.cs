@@ -12,7 +12,7 @@ namespace GalvoTra.BE
     /// never read here.
     /// </summary>
     [Serializable]
-    [CollectionDataContract(Namespace = "http//Log4OM/BE")]
+    [DataContract(Namespace = "http//Log4OM/BE")]
     public class Countries : ICloneable
     {
         #region Constructors
