@@ -87,7 +87,7 @@ namespace GalvoTra.BE
 				// MemberwiseClone on a List shares the internal item array with the source, so Add
 				// on the copy can write into the source's storage and the copied count then
 				// disagrees with the source.
-				ExternalStartConfigurations cl = this.MemberwiseClone() as ExternalStartConfigurations;
+				ExternalStartConfigurations cl = new ExternalStartConfigurations();
 				foreach (ExternalStartConfiguration cs in this)
 					cl.Add((ExternalStartConfiguration)cs.Clone());
 
