@@ -84,9 +84,6 @@ namespace GalvoTra.BE
                                 {
                                     if (m.RadioModeName == qso.Mode)
                                     {
-                                        //Add lastest updates to Mode - used to add all at the end.
-                                        m.WorkedStatus = b.WorkedStatus;
-
                                         //Mode already exists at this band
                                         if (m.IsPhone)
                                             SetWorkedStatus(qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, m.WorkedStatus.Phone);
@@ -172,10 +169,6 @@ namespace GalvoTra.BE
 
                             theMode = new Mode();
                             theMode.RadioModeName = qso.Mode;
-                            // Here the mode shares its status object with its band, as on the
-                            // known-mode path, so the Merge to the band combines an object with
-                            // itself.
-                            theMode.WorkedStatus = zBand.WorkedStatus;
                             if (theMode.IsPhone)
                                 SetWorkedStatus(qso.QslRcvd, qso.EqslQslRcvd, qso.LotwQslRcvd, qso.QslSent, qso.EqslQslSent, qso.LotwQslSent, theMode.WorkedStatus.Phone);
                             if (theMode.IsCW)

@@ -66,10 +66,6 @@ namespace GalvoTra.BE
                                 {
                                     if (mode.RadioModeName == newMode)
                                     {
-                                        // The existing mode now shares the band's StatusFields
-                                        // instance, so the UpdateStatus calls below write straight
-                                        // into the band's status object.
-                                        mode.WorkedStatus = band.WorkedStatus;
                                         // The three checks are independent. A mode that reports
                                         // more than one category updates each of those categories.
                                         if (mode.IsPhone)
@@ -136,9 +132,6 @@ namespace GalvoTra.BE
                     thisBand.BandName = newBand;
                     Mode thisMode = new Mode();
                     thisMode.RadioModeName = newMode;
-                    // Same sharing as above: the mode and the new band hold one StatusFields
-                    // object.
-                    thisMode.WorkedStatus = thisBand.WorkedStatus;
                     if (thisMode.IsPhone)
                         UpdateStatus(qslRcvd, eqslRcvd, lotwRcvd, qslSent, eqslSent, lotwSent, qslSubmissionStatus, thisMode.WorkedStatus.Phone);
                     if (thisMode.IsCW)

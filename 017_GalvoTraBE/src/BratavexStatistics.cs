@@ -75,11 +75,6 @@ namespace GalvoTra.BE
                                 {
                                     if (m.RadioModeName == newMode)
                                     {
-                                        // The existing mode is given the band's status object
-                                        // itself, not a copy, so the updates below write straight
-                                        // into the band's status as well.
-                                        m.WorkedStatus = b.WorkedStatus;
-
                                         if (m.IsPhone) { Status(qslRcvd, qslSent, submissionStatus, m.WorkedStatus.Phone); }
                                         if (m.IsCW) { Status(qslRcvd, qslSent, submissionStatus, m.WorkedStatus.Cw); }
                                         if (m.IsDigital) { Status(qslRcvd, qslSent, submissionStatus, m.WorkedStatus.Digital); }

@@ -76,11 +76,6 @@ namespace GalvoTra.BE
                                     if (thisMode.RadioModeName == newMode)
                                     {
 
-                                        // The mode takes the band's status before the card states
-                                        // are applied, so they build on what the band already
-                                        // holds.
-                                        thisMode.WorkedStatus = thisBand.WorkedStatus;
-
                                         //compare QSLRcvd
                                         if (thisMode.IsPhone)
                                             doStat(qslRcvd, eqslRcvd, lotwRcvd, qslSent, eqslSent, lotwSent, qslSubmissionStatus, thisMode.WorkedStatus.Phone);
@@ -162,9 +157,6 @@ namespace GalvoTra.BE
                         tmpBand.BandName = newBand;
                         tmpMode = new Mode();
                         tmpMode.RadioModeName = newMode;
-                        // The new mode starts from the new band's status before the card states
-                        // are applied.
-                        tmpMode.WorkedStatus = tmpBand.WorkedStatus;
                         if (tmpMode.IsPhone)
                             doStat(qslRcvd, eqslRcvd, lotwRcvd, qslSent, eqslSent, lotwSent, qslSubmissionStatus, tmpMode.WorkedStatus.Phone);
 

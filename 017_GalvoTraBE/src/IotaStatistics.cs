@@ -56,7 +56,6 @@ namespace GalvoTra.BE
                             {
                                 if (currentMode.RadioModeName == newMode)
                                 {
-                                    currentMode.WorkedStatus = currentBand.WorkedStatus;
                                     // Start by adding the status in the Mode Level
                                     if (currentMode.IsPhone) Assign(qslRcvd, qslSent, submissionStatus, currentMode.WorkedStatus.Phone);
                                     if (currentMode.IsCW) Assign(qslRcvd, qslSent, submissionStatus, currentMode.WorkedStatus.Cw);
