@@ -9,6 +9,6 @@ namespace GalvoTra.BE
         /// <summary>
         /// Implicit numbering from zero; Undefined is the default item type.
         /// </summary>
-        Undefined, String, Integer, Date, Time, Boolean, Decimal
+        [EnumMember] Undefined, [EnumMember] String, [EnumMember] Integer, [EnumMember] Date, [EnumMember] Time, [EnumMember] Boolean, [EnumMember] Decimal
     }
 }
