@@ -20,9 +20,9 @@ namespace GalvoTra.BE
         /// <param name="providedlocator">The providedlocator.</param>
         public Kml(string providedlocator)
         {
-            // The constructor stores the value exactly as given; only the Locator setter trims and
-            // upper-cases it.
-            locator = providedlocator;
+            // The constructor trims and upper-cases the value like the Locator setter; a null value
+            // is stored as given.
+            locator = providedlocator == null ? providedlocator : providedlocator.Trim().ToUpper();
         }
         /// <summary>
         /// Gets or sets the locator.
@@ -89,11 +89,11 @@ namespace GalvoTra.BE
         /// <returns>Returns the Kml entry if found or null if not found</returns>
         public Kml GetByLocator(string locator)
         {
-            // Returns the first match. Only the argument is upper-cased, not trimmed, and a null
+            // Returns the first match. The argument is trimmed and upper-cased, and a null
             // argument throws.
             foreach (Kml km in this)
             {
-                if (km.Locator == locator.ToUpper())
+                if (km.Locator == locator.Trim().ToUpper())
                 {
                     return km;
                 }
