@@ -112,7 +112,7 @@ namespace GalvoTra.BE
                 if (string.IsNullOrEmpty(managerQslVia))
                 {
                     var items = qslVia.Split(' ');
-                    // Every token overwrites isManaged, so only the last token decides, while
+                    // Any token holding a differing callsign marks the contact as managed, and
                     // manager keeps the last differing callsign found.
                     foreach (var i in items)
                     {
@@ -125,7 +125,7 @@ namespace GalvoTra.BE
                         }
                         else
                         {
-                            isManaged = false;
+                            isManaged = !string.IsNullOrEmpty(manager);
                         }
                     }
                 }
