@@ -55,9 +55,8 @@ namespace GalvoTra.BE
                                 {
                                     if (m.RadioModeName == newMode)
                                     {
-                                        // The mode is given the band's status object before the
-                                        // card codes are applied.
-                                        m.WorkedStatus = b.WorkedStatus;
+                                        // The mode keeps its own status object, and the card codes
+                                        // are applied to it.
                                         // A mode may report more than one emission class, so each
                                         // check stands alone and is not an else-if.
                                         if (m.IsPhone)
@@ -123,9 +122,6 @@ namespace GalvoTra.BE
                     newb.BandName = newBand;
                     Mode mode = new Mode();
                     mode.RadioModeName = newMode;
-                    // This mode starts from the band's status object, which is empty because the
-                    // band was just created.
-                    mode.WorkedStatus = newb.WorkedStatus;
                     if (mode.IsPhone)
                         UpdateCWDigitalPhoneStatus(qslRcvd, eqslRcvd, lotwRcvd, qslSent, eqslSent, lotwSent, mode.WorkedStatus.Phone);
                     if (mode.IsCW)
