@@ -96,7 +96,7 @@ namespace GalvoTra.BE
                 // match v3 mode and submode
                 foreach (ModeConversion convMode in this)
                 {
-                    if (convMode.ModeV3 == modeV3.Trim().ToUpper() && subModeV3.Trim().ToUpper() == convMode.SubModeV3)
+                    if (convMode.ModeV3 == modeV3.Trim().ToUpper() && subModeV3 != null && subModeV3.Trim().ToUpper() == convMode.SubModeV3)
                         return convMode.Mode;
                 }
 
