@@ -34,7 +34,7 @@ namespace GalvoTra.BE
         {
             if (radioModeName.ToUpper() == "CW")
                 return BandPlanEmissionTypeEnum.CW;
-            else if (radioModeName.ToUpper() == "SSB" || radioModeName.ToUpper() == "AM" || radioModeName.ToUpper() == "FM" || radioModeName.ToUpper() == "FT8" || radioModeName.ToUpper() == "SSTV")
+            else if (radioModeName.ToUpper() == "SSB" || radioModeName.ToUpper() == "AM" || radioModeName.ToUpper() == "FM" || radioModeName.ToUpper() == "SSTV")
                 return BandPlanEmissionTypeEnum.PHONE;                
             else
                 return BandPlanEmissionTypeEnum.DIGITAL;
