@@ -9,7 +9,7 @@ namespace GalvoTra.BE
     /// description. The id starts as Guid.Empty until one is assigned.
     /// </summary>
     [Serializable]
-    [CollectionDataContract(Namespace = "http//Log4OM/BE")]
+    [DataContract(Namespace = "http//Log4OM/BE")]
     public class NetControlLog
     {
         private Boolean persistent = false;
