@@ -99,10 +99,8 @@ namespace GalvoTra.BE
                                         {
                                             // The SCL lookup runs for every rule that gets this
                                             // far, even when the rule has neither the Scl nor the
-                                            // Iota flag. It is keyed on the rule's DxCallsign, not
-                                            // the spot's callsign, so with an empty rule callsign
-                                            // the lookup is for the empty string.
-                                            SCLItems items = scl.GetActualByCallsign(sn.DxCallsign);
+                                            // Iota flag. It is keyed on the spot's callsign.
+                                            SCLItems items = scl.GetActualByCallsign(ci.Callsign);
                                             // When the Scl flag is set, the rule matches only if
                                             // the SCL lookup returned at least one entry.
                                             if (!sn.Scl || items.Count != 0)
@@ -367,12 +365,15 @@ namespace GalvoTra.BE
         }
 
         /// <summary>
-        /// MemberwiseClone is shallow, so the copy shares the same SpotNotification objects as this
+        /// The copy is shallow, so it shares the same SpotNotification objects as this
         /// list.
         /// </summary>
         public object Clone()
         {
-            return this.MemberwiseClone();
+            NotificationList copy = new NotificationList();
+            copy.AddRange(this);
+            copy.EmailList = this.emailList;
+            return copy;
         }
 
         #endregion
