@@ -60,10 +60,14 @@ namespace GalvoTra.BE
             }
             catch
             {
-                // Any parse failure, for example an empty ShippingDxcc, returns -1 regardless of
-                // argument order. That is not a consistent ordering, so sort results are
-                // unpredictable when such values are present.
-                return -1;
+                // A ShippingDxcc that does not parse, for example an empty one, sorts after any
+                // numeric value; two such values compare as equal.
+                int a, b;
+                bool okA = int.TryParse(this.shippingDxcc, out a);
+                bool okB = int.TryParse(compareObj.ShippingDxcc, out b);
+                if (okA == okB)
+                    return 0;
+                return okA ? -1 : 1;
             }
         }
 
