@@ -182,15 +182,31 @@ namespace GalvoTra.BE
                 // Example: a date of "20230115" and a time of "1430" join to give 202301151430. A
                 // time of "143000" instead gives a value a hundred times larger. Mixing four and
                 // six digit times therefore breaks the order.
-                if (long.Parse(this.qsoDate + this.timeOn) < long.Parse(qso.QsoDate + qso.TimeOn))
+                long mine;
+                long theirs;
+                bool mineParsed = long.TryParse(this.qsoDate + this.timeOn, out mine);
+                bool theirsParsed = long.TryParse(qso.QsoDate + qso.TimeOn, out theirs);
+
+                // A contact whose date and time are not a number goes after one that is, and two
+                // such contacts count as equal.
+                if (mineParsed != theirsParsed)
+                {
+                    return mineParsed ? -1 : 1;
+                }
+
+                if (!mineParsed)
+                {
+                    return 0;
+                }
+
+                if (mine < theirs)
                 {
                     // This contact is older than the other, so it goes after it.
                     return 1;
                 }
 
-                // The parse is repeated here rather than stored, so the same text gives the same
-                // number on both lines.
-                if (long.Parse(this.qsoDate + this.timeOn) == long.Parse(qso.QsoDate + qso.TimeOn))
+                // Both values were parsed once above and are reused here.
+                if (mine == theirs)
                 {
                     return 0;
                 }
