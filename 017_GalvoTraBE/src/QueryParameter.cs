@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Runtime.Serialization;
+using System.Threading;
 
 namespace GalvoTra.BE
 {
@@ -111,6 +112,7 @@ namespace GalvoTra.BE
     public class QueryParameters : List<QueryParameter>
     {
         string searchSetName = string.Empty;
+        static int mergeCounter;
 
         public QueryParameters()
         {
@@ -135,9 +137,9 @@ namespace GalvoTra.BE
             {
                 if (qps != null && qps.GetType() == typeof(QueryParameters))
                 {
-                    // Only the millisecond part (0-999) is used as a suffix to keep parameter
+                    // A per-merge sequence number is used as a suffix to keep parameter
                     // names distinct from existing ones, e.g. "Band" becomes "Band417".
-                    int timestamp = DateTime.UtcNow.Millisecond;
+                    int timestamp = Interlocked.Increment(ref mergeCounter);
                     foreach (QueryParameter qp in qps)
                     {
                         // Raw-query entries carry no bound parameter, so only triple-style entries
