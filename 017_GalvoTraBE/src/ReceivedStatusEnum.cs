@@ -8,14 +8,14 @@ namespace GalvoTra.BE
         /// <summary>
         /// Verified is zero, so an unset received status reads as Verified.
         /// </summary>
-        Verified = 0,
-        Submitted = 1,
-        Confirmed = 2,
-        Requested = 3,
-        Worked = 4,
-        Unworked = 5,
-        Invalid = 6,
-        Needed = 7,
-        BackToNeeded = 8
+        [EnumMember] Verified = 0,
+        [EnumMember] Submitted = 1,
+        [EnumMember] Confirmed = 2,
+        [EnumMember] Requested = 3,
+        [EnumMember] Worked = 4,
+        [EnumMember] Unworked = 5,
+        [EnumMember] Invalid = 6,
+        [EnumMember] Needed = 7,
+        [EnumMember] BackToNeeded = 8
     }
 }
