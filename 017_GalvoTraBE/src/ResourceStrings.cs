@@ -9,7 +9,7 @@ namespace GalvoTra.BE
     /// One translated text for a key in one culture. All fields start as empty strings.
     /// </summary>
     [Serializable]
-    [CollectionDataContract(Namespace = "http//Log4OM/BE")]
+    [DataContract(Namespace = "http//Log4OM/BE")]
     public class ResourceString 
     {
         private string culture = string.Empty;
