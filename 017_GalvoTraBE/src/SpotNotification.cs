@@ -224,9 +224,9 @@ namespace GalvoTra.BE
         }
 
         /// <summary>
-        /// Carries no DataMember attribute, so band choices are not serialized with the filter and
-        /// come back as an empty list only when the field initializer runs.
+        /// Band choices are serialized with the filter.
         /// </summary>
+        [System.Runtime.Serialization.DataMemberAttribute]
         public List<string> DxBandList
         {
             get { return dxBandList; }
