@@ -87,9 +87,10 @@ namespace GalvoTra.BE
         [System.Runtime.Serialization.DataMemberAttribute]
         public Boolean Worked
         {
-            // Derived from the band collection and has no setter, so it is written out but cannot
-            // be set back on deserialization.
+            // Derived from the band collection; the setter ignores the value, so it is written out
+            // but not restored on deserialization.
             get { return theBands.Count > 0; }
+            private set { }
         }
 
         [System.Runtime.Serialization.DataMemberAttribute]
