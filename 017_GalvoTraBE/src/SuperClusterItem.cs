@@ -11,7 +11,7 @@ namespace GalvoTra.BE
     /// here because every field is a value type or a string.
     /// </summary>
     [Serializable]
-    [CollectionDataContract(Namespace = "http//Log4OM/BE")]
+    [DataContract(Namespace = "http//Log4OM/BE")]
     public class SuperClusterItem: IComparable, ICloneable
     {
 
