@@ -47,12 +47,15 @@ namespace GalvoTra.BE
         #region ICloneable Members
 
         /// <summary>
-        /// MemberwiseClone copies the wkMacros reference, so the clone and the original share one
-        /// macro list; changing it through either affects both.
+        /// MemberwiseClone copies the fields, and the clone then gets its own copy of the macro
+        /// list, so changing it through either does not affect the other.
         /// </summary>
         public Object Clone()
         {
-            return this.MemberwiseClone() as WinKeyerConfiguration;
+            WinKeyerConfiguration clone = this.MemberwiseClone() as WinKeyerConfiguration;
+            if (this.wkMacros != null)
+                clone.wkMacros = new List<string>(this.wkMacros);
+            return clone;
         }
         #endregion
 
