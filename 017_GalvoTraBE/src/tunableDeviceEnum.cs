@@ -8,8 +8,11 @@ namespace GalvoTra.BE
         /// <summary>
         /// Undefined is zero, the default when no device is chosen.
         /// </summary>
+        [EnumMember]
         Undefined = 0,
+        [EnumMember]
         AntennaTuner = 1,
+        [EnumMember]
         LinearAmplifier = 2
     }
 }
