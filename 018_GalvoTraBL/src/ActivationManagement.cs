@@ -5,6 +5,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -53,12 +54,12 @@ namespace GalvoTra.BL
                     string sql = string.Empty;
                     sql = sql_SELECT();
                     // The code is matched with LIKE and wrapped in '%' below, so "123" also finds
-                    // "IFF-0123". Dates are compared as yyyyMMdd text, e.g. 15 March 2021 becomes
-                    // '20210315'. An empty or NULL bound means open-ended, and a row with dxcc 0
-                    // matches every DXCC.
+                    // "IFF-0123". Dates are compared by their day as yyyy-MM-dd, with or without a
+                    // stored time, e.g. 15 March 2021 is '2021-03-15'. An empty or NULL bound means
+                    // open-ended, and a row with dxcc 0 matches every DXCC.
                     sql += @" WHERE (qso_activation_code like @Code)
-                             AND ((valid_from = '') OR (valid_from IS NULL) OR (valid_from <= '" + qsoDate.ToString(@"yyyyMMdd") + @"'))
-                             AND ((valid_since = '') OR (valid_since IS NULL) OR (valid_since >= '" + qsoDate.ToString(@"yyyyMMdd") + @"'))
+                             AND ((valid_from = '') OR (valid_from IS NULL) OR (date(valid_from) <= @QsoDate))
+                             AND ((valid_since = '') OR (valid_since IS NULL) OR (date(valid_since) >= @QsoDate))
                              AND ((dxcc = 0) OR (dxcc=" + dxcc.ToString() + @"))";
 
                     if (Storage.Storage.SQLDebugMode)
@@ -71,6 +72,7 @@ namespace GalvoTra.BL
                     using (SQLiteCommand cmd = new SQLiteCommand(sql, m_conn))
                     {
                         cmd.Parameters.AddWithValue(@"@Code", "%" + code + "%");
+                        cmd.Parameters.AddWithValue(@"@QsoDate", qsoDate.ToString(@"yyyy-MM-dd", CultureInfo.InvariantCulture));
                         reader = cmd.ExecuteReader();
                         while (reader.Read())
                         {
@@ -661,7 +663,7 @@ namespace GalvoTra.BL
             {
                 m_conn = new SQLiteConnection(GetConnString());
                 m_conn.Open();
-                using (m_trans = m_conn.BeginTransaction())
+                m_trans = m_conn.BeginTransaction();
                 {
                     try
                     {
@@ -706,6 +708,10 @@ namespace GalvoTra.BL
             }
             finally
             {
+                if (m_trans != null)
+                {
+                    m_trans.Dispose();
+                }
                 if (m_conn != null && m_conn.State == ConnectionState.Open)
                 {
                     m_conn.Close();
@@ -919,7 +925,7 @@ namespace GalvoTra.BL
                 // A word is an award reference when it is an optional 1-3 letter or digit prefix,
                 // an optional hyphen, then 1-5 digits. "IFF-0123" gives prefix IFF and number 123;
                 // "0123" gives no prefix and number 123.
-                Regex regExp = new Regex(@"^(?:([a-zA-Z0-9]{1,3})-?)?([0-9]{1,5})$", RegexOptions.Compiled);
+                Regex regExp = new Regex(@"^(?:([a-zA-Z0-9]{1,3})-?)??([0-9]{1,5})$", RegexOptions.Compiled);
 
                 // separate the comments per word
                 int groupCycle = 1;
