@@ -1,5 +1,6 @@
 using GalvoTra.BE;
 using GalvoTra.Common;
+using System.Globalization;
 using System.Reflection;
 using System.Text;
 
@@ -141,7 +142,7 @@ namespace GalvoTra.BL
                     adifString.Append(AppendADIFString(CommonConstants.AdifQth, theQSO.Qth, string.Empty));
                     adifString.Append(AppendADIFString(CommonConstants.AdifRstRcvd, theQSO.RstRcvd, string.Empty));
                     adifString.Append(AppendADIFString(CommonConstants.AdifRstSent, theQSO.RstSent, string.Empty));
-                    adifString.Append(AppendADIFString(CommonConstants.AdifRxPwr, theQSO.RxPwrDecimal.ToString(), string.Empty));
+                    adifString.Append(AppendADIFString(CommonConstants.AdifRxPwr, theQSO.RxPwrDecimal.ToString(CultureInfo.InvariantCulture), string.Empty));
                     adifString.Append(AppendADIFString(CommonConstants.AdifSatMode, theQSO.SatMode, string.Empty));
                     adifString.Append(AppendADIFString(CommonConstants.AdifSatName, theQSO.SatName, string.Empty));
                     adifString.Append(AppendADIFString(CommonConstants.AdifSig, theQSO.Sig, string.Empty));
@@ -332,7 +333,7 @@ namespace GalvoTra.BL
                         adifString.Append(AppendADIFString(CommonConstants.AdifQth, theQSO.Qth, string.Empty));
                         adifString.Append(AppendADIFString(CommonConstants.AdifRstRcvd, theQSO.RstRcvd, string.Empty));
                         adifString.Append(AppendADIFString(CommonConstants.AdifRstSent, theQSO.RstSent, string.Empty));
-                        adifString.Append(AppendADIFString(CommonConstants.AdifRxPwr, theQSO.RxPwrDecimal.ToString(), string.Empty));
+                        adifString.Append(AppendADIFString(CommonConstants.AdifRxPwr, theQSO.RxPwrDecimal.ToString(CultureInfo.InvariantCulture), string.Empty));
                         adifString.Append(AppendADIFString(CommonConstants.AdifSatMode, theQSO.SatMode, string.Empty));
                         adifString.Append(AppendADIFString(CommonConstants.AdifSatName, theQSO.SatName, string.Empty));
                         adifString.Append(AppendADIFString(CommonConstants.AdifSig, theQSO.Sig, string.Empty));
