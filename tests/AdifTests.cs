@@ -79,6 +79,27 @@ namespace Tests
         }
 
         [Fact]
+        public void DecimalFields_AreWrittenAndReadWithADotUnderACommaCulture()
+        {
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("it-IT");
+            try
+            {
+                QSO qso = Contact("DL1ABC", "20m", "CW", "14025", "120500");
+                qso.RxPwrDecimal = 1.5m;
+                var adif = new AdifManagement();
+
+                Assert.Contains("<RX_PWR:3>1.5", adif.WriteToADIF(new Log { qso }, false, AdifManagement.AdifVersion.Version3x));
+                QSO read = adif.ImportAdif("<ADIF_VER:5>3.1.0<EOH><CALL:6>DL1ABC<DISTANCE:6>1234.5<ANT_AZ:5>123.7<EOR>", false, false, false)[0];
+                Assert.Equal(new[] { 1234, 123 }, new[] { read.Distance, read.AntAz });
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void TextWithoutHeader_IsNotImported()
         {
             Assert.Empty(new AdifManagement().ImportAdif("<CALL:6>DL1ABC<BAND:3>20m<EOR>", false, false, false));

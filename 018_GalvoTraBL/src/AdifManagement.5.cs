@@ -42,10 +42,10 @@ namespace GalvoTra.BL
 
                     case "ANT_AZ":
                         // Read as decimal and then truncated toward zero, so a fractional azimuth
-                        // such as "123.7" stores 123. Parsing uses the current culture without
-                        // swapping the dot.
+                        // such as "123.7" stores 123. The dot is swapped for the current culture's
+                        // separator before parsing.
                         var tempAntAZ = 0M;
-                        decimal.TryParse(fieldValue, out tempAntAZ);
+                        decimal.TryParse(fieldValue.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out tempAntAZ);
                         theQso.AntAz = (int)tempAntAZ;
                         break;
 
@@ -155,7 +155,7 @@ namespace GalvoTra.BL
 
                     case "DISTANCE":
                         var tempDistance = 0M;
-                        decimal.TryParse(fieldValue, out tempDistance);
+                        decimal.TryParse(fieldValue.Replace(".", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator), out tempDistance);
                         theQso.Distance = (int)tempDistance;
                         break;
 
