@@ -104,7 +104,7 @@ namespace GalvoTra.BL
                 }
 
                 //Verifying that no record is in progress
-                if (recSrce != null) { throw new Exception("Impossible!\nAnother recording is in progress\nPlease stop the record in progress"); }
+                if (recSrce != null) { LogWriter.Write("BeginRecord failed", new Exception("Impossible!\nAnother recording is in progress\nPlease stop the record in progress")); return; }
 
                 //Now, we will set WaveIn who will records the audio, thanks to tag given above in our ListBox
                 recSrce = new WaveIn();
@@ -203,12 +203,13 @@ namespace GalvoTra.BL
                 if (playOutput != null)
                 {
                     // Stop is only called on an active output; the previous device and reader are
-                    // not disposed here, the fields are simply replaced below.
+                    // then disposed before the fields are replaced below.
                     if (playOutput.PlaybackState == PlaybackState.Playing || playOutput.PlaybackState == PlaybackState.Paused)
                     {
                         playOutput.Stop();
                     }
                 }
+                DisposeAudio();
 
                 //We controll the validity of the input file
                 if (!File.Exists(fileName)) { return; }
