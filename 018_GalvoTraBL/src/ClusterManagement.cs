@@ -269,6 +269,7 @@ namespace GalvoTra.BL
       catch (Exception ex)
       {
         LogWriter.Write( "Dispatch of Cluster lines failed: ", ex );
+        timer.Start();
       }
     }
 
@@ -305,6 +306,7 @@ namespace GalvoTra.BL
           {
             LogWriter.Write( "Ping not answered", LogWriter.Log4OmLogLevel.Warn );
             ClusterConnectedEvent?.Invoke( ConnState.ForceDisconnected);
+            telnet.Disconnect();
           }
           else
           {
@@ -423,10 +425,10 @@ namespace GalvoTra.BL
           spotterCall = Storage.Storage.TheUserConfiguration.Station_callsign;
         }
 
-        // Commas are swapped for the current culture's decimal separator before parsing, so
+        // Commas are swapped for a dot and parsed with the invariant culture, so
         // "14025,5" and "14025.5" both parse the same way. The result is formatted with two
         // decimals and written back with a comma, giving "14025,50".
-        decimal receivedFrequency = decimal.Parse( freq.Replace( ",", CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator ) );
+        decimal receivedFrequency = decimal.Parse( freq.Replace( ",", "." ), CultureInfo.InvariantCulture );
         freq = receivedFrequency.ToString( "f2" ).Replace( CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, "," );
 
         // This builds a line in the layout of a received spot and raises it only locally; nothing
