@@ -201,8 +201,8 @@ namespace GalvoTra.BL
                             if (!string.IsNullOrEmpty(qso.Comment) || !string.IsNullOrEmpty(qso.Notes))
                             {
                                 // Comment and notes are joined into one quoted field; a null in
-                                // either one throws here and the record is skipped.
-                                singleLine.Append("\"" + (qso.Comment.ToString() + " " + qso.Notes.ToString()).Trim() + "\"");
+                                // either one is treated as empty.
+                                singleLine.Append("\"" + (qso.Comment + " " + qso.Notes).Trim() + "\"");
                             }
 
                             // TrimEnd removes the trailing empty fields, so a line with no
@@ -314,7 +314,7 @@ namespace GalvoTra.BL
                             }
                             if (!string.IsNullOrEmpty(qso.Comment) || !string.IsNullOrEmpty(qso.Notes))
                             {
-                                singleLine.Append("\"" + (qso.Comment.ToString() + " " + qso.Notes.ToString()).Trim() + "\"");
+                                singleLine.Append("\"" + (qso.Comment + " " + qso.Notes).Trim() + "\"");
                             }
 
                             stFile.WriteLine(singleLine.ToString().TrimEnd(','));
@@ -392,8 +392,7 @@ namespace GalvoTra.BL
                                 start = line.IndexOf('"', index);
                                 index = start;
                                 // If no closing quote exists, end is -1, no pair is recorded and
-                                // index drops to 0; the loop then starts again from the same
-                                // opening quote and does not advance.
+                                // index moves to the end of the line, which ends the loop.
                                 end = line.IndexOf('"', index + 1);
                                 if (end > start)
                                 {
@@ -402,7 +401,7 @@ namespace GalvoTra.BL
                                     // throw, but index always moves past end, so keys only grow.
                                     coma.Add(start, end);
                                 }
-                                index = end + 1;
+                                index = end >= 0 ? end + 1 : line.Length;
                             }
                         }
                         while (line.IndexOf('"', index) > 0);
@@ -476,21 +475,22 @@ namespace GalvoTra.BL
                             else
                             {
                                 decimal frequency = 0;
-                                // Removing the dot turns a frequency such as "14.062" into 14062,
-                                // which times 1000 gives 14062000 for the band plan lookup. The
-                                // parse uses the current culture.
-                                if (decimal.TryParse(record[5].ToString().Replace(".", string.Empty), out frequency))
+                                // The frequency is read in MHz with a dot whatever the culture and
+                                // scaled to kHz, as the band plan holds it, so "14.062" becomes
+                                // 14062.
+                                if (decimal.TryParse(record[5].ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out frequency))
                                 {
-                                    band = Storage.Storage.TheBandPlan.GetBand(frequency * 1000);
+                                    frequency = frequency * 1000;
+                                    band = Storage.Storage.TheBandPlan.GetBand(frequency);
                                     if (String.IsNullOrEmpty(band))
                                     {
                                         // When the exact frequency falls outside every band, it is
-                                        // stepped upward by 50 at a time, up to 19 steps (950
+                                        // stepped upward by 50 Hz at a time, up to 19 steps (950 Hz
                                         // above the start), until a band is found; band stays
                                         // empty if none matches.
                                         for (int i = 1; i < 20; i++)
                                         {
-                                            band = Storage.Storage.TheBandPlan.GetBand((frequency * 1000) + (i * 50));
+                                            band = Storage.Storage.TheBandPlan.GetBand(frequency + (i * 0.05m));
                                             if (!String.IsNullOrEmpty(band))
                                             {
                                                 break;
@@ -675,12 +675,12 @@ namespace GalvoTra.BL
                                 }
                             }
                         }
-                        // notFoundQso is never cleared, so every later line saves all contacts
-                        // queued so far again; SaveLog is called once per line after the first
-                        // insertion.
+                        // Queued contacts are saved after the line and the queue is then
+                        // emptied, so each contact is saved once.
                         if (notFoundQso.Count > 0)
                         {
                             DatabaseManagement.CurrentDatabase.SaveLog(notFoundQso);
+                            notFoundQso = new Log();
                         }
                     }
                     catch (Exception ex)
