@@ -124,11 +124,11 @@ namespace GalvoTra.BL
                     return true;
                 }
 
-                // The existence check reads the saved configuration path, while the connection
-                // test below opens the path passed in. Both are the same object when the
-                // parameterless overload or Connect(DatabaseTypes) is used.
-                if (Storage.Storage.TheUserConfiguration.DbConfiguration.Path != string.Empty &&
-                    File.Exists(Storage.Storage.TheUserConfiguration.DbConfiguration.Path))
+                // The existence check and the connection test below both use the path passed in.
+                // It is the saved configuration object when the parameterless overload or
+                // Connect(DatabaseTypes) is used.
+                if (dbConfiguration.Path != string.Empty &&
+                    File.Exists(dbConfiguration.Path))
                 {
                     if (!TestConnection(dbConfiguration.Path))
                     {
@@ -153,7 +153,7 @@ namespace GalvoTra.BL
                     return true;
                 }
 
-                // Reached when no saved path exists or the file is gone. The path is blanked so
+                // Reached when no path is given or the file is gone. The path is blanked so
                 // the stored configuration no longer points at a missing file.
                 Storage.Storage.TheUserConfiguration.DbConfiguration.Path = string.Empty;
                 return false;
