@@ -319,6 +319,8 @@ namespace Tests
             var messages = new List<string>();
             eqsl.QsoDownloadCompleteEvent += ok => completed = ok;
             eqsl.SendMessageEvent += message => { lock (messages) messages.Add(message); };
+            DateTime lastDownload = new DateTime(2024, 1, 1);
+            Storage.TheUserConfiguration.EqslLastDownload = lastDownload;
 
             eqsl.ReceiveLog("G4ABC", password, "Home", Setting("EqslURLDownload"), Setting("EqslImageURL"), Setting("EqslURLDownloadAdif"),
                 Setting("EqslURLInternalDownload"), DateTime.UtcNow.AddDays(-1), true, int.Parse(Setting("EqslDelay")), Setting("EqslBaseUrl"));
@@ -327,6 +329,8 @@ namespace Tests
             QSO logged = LoggedQso();
             Assert.Equal(new object[] { confirmed, confirmed ? "Y" : "", confirmed ? DateTime.UtcNow.ToString("yyyyMMdd") : "", confirmed ? 1 : 0 },
                 new object[] { completed, logged.EqslQslRcvd ?? "", logged.EqslQslrdate ?? "", QSLDocumentManagement.GetQSLFileCount(logged, AttachmentType.EQSL) });
+            // Only a completed download moves the time that the next check starts from.
+            Assert.Equal(confirmed, WaitFor(() => Storage.TheUserConfiguration.EqslLastDownload != lastDownload, 2));
         }
 
         #endregion

@@ -313,7 +313,7 @@ namespace GalvoTra.BL
                             LogWriter.Write(Resources.EqslResponseMessage + line.Replace(Resources.Warning, string.Empty).Trim(), Log4OmLogLevel.Debug);
                             // This warning text still counts as an accepted upload, so the QSO is
                             // marked sent as if the reply had been an info line.
-                            if (line.Contains("Only first occurrence taken into consideration"))
+                            if (line.Contains("ONLY FIRST OCCURRENCE TAKEN INTO CONSIDERATION"))
                             {
                                 qso.EqslQslSent = "Y";
                                 qso.EqslQslsdate = DateTime.UtcNow.ToString("yyyyMMdd");
@@ -415,8 +415,8 @@ namespace GalvoTra.BL
 
         /// <summary>
         /// Latest-only mode: latestCheck is sent as a yyyyMMdd value and no end date is used. On
-        /// exit the current UTC time is saved as the last download time, so the next check starts
-        /// from there.
+        /// a completed download the current UTC time is saved as the last download time, so the
+        /// next check starts from there.
         /// </summary>
         public void ReceiveLog(string userId, string password, string home, string URL, string imageURL,
                                string UrlDownload, string urlInternalDownload,
@@ -464,6 +464,7 @@ namespace GalvoTra.BL
 
         private void ReceiveLogThread_DoWork(object sender, DoWorkEventArgs e)
         {
+            bool completed = false;
             try
             {
                 if (string.IsNullOrEmpty(this._userId) || string.IsNullOrEmpty(this._password)
@@ -645,6 +646,7 @@ namespace GalvoTra.BL
                     }
                 }
 
+                completed = true;
                 QsoDownloadCompleteEvent?.Invoke(true);
                 LogWriter.Write(Resources.DownloadForCardComplete, Log4OmLogLevel.Info);
             }
@@ -656,11 +658,12 @@ namespace GalvoTra.BL
             }
             finally
             {
-                // This runs even after cancellation or an error, so in latest-only mode the last
-                // download time moves forward anyway.
+                // This runs even after cancellation or an error, but in latest-only mode the last
+                // download time moves forward only after a completed download.
                 if (this._checkForLatest)
                 {
-                    Storage.Storage.TheUserConfiguration.EqslLastDownload = DateTime.UtcNow;
+                    if (completed)
+                        Storage.Storage.TheUserConfiguration.EqslLastDownload = DateTime.UtcNow;
                     Storage.Storage.TheUserConfiguration.EqslGetFromLastDownload = true;
                 }
                 else

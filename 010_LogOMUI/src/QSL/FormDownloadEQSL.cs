@@ -79,11 +79,6 @@ namespace LogOMUI.QSL
                         Settings.Default.EqslURLDownload, Settings.Default.EqslImageURL, Settings.Default.EqslURLDownloadAdif, Settings.Default.EqslURLInternalDownload, dateTimePickerFrom.Value, dateTimePickerTo.Value, cbDownloadNormal.Checked, Settings.Default.EqslDelay, Settings.Default.EqslBaseUrl);
                 }
 
-                // These steps run right after ReceiveLog returns, so the next "since" date becomes
-                // the current To date and the last-download time is recorded even though
-                // completion is reported later by event.
-                dateTimePickerEqsl.Value = dateTimePickerTo.Value;
-                Storage.TheUserConfiguration.EqslLastDownload = DateTime.UtcNow;
                 // The button stays disabled until the completion event re-enables it; if setup
                 // throws, the catch re-enables it at once.
                 cmdDownload.Enabled = false;
@@ -102,13 +97,19 @@ namespace LogOMUI.QSL
         }
 
         /// <summary>
-        /// allOk is not consulted; the same message is shown whether or not every item succeeded.
+        /// Only a completed download makes the To date the next "since" date and records the
+        /// last-download time; the same message is shown whether or not every item succeeded.
         /// </summary>
         private void EqslManagement_QsoDownloadCompleteEvent(bool allOk)
         {
             Invoke(new Action(() =>
             {
                 cmdDownload.Enabled = true;
+                if (allOk)
+                {
+                    dateTimePickerEqsl.Value = dateTimePickerTo.Value;
+                    Storage.TheUserConfiguration.EqslLastDownload = DateTime.UtcNow;
+                }
                 MessageBox.Show(@"Download completed!", @"Result", MessageBoxButtons.OK, MessageBoxIcon.Information);
             }));
         }
