@@ -2370,7 +2370,7 @@ namespace GalvoTra.BL
                                 {
                                     stringList.Add(nextStart, nextEnd);
                                 }
-                                i = nextEnd + 1;
+                                i = nextEnd > nextStart ? nextEnd + 1 : itr.Length;
                             }
                         } while (itr.IndexOf('\"', i) > 0);
 
@@ -2766,7 +2766,7 @@ namespace GalvoTra.BL
                     found = false;
                     foreach (QsoActivationProgram actItr in Storage.Storage.TheActivationProgramList)
                     {
-                        if (actItr.ActivationProgramCode == itr.Key.Replace("A", string.Empty).Replace(".bin", string.Empty).ToUpper())
+                        if (actItr.ActivationProgramCode == (itr.Key.StartsWith("A") ? itr.Key.Substring(1) : itr.Key).Replace(".bin", string.Empty).ToUpper())
                         {
                             found = true;
                             // Downloads an award when the remote date is later than the local
