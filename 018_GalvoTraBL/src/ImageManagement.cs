@@ -366,7 +366,7 @@ namespace GalvoTra.BL
 						// Only the first four characters of the time are read as HHmm. A time
 						// later than now is taken to belong to the previous day, which handles
 						// spots from before midnight UTC.
-						DateTime dateTime = DateTime.ParseExact(item.Time.ToString().Substring(0, 4), "HHmm", CultureInfo.CurrentCulture);
+						DateTime dateTime = DateTime.UtcNow.Date + DateTime.ParseExact(item.Time.ToString().Substring(0, 4), "HHmm", CultureInfo.CurrentCulture).TimeOfDay;
 						if (dateTime > DateTime.UtcNow)
 						{
 							dateTime = dateTime.AddDays(-1.0);
@@ -472,11 +472,11 @@ namespace GalvoTra.BL
 						MaidenheadLocator.LatLong latLong2 = PointFromCoordinates(MaidenheadLocator.LocatorToLatLong(item.GridSquare.Substring(0, 4) + "XX"), bitmap.Width, bitmap.Height);
 						if (item.WorkedStatus.EqslConfirmed || item.WorkedStatus.QslConfirmed || item.WorkedStatus.LotwConfirmed)
 						{
-							graphics.FillRectangle(brush, new Rectangle(new Point((int)latLong.Long, (int)latLong.Lat), new Size((int)latLong2.Long - (int)latLong.Long, (int)latLong.Lat - (int)latLong2.Lat)));
+							graphics.FillRectangle(brush, new Rectangle(new Point((int)latLong.Long, (int)latLong2.Lat), new Size((int)latLong2.Long - (int)latLong.Long, (int)latLong.Lat - (int)latLong2.Lat)));
 						}
 						else
 						{
-							graphics.DrawRectangle(pen, new Rectangle(new Point((int)latLong.Long, (int)latLong.Lat), new Size((int)latLong2.Long - (int)latLong.Long, (int)latLong.Lat - (int)latLong2.Lat)));
+							graphics.DrawRectangle(pen, new Rectangle(new Point((int)latLong.Long, (int)latLong2.Lat), new Size((int)latLong2.Long - (int)latLong.Long, (int)latLong.Lat - (int)latLong2.Lat)));
 						}
 					}
 					catch
