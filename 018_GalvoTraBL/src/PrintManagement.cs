@@ -280,10 +280,10 @@ namespace GalvoTra.BL
                     PrintTableRow(ltable1, string.Empty, Strings.Operator, uc.TheOperator);
 
                     PrintTableRow(ltable1, Strings.QRZCOmUploadDownload, Strings.QRZCOmUser, uc.QrzComUser);
-                    PrintTableRow(ltable1, string.Empty, Strings.QRZCOmPassword, uc.QrzComPassword);
+                    PrintTableRow(ltable1, string.Empty, Strings.QRZCOmPassword, MaskSecret(uc.QrzComPassword));
 
                     PrintTableRow(ltable1, string.Empty, Strings.HamQthUser, uc.HamQthUser);
-                    PrintTableRow(ltable1, string.Empty, Strings.HamQthPassword, uc.HamQthPassword);
+                    PrintTableRow(ltable1, string.Empty, Strings.HamQthPassword, MaskSecret(uc.HamQthPassword));
 
                     PrintTableRow(ltable1, Strings.IARU, Strings.Region, uc.IaruRegion.ToString());
 
@@ -300,21 +300,21 @@ namespace GalvoTra.BL
                     PrintTableRow(ltable1, string.Empty, Strings.EQSLQslReceived, uc.EqslQslRcvd);
 
                     PrintTableRow(ltable1, Strings.EQSLCOm, Strings.EQSLCOMUserid, uc.EqslUserId);
-                    PrintTableRow(ltable1, string.Empty, Strings.EQSLCOmPassword, uc.EqslPassword);
+                    PrintTableRow(ltable1, string.Empty, Strings.EQSLCOmPassword, MaskSecret(uc.EqslPassword));
                     PrintTableRow(ltable1, string.Empty, Strings.EQSLCOmHome, uc.EqslHome);
 
                     PrintTableRow(ltable1, Strings.LOTW, Strings.LOTWUserid, uc.LotwUserId);
-                    PrintTableRow(ltable1, string.Empty, Strings.LOTWPassword, uc.LotwPassword);
+                    PrintTableRow(ltable1, string.Empty, Strings.LOTWPassword, MaskSecret(uc.LotwPassword));
                     PrintTableRow(ltable1, string.Empty, Strings.LOTWStationId, uc.LotwStationId);
-                    PrintTableRow(ltable1, string.Empty, Strings.LOTWTQSLPassword, uc.LotwTQSLPassword);
+                    PrintTableRow(ltable1, string.Empty, Strings.LOTWTQSLPassword, MaskSecret(uc.LotwTQSLPassword));
                     PrintTableRow(ltable1, string.Empty, Strings.TQSLPath, uc.LotwExecutablePath);
                     PrintTableRow(ltable1, string.Empty, Strings.TemporaryPath, uc.LotwTemporaryPath);
 
                     PrintTableRow(ltable1, Strings.HRDeLOG, Strings.HRDLogUser, uc.HrdLogUser);
-                    PrintTableRow(ltable1, string.Empty, Strings.HRDLogWCode, uc.HrdUploadCode);
+                    PrintTableRow(ltable1, string.Empty, Strings.HRDLogWCode, MaskSecret(uc.HrdUploadCode));
 
                     PrintTableRow(ltable1, Strings.ClubLOG, Strings.CLUBLogEmail, uc.ClublogEmail.ToString());
-                    PrintTableRow(ltable1, string.Empty, Strings.ClubLogPassword, uc.ClublogPassword.ToString());
+                    PrintTableRow(ltable1, string.Empty, Strings.ClubLogPassword, MaskSecret(uc.ClublogPassword.ToString()));
                     PrintTableRow(ltable1, string.Empty, Strings.ClubLogCallsign, uc.ClublogCallsign.ToString());
 
                     // Here, optional rows with table header
@@ -323,7 +323,7 @@ namespace GalvoTra.BL
                         PrintTableRow(ltable1, Strings.Database, Strings.Server, uc.DbConfiguration.Address + MultipleStrings.DotSpaced + Strings.Port + MultipleStrings.SpaceQuestionMark + uc.DbConfiguration.Port);
                         PrintTableRow(ltable1, string.Empty, Strings.Database, uc.DbConfiguration.DatabaseName);
                         PrintTableRow(ltable1, string.Empty, Strings.User, uc.DbConfiguration.User);
-                        PrintTableRow(ltable1, string.Empty, Strings.Password, uc.DbConfiguration.Password);
+                        PrintTableRow(ltable1, string.Empty, Strings.Password, MaskSecret(uc.DbConfiguration.Password));
                     }
                     else
                     {
@@ -365,6 +365,16 @@ namespace GalvoTra.BL
             lRow[1].columnValue = p;
             lRow[2].columnValue = v;
             ltable1.addRow(lRow);
+        }
+
+        /// <summary>
+        /// MaskSecret
+        /// </summary>
+        /// <param name="value">value</param>
+        /// <returns>masked value</returns>
+        private static string MaskSecret(string value)
+        {
+            return string.IsNullOrEmpty(value) ? string.Empty : "********";
         }
     }
 }
