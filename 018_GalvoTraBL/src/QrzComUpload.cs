@@ -68,14 +68,20 @@ namespace GalvoTra.BL
                 LogWriter.Write("QrzComUpload, returning dataResponse0=" + safeUrl, LogWriter.Log4OmLogLevel.Info);
                 HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(s);
                 httpWebRequest.UserAgent = "GalvoTra";
-                // The response body is only logged; the contact is marked as uploaded whenever the
-                // request itself succeeds.
+                // The response body is logged; the contact is marked as uploaded only when the
+                // body reports RESULT=OK.
                 HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 Stream stream = httpWebResponse.GetResponseStream();
                 StreamReader streamReader = new StreamReader(stream);
-                LogWriter.Write(streamReader.ReadToEnd(), LogWriter.Log4OmLogLevel.Debug);
+                string response = streamReader.ReadToEnd();
+                LogWriter.Write(response, LogWriter.Log4OmLogLevel.Debug);
                 streamReader.Close();
                 stream.Close();
+                if (response.IndexOf("RESULT=OK", StringComparison.OrdinalIgnoreCase) < 0)
+                {
+                    LogWriter.Write("QrzComUpload, upload not accepted by QrzCom, URL=" + safeUrl, LogWriter.Log4OmLogLevel.Error);
+                    return;
+                }
 
                 // Save the status.
                 if (data.Item4)
