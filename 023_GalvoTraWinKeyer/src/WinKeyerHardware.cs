@@ -308,10 +308,10 @@ namespace GalvoTra.WinKeyer
 
                             if (CWBuffer.Length > 0)
                             {
-                                // Characters that Chr maps to 0 are dropped from the queue without
-                                // being sent.
+                                // Characters that Chr maps to 0 or above 255 are dropped from the
+                                // queue without being sent.
                                 int winKeyChar = Chr(Convert.ToChar(CWBuffer.Substring(0, 1)));
-                                if (winKeyChar > 0)
+                                if (winKeyChar > 0 && winKeyChar <= 255)
                                     wk_char(Convert.ToByte(winKeyChar));
                                 // The first character is removed only after it has been written,
                                 // so text appended to CWBuffer meanwhile is kept.
@@ -411,6 +411,9 @@ namespace GalvoTra.WinKeyer
                 catch
                 {
                     // No exception print on monitor thread
+                    if (serialPort == null || !serialPort.IsOpen)
+                        break;
+                    Thread.Sleep(150);
                 }
             }
           
@@ -670,7 +673,7 @@ namespace GalvoTra.WinKeyer
                     if (CWBuffer.Length > 0)
                     {
                         int winKeyChar = Chr(Convert.ToChar(CWBuffer.Substring(0, 1)));
-                        if (winKeyChar > 0) 
+                        if (winKeyChar > 0 && winKeyChar <= 255)
                             wk_char(Convert.ToByte(winKeyChar));
                         CWBuffer = CWBuffer.Substring(1);
                     }
@@ -1174,7 +1177,7 @@ namespace GalvoTra.WinKeyer
             {
                 if (serialPort != null && serialPort.IsOpen)
                 {
-                    serialPort.Write(new byte[] { 0x01, 0x01 }, 0, 2);
+                    serialPort.Write(new byte[] { 0x00, 0x01 }, 0, 2);
                 }
 
             }
