@@ -767,13 +767,13 @@ namespace GalvoTra.WinKeyer
 
                 toSend = toSend.Replace("{##IOTA##}", Storage.TheUserConfiguration.My_iota);
 
-                toSend = toSend.Replace("{##TheOperator##}", Storage.TheUserConfiguration.TheOperator);
+                toSend = toSend.Replace("{##THEOPERATOR##}", Storage.TheUserConfiguration.TheOperator);
 
                 toSend = toSend.Replace("{##RIG##}", Storage.TheUserConfiguration.My_rig);
 
                 toSend = toSend.Replace("{##BRATAVEX##}", Storage.TheUserConfiguration.MyBratavexRef);
 
-                toSend = toSend.Replace("{##City##}", Storage.TheUserConfiguration.My_city);
+                toSend = toSend.Replace("{##CITY##}", Storage.TheUserConfiguration.My_city);
 
                 toSend = toSend.Replace("{##ANTENNA##}", Storage.TheUserConfiguration.My_antenna);
 
@@ -846,10 +846,10 @@ namespace GalvoTra.WinKeyer
                 // from this method.
                 if (Storage.WinKeyerOpen)
                 {
-                    // A message of exactly "{#DOT#}" does not get sent. It removes the last queued
+                    // A message of only "{#DOT#}", ignoring padding, does not get sent. It removes the last queued
                     // character instead. With an empty buffer it falls through and is appended as
                     // literal text.
-                    if (WinKeyerHardware.CWBuffer.Length > 0 && toSend == "{#DOT#}")
+                    if (WinKeyerHardware.CWBuffer.Length > 0 && toSend.Trim() == "{#DOT#}")
                     { //dot won't count
                         WinKeyerHardware.CWBuffer = WinKeyerHardware.CWBuffer.Substring(0, WinKeyerHardware.CWBuffer.Length - 1);
                     }
@@ -3061,7 +3061,7 @@ namespace GalvoTra.WinKeyer
             // 
             resources.ApplyResources(this.TextBoxLeadIn, "TextBoxLeadIn");
             this.TextBoxLeadIn.Maximum = new decimal(new int[] {
-            1000,
+            255,
             0,
             0,
             0});
@@ -3082,7 +3082,7 @@ namespace GalvoTra.WinKeyer
             // 
             resources.ApplyResources(this.numTail, "numTail");
             this.numTail.Maximum = new decimal(new int[] {
-            1000,
+            255,
             0,
             0,
             0});
