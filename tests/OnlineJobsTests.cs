@@ -121,7 +121,7 @@ namespace Tests
             return result;
         }
 
-        #region A5 callbook lookup
+        #region callbook lookup
 
         /// <summary>
         /// The entry form's deferred lookup as the main window starts it (OnLookupTimerTick with
@@ -194,7 +194,7 @@ namespace Tests
 
         #endregion
 
-        #region A6 station web page
+        #region station web page
 
         /// <summary>
         /// The log grid's "Lookup" command opens the worked station's page of the web callbook
@@ -216,7 +216,7 @@ namespace Tests
 
         #endregion
 
-        #region C17, C18 logbook uploads
+        #region logbook uploads
 
         /// <summary>
         /// A new QSO goes to the QRZ.com logbook of the profile's API key when it is saved.
@@ -266,7 +266,7 @@ namespace Tests
 
         #endregion
 
-        #region C19 eQSL upload and download
+        #region eQSL upload and download
 
         /// <summary>
         /// eQSL upload (Log > QSL): the window sends the log and lists the service's answer for
@@ -335,7 +335,7 @@ namespace Tests
 
         #endregion
 
-        #region C20 LoTW
+        #region LoTW
 
         /// <summary>
         /// LoTW upload: the log is signed by TQSL (its stand-in, version 2.2) for the station
@@ -410,7 +410,7 @@ namespace Tests
 
         #endregion
 
-        #region C21, G36 HRDLog
+        #region HRDLog
 
         /// <summary>
         /// The on-air announce of the main window's timer (and its every sixth tick) sends the rig's
@@ -491,7 +491,7 @@ namespace Tests
 
         #endregion
 
-        #region H37 reference data
+        #region reference data
 
         /// <summary>
         /// The update at start (and the Update menu item) fetches the countries, IOTA list,
@@ -572,7 +572,7 @@ namespace Tests
 
         #endregion
 
-        #region I38 status web page
+        #region status web page
 
         /// <summary>
         /// Every five minutes the program writes the status page of the latest QSOs into its
