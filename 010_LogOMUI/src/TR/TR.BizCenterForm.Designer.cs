@@ -261,22 +261,22 @@ namespace LogOMUI.TR
       this.SuspendLayout();
       this.comboBand.DropDownStyle = ComboBoxStyle.DropDownList;
       this.comboBand.FormattingEnabled = true;
-      resources.ApplyResources((object) this.comboBand, "comboBand");
+      resources.ApplyResources(this.comboBand, "comboBand");
       this.comboBand.Name = "comboBand";
-      resources.ApplyResources((object) this.label1, "label1");
+      resources.ApplyResources(this.label1, "label1");
       this.label1.Name = "label1";
-      resources.ApplyResources((object) this.label2, "label2");
+      resources.ApplyResources(this.label2, "label2");
       this.label2.Name = "label2";
       this.comboAntennas.DropDownStyle = ComboBoxStyle.DropDownList;
       this.comboAntennas.FormattingEnabled = true;
-      resources.ApplyResources((object) this.comboAntennas, "comboAntennas");
+      resources.ApplyResources(this.comboAntennas, "comboAntennas");
       this.comboAntennas.Name = "comboAntennas";
-      resources.ApplyResources((object) this.textAntenna, "textAntenna");
+      resources.ApplyResources(this.textAntenna, "textAntenna");
       this.textAntenna.Name = "textAntenna";
-      resources.ApplyResources((object) this.textBand, "textBand");
+      resources.ApplyResources(this.textBand, "textBand");
       this.textBand.Name = "textBand";
       this.numericTune.DecimalPlaces = 1;
-      resources.ApplyResources((object) this.numericTune, "numericTune");
+      resources.ApplyResources(this.numericTune, "numericTune");
       this.numericTune.Maximum = new decimal(new int[] {
         1000,
         0,
@@ -285,7 +285,7 @@ namespace LogOMUI.TR
       });
       this.numericTune.Name = "numericTune";
       this.numericLoad.DecimalPlaces = 1;
-      resources.ApplyResources((object) this.numericLoad, "numericLoad");
+      resources.ApplyResources(this.numericLoad, "numericLoad");
       this.numericLoad.Maximum = new decimal(new int[] {
         1000,
         0,
@@ -293,25 +293,25 @@ namespace LogOMUI.TR
         0
       });
       this.numericLoad.Name = "numericLoad";
-      resources.ApplyResources((object) this.label3, "label7");
+      resources.ApplyResources(this.label3, "label7");
       this.label3.Name = "label7";
-      resources.ApplyResources((object) this.label4, "label8");
+      resources.ApplyResources(this.label4, "label8");
       this.label4.Name = "label8";
-      this.groupBox1.Controls.Add((Control) this.label6);
-      this.groupBox1.Controls.Add((Control) this.numericPlate);
-      this.groupBox1.Controls.Add((Control) this.frequencyControl1);
-      this.groupBox1.Controls.Add((Control) this.buttonAddTune);
-      this.groupBox1.Controls.Add((Control) this.numericTune);
-      this.groupBox1.Controls.Add((Control) this.label4);
-      this.groupBox1.Controls.Add((Control) this.numericLoad);
-      this.groupBox1.Controls.Add((Control) this.label3);
-      resources.ApplyResources((object) this.groupBox1, "groupBox1");
+      this.groupBox1.Controls.Add(this.label6);
+      this.groupBox1.Controls.Add(this.numericPlate);
+      this.groupBox1.Controls.Add(this.frequencyControl1);
+      this.groupBox1.Controls.Add(this.buttonAddTune);
+      this.groupBox1.Controls.Add(this.numericTune);
+      this.groupBox1.Controls.Add(this.label4);
+      this.groupBox1.Controls.Add(this.numericLoad);
+      this.groupBox1.Controls.Add(this.label3);
+      resources.ApplyResources(this.groupBox1, "groupBox1");
       this.groupBox1.Name = "groupBox1";
       this.groupBox1.TabStop = false;
-      resources.ApplyResources((object) this.label6, "label6");
+      resources.ApplyResources(this.label6, "label6");
       this.label6.Name = "label6";
       this.numericPlate.DecimalPlaces = 1;
-      resources.ApplyResources((object) this.numericPlate, "numericPlate");
+      resources.ApplyResources(this.numericPlate, "numericPlate");
       this.numericPlate.Maximum = new decimal(new int[] {
         1000,
         0,
@@ -320,7 +320,7 @@ namespace LogOMUI.TR
       });
       this.numericPlate.Name = "numericPlate";
       this.frequencyControl1.BackColor = Color.Transparent;
-      resources.ApplyResources((object) this.frequencyControl1, "frequencyControl1");
+      resources.ApplyResources(this.frequencyControl1, "frequencyControl1");
       this.frequencyControl1.Name = "frequencyControl1";
       this.frequencyControl1.Value = new decimal(new int[] {
         0,
@@ -330,10 +330,10 @@ namespace LogOMUI.TR
       });
       this.frequencyControl1.VisibleLock = true;
       this.buttonAddTune.BackgroundImage = (Image) ImageResources.GetImage139();
-      resources.ApplyResources((object) this.buttonAddTune, "buttonAddTune");
+      resources.ApplyResources(this.buttonAddTune, "buttonAddTune");
       this.buttonAddTune.Name = "buttonAddTune";
       this.buttonAddTune.UseVisualStyleBackColor = true;
-      this.buttonAddTune.Click += new EventHandler((object _param1, EventArgs _param2) => {
+      this.buttonAddTune.Click += new EventHandler((object sender, EventArgs e) => {
         try
         {
           if (this.frequencyControl1.Value == Decimal.Zero)
@@ -362,17 +362,17 @@ namespace LogOMUI.TR
         }
       });
       this.listBoxTune.FormattingEnabled = true;
-      resources.ApplyResources((object) this.listBoxTune, "listBoxTune");
+      resources.ApplyResources(this.listBoxTune, "listBoxTune");
       this.listBoxTune.Name = "listBoxTune";
       this.bandControlTune.AllowBlankBand = true;
-      resources.ApplyResources((object) this.bandControlTune, "bandControlTune");
+      resources.ApplyResources(this.bandControlTune, "bandControlTune");
       this.bandControlTune.LockVisible = true;
       this.bandControlTune.Name = "bandControlTune";
       this.buttonDeleteTuneFreq.BackgroundImage = (Image) ImageResources.GetImage140();
-      resources.ApplyResources((object) this.buttonDeleteTuneFreq, "buttonDeleteTuneFreq");
+      resources.ApplyResources(this.buttonDeleteTuneFreq, "buttonDeleteTuneFreq");
       this.buttonDeleteTuneFreq.Name = "buttonDeleteTuneFreq";
       this.buttonDeleteTuneFreq.UseVisualStyleBackColor = true;
-      this.buttonDeleteTuneFreq.Click += new EventHandler((object _param1, EventArgs _param2) => {
+      this.buttonDeleteTuneFreq.Click += new EventHandler((object sender, EventArgs e) => {
         try
         {
           if (this.listBoxTune.SelectedItem != null)
@@ -390,46 +390,46 @@ namespace LogOMUI.TR
         }
       });
       this.buttonDeleteAntenna.BackgroundImage = (Image) ImageResources.GetImage140();
-      resources.ApplyResources((object) this.buttonDeleteAntenna, "buttonDeleteAntenna");
+      resources.ApplyResources(this.buttonDeleteAntenna, "buttonDeleteAntenna");
       this.buttonDeleteAntenna.Name = "buttonDeleteAntenna";
       this.buttonDeleteAntenna.UseVisualStyleBackColor = true;
       this.buttonNewAntenna.BackgroundImage = (Image) ImageResources.GetImage139();
-      resources.ApplyResources((object) this.buttonNewAntenna, "buttonNewAntenna");
+      resources.ApplyResources(this.buttonNewAntenna, "buttonNewAntenna");
       this.buttonNewAntenna.Name = "buttonNewAntenna";
       this.buttonNewAntenna.UseVisualStyleBackColor = true;
       this.buttonNewAntenna.Click += new EventHandler(this.buttonNewTuneForBand_Click);
       this.buttonAddFreq.BackgroundImage = (Image) ImageResources.GetImage139();
-      resources.ApplyResources((object) this.buttonAddFreq, "buttonAddFreq");
+      resources.ApplyResources(this.buttonAddFreq, "buttonAddFreq");
       this.buttonAddFreq.Name = "buttonAddFreq";
       this.buttonAddFreq.UseVisualStyleBackColor = true;
       this.buttonAddFreq.Click += new EventHandler(this.buttonNewBand_Click);
       this.buttonDeleteTune.BackgroundImage = (Image) ImageResources.GetImage140();
-      resources.ApplyResources((object) this.buttonDeleteTune, "buttonDeleteTune");
+      resources.ApplyResources(this.buttonDeleteTune, "buttonDeleteTune");
       this.buttonDeleteTune.Name = "buttonDeleteTune";
       this.buttonDeleteTune.UseVisualStyleBackColor = true;
       resources.ApplyResources((object) this, "$this");
       this.AutoScaleMode = AutoScaleMode.Font;
-      this.Controls.Add((Control) this.buttonDeleteTuneFreq);
-      this.Controls.Add((Control) this.listBoxTune);
-      this.Controls.Add((Control) this.bandControlTune);
-      this.Controls.Add((Control) this.groupBox1);
-      this.Controls.Add((Control) this.textBand);
-      this.Controls.Add((Control) this.textAntenna);
-      this.Controls.Add((Control) this.buttonDeleteAntenna);
-      this.Controls.Add((Control) this.buttonNewAntenna);
-      this.Controls.Add((Control) this.buttonDeleteTune);
-      this.Controls.Add((Control) this.buttonAddFreq);
-      this.Controls.Add((Control) this.label2);
-      this.Controls.Add((Control) this.comboAntennas);
-      this.Controls.Add((Control) this.label1);
-      this.Controls.Add((Control) this.comboBand);
+      this.Controls.Add(this.buttonDeleteTuneFreq);
+      this.Controls.Add(this.listBoxTune);
+      this.Controls.Add(this.bandControlTune);
+      this.Controls.Add(this.groupBox1);
+      this.Controls.Add(this.textBand);
+      this.Controls.Add(this.textAntenna);
+      this.Controls.Add(this.buttonDeleteAntenna);
+      this.Controls.Add(this.buttonNewAntenna);
+      this.Controls.Add(this.buttonDeleteTune);
+      this.Controls.Add(this.buttonAddFreq);
+      this.Controls.Add(this.label2);
+      this.Controls.Add(this.comboAntennas);
+      this.Controls.Add(this.label1);
+      this.Controls.Add(this.comboBand);
       this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
       this.Name = "TuneReminderForm";
       this.FormClosing += new FormClosingEventHandler(this.TuneReminderForm_FormClosing);
-      this.Load += (EventHandler) ((_param1, _param2) => {
-        Storage.TheUserConfiguration.FormPositions.UpdateFormStatus((Form) this);
+      this.Load += (sender, e) => {
+        Storage.TheUserConfiguration.FormPositions.UpdateFormStatus(this);
         this.frequencyControl1.Value = Storage.ActualFreq;
-        Storage.FreqUpdatedEvent += this.freqUpdatedHandler = (Storage.FreqUpdatedHandler) (freq => {
+        Storage.FreqUpdatedEvent += this.freqUpdatedHandler = freq => {
           try
           {
             this.frequencyControl1.Value = freq;
@@ -439,14 +439,14 @@ namespace LogOMUI.TR
           {
             LogWriter.Write(ex);
           }
-        });
+        };
         this.comboBand.SelectedIndexChanged += new EventHandler(this.comboBand_SelectedIndexChanged);
         this.comboAntennas.SelectedIndexChanged += new EventHandler(this.comboAntennas_SelectedIndexChanged);
-        this.bandControlTune.LoadBands(Enumerable.ToArray<string>((IEnumerable<string>) Storage.TheBandList));
+        this.bandControlTune.LoadBands(Storage.TheBandList.ToArray());
         this.bandControlTune.ValueChangedEvent += new BandControl.ValueChangedHandler(this.bandControlTune_ValueChangedEvent);
         this.refreshComboBoxBands();
-      });
-      this.Shown += (EventHandler) ((_param1, _param2) => this.Fix((Control) this));
+      };
+      this.Shown += (sender, e) => this.Fix(this);
       ((ISupportInitialize) this.numericTune).EndInit();
       ((ISupportInitialize) this.numericLoad).EndInit();
       this.groupBox1.ResumeLayout(false);

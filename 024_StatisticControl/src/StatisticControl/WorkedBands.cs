@@ -330,20 +330,20 @@ namespace StatisticControl
       this.splitContainer2.SuspendLayout();
       this.ex_tool_detach.SuspendLayout();
       this.SuspendLayout();
-      componentResourceManager.ApplyResources((object) this.splitContainer1, "splitContainer1");
+      componentResourceManager.ApplyResources(this.splitContainer1, "splitContainer1");
       this.splitContainer1.FixedPanel = FixedPanel.Panel2;
       this.splitContainer1.Name = "splitContainer1";
-      this.splitContainer1.Panel1.Controls.Add((Control) this.splitContainer2);
-      this.splitContainer1.Panel2.Controls.Add((Control) this.ex_tool_detach);
-      componentResourceManager.ApplyResources((object) this.splitContainer2, "splitContainer2");
+      this.splitContainer1.Panel1.Controls.Add(this.splitContainer2);
+      this.splitContainer1.Panel2.Controls.Add(this.ex_tool_detach);
+      componentResourceManager.ApplyResources(this.splitContainer2, "splitContainer2");
       this.splitContainer2.FixedPanel = FixedPanel.Panel1;
       this.splitContainer2.Name = "splitContainer2";
-      this.splitContainer2.Panel1.Controls.Add((Control) this.ex_lib_switchland);
-      this.splitContainer2.Panel2.Controls.Add((Control) this.ex_lst_bandStatus);
-      componentResourceManager.ApplyResources((object) this.ex_lib_switchland, "ex_lib_switchland");
+      this.splitContainer2.Panel1.Controls.Add(this.ex_lib_switchland);
+      this.splitContainer2.Panel2.Controls.Add(this.ex_lst_bandStatus);
+      componentResourceManager.ApplyResources(this.ex_lib_switchland, "ex_lib_switchland");
       this.ex_lib_switchland.Name = "ex_lib_switchland";
       this.ex_lst_bandStatus.ControlPadding = 4;
-      componentResourceManager.ApplyResources((object) this.ex_lst_bandStatus, "ex_lst_bandStatus");
+      componentResourceManager.ApplyResources(this.ex_lst_bandStatus, "ex_lst_bandStatus");
       this.ex_lst_bandStatus.FullRowSelect = true;
       this.ex_lst_bandStatus.GridLines = true;
       this.ex_lst_bandStatus.HeaderStyle = ColumnHeaderStyle.Nonclickable;
@@ -352,7 +352,7 @@ namespace StatisticControl
       this.ex_lst_bandStatus.OwnerDraw = true;
       this.ex_lst_bandStatus.UseCompatibleStateImageBehavior = false;
       this.ex_lst_bandStatus.View = View.Details;
-      componentResourceManager.ApplyResources((object) this.ex_tool_detach, "ex_tool_detach");
+      componentResourceManager.ApplyResources(this.ex_tool_detach, "ex_tool_detach");
       this.ex_tool_detach.Items.AddRange(new ToolStripItem[3]
       {
         (ToolStripItem) this.ex_tool_btn_detach,
@@ -361,18 +361,18 @@ namespace StatisticControl
       });
       this.ex_tool_detach.Name = "ex_tool_detach";
       this.ex_tool_btn_detach.Image = (Image) ImageResources.GetDetachImage();
-      componentResourceManager.ApplyResources((object) this.ex_tool_btn_detach, "ex_tool_btn_detach");
+      componentResourceManager.ApplyResources(this.ex_tool_btn_detach, "ex_tool_btn_detach");
       this.ex_tool_btn_detach.Name = "ex_tool_btn_detach";
       this.ex_tool_btn_detach.Click += new EventHandler(this.ex_tool_btn_detach_Click);
       this.ex_tool_btn_change.Image = (Image) ImageResources.GetFalseImage();
-      componentResourceManager.ApplyResources((object) this.ex_tool_btn_change, "ex_tool_btn_change");
+      componentResourceManager.ApplyResources(this.ex_tool_btn_change, "ex_tool_btn_change");
       this.ex_tool_btn_change.Name = "ex_tool_btn_change";
       this.ex_tool_Btn_search.Image = (Image) ImageResources.GetTrueImage();
-      componentResourceManager.ApplyResources((object) this.ex_tool_Btn_search, "ex_tool_Btn_search");
+      componentResourceManager.ApplyResources(this.ex_tool_Btn_search, "ex_tool_Btn_search");
       this.ex_tool_Btn_search.Name = "ex_tool_Btn_search";
       componentResourceManager.ApplyResources((object) this, "$this");
       this.AutoScaleMode = AutoScaleMode.Inherit;
-      this.Controls.Add((Control) this.splitContainer1);
+      this.Controls.Add(this.splitContainer1);
       this.DoubleBuffered = true;
       this.Name = "WorkedBands";
       this.splitContainer1.Panel1.ResumeLayout(false);
