@@ -303,7 +303,7 @@ namespace Tests
             Cursor.Position = grid.PointToScreen(grid.GetCellDisplayRectangle(row.Cells["Mode"].ColumnIndex, row.Index, false).Location + new System.Drawing.Size(2, 2));
             Call(logGrid, "dataGridViewMain_CellMouseDown", grid, new DataGridViewCellMouseEventArgs(row.Cells["Mode"].ColumnIndex, row.Index, 2, 2, new MouseEventArgs(MouseButtons.Right, 1, 0, 0, 0)));
             var menu = Field<ContextMenuStrip>(logGrid, "contextMenuStrip");
-            Assert.Equal(new[] { "", Constants.cjj, Constants.cjl, Constants.cjn, Constants.cjm, "edit", Constants.cjo }, menu.Items.Cast<ToolStripItem>().Select(i => i.Name));
+            Assert.Equal(new[] { "", Constants.HrdLogCommand, Constants.ClubLogCommand, Constants.HamQthCommand, Constants.QrzComCommand, "edit", Constants.WebLookupCommand }, menu.Items.Cast<ToolStripItem>().Select(i => i.Name));
             menu.Close();
 
             grid.CurrentCell = row.Cells["Name"];

@@ -207,7 +207,7 @@ namespace Tests
             Storage.TheUserConfiguration.ExternalSourceWeb = Constants.ExternalSources.QRZ;
             using (var window = NewMainWindow())
             {
-                Call(window, "ProcessQsoCommand", Constants.cjo, qso.QsoId.ToString());
+                Call(window, "ProcessQsoCommand", Constants.WebLookupCommand, qso.QsoId.ToString());
                 var box = (System.Windows.Forms.TextBox)typeof(LogOMUI.Log4OMMainWindow).GetField("spotCommentTextBox", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(window);
                 Assert.Equal(Setting("QRZComLink") + "W1AW", box.Text);
                 Assert.Contains("Newington", new WebClient().DownloadString(box.Text));
@@ -254,11 +254,11 @@ namespace Tests
                 {
                     form.Show();
                     object grid = form.GetType().GetField("qsoGrid", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(form);
-                    Call(grid, "contexMenuStrip_ItemClicked", null, new System.Windows.Forms.ToolStripItemClickedEventArgs(new System.Windows.Forms.ToolStripMenuItem { Name = Constants.cjm, Tag = qso }));
+                    Call(grid, "contexMenuStrip_ItemClicked", null, new System.Windows.Forms.ToolStripItemClickedEventArgs(new System.Windows.Forms.ToolStripMenuItem { Name = Constants.QrzComCommand, Tag = qso }));
                 }
             else
                 using (var window = NewMainWindow())
-                    Call(window, "ProcessQsoCommand", Constants.cjm, qso.QsoId.ToString());
+                    Call(window, "ProcessQsoCommand", Constants.QrzComCommand, qso.QsoId.ToString());
 
             Assert.True(WaitFor(() => LoggedQso().QrzcomQsoUploadStatus == "Y"));
             Assert.Equal("W1AW", server.Uploads("qrzlogbook").Single().Record.Get("CALL"));

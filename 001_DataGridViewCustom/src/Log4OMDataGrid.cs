@@ -1189,7 +1189,7 @@ namespace DataGridViewCustom
                             // contexMenuStrip_ItemClicked reads the id from this Tag, and the item
                             // Name becomes the action string.
                             tsHrd.Tag = (QSO)qso.Clone();
-                            tsHrd.Name = Constants.cjj;
+                            tsHrd.Name = Constants.HrdLogCommand;
                             contextMenuStrip.Items.Add(tsHrd);
                             contextMenuStrip.Show(dataGridViewMain, cords);
                         }
@@ -1198,7 +1198,7 @@ namespace DataGridViewCustom
                             ToolStripMenuItem tsClub = new ToolStripMenuItem();
                             tsClub.Text = StringResources.ResourceNameLookup(-890298349) + qso.Call + StringResources.ResourceNameLookup(-890298357);
                             tsClub.Tag = (QSO)qso.Clone();
-                            tsClub.Name = Constants.cjl;
+                            tsClub.Name = Constants.ClubLogCommand;
                             contextMenuStrip.Items.Add(tsClub);
                             contextMenuStrip.Show(dataGridViewMain, cords);
                         }
@@ -1207,7 +1207,7 @@ namespace DataGridViewCustom
                             ToolStripMenuItem tsHamQth = new ToolStripMenuItem();
                             tsHamQth.Text = StringResources.ResourceNameLookup(-890298303) + qso.Call + StringResources.ResourceNameLookup(-890298357);
                             tsHamQth.Tag = (QSO)qso.Clone();
-                            tsHamQth.Name = Constants.cjn;
+                            tsHamQth.Name = Constants.HamQthCommand;
                             contextMenuStrip.Items.Add(tsHamQth);
                             contextMenuStrip.Show(dataGridViewMain, cords);
                         }
@@ -1216,7 +1216,7 @@ namespace DataGridViewCustom
                             ToolStripMenuItem tsQrzCom = new ToolStripMenuItem();
                             tsQrzCom.Text = StringResources.ResourceNameLookup(-890298266) + qso.Call + StringResources.ResourceNameLookup(-890298357);
                             tsQrzCom.Tag = (QSO)qso.Clone();
-                            tsQrzCom.Name = Constants.cjm;
+                            tsQrzCom.Name = Constants.QrzComCommand;
                             contextMenuStrip.Items.Add(tsQrzCom);
                             contextMenuStrip.Show(dataGridViewMain, cords);
                         }
@@ -1234,7 +1234,7 @@ namespace DataGridViewCustom
                             ToolStripMenuItem tsLookup = new ToolStripMenuItem();
                             tsLookup.Text = "Lookup: " + qso.Call;
                             tsLookup.Tag = (QSO)qso.Clone();
-                            tsLookup.Name = Constants.cjo;
+                            tsLookup.Name = Constants.WebLookupCommand;
                             contextMenuStrip.Items.Add(tsLookup);
                             contextMenuStrip.Show(dataGridViewMain, cords);
                         }

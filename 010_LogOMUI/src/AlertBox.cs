@@ -7,15 +7,15 @@ namespace LogOMUI
 {
     /// <summary>
     /// The on-screen alert of a cluster spot: shows the alert text, and "Go" hands the spot's call,
-    /// frequency and band to the callback set with xa (the main window's entry fields).
+    /// frequency and band to the callback set with SetSpotCallback (the main window's entry fields).
     /// </summary>
     public sealed class AlertBox : Form
     {
-        public delegate void ak(string callsign, decimal frequency, string band, List<string> notes, bool tuneRig);
+        public delegate void SpotCallback(string callsign, decimal frequency, string band, List<string> notes, bool tuneRig);
 
         private readonly TextBox alertTextBox = new TextBox { Dock = DockStyle.Fill, Multiline = true, ReadOnly = true, ScrollBars = ScrollBars.Vertical };
         private readonly Button goButton = new Button { Dock = DockStyle.Bottom, Text = "Go" };
-        private ak spotCallback;
+        private SpotCallback spotCallback;
         private ClusterItem clusterItem;
 
         public AlertBox()
@@ -35,7 +35,7 @@ namespace LogOMUI
         /// <summary>
         /// Sets what "Go" calls.
         /// </summary>
-        public void xa(ak callback)
+        public void SetSpotCallback(SpotCallback callback)
         {
             spotCallback = callback;
         }

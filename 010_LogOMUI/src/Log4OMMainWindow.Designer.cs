@@ -1462,7 +1462,7 @@ namespace LogOMUI
             this.clusterToolButton.Click += (s, e) => this.RunCluster();
             this.clusterConnectButton.Click += (s, e) => this.RunCluster();
             this.propagationMenuItem.Click += (s, e) => this.RunCluster();
-            this.smallClusterListView.SpotSelectedEvent += new ClusterViewControl.SmallListView.SpotSelectedHandler(this.dda);
+            this.smallClusterListView.SpotSelectedEvent += new ClusterViewControl.SmallListView.SpotSelectedHandler(this.SelectSpot);
             this.rigConnectMenuItem.Click += (s, e) => this.RunCAT();
             this.rigDisconnectMenuItem.Click += (s, e) => this.StopCAT();
             this.hamlibMenuItem.Click += (s, e) => this.SelectCat(GalvoTra.BE.CatSoftwareEnum.Hamlib);
@@ -1478,7 +1478,7 @@ namespace LogOMUI
             this.radioSettingsMenuItem.Click += (s, e) => ShowForm(() => new FormSettings());
             this.updateMenuItem.Click += (s, e) => { this.ImportCountries(true); this.ImportIotaDatabase(true); this.ImportClubLogDatabase(true); this.UpdateSpecialCallsigns(true); this.StartBackgroundTask(true); this.UpdateAwardList(true); this.UpdateBratavexData(true); };
             this.winKeyerMenuItem.Click += (s, e) => ShowForm(() => new GalvoTra.WinKeyer.WinKeyerUI());
-            this.memoryMenuItem.Click += (s, e) => { var memoryForm = new System.Windows.Forms.Form { Text = "Frequency memories", ClientSize = new System.Drawing.Size(420, 360) }; var memory = new GalvoTra.Memory.MemoryReminder { Dock = System.Windows.Forms.DockStyle.Fill }; memory.FreqUpdatedEvent += f => this.dda(this.searchTextBox.Text, f, string.Empty, null, true); memoryForm.Controls.Add(memory); memoryForm.Show(); };
+            this.memoryMenuItem.Click += (s, e) => { var memoryForm = new System.Windows.Forms.Form { Text = "Frequency memories", ClientSize = new System.Drawing.Size(420, 360) }; var memory = new GalvoTra.Memory.MemoryReminder { Dock = System.Windows.Forms.DockStyle.Fill }; memory.FreqUpdatedEvent += f => this.SelectSpot(this.searchTextBox.Text, f, string.Empty, null, true); memoryForm.Controls.Add(memory); memoryForm.Show(); };
             this.tuneReminderMenuItem.Click += (s, e) => ShowForm(() => new LogOMUI.TR.TuneReminderPopupForm());
             this.netControlMenuItem.Click += (s, e) => { for (var netCallEntry = new LogOMUI.NetControl.NetCallEntry(); netCallEntry.ShowDialog(this) == System.Windows.Forms.DialogResult.OK; netCallEntry = new LogOMUI.NetControl.NetCallEntry()) this.LogNetCall(netCallEntry.GetQso()); };
             this.supportMenuItem.Click += (s, e) => this.OpenDialog(new SupportForm());

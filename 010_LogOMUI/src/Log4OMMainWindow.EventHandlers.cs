@@ -173,7 +173,7 @@ namespace LogOMUI
                 }
             }
             var superClusterForm = new SuperClusterForm();
-            superClusterForm.AddSpotRequested(dda);
+            superClusterForm.AddSpotRequested(SelectSpot);
             superClusterForm.AddConnStateChanged(UpdateConnectionStatus);
             superClusterForm.AddClusterItemNotified(ShowClusterSpot);
             superClusterForm.Show();
@@ -183,7 +183,7 @@ namespace LogOMUI
         /// A spot chosen in the cluster window, the small spot list or an alert: its call goes to
         /// the entry form, its frequency to the frequency field, and the rig is tuned when asked.
         /// </summary>
-        internal void dda(string callsign, decimal frequency, string band, List<string> notes, bool tuneRig)
+        internal void SelectSpot(string callsign, decimal frequency, string band, List<string> notes, bool tuneRig)
         {
             try
             {

@@ -37,13 +37,13 @@ namespace LogOMUI
 
         switch (command)
         {
-          case Constants.cjj:
+          case Constants.HrdLogCommand:
             {
               // Upload commands stop here when offline and only write a debug line, so nothing is
               // queued for a later retry.
               if (!Storage.Storage.InternetConnected)
               {
-                LogWriter.Write(Constants.cjk, LogWriter.Log4OmLogLevel.Debug);
+                LogWriter.Write(Constants.NoInternetMessage, LogWriter.Log4OmLogLevel.Debug);
                 return;
               }
 
@@ -66,11 +66,11 @@ namespace LogOMUI
 
               break;
             }
-          case Constants.cjl:
+          case Constants.ClubLogCommand:
             {
               if (!Storage.Storage.InternetConnected)
               {
-                LogWriter.Write(Constants.cjk, LogWriter.Log4OmLogLevel.Debug);
+                LogWriter.Write(Constants.NoInternetMessage, LogWriter.Log4OmLogLevel.Debug);
                 return;
               }
 
@@ -92,7 +92,7 @@ namespace LogOMUI
               });
               break;
             }
-          case Constants.cjm:
+          case Constants.QrzComCommand:
             {
               // The uploader is created before the connection check, unlike the other cases, and
               // is simply dropped when offline.
@@ -100,7 +100,7 @@ namespace LogOMUI
 
               if (!Storage.Storage.InternetConnected)
               {
-                LogWriter.Write(Constants.cjk, LogWriter.Log4OmLogLevel.Debug);
+                LogWriter.Write(Constants.NoInternetMessage, LogWriter.Log4OmLogLevel.Debug);
                 return;
               }
 
@@ -114,11 +114,11 @@ namespace LogOMUI
               });
               break;
             }
-          case Constants.cjn:
+          case Constants.HamQthCommand:
             {
               if (!Storage.Storage.InternetConnected)
               {
-                LogWriter.Write(Constants.cjk, LogWriter.Log4OmLogLevel.Debug);
+                LogWriter.Write(Constants.NoInternetMessage, LogWriter.Log4OmLogLevel.Debug);
                 return;
               }
 
@@ -135,7 +135,7 @@ namespace LogOMUI
             } // end of "HamQTH"
           // Opens the contact's callsign on the web page chosen in the user configuration; any
           // other source setting leaves the url empty and nothing happens.
-          case Constants.cjo: // Potentially empty web adress
+          case Constants.WebLookupCommand: // Potentially empty web adress
             {
               QSO QsoQRZ = new QSO();
               using (AbstractDatabase adQsoQRZ = DatabaseManagement.GetCurrentDatabase())
@@ -307,7 +307,7 @@ namespace LogOMUI
               AlertBox alertBox = new AlertBox();
               // The new box is shown before its callback and text are set.
               alertBox.Show();
-              alertBox.xa(new AlertBox.ak(MainWindow.dda));
+              alertBox.SetSpotCallback(new AlertBox.SpotCallback(MainWindow.SelectSpot));
               alertBox.xc(alertText, ClusterItem);
             }
 

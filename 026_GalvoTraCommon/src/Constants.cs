@@ -64,12 +64,12 @@ namespace GalvoTra.Common
         #endregion
 
         #region Commands of the QSO context menu and their messages
-        public const string cjj = "HRDLogQso";
-        public const string cjk = "Internet connection is not available.";
-        public const string cjl = "ClubLogQso";
-        public const string cjm = "QrzCom";
-        public const string cjn = "HamQTHQso";
-        public const string cjo = "WEBLOOKUP";
+        public const string HrdLogCommand = "HRDLogQso";
+        public const string NoInternetMessage = "Internet connection is not available.";
+        public const string ClubLogCommand = "ClubLogQso";
+        public const string QrzComCommand = "QrzCom";
+        public const string HamQthCommand = "HamQTHQso";
+        public const string WebLookupCommand = "WEBLOOKUP";
         #endregion
 
         #region Cluster: StationWorked values (0 not worked, 1 worked, 2 worked on the spot's band)
