@@ -43,7 +43,7 @@ namespace LogOMUI
         /// <summary>
         /// Shows the alert text of a spot; a later spot replaces the one shown.
         /// </summary>
-        public void xc(string text, ClusterItem item)
+        public void ShowAlert(string text, ClusterItem item)
         {
             clusterItem = item;
             alertTextBox.Text = text;

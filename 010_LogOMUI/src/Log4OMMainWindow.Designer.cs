@@ -1171,7 +1171,7 @@ namespace LogOMUI
             this.BandComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.BandComboBox.Items.AddRange(new object[] { "1", "2" });
             this.BandComboBox.Visible = false;
-            this.BandComboBox.SelectedIndexChanged += new System.EventHandler(this.dbx);
+            this.BandComboBox.SelectedIndexChanged += new System.EventHandler(this.OnOmniRigSelected);
             this.catLabel.Text = "CAT";
             this.catLabel.Visible = false;
             this.RadioFrequencyPanel.Location = new System.Drawing.Point(50, 76);

@@ -246,7 +246,7 @@ namespace LogOMUI
         /// <summary>
         /// The OmniRig rig chosen in the selector becomes the one CAT talks to.
         /// </summary>
-        private void dbx(object sender, EventArgs e)
+        private void OnOmniRigSelected(object sender, EventArgs e)
         {
             int rig;
             if (int.TryParse(BandComboBox.Text, out rig))
@@ -257,7 +257,7 @@ namespace LogOMUI
         /// Renews the HRDLog on-air status with the rig's frequency; with askFrequency the rig
         /// menu opens when no frequency is known.
         /// </summary>
-        private void cvi(bool askFrequency)
+        private void RenewOnAirStatus(bool askFrequency)
         {
             if (askFrequency || Storage.CurrentRadioInformation.GetRxFreq() > 0m)
                 SendCurrentFrequency();
@@ -358,7 +358,7 @@ namespace LogOMUI
             }
             finally
             {
-                dde(qso);
+                ShowExternalQso(qso);
             }
         }
 
@@ -383,7 +383,7 @@ namespace LogOMUI
         /// <summary>
         /// Shows a QSO added from outside (WCF, TCP) in the log grid and the counter.
         /// </summary>
-        private void dde(QSO qso)
+        private void ShowExternalQso(QSO qso)
         {
             try
             {

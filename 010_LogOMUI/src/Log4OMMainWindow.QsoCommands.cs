@@ -296,7 +296,7 @@ namespace LogOMUI
               if (openForm.GetType() == typeof(AlertBox))
               {
                 openForm.BringToFront();
-                ((AlertBox)openForm).xc(alertText, ClusterItem);
+                ((AlertBox)openForm).ShowAlert(alertText, ClusterItem);
                 alertBoxFound = true;
                 break;
               }
@@ -308,7 +308,7 @@ namespace LogOMUI
               // The new box is shown before its callback and text are set.
               alertBox.Show();
               alertBox.SetSpotCallback(new AlertBox.SpotCallback(MainWindow.SelectSpot));
-              alertBox.xc(alertText, ClusterItem);
+              alertBox.ShowAlert(alertText, ClusterItem);
             }
 
             LogWriter.Write(StringTable.ec(1076308169) + alertText, LogWriter.Log4OmLogLevel.Info);

@@ -27,11 +27,11 @@ namespace LogOMUI
 					// The handler is detached while the index is set programmatically so the band
 					// change does not fire it again; it is reattached afterwards. If the band is
 					// not in the list, FindStringExact returns -1 and the selection is cleared.
-					BandComboBox.SelectedIndexChanged -= dbx;
+					BandComboBox.SelectedIndexChanged -= OnOmniRigSelected;
 					ToolStripComboBox obj = BandComboBox;
 					int selectedIndex = BandComboBox.FindStringExact(band.ToString());
 					obj.SelectedIndex = selectedIndex;
-					BandComboBox.SelectedIndexChanged += dbx;
+					BandComboBox.SelectedIndexChanged += OnOmniRigSelected;
 				}
 			}
 			catch (Exception ex)
@@ -156,7 +156,7 @@ namespace LogOMUI
 
 		private void RefreshQsoView(QSO qso)
 		{
-			dde(qso);
+			ShowExternalQso(qso);
 		}
 
 		private void UpdateUploadIndicator(bool active)
@@ -836,13 +836,13 @@ namespace LogOMUI
 		{
 			try
 			{
-				// activeWorkerCount counts calls; after every fifth call cvi(false) runs and the
-				// counter resets to zero even if cvi throws.
+				// activeWorkerCount counts calls; after every fifth call RenewOnAirStatus(false) runs and the
+				// counter resets to zero even if RenewOnAirStatus throws.
 				if (activeWorkerCount++ >= 5)
 				{
 					try
 					{
-						cvi(false);
+						RenewOnAirStatus(false);
 					}
 					finally
 					{
