@@ -15,7 +15,7 @@ namespace AwardControl
         /// called again whenever a filter or band selection changes. Any failure is logged and the
         /// layout is still resumed and the summary labels still written in the finally block.
         /// </summary>
-        private void PopulateAwardGrid()
+        private void LoadCwGrid()
         {
             try
             {

@@ -17,7 +17,7 @@ namespace AwardControl
         /// selected for statistics, one row per country valid for DXCC, and the summary labels are
         /// written in the finally block, so they update even when loading fails part way.
         /// </summary>
-        private void PopulateGrid()
+        private void LoadDigitalGrid()
         {
             try
             {

@@ -16,7 +16,7 @@ namespace AwardControl
         /// Rebuilds the award grid and every summary total from countryStatistics. Counters are
         /// reset first, so a repeated call never adds to the previous totals.
         /// </summary>
-        private void LoadAwardGrid()
+        private void LoadMixedModeGrid()
         {
             try
             {

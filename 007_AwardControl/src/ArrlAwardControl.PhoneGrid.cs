@@ -21,7 +21,7 @@ namespace AwardControl
         /// every status total. Any exception is logged and the labels are still refreshed from
         /// whatever counts were reached.
         /// </summary>
-        private void RebuildAwardGrid()
+        private void LoadPhoneGrid()
         {
             // All eight counters are reset first so the finally block never shows totals from a
             // previous build, even when the build fails early.

@@ -19,7 +19,7 @@ namespace AwardControl
       /// and the summary labels are written in finally, so they still show partial totals if
       /// building the rows throws.
       /// </summary>
-      private void FillAwardGrid()
+      private void LoadPointsGrid()
       {
          try
          {      

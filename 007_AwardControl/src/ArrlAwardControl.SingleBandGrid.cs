@@ -22,7 +22,7 @@ namespace AwardControl
         /// A method showing all of the Countries by DXCC entity number
         /// and by band.
         /// </summary>
-        private void RefreshAwardGrid()
+        private void LoadSingleBandGrid()
         {
             try
             {

@@ -243,7 +243,7 @@ namespace AwardControl
 
                         modeComboBox.Enabled = false;
 
-                        LoadAwardGrid();
+                        LoadMixedModeGrid();
                         break;
                     case "VUCC_GRID_SUMMARY_EME_432":
                         awardDetailLabel.Visible = false;
@@ -252,7 +252,7 @@ namespace AwardControl
 
                         modeComboBox.Enabled = false;
 
-                        RebuildAwardGrid();
+                        LoadPhoneGrid();
                         break;
                     case "VUCC_GRID_SUMMARY_EME_902":
                         awardDetailLabel.Visible = false;
@@ -260,7 +260,7 @@ namespace AwardControl
                         awardStatusLabel.Text = "\0";
 
                         modeComboBox.Enabled = false;
-                        PopulateAwardGrid();
+                        LoadCwGrid();
                         break;
                     case "VUCC_GRID_SUMMARY_EME_1296":
                         awardDetailLabel.Visible = false;
@@ -268,7 +268,7 @@ namespace AwardControl
                         awardStatusLabel.Text = "\0";
 
                         modeComboBox.Enabled = false;
-                        PopulateGrid();
+                        LoadDigitalGrid();
                         break;
                     case "VUCC_GRID_SUMMARY_EME_5760":
                         // Only the 5760 summary shows the detail and status labels; every other
@@ -278,7 +278,7 @@ namespace AwardControl
                         awardStatusLabel.Text = "\0";
 
                         modeComboBox.Enabled = false;
-                        FillAwardGrid();
+                        LoadPointsGrid();
                         break;
                     default:
                         awardDetailLabel.Visible = false;
@@ -287,7 +287,7 @@ namespace AwardControl
 
                         modeComboBox.Enabled = true;
 
-                        RefreshAwardGrid();
+                        LoadSingleBandGrid();
                         break;
                 }
             }

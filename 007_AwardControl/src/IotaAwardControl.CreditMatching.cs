@@ -258,17 +258,17 @@ namespace AwardControl
             {
                 case "IOTA-MOSTQSOS":
                     {
-                        LoadStatistics();
+                        LoadMixedModeGrid();
                         break;
                     }
                 case "IOTA-OPERATIONS":
                     {
-                        PopulateGrid();
+                        LoadPhoneGrid();
                         break;
                     }
                 case "IOTA-OTHERQSOS":
                     {
-                        PopulateStatistics();
+                        LoadCwGrid();
                         break;
                     }
                 case "IOTA-THERCCHALLENGE":

@@ -16,7 +16,7 @@ namespace AwardControl
 
         #region Private methods
 
-        private void PopulateStatistics()
+        private void LoadCwGrid()
         {
             try
             {

@@ -17,7 +17,7 @@ namespace AwardControl
         /// Rebuilds the grid from Statistics and recounts every summary figure; the finally block
         /// always writes the labels, so after a failure they show whatever counts were reached.
         /// </summary>
-        private void PopulateGrid()
+        private void LoadPhoneGrid()
         {
             try
             {

@@ -101,7 +101,7 @@ namespace AwardControl
 
         #region Private Functions
 
-        private void LoadStatistics()
+        private void LoadMixedModeGrid()
         {
             try
             {

@@ -16,7 +16,7 @@ namespace AwardControl
         /// writes the summary labels, even when building the grid throws partway, so the labels
         /// show whatever counts were reached.
         /// </summary>
-        private void RefreshStatistics()
+        private void LoadCwGrid()
         {
             try
             {

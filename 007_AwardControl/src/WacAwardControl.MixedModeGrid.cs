@@ -17,7 +17,7 @@ namespace AwardControl
 		/// Rebuilds the grid and every counter from the log on each call; counters are reset first
 		/// because they are fields and would otherwise accumulate across reloads.
 		/// </summary>
-		private void LoadStatistics()
+		private void LoadMixedModeGrid()
 		{
 			try
 			{

@@ -16,7 +16,7 @@ namespace AwardControl
         /// continent once into exactly one summary bucket. Counters are reset first because the
         /// finally block writes them to the labels even when the rebuild fails partway.
         /// </summary>
-        private void RefreshStatistics2()
+        private void LoadPhoneGrid()
         {
             try
             {

@@ -23,7 +23,7 @@ namespace AwardControl
         /// fills the summary labels. Every counter is reset first, and the labels are written in
         /// finally, so they still show whatever was counted before an exception.
         /// </summary>
-        private void LoadAwards()
+        private void LoadSingleBandGrid()
         {
             try
             {

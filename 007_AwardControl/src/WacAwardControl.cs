@@ -88,7 +88,7 @@ namespace AwardControl
         private Log matchLog = new Log();
 
         /// <summary>
-        /// Column keys and cell texts of the phone view (RefreshStatistics2). The QSO columns carry
+        /// Column keys and cell texts of the phone view (LoadPhoneGrid). The QSO columns carry
         /// the names PopulateQsoRow fills; each status text is the one FillGrid writes for the
         /// bucket it is counted in.
         /// </summary>
@@ -334,37 +334,37 @@ namespace AwardControl
                         statusLabel.Visible = false;
                         statusLabel.Text = StringLookup.Get(2136729174);
                         // Here and in the other named codes the mode selector is disabled; only
-                        // codes not matched by name leave it enabled and go through LoadAwards.
+                        // codes not matched by name leave it enabled and go through LoadSingleBandGrid.
                         ModeSelector.Enabled = false;
-                        LoadStatistics();
+                        LoadMixedModeGrid();
                         break;
                     case "WAS":
                         detailLabel.Visible = false;
                         statusLabel.Visible = false;
                         statusLabel.Text = StringLookup.Get(2136729174);
                         ModeSelector.Enabled = false;
-                        RefreshStatistics2();
+                        LoadPhoneGrid();
                         break;
                     case "WAZ":
                         detailLabel.Visible = false;
                         statusLabel.Visible = false;
                         statusLabel.Text = StringLookup.Get(2136729174);
                         ModeSelector.Enabled = false;
-                        RefreshStatistics();
+                        LoadCwGrid();
                         break;
                     case "WAE":
                         detailLabel.Visible = false;
                         statusLabel.Visible = false;
                         statusLabel.Text = StringLookup.Get(2136729174);
                         ModeSelector.Enabled = false;
-                        LoadStatistics();
+                        LoadMixedModeGrid();
                         break;
                     case "WAC-POTA":
                         detailLabel.Visible = true;
                         statusLabel.Visible = true;
                         statusLabel.Text = StringLookup.Get(2136729174);
                         ModeSelector.Enabled = false;
-                        LoadAwardGrid();
+                        LoadBandSlotGrid();
                         break;
                     // Any award code not listed above, including null, lands here.
                     default:
@@ -372,7 +372,7 @@ namespace AwardControl
                         statusLabel.Visible = false;
                         statusLabel.Text = StringLookup.Get(2136729174);
                         ModeSelector.Enabled = true;
-                        LoadAwards();
+                        LoadSingleBandGrid();
                         break;
                 }
             }

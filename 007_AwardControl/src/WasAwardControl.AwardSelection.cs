@@ -118,42 +118,42 @@ namespace AwardControl
                         PhoneCountLabel.Visible = false;
                         PhoneCountLabel.Text = "Not Available";
                         ModeComboBox.Enabled = false;
-                        BuildResultsGrid();
+                        LoadMixedModeGrid();
                         break;
                     case "WAZ":
                         TotalCountLabel.Visible = false;
                         PhoneCountLabel.Visible = false;
                         PhoneCountLabel.Text = "Not Available";
                         ModeComboBox.Enabled = false;
-                        RefreshStatistics();
+                        LoadPhoneGrid();
                         break;
                     case "WAS":
                         TotalCountLabel.Visible = false;
                         PhoneCountLabel.Visible = false;
                         PhoneCountLabel.Text = "Not Available";
                         ModeComboBox.Enabled = false;
-                        initializeStatisticsAreas();
+                        LoadCwGrid();
                         break;
                     case "UNKNOWN_AWARD_CODE":
                         TotalCountLabel.Visible = false;
                         PhoneCountLabel.Visible = false;
                         PhoneCountLabel.Text = "Not Available";
                         ModeComboBox.Enabled = false;
-                        RefreshAwardGrid2();
+                        LoadDigitalGrid();
                         break;
                     case "WWFF":
                         TotalCountLabel.Visible = true;
                         PhoneCountLabel.Visible = true;
                         PhoneCountLabel.Text = "Not Available";
                         ModeComboBox.Enabled = false;
-                        RefreshAwardGrid();
+                        LoadBandSlotGrid();
                         break;
                     default:
                         TotalCountLabel.Visible = false;
                         PhoneCountLabel.Visible = false;
                         PhoneCountLabel.Text = "Not Available";
                         ModeComboBox.Enabled = true;
-                        LoadAwardResults();
+                        LoadSingleBandGrid();
                         break;
                 }
             }

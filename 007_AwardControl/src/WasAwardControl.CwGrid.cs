@@ -19,7 +19,7 @@ namespace AwardControl
 	public partial class WasAwardControl : BaseControl
 	{
 		// Initialize the statistics structures
-		private void initializeStatisticsAreas()
+		private void LoadCwGrid()
 		{
 			try
 			{

@@ -18,7 +18,7 @@ namespace AwardControl
         /// Rebuilds the grid and every tally from the database. Each run replaces the columns, rows
         /// and counters, so repeated calls never add to the previous totals.
         /// </summary>
-        private void RefreshAwardGrid2()
+        private void LoadDigitalGrid()
         {
             try
             {

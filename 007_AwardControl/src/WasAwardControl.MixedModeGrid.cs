@@ -12,7 +12,7 @@ namespace AwardControl
 
 	public partial class WasAwardControl : BaseControl
 	{
-	    private void BuildResultsGrid()
+	    private void LoadMixedModeGrid()
 	    {
 		    try
 		    {

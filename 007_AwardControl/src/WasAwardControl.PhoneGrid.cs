@@ -19,7 +19,7 @@ namespace AwardControl
         /// The finally block writes the labels even when a step throws, so the labels show whatever
         /// counts were reached before the failure.
         /// </summary>
-        private void RefreshStatistics()
+        private void LoadPhoneGrid()
         {
             try
             {

@@ -19,7 +19,7 @@ namespace AwardControl
         /// Totals are reset first because the finally block always writes them to the labels, even
         /// when loading fails part way.
         /// </summary>
-        private void LoadAwardResults()
+        private void LoadSingleBandGrid()
         {
             try
             {

@@ -114,42 +114,42 @@ namespace AwardControl
                         searchLabel.Visible = false;
                         searchLabel.Text = "";
                         searchModeBox.Enabled = false;
-                        BuildAwardGrid();
+                        LoadMixedModeGrid();
                         break;
                     case "WAZ":
                         legendLabel.Visible = false;
                         searchLabel.Visible = false;
                         searchLabel.Text = "";
                         searchModeBox.Enabled = false;
-                        RefreshStatistics();
+                        LoadPhoneGrid();
                         break;
                     case "WPX":
                         legendLabel.Visible = false;
                         searchLabel.Visible = false;
                         searchLabel.Text = "";
                         searchModeBox.Enabled = false;
-                        PopulateGrid();
+                        LoadCwGrid();
                         break;
                     case "WAC":
                         legendLabel.Visible = false;
                         searchLabel.Visible = false;
                         searchLabel.Text = "";
                         searchModeBox.Enabled = false;
-                        LoadStatistics();
+                        LoadDigitalGrid();
                         break;
                     case "DXCC":
                         legendLabel.Visible = true;
                         searchLabel.Visible = true;
                         searchLabel.Text = "";
                         searchModeBox.Enabled = false;
-                        LoadAwardGrid();
+                        LoadBandSlotGrid();
                         break;
                     default:
                         legendLabel.Visible = false;
                         searchLabel.Visible = false;
                         searchLabel.Text = "";
                         searchModeBox.Enabled = true;
-                        LoadGrid();
+                        LoadSingleBandGrid();
                         break;
                 }
 

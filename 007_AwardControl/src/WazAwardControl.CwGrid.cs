@@ -11,7 +11,7 @@ namespace AwardControl
 {
     public partial class WazAwardControl : BaseControl
     {
-        private void PopulateGrid()
+        private void LoadCwGrid()
         {
             try
             {

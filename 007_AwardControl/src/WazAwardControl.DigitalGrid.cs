@@ -16,7 +16,7 @@ namespace AwardControl
         /// Rebuilds the whole grid and every counter from the log. It runs as one pass, so the
         /// labels always match the rows that were just drawn.
         /// </summary>
-        private void LoadStatistics()
+        private void LoadDigitalGrid()
         {
             try
             {

@@ -18,7 +18,7 @@ namespace AwardControl
         /// Rebuilds the grid from the log and recounts the zone totals; every count is reset first
         /// so repeated refreshes never accumulate.
         /// </summary>
-        private void RefreshStatistics()
+        private void LoadPhoneGrid()
 		{
 			try
 			{

@@ -18,7 +18,7 @@ namespace AwardControl
         /// reset first because the labels in the finally block always read them, even when loading
         /// fails partway.
         /// </summary>
-        private void LoadGrid()
+        private void LoadSingleBandGrid()
         {
             try
             {
@@ -42,15 +42,15 @@ namespace AwardControl
                 awardGrid.Columns.Clear();
 
                 // column names
-                awardGrid.Columns.Add(m.Resources.Constants.Zone, m.Resources.Constants.Zone);
+                awardGrid.Columns.Add(WazTexts.Resources.Constants.Zone, WazTexts.Resources.Constants.Zone);
 
-                awardGrid.Columns.Add(m.Resources.Constants.Province, m.Resources.Constants.Province);
+                awardGrid.Columns.Add(WazTexts.Resources.Constants.Province, WazTexts.Resources.Constants.Province);
                 awardGrid.Columns.Add(award.Band, award.Band);
                 awardGrid.Columns[award.Band].Width = 35;
                 awardGrid.Columns[award.Band].DefaultCellStyle.Alignment = DataGridViewContentAlignment.MiddleCenter;
-                awardGrid.Columns.Add(m.Resources.Constants.Worked, m.Resources.Constants.Worked);
-                awardGrid.Columns.Add(m.Resources.Constants.Confirmed, m.Resources.Constants.Confirmed);
-                awardGrid.Columns.Add(m.Resources.Constants.CallSign, m.Resources.Constants.Status);
+                awardGrid.Columns.Add(WazTexts.Resources.Constants.Worked, WazTexts.Resources.Constants.Worked);
+                awardGrid.Columns.Add(WazTexts.Resources.Constants.Confirmed, WazTexts.Resources.Constants.Confirmed);
+                awardGrid.Columns.Add(WazTexts.Resources.Constants.CallSign, WazTexts.Resources.Constants.Status);
 
                 int rowIndex;
 
@@ -84,15 +84,15 @@ namespace AwardControl
                     QueryParameters parameters = award.AwardSearchParameters.Clone();
 
                     // only Cw log
-                    if (searchModeBox.Text == m.Resources.Constants.Cw)
+                    if (searchModeBox.Text == WazTexts.Resources.Constants.Cw)
                         parameters.AddCWSearch();
 
                     // only phone log
-                    if (searchModeBox.Text == m.Resources.Constants.Phone)
+                    if (searchModeBox.Text == WazTexts.Resources.Constants.Phone)
                         parameters.AddPhoneSearch();
 
                     // only digital
-                    if (searchModeBox.Text == m.Resources.Constants.Digital)
+                    if (searchModeBox.Text == WazTexts.Resources.Constants.Digital)
                         parameters.AddDigitalSearch(Storage.TheModeList);
 
                     // execute search parameters
@@ -142,7 +142,7 @@ namespace AwardControl
                 }
                 catch (Exception ex)
                 {
-                    LogWriter.Write(m.Resources.Constants.LOTWSubmissionException, ex);
+                    LogWriter.Write(WazTexts.Resources.Constants.LOTWSubmissionException, ex);
                 }
 
                 // The confirmation sources are passed along with every cell resolution. The order
@@ -168,16 +168,16 @@ namespace AwardControl
                     }
 
                     // only add the row if these conditions are met
-                    if (searchModeBox.Text == m.Resources.Constants.Cw && workedOnlyButton.Checked && !band.WorkedStatus.Cw.Worked)
+                    if (searchModeBox.Text == WazTexts.Resources.Constants.Cw && workedOnlyButton.Checked && !band.WorkedStatus.Cw.Worked)
                         continue;
 
-                    if (searchModeBox.Text == m.Resources.Constants.Phone && workedOnlyButton.Checked && !band.WorkedStatus.Phone.Worked)
+                    if (searchModeBox.Text == WazTexts.Resources.Constants.Phone && workedOnlyButton.Checked && !band.WorkedStatus.Phone.Worked)
                         continue;
 
-                    if (searchModeBox.Text == m.Resources.Constants.Digital && workedOnlyButton.Checked && !band.WorkedStatus.Digital.Worked)
+                    if (searchModeBox.Text == WazTexts.Resources.Constants.Digital && workedOnlyButton.Checked && !band.WorkedStatus.Digital.Worked)
                         continue;
 
-                    if (searchModeBox.Text == m.Resources.Constants.Mixed && workedOnlyButton.Checked && !band.Worked)
+                    if (searchModeBox.Text == WazTexts.Resources.Constants.Mixed && workedOnlyButton.Checked && !band.Worked)
                         continue;
 
                     // create a row
@@ -186,14 +186,14 @@ namespace AwardControl
 
                     // The zone key is shown upper-cased and trimmed. The Tag keeps the full
                     // statistic so later handlers can reach it from the row.
-                    awardGrid.Rows[rowIndex].Cells[m.Resources.Constants.Zone].Value = awardStatistic.Key.ToUpper().Trim();
-                    awardGrid.Rows[rowIndex].Cells[m.Resources.Constants.Province].Value = awardStatistic.Description;
+                    awardGrid.Rows[rowIndex].Cells[WazTexts.Resources.Constants.Zone].Value = awardStatistic.Key.ToUpper().Trim();
+                    awardGrid.Rows[rowIndex].Cells[WazTexts.Resources.Constants.Province].Value = awardStatistic.Description;
 
                     // support for Province information - just let people know
                     if (!Descriptions.ContainsValue(awardStatistic.Description))
                     {
-                        awardGrid.Rows[rowIndex].Cells[m.Resources.Constants.Province].Style.BackColor = Color.Red;
-                        awardGrid.Rows[rowIndex].Cells[m.Resources.Constants.Province].Style.ForeColor = Color.White;
+                        awardGrid.Rows[rowIndex].Cells[WazTexts.Resources.Constants.Province].Style.BackColor = Color.Red;
+                        awardGrid.Rows[rowIndex].Cells[WazTexts.Resources.Constants.Province].Style.ForeColor = Color.White;
                     }
 
                     // default colors
@@ -205,7 +205,7 @@ namespace AwardControl
                     // Only one of these four blocks can match, because each one tests a different
                     // value of the mode box. Rows for zones not worked in that mode keep an empty
                     // band cell.
-                    if (searchModeBox.Text == m.Resources.Constants.Mixed && band.Worked)
+                    if (searchModeBox.Text == WazTexts.Resources.Constants.Mixed && band.Worked)
                     {
                         // totals
                         if (awardStatistic.Key != string.Empty)
@@ -231,7 +231,7 @@ namespace AwardControl
                         UpdateSubmissionRow(rowIndex, gotSixty, confirmedText);
                     }
 
-                    if (searchModeBox.Text == m.Resources.Constants.Cw && band.WorkedStatus.Cw.Worked)
+                    if (searchModeBox.Text == WazTexts.Resources.Constants.Cw && band.WorkedStatus.Cw.Worked)
                     {
                         // totals
                         if (awardStatistic.Key != string.Empty)
@@ -253,7 +253,7 @@ namespace AwardControl
                         UpdateSubmissionRow(rowIndex, gotSixty, confirmedText);
                     }
 
-                    if (searchModeBox.Text == m.Resources.Constants.Phone && band.WorkedStatus.Phone.Worked)
+                    if (searchModeBox.Text == WazTexts.Resources.Constants.Phone && band.WorkedStatus.Phone.Worked)
                     {
                         // totals
                         if (awardStatistic.Key != string.Empty)
@@ -275,7 +275,7 @@ namespace AwardControl
                         UpdateSubmissionRow(rowIndex, gotSixty, confirmedText);
                     }
 
-                    if (searchModeBox.Text == m.Resources.Constants.Digital && band.WorkedStatus.Digital.Worked)
+                    if (searchModeBox.Text == WazTexts.Resources.Constants.Digital && band.WorkedStatus.Digital.Worked)
                     {
                         // totals
                         if (awardStatistic.Key != string.Empty)
@@ -310,7 +310,7 @@ namespace AwardControl
                 awardGrid.ResumeLayout();
 
                 // totals
-                summaryLabel.Text = WorkedCount.ToString() + m.Resources.Constants.backslash + KeyCount.ToString();
+                summaryLabel.Text = WorkedCount.ToString() + WazTexts.Resources.Constants.backslash + KeyCount.ToString();
 
                 // callsign zones
                 if (KeyCount > Descriptions.Count)
@@ -323,12 +323,12 @@ namespace AwardControl
                 }
 
                 // specific stats and totals
-                confirmedLabel.Text = confirmedCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
-                PartialLabel.Text = PartialCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
-                receivedLabel.Text = ReceivedBandCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
-                workedLabel.Text = AwaitingCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
-                ExemptLabel.Text = startYear.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
-                NotReceivedLabel.Text = NotReceivedCount.ToString() + m.Resources.Constants.backslash + WorkedCount.ToString();
+                confirmedLabel.Text = confirmedCount.ToString() + WazTexts.Resources.Constants.backslash + WorkedCount.ToString();
+                PartialLabel.Text = PartialCount.ToString() + WazTexts.Resources.Constants.backslash + WorkedCount.ToString();
+                receivedLabel.Text = ReceivedBandCount.ToString() + WazTexts.Resources.Constants.backslash + WorkedCount.ToString();
+                workedLabel.Text = AwaitingCount.ToString() + WazTexts.Resources.Constants.backslash + WorkedCount.ToString();
+                ExemptLabel.Text = startYear.ToString() + WazTexts.Resources.Constants.backslash + WorkedCount.ToString();
+                NotReceivedLabel.Text = NotReceivedCount.ToString() + WazTexts.Resources.Constants.backslash + WorkedCount.ToString();
             }
         }
     }

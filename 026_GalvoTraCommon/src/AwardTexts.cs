@@ -210,7 +210,7 @@ namespace GalvoTra.Common
 
     /// <summary>
     /// Grid columns, values and texts of the WAZ submission view; the QSO columns are the ones the
-    /// WAZ view's LoadGrid creates (call, contact, status and the LoTW check box, named "").
+    /// WAZ view's LoadSingleBandGrid creates (call, contact, status and the LoTW check box, named "").
     /// </summary>
     public static class LogConstants
     {

@@ -14,7 +14,7 @@ namespace AwardControl
 	public partial class WazAwardControl : BaseControl
 	{
 		
-        private void LoadAwardGrid()
+        private void LoadBandSlotGrid()
 		{
 			System.Collections.Generic.List< string > bands = new List< string >();
 			

@@ -22,7 +22,7 @@ namespace AwardControl
         /// <summary>
         /// Operative: Completes the grid and count values
         /// </summary>
-        private void LoadAwardGrid()
+        private void LoadBandSlotGrid()
         {
             // Filled while the table format is built and read again in the finally block, so it is
             // declared outside the try.

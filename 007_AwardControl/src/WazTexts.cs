@@ -1,10 +1,10 @@
 namespace AwardControl
 {
     /// <summary>
-    /// Named texts of the WAZ zone view (LoadGrid): column keys, mode selector texts and the
+    /// Named texts of the WAZ zone view (LoadSingleBandGrid): column keys, mode selector texts and the
     /// separator of its counters.
     /// </summary>
-    internal static class m
+    internal static class WazTexts
     {
         internal static readonly ResourceTexts Resources = new ResourceTexts();
 

@@ -20,7 +20,7 @@ namespace AwardControl
         /// Rebuilds the grid from scratch: one row per award key and one column per band that is
         /// both in the award and in the user's statistic selection, then fills the summary labels.
         /// </summary>
-        private void RefreshAwardGrid()
+        private void LoadBandSlotGrid()
         {
             List<string> userBands = new List<string>();
             try
@@ -264,7 +264,7 @@ namespace AwardControl
                 // bandName's '|'-separated bands.
                 if (qso.State.ToUpper().Trim() == keyName.ToUpper().Trim() && bandName.Split('|').Contains(qso.Band))
                 {
-                    // Each entry in usedToPushByte is a credit code to check, such as LoadAwardResults'
+                    // Each entry in usedToPushByte is a credit code to check, such as LoadSingleBandGrid's
                     // "ARRL-WAS" and the award's own code.
                     foreach (string ub in usedToPushByte)
                     {
