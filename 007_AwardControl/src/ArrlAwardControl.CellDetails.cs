@@ -28,7 +28,7 @@ namespace AwardControl
 			}
 		}
 
-		private void OnAwardSelectionChanged2(object sender, EventArgs e)
+		private void OnWorkedOnlyClick(object sender, EventArgs e)
 		{
 			try
 			{

@@ -375,7 +375,7 @@ namespace AwardControl
             this.workedOnlyButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             resources.ApplyResources(this.workedOnlyButton, "dje_q3P5PCXEEFMRE55BTSK2H5BD3AN445DEQJVZJLKMCER2RDV6NVP5Q_ejd");
             this.workedOnlyButton.Name = "dje_q3P5PCXEEFMRE55BTSK2H5BD3AN445DEQJVZJLKMCER2RDV6NVP5Q_ejd";
-            this.workedOnlyButton.Click += new System.EventHandler(this.OnAwardSelectionChanged2);
+            this.workedOnlyButton.Click += new System.EventHandler(this.OnWorkedOnlyClick);
             // 
             // confirmedOnlyButton
             // 

@@ -196,7 +196,7 @@ namespace AwardControl
             }
         }
 
-        private void OnAwardSelectionChanged2(object sender, EventArgs e)
+        private void OnFilterWorkedClick(object sender, EventArgs e)
         {
             selectedAward = (Award)awardSelector.SelectedItem;
             // The list is reloaded for the newly selected award.

@@ -306,7 +306,7 @@ namespace AwardControl
             this.FilterWorkedButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Text;
             resources.ApplyResources(this.FilterWorkedButton, "_toolStripExport");
             this.FilterWorkedButton.Name = "_toolStripExport";
-            this.FilterWorkedButton.Click += new System.EventHandler(this.OnAwardSelectionChanged2);
+            this.FilterWorkedButton.Click += new System.EventHandler(this.OnFilterWorkedClick);
             // 
             // _toolStripImportDropDownButton
             // 

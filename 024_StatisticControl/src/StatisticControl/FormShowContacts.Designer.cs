@@ -33,7 +33,7 @@ namespace StatisticControl
         #endregion Private Delegate Methods
 
         #region Private Methods
-        private void ResetFormValues2(Control c)
+        private void ResetFormValues(Control c)
         {
             foreach (Control cc in c.Controls)
             {
@@ -45,7 +45,7 @@ namespace StatisticControl
 
                 if (cc.HasChildren)
                 {
-                    this.ResetFormValues2(cc);
+                    this.ResetFormValues(cc);
                 }
             }
         }
@@ -61,7 +61,7 @@ namespace StatisticControl
             Dictionary<string, int> logSumTypes = new Dictionary<string, int>();
 
             // resetting to unknown
-            ResetFormValues2(this);
+            ResetFormValues(this);
 
             foreach (QSO qso in dataGridContacts.TempLog)
             {
