@@ -316,10 +316,15 @@ namespace Tests
             Assert.Equal("2 worked out of 3", Text(control, "MinimumLabel"));
             Assert.True(db.GetLog().Cast<QSO>().Single(q => q.Call == "W1AW").GetCreditSubmitted("ARRL-WAS-MIX"));
 
-            // Submitted, the QSO is found again: the row menu offers its grant, and Grant award credits grants it.
+            // Submitted, the QSO is found again: the row menu offers to revert the submission or grant it,
+            // and its Grant credit grants it; Grant award credits grants the others.
             Call(control, "ChangeType", null, EventArgs.Empty);
             Call(control, "HandleGridCellMouseClick", grid, Click(grid, Row(grid, "TheKey", "CT"), "TheKey", MouseButtons.Right));
-            Assert.Contains(Field<ContextMenuStrip>(control, "GridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "grant_credit");
+            ContextMenuStrip menu = Field<ContextMenuStrip>(control, "GridContextMenu");
+            Assert.Contains(menu.Items.Cast<ToolStripItem>(), i => i.Name == "grant_credit");
+            Call(control, "HandleContextMenuClick", menu, new ToolStripItemClickedEventArgs(menu.Items.Cast<ToolStripItem>().Single(i => i.Text == "Grant credit")));
+            Assert.Equal("RC", Cell(grid, "TheKey", "CT", "20m"));
+            Call(control, "ChangeType", null, EventArgs.Empty);
             AnsweringYes(() => Call(control, "GrantAwardCredits", null, EventArgs.Empty));
             Assert.Equal(new[] { "K1ABC", "W1AW" }, Calls(q => q.GetCreditGranted("ARRL-WAS")));
             Assert.Equal("RC", Cell(grid, "TheKey", "MA", "20m"));
@@ -380,10 +385,10 @@ namespace Tests
             Call(control, "BtnSubmitCq_Click", null, EventArgs.Empty);
             Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, Calls(q => q.GetCreditSubmitted("CQ") && q.GetCreditSubmitted("WAZ")));
 
-            // Submitted, the QSO's row menu offers to revert it, and Grant grants its WAZ codes.
+            // Submitted, the QSO's row menu offers to revert the submission, and Grant grants its WAZ codes.
             Call(control, "LoadMatchingQsos", null, EventArgs.Empty);
             Call(control, "AwardGrid_CellMouseClick", grid, Click(grid, Row(grid, "Zone", "25"), "Zone", MouseButtons.Right));
-            Assert.Contains(Field<ContextMenuStrip>(control, "gridContextMenu").Items.Cast<ToolStripItem>(), i => i.Name == "revert_credit");
+            Assert.StartsWith("Revert credit submitted", Field<ContextMenuStrip>(control, "gridContextMenu").Items.Cast<ToolStripItem>().Single(i => i.Name == "revert_credit").Text);
             AnsweringYes(() => Call(control, "ToolStripButtonApplyChangesToCheckedCwZones_Click", null, EventArgs.Empty));
             Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, Calls(q => q.GetCreditGranted("WAZ")));
 
@@ -406,7 +411,9 @@ namespace Tests
             germany.Gridsquare = "JO31aa";
             QSO london = Qso("G4ABC", "40m", "CW");
             london.Gridsquare = "IO91wm";
-            db.SaveLog(new Log { germany, london });
+            QSO tokyo = Qso("JA1XYZ", "40m", "CW", lotwRcvd: "Y");
+            tokyo.Gridsquare = "PM95aa";
+            db.SaveLog(new Log { germany, london, tokyo });
             db.RecalculateStatistics();
 
             var control = new AwardControl.LocatorAwardControl();
@@ -416,10 +423,13 @@ namespace Tests
             Assert.Equal("\u2588\u2588", Cell(grid, "dgvAwardGridsqureColumn", "JO31", "20m"));
             Assert.Equal("--", Cell(grid, "dgvAwardGridsqureColumn", "IO91", "40m"));
             Assert.Equal("", Cell(grid, "dgvAwardGridsqureColumn", "IO91", "20m"));
-            Assert.Equal("2", Text(control, "lblWorked"));
-            Assert.Equal("1/2", Text(control, "lblTotal"));
-            Assert.Equal("1/2", Text(control, "lblConfirmedTotal"));
-            Assert.Equal(new[] { "JO31", "IO91" }, Field<GMap.NET.WindowsForms.GMapOverlay>(control, "polyRoute").Polygons.Select(p => p.Name).OrderByDescending(n => n));
+            Assert.Equal("3", Text(control, "lblWorked"));
+            Assert.Equal("1/3", Text(control, "lblTotal"));
+            Assert.Equal("2/3", Text(control, "lblConfirmedTotal"));
+            Assert.Equal(new[] { "PM95", "JO31", "IO91" }, Field<GMap.NET.WindowsForms.GMapOverlay>(control, "polyRoute").Polygons.Select(p => p.Name).OrderByDescending(n => n));
+            // The CW view draws only the squares worked in CW.
+            Field<RadioButton>(control, "radioCw").Checked = true;
+            Assert.Equal(new[] { "PM95", "IO91" }, Field<GMap.NET.WindowsForms.GMapOverlay>(control, "polyRoute").Polygons.Select(p => p.Name).OrderByDescending(n => n));
         }
 
         [Fact]

@@ -683,10 +683,13 @@ namespace AwardControl
         {
             try
             {
-                // The counters restart at zero because Count rebuilds everything on each call.
+                // The counters restart at zero and the squares drawn before are removed, because
+                // Count rebuilds everything on each call.
                 totalLocators = 0;
                 totalWorkedLocators = 0;
                 totalConfirmedLocators = 0;
+                polyRoute.Polygons.Clear();
+                areaRoute.Markers.Clear();
 
                 List<string> tempBands = new List<string>();
 
@@ -811,12 +814,12 @@ namespace AwardControl
                     // drawn in.
                     if(bestStatus <= ReceivedStatusEnum.Confirmed)
                     {
-                        totalWorkedLocators++;
+                        totalConfirmedLocators++;
                         DrawArea(item.GridSquare, Color.Green);
                     }
                     else if (bestStatus < ReceivedStatusEnum.Unworked)
                     {
-                        totalConfirmedLocators++;
+                        totalWorkedLocators++;
                         DrawArea(item.GridSquare, Color.Red);
                     }
                 }

@@ -129,13 +129,13 @@ namespace AwardControl
 							}
 							else
 							{
-								// Granting is offered only for a contact that has been submitted
-								// to at least one WAS award and granted for none.
+								// Reverting the submission is offered only for a contact that has
+								// been submitted to at least one WAS award and granted for none.
 								if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count > 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0)
 								{
 									ToolStripMenuItem menuItem;
 									menuItem = new ToolStripMenuItem();
-									menuItem.Text = "Grant credit";
+									menuItem.Text = "Revert credit submitted";
 									// The item carries qso.Clone() rather than the instance held
 									// by the grid cell.
 									menuItem.Tag = qso.Clone();
@@ -155,9 +155,9 @@ namespace AwardControl
 								// offer the same items.
 								if (award.AutonomousAward)
 								{
-									// The first-time and repeat submission items exclude each
-									// other: one needs zero submissions, the other at least one,
-									// and both need zero grants.
+									// The submission and grant items exclude each other: one
+									// needs zero submissions, the other at least one, and both
+									// need zero grants.
 									if (qso.GetCreditSubmitted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0 && qso.GetCreditGranted(AwardSponsorEnum.ARRL_WAS, GalvoTra.Storage.Storage.AwardsList).Count == 0)
 									{
 										if (CloseButton.Checked)
@@ -198,7 +198,7 @@ namespace AwardControl
 											{
 												ToolStripMenuItem menuItem;
 												menuItem = new ToolStripMenuItem();
-												menuItem.Text = "Submit QSO to award again";
+												menuItem.Text = "Grant credit";
 												menuItem.Tag = qso.Clone();
 												menuItem.Name = "submit_to_award_again";
 												GridContextMenu.Items.Add(menuItem);
@@ -210,7 +210,7 @@ namespace AwardControl
 											{
 												ToolStripMenuItem menuItem;
 												menuItem = new ToolStripMenuItem();
-												menuItem.Text = "Submit QSO to award again";
+												menuItem.Text = "Grant credit";
 												menuItem.Tag = qso.Clone();
 												menuItem.Name = "submit_to_award_again";
 												GridContextMenu.Items.Add(menuItem);
@@ -255,7 +255,7 @@ namespace AwardControl
 											{
 												ToolStripMenuItem menuItem;
 												menuItem = new ToolStripMenuItem();
-												menuItem.Text = "Submit QSO to award again";
+												menuItem.Text = "Grant credit";
 												menuItem.Tag = qso.Clone();
 												menuItem.Name = "submit_to_award_again";
 												GridContextMenu.Items.Add(menuItem);
@@ -267,7 +267,7 @@ namespace AwardControl
 											{
 												ToolStripMenuItem menuItem;
 												menuItem = new ToolStripMenuItem();
-												menuItem.Text = "Submit QSO to award again";
+												menuItem.Text = "Grant credit";
 												menuItem.Tag = qso.Clone();
 												menuItem.Name = "submit_to_award_again";
 												GridContextMenu.Items.Add(menuItem);

@@ -124,7 +124,7 @@ namespace AwardControl {
                             if (qso.GetCreditSubmitted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList).Count > 0
                                 && qso.GetCreditGranted(AwardSponsorEnum.CQ_WAZ, Storage.AwardsList).Count == 0) {
                                     var toolStripMenuItem0 = new ToolStripMenuItem();
-                                    toolStripMenuItem0.Text = "Revert credit granted - remove GRANTED statuses for WAZ/RSGB";
+                                    toolStripMenuItem0.Text = "Revert credit submitted - remove SUBMITTED statuses for WAZ/RSGB";
                                     // A clone is stored so the handler works on a snapshot of the
                                     // QSO rather than on the object held in the grid cell.
                                     toolStripMenuItem0.Tag = (QSO)qso.Clone();
