@@ -111,10 +111,11 @@ namespace Tests
 
                     Field<ToolStripMenuItem>("memoryMenuItem").PerformClick();
                     MemoryReminder memory = Application.OpenForms.Cast<Form>().SelectMany(f => f.Controls.OfType<MemoryReminder>()).Single();
-                    var node = new TreeNode("14074 -> FT8") { Tag = "14074" };
+                    // A memory kept with more decimals than the rig's Hz need.
+                    var node = new TreeNode("14074 -> FT8") { Tag = "14074.50000" };
                     typeof(MemoryReminder).GetMethod("tvMemory_NodeMouseDoubleClick", BindingFlags.Instance | BindingFlags.NonPublic)
                         .Invoke(memory, new object[] { null, new TreeNodeMouseClickEventArgs(node, MouseButtons.Left, 2, 0, 0) });
-                    Pump(() => StorageFile.Frequency == 14074m, 30);
+                    Pump(() => StorageFile.Frequency == 14074.5m, 30);
 
                     var rotator = new UdpClient(new IPEndPoint(IPAddress.Loopback, rotatorPort));
                     rotator.Client.ReceiveTimeout = 30000;
@@ -132,9 +133,12 @@ namespace Tests
                     string cw = Field<RSTControl.ModeControl>("modeControl").Text;
                     OmniRigManagement.Rig1.Mode = OmniRig.RigParamX.PM_SSB_U;
                     Pump(() => Field<RSTControl.ModeControl>("modeControl").Text != cw, 10);
+                    string ssb = Field<RSTControl.ModeControl>("modeControl").Text;
+                    OmniRigManagement.Rig1.Mode = OmniRig.RigParamX.PM_DIG_U;
+                    Pump(() => StorageFile.ModeForLog == "USB", 10);
                     var result = new[] { StorageFile.Frequency.ToString(CultureInfo.InvariantCulture), StorageFile.Band, StorageFile.CatConnected.ToString(),
                         Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture), datagram.Result, StorageFile.SelectedCallsign,
-                        cw, Field<RSTControl.ModeControl>("modeControl").Text };
+                        cw, ssb, StorageFile.ModeForLog };
                     TCPClientManager.ForceClose();
                     Run(TCPServer.StopServices);
                     TCPManagement.StopPstRotatorService();
@@ -172,7 +176,16 @@ namespace Tests
                     Form alert = Application.OpenForms.Cast<Form>().Single(f => f is AlertBox);
                     string alertText = alert.Controls.OfType<TextBox>().Single().Text;
                     alert.Controls.OfType<Button>().Single().PerformClick();
-                    return new[] { load, title, alertText, Field<TextBox>("searchTextBox").Text, Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture) };
+
+                    // The tuners window deletes the selected antenna.
+                    tuner.SaveAntenna(new TuneAntenna { AntennaDescription = "VERTICAL" });
+                    using (var tuners = new LogOMUI.TR.TuneReminderForm())
+                    {
+                        tuners.Show();
+                        ((Button)tuners.Controls.Find("buttonDeleteAntenna", true)[0]).PerformClick();
+                    }
+                    return new[] { load, title, alertText, Field<TextBox>("searchTextBox").Text, Field<RSTControl.FrequencyControl>("RadioFrequencyPanel").Value.ToString(CultureInfo.InvariantCulture),
+                        string.Join(",", tuner.TuneAntennas.Select(a => a.AntennaDescription)) };
                 });
             }
 
@@ -282,8 +295,8 @@ namespace Tests
             Assert.Equal("<PST><AZIMUTH>123</AZIMUTH></PST>", result[4]);
             // The call typed in the entry form is the notifier's selected call.
             Assert.Equal("JA1ABC", result[5]);
-            // The entry form takes the rig's mode; USB is logged as SSB.
-            Assert.Equal(new[] { "CW", "SSB" }, result.Skip(6));
+            // The entry form takes the rig's mode; USB is logged as SSB, and USB data as USB.
+            Assert.Equal(new[] { "CW", "SSB", "USB" }, result.Skip(6));
         }
 
         [Fact]
@@ -298,6 +311,7 @@ namespace Tests
             Assert.Contains("JA1ABC", result[2]);
             Assert.Equal("JA1ABC", result[3]);
             Assert.Equal("14025", result[4].Split('.')[0]);
+            Assert.Equal("VERTICAL", result[5]);
             // The reminders are kept for the next start.
             Assert.Contains("AMP", File.ReadAllText(folder + "LOg4OMTune.xml"));
         }
@@ -362,6 +376,9 @@ namespace Tests
                 Storage.OffsetVfoA = 116000m;
                 CatManagementHub.SetFrequency(14074m);
                 Assert.True(seen(info => info.GetRxFreq() == 14074m));
+                // More decimals than the rig's Hz need tune the same Hz.
+                CatManagementHub.SetFrequency(14074.50000m);
+                Assert.True(seen(info => info.GetRxFreq() == 14074.5m));
 
                 // A 2 m transverter on a 10 m rig: the rig is set 116 MHz lower and read back with it.
                 Storage.EnableOffsetVfoA = true;

@@ -69,13 +69,13 @@ namespace GalvoTra.BL
 			}
 			LogWriter.Write("SetFrequency to transceiver : " + frequency, LogWriter.Log4OmLogLevel.Info);
 			// Worked example: 14074.5 splits into "14074" and "5", and the tail is padded to
-			// "500", giving "F 14074500". With no decimal part, "000" is appended, so 14074
-			// gives "F 14074000". The current culture's decimal separator is replaced by "."
-			// first, so the split works in any locale.
+			// "500", giving "F 14074500"; a longer tail such as "50000" is cut to "500". With no
+			// decimal part, "000" is appended, so 14074 gives "F 14074000". The current culture's
+			// decimal separator is replaced by "." first, so the split works in any locale.
 			string[] array = frequency.ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".").Split('.');
 			string text = string.Empty;
 			text = "F " + array[0];
-			text += ((array.Length != 2) ? "000" : array[1].PadRight(3, '0'));
+			text += ((array.Length != 2) ? "000" : array[1].PadRight(3, '0').Substring(0, 3));
 			lock (LockCustomList)
 			{
 				custCmdList.Add(text);

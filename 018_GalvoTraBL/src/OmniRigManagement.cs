@@ -564,13 +564,14 @@ namespace GalvoTra.BL
 
                 // The kHz value becomes a whole number of Hz by joining the digits as text. The
                 // culture's decimal separator is first replaced with '.' so the split works under
-                // any locale. The integer part is followed by the fraction padded to three digits:
-                // 14074.5 gives "14074" + "500", which is 14074500 Hz.
+                // any locale. The integer part is followed by the fraction padded or cut to three
+                // digits: 14074.5 gives "14074" + "500", which is 14074500 Hz, and 14074.50000
+                // gives the same.
                 string[] freqSplit = frequencyA.ToString().Replace(CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator, ".").Split('.');
                 freqA = freqSplit[0];
                 if (freqSplit.Length == 2)
                 {
-                    freqA += freqSplit[1].PadRight(3, '0');
+                    freqA += freqSplit[1].PadRight(3, '0').Substring(0, 3);
                 }
                 else
                 {
@@ -581,7 +582,7 @@ namespace GalvoTra.BL
                 freqB = freqSplitB[0];
                 if (freqSplitB.Length == 2)
                 {
-                    freqB += freqSplitB[1].PadRight(3, '0');
+                    freqB += freqSplitB[1].PadRight(3, '0').Substring(0, 3);
                 }
                 else
                 {

@@ -111,7 +111,7 @@ namespace GalvoTra.BL
                             break;
                         case RigParamX.PM_DIG_U:
                             r.Mode = "DATA-USB";
-                            r.ModeForLog = "LSB";
+                            r.ModeForLog = "USB";
                             break;
                         case RigParamX.PM_FM:
                             r.Mode = "FM";
@@ -167,7 +167,7 @@ namespace GalvoTra.BL
                             break;
                         case RigParamX.PM_DIG_U:
                             r.Mode = "DATA-USB";
-                            r.ModeForLog = "LSB";
+                            r.ModeForLog = "USB";
                             break;
                         case RigParamX.PM_FM:
                             r.Mode = "FM";

@@ -393,6 +393,24 @@ namespace LogOMUI.TR
       resources.ApplyResources(this.buttonDeleteAntenna, "buttonDeleteAntenna");
       this.buttonDeleteAntenna.Name = "buttonDeleteAntenna";
       this.buttonDeleteAntenna.UseVisualStyleBackColor = true;
+      this.buttonDeleteAntenna.Click += new EventHandler((object sender, EventArgs e) => {
+        try
+        {
+          if (this.comboAntennas.SelectedItem != null)
+          {
+            Storage.TheTuneReminders.GetCurrent().TuneAntennas.Remove(Storage.TheTuneReminders.GetCurrent().GetCurrentAntenna());
+            this.listBoxTune.Items.Clear();
+          }
+        }
+        catch (Exception ex)
+        {
+          LogWriter.Write(ex);
+        }
+        finally
+        {
+          this.refreshComboBoxAntenna();
+        }
+      });
       this.buttonNewAntenna.BackgroundImage = (Image) ImageResources.GetImage139();
       resources.ApplyResources(this.buttonNewAntenna, "buttonNewAntenna");
       this.buttonNewAntenna.Name = "buttonNewAntenna";
@@ -407,6 +425,23 @@ namespace LogOMUI.TR
       resources.ApplyResources(this.buttonDeleteTune, "buttonDeleteTune");
       this.buttonDeleteTune.Name = "buttonDeleteTune";
       this.buttonDeleteTune.UseVisualStyleBackColor = true;
+      this.buttonDeleteTune.Click += new EventHandler((object sender, EventArgs e) => {
+        try
+        {
+          if (this.comboBand.SelectedItem != null)
+          {
+            Storage.TheTuneReminders.Remove(Storage.TheTuneReminders.GetCurrent());
+          }
+        }
+        catch (Exception ex)
+        {
+          LogWriter.Write(ex);
+        }
+        finally
+        {
+          this.refreshComboBoxBands();
+        }
+      });
       resources.ApplyResources((object) this, "$this");
       this.AutoScaleMode = AutoScaleMode.Font;
       this.Controls.Add(this.buttonDeleteTuneFreq);
