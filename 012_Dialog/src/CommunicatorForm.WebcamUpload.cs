@@ -325,10 +325,10 @@ public sealed partial class CommunicatorForm : ScalingSplitForm
             webRequest.UserAgent = "Log4OM";
 
             //The postvars
-            string postVars = "user_callsign=" + StorageFile.TheProgramConfig.HrdLogUser;
-            postVars += "&user_key=" + StorageFile.TheProgramConfig.HrdLogUploadCode;
+            string postVars = "user_callsign=" + WebUtility.UrlEncode(StorageFile.TheProgramConfig.HrdLogUser);
+            postVars += "&user_key=" + WebUtility.UrlEncode(StorageFile.TheProgramConfig.HrdLogUploadCode);
             postVars += "&cmd=WEBCAM";
-            postVars += "&bin=" + Convert.ToBase64String(sendBytes);
+            postVars += "&bin=" + WebUtility.UrlEncode(Convert.ToBase64String(sendBytes));
 
             // The length of the buffer (postvars) is used as contentlength.
             webRequest.ContentLength = postVars.Length;

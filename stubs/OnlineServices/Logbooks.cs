@@ -183,7 +183,7 @@ namespace OnlineServices
 
         /// <summary>
         /// HRDLog webcam: a post of user_callsign, user_key (the upload code), cmd=WEBCAM and bin
-        /// (the JPEG in base64, not URL-encoded) keeps the image.
+        /// (the JPEG in base64) keeps the image.
         /// </summary>
         private void Webcam(HttpListenerContext context, NameValueCollection form)
         {
@@ -193,8 +193,7 @@ namespace OnlineServices
                 Reply(context, 200, "text/xml", "<HRDLog><ERROR>Invalid callsign, upload code or command</ERROR></HRDLog>");
                 return;
             }
-            // Form decoding turned the base64 '+' into spaces.
-            byte[] image = Convert.FromBase64String((form["bin"] ?? string.Empty).Replace(' ', '+'));
+            byte[] image = Convert.FromBase64String(form["bin"] ?? string.Empty);
             lock (sync)
                 Webcams[account.Callsign] = image;
             Reply(context, 200, "text/xml", "<HRDLog><QSL_FILE>" + account.Callsign + ".jpg</QSL_FILE></HRDLog>");
