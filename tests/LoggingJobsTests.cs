@@ -442,6 +442,11 @@ namespace Tests
             Pump(1500);
             Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, DatabaseManagement.CurrentDatabase.GetLog().Cast<QSO>().Select(q => q.Call).OrderBy(c => c));
             Assert.DoesNotContain("K1ABC", Qsos(grid).Select(q => q.Call));
+
+            // The online update of the selected QSOs: a call of no known country (no zones to
+            // fill) ends the run, and the failure reaches the completion handler.
+            typeof(QSOArchiveForm).GetField("updateWorker", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(archive, new System.ComponentModel.BackgroundWorker());
+            Assert.Throws<TargetInvocationException>(() => Call(archive, "UpdateWorker_DoWork", null, new System.ComponentModel.DoWorkEventArgs(new Log { new QSO { Call = "ZZ9ZZ", QsoDate = "20240101" } })));
             archive.Close();
         }
 

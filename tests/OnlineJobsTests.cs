@@ -507,11 +507,13 @@ namespace Tests
             foreach (string file in new[] { "countries.xml", "activation.l4om", "summitslist.csv", "sotaanasummitfinder.csv", "lotw-user-activity.csv" })
                 File.Copy(shipped + file, folder + file);
             // Files of an earlier update: the downloads replace the longer ones whole. The WWFF list
-            // fails to download: the local list (mod.scl, here holding DL0NP) still loads.
+            // fails to download: the local lists (mod.scl, here holding DL0NP) still load, and the
+            // earlier WWFF list is kept.
             string[] csv = { "summitslist.csv", "sotaanasummitfinder.csv", "lotw-user-activity.csv" };
             foreach (string file in csv)
                 File.AppendAllText(folder + file, new string('x', 1 << 20) + "\nOLD TAIL");
             File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "OnlineServicesData/scl/wwff.scl"), folder + "mod.scl");
+            File.Copy(folder + "mod.scl", folder + "wwff.scl");
             var settings = (System.Configuration.ApplicationSettingsBase)typeof(LogOMUI.Log4OMMainWindow).Assembly.GetType("LogOMUI.Properties.Settings").GetProperty("Default").GetValue(null);
             string scl = Setting("DownloadSCC");
             settings["DownloadSCC"] = scl + ".missing";
@@ -530,6 +532,7 @@ namespace Tests
                     Assert.Equal(339, Storage.MostWantedRanking.Cast<MostWantedRank>().Single(r => r.Ranking == 1).Dxcc);
                     Assert.True(WaitFor(() => Storage.TheScl.Items.Cast<SCLItem>().Select(i => i.Callsign).Contains("DL0NP")), "special callsigns");
                     Assert.Contains("GB70RAF", Storage.TheScl.Items.Cast<SCLItem>().Select(i => i.Callsign));
+                    Assert.True(File.Exists(folder + "wwff.scl"));
                     Assert.True(WaitFor(() => Storage.LoTWusers.ContainsKey("K1JT")), "LoTW users");
                     Assert.True(WaitFor(() => Storage.TheActivationProgramList.Cast<QsoActivationProgram>().Any(p => p.ActivationProgramCode == "WWFF" && p.LastUpdate == new DateTime(2024, 6, 1))), "awards");
                     Assert.True(WaitFor(() => Storage.TheBratavexDatabase.Cast<Summit>().Any(s => s.SummitCode == "DM/NW-001")), "BRATAVEX");

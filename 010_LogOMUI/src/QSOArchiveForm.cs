@@ -430,7 +430,7 @@ namespace LogOMUI
         /// <summary>
         /// The worker is created on the UI thread, so this runs there and can touch controls. The
         /// success message appears even when some lookups failed, because those failures are only
-        /// logged inside the loop.
+        /// logged inside the loop; a failure that ends the loop is shown instead.
         /// </summary>
         private void UpdateWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
@@ -440,6 +440,10 @@ namespace LogOMUI
                 {
                     LogWriter.Write("Job aborted by the user", LogWriter.Log4OmLogLevel.Info);
                     MessageBox.Show("The operation was aborted by the user.", "Information", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+                }
+                else if (e.Error != null)
+                {
+                    MessageBox.Show(e.Error.Message, "QSO Archive", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 }
                 else
                 {
@@ -488,7 +492,8 @@ namespace LogOMUI
                     qso.Dxcc = country.Dxcc;
                     qso.Cont = country.Continent;
                     // Zones already set on the contact are kept. Only zero is replaced. A
-                    // non-numeric zone string throws, and the outer catch then ends the whole run.
+                    // non-numeric zone string throws, and the outer catch then ends the whole run
+                    // and hands the error to the completion handler.
                     if (qso.Ituz == 0)
                     {
                         qso.Ituz = int.Parse(country.ItuZone);
@@ -552,6 +557,7 @@ namespace LogOMUI
             catch (Exception ex)
             {
                 LogWriter.Write(ex);
+                throw;
             }
         }
 

@@ -62,8 +62,8 @@ namespace GalvoTra.BL
 
                 if (References.TryGetValue("dx-world", out serverPath))
                 {
-                    // A failed download is logged and the other lists still load into the
-                    // freshly reset TheScl.
+                    // A failed download is logged and leaves the earlier file, which still loads
+                    // into the freshly reset TheScl with the other lists.
                     Download(serverPath, Constants.Log4OMFolder + @"dx-world_5.scl");
                     Scl dxWorld = LoadScl(Constants.Log4OMFolder + @"dx-world_5.scl");
                     Storage.Storage.TheScl.Merge(dxWorld);
@@ -157,7 +157,9 @@ namespace GalvoTra.BL
             {
                 WebClient request = new WebClient();
                 request.Headers.Add("User-Agent: Log4OM/3.1");
-                request.DownloadFile(new Uri(URL), fileName);
+                // The file is written only once the whole list has arrived, so a failed download
+                // keeps the list of the previous one.
+                File.WriteAllBytes(fileName, request.DownloadData(new Uri(URL)));
                 LogWriter.Write("Completed Download", LogWriter.Log4OmLogLevel.Debug);
             }
             catch (Exception ex)
