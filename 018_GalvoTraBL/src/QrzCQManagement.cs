@@ -598,10 +598,10 @@ namespace GalvoTra.BL
                         LogWriter.Write("QrzCQManagement.UpdateQSO QslVia: " + inputQSO.QslVia + ", new QslVia: " + theQso.QslVia, LogWriter.Log4OmLogLevel.Verbose);
                         inputQSO.QslVia = theQso.QslVia;
 
-                        // This runs only when QslVia was empty and the lookup supplied one. The
-                        // lookup uses the full call with extension, whereas Search used the base
-                        // call.
-                        if (!string.IsNullOrEmpty(ExternalManagerSourceUrl))
+                        // This runs only when QslVia was empty and the lookup supplied one, and
+                        // only for a call with an extension: Search has already added the manager
+                        // of the base call, and this lookup uses the full call with extension.
+                        if (!string.IsNullOrEmpty(ExternalManagerSourceUrl) && callsignExtended)
                         {
                             // Find the manager
                             string qslManager = string.Empty;

@@ -22,6 +22,8 @@ namespace GalvoTra.TCPServer
         private static ServerTcpSocket TCPServerSocket = null;
         internal static System.Diagnostics.Process communicatorProcess = null;
         private static Timer CheckSockets = new Timer();
+        /// <summary>The context the sockets raise their events on; the keepalive runs there too.</summary>
+        private static System.Threading.SynchronizationContext SocketsContext;
 
         private sealed class ClientSession
         {
@@ -231,6 +233,7 @@ namespace GalvoTra.TCPServer
                 ReleaseSocketsResources();
 
                 TCPServerSocket = new ServerTcpSocket();
+                SocketsContext = System.Threading.SynchronizationContext.Current;
                 TCPServerSocket.AcceptCompleted += new Action<AsyncResultEventArgs<ServerChildTcpSocket>>(AcceptSocketHandler);
                 TCPServerSocket.Bind(port);
                 TCPServerSocket.AcceptAsync();
@@ -441,6 +444,13 @@ namespace GalvoTra.TCPServer
 
         private static void CheckSockets_Elapsed(object sender, ElapsedEventArgs e)
         {
+            // The timer ticks on a pool thread, while clients connect and leave on the sockets'
+            // context: the tick is handed there, so SocketList is never used from two threads.
+            if (sender != null && SocketsContext != null)
+            {
+                SocketsContext.Post(state => CheckSockets_Elapsed(null, e), null);
+                return;
+            }
             try
             {
                 Dictionary<ServerChildTcpSocket, Exception> listExceptions = new Dictionary<ServerChildTcpSocket, Exception>();
