@@ -238,6 +238,43 @@ namespace Tests
         }
 
         /// <summary>
+        /// A new QSO goes to HamQTH with the profile's upload account, its password URL-encoded:
+        /// the login passes and HamQTH refuses the row (its field names are hidden strings, see the
+        /// README) with 400. The debug log shows the refusal, and the upload is not reported as
+        /// completed.
+        /// </summary>
+        [Fact]
+        public void SavedQso_IsUploadedToHamQth()
+        {
+            QSO qso = NewLogWithQso();
+            Storage.InternetConnected = true;
+            Storage.TheUserConfiguration.HamQthAutomaticUpload = true;
+            Storage.TheUserConfiguration.HamQthUserUpload = Storage.TheUserConfiguration.HamQthCallsignUpload = "G4ABC";
+            Storage.TheUserConfiguration.HamQthPasswordUpload = "pw&x=1+#";
+            bool completed = false;
+            var lines = new List<string>();
+            HamQthManagement.QsoUploadCompletedHandler onCompleted = () => completed = true;
+            LogWriterEventRaiser.DebugLogUpdatedHandler onLine = (message, level) => { lock (lines) lines.Add(message); };
+            HamQthManagement.QsoUploadCompletedEvent += onCompleted;
+            LogWriterEventRaiser.DebugLogUpdatedEvent += onLine;
+            try
+            {
+                LogOMUI.Log4OMMainWindow.UploadQsoOnline(qso);
+                var sender = (System.ComponentModel.BackgroundWorker)typeof(HamQthManagement).GetField("TheQsoSender", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).GetValue(null);
+                Assert.True(WaitFor(() => !sender.IsBusy));
+            }
+            finally
+            {
+                HamQthManagement.QsoUploadCompletedEvent -= onCompleted;
+                LogWriterEventRaiser.DebugLogUpdatedEvent -= onLine;
+            }
+
+            lock (lines)
+                Assert.Contains(lines, line => line.Contains("(400) Bad Request"));
+            Assert.False(completed);
+        }
+
+        /// <summary>
         /// The QRZ.com command of the log grid (main window or QSO archive) uploads the QSO and
         /// marks it uploaded in the log.
         /// </summary>

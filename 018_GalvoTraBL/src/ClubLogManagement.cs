@@ -205,10 +205,10 @@ namespace GalvoTra.BL
                 request.ContentType = c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555535);
                 request.UserAgent = c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555479);
 
-                string data = c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555457) + email;
-                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555468) + password;
-                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555427) + callsign;
-                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555786) + qso.Call;
+                string data = c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555457) + HttpUtility.UrlEncode(email);
+                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555468) + HttpUtility.UrlEncode(password);
+                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555427) + HttpUtility.UrlEncode(callsign);
+                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555786) + HttpUtility.UrlEncode(qso.Call);
                 // Up to three substrings are stripped from the band text before it is sent; a null
                 // Band throws here.
                 data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555771) +
@@ -228,7 +228,7 @@ namespace GalvoTra.BL
                 // Only the short contact summary is logged, so the body with the password and API
                 // key stays out of the log.
                 LogWriter.Write(c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555665) + qso.ShortLogInformation(), LogWriter.Log4OmLogLevel.Verbose);
-                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555421) + apiKey;
+                data = data + c.dje_q4FGQDV4592KCDRCTXNA6NZTN8X_ejd(146555421) + HttpUtility.UrlEncode(apiKey);
 
                 //
                 // This property enable or disable the "Expect 100 Continue" behavior for HTTP.
@@ -248,6 +248,7 @@ namespace GalvoTra.BL
                 HttpWebResponse response = (HttpWebResponse)request.GetResponse();
 
                 string result = new StreamReader(response.GetResponseStream()).ReadToEnd();
+                response.Close();
                 return result;
             }
             catch (Exception ex)

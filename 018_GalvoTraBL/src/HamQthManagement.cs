@@ -600,10 +600,10 @@ namespace GalvoTra.BL
 
                     System.Text.ASCIIEncoding encoding = new System.Text.ASCIIEncoding();
                     string post;
-                    post = "u=" + HamQthUserUpload;
-                    post = post + "&h=" + HamQthPasswordUpload;
-                    post = post + "&c=" + HamQthCallsignUpload;
-                    post += "&adif=" + postData;
+                    post = "u=" + HttpUtility.UrlEncode(HamQthUserUpload);
+                    post = post + "&h=" + HttpUtility.UrlEncode(HamQthPasswordUpload);
+                    post = post + "&c=" + HttpUtility.UrlEncode(HamQthCallsignUpload);
+                    post += "&adif=" + HttpUtility.UrlEncode(postData);
                     post += "&cmd=";
                     post += "&application=GalvoTra";
 
@@ -643,6 +643,7 @@ namespace GalvoTra.BL
             catch (Exception ex)
             {
                 LogWriter.Write("Error uploading HamQth" ,ex);
+                throw;
             }
          }
 
