@@ -42,6 +42,7 @@ namespace Tests
                 Assert.Equal(2, text.Split(new[] { "<EOR>" }, System.StringSplitOptions.None).Length - 1);
                 Assert.Contains(version == AdifManagement.AdifVersion.Version3x ? "<MODE:3>PSK<SUBMODE:5>PSK31" : "<MODE:5>PSK31", text);
                 Assert.Equal(2, read.Count);
+                Assert.NotEqual(read[0].QsoId, read[1].QsoId);
                 for (int i = 0; i < 2; i++)
                 {
                     QSO expected = log[i], actual = read[i];

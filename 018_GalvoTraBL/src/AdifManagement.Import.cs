@@ -118,10 +118,10 @@ namespace GalvoTra.BL
                                 foundEOH = false;
                                 if (qso != null)
                                 {
-                                    // Each committed record moves the base UTC time on by 1 ms, so
-                                    // records in one import get successive ids from a single clock
-                                    // reading.
-                                    l_QsoId = l_QsoId.AddMilliseconds(1);
+                                    // Each committed record moves the base UTC time on by 10 ms, the
+                                    // id's last digit, so records in one import get successive ids
+                                    // from a single clock reading.
+                                    l_QsoId = l_QsoId.AddMilliseconds(10);
                                     // The format gives 16 digits (year down to hundredths of a
                                     // second), which fits in a long, whose maximum has 19 digits.
                                     qso.QsoId = long.Parse(l_QsoId.ToString("yyyyMMddHHmmssff"));
