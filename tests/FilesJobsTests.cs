@@ -306,6 +306,8 @@ namespace Tests
             Directory.CreateDirectory(Constants.Log4OMBackupFolder);
             foreach (string old in new[] { "20200101_000000", "20210101_000000", "20220101_000000" })
                 File.WriteAllText(Constants.Log4OMBackupFolder + old + "_Log4OM2.adi", string.Empty);
+            // Another file whose name holds the log's name is no backup copy.
+            File.WriteAllText(Constants.Log4OMBackupFolder + "2019 Log4OM2 notes.txt", string.Empty);
             File.WriteAllText(folder + "lotw.ini", "[lotw]");
             int rotation = Storage.TheUserConfiguration.BackupRotation;
             Storage.TheUserConfiguration.BackupRotation = 2;
@@ -320,6 +322,7 @@ namespace Tests
 
             List<string> copies = Directory.GetFiles(Constants.Log4OMBackupFolder, "*_Log4OM2.adi").Select(Path.GetFileName).OrderBy(f => f).ToList();
             Assert.Equal(3, copies.Count);
+            Assert.True(File.Exists(Constants.Log4OMBackupFolder + "2019 Log4OM2 notes.txt"));
             Assert.Equal(new[] { "20210101_000000_Log4OM2.adi", "20220101_000000_Log4OM2.adi" }, copies.Take(2));
             Log saved = new AdifManagement().ImportAdif(File.ReadAllText(Constants.Log4OMBackupFolder + copies[2]), false, false, false);
             Assert.Equal(new[] { "G4ABC", "JA1XYZ" }, saved.Select(q => q.Call).OrderBy(c => c));

@@ -123,10 +123,10 @@ namespace GalvoTra.BL
                 }
 
                 // Backup names begin with a yyyyMMdd_HHmmss UTC stamp, so a descending sort by
-                // name puts the newest first. Any file whose path merely contains the database
-                // name also matches, including the ADIF copies and names sharing that text.
+                // name puts the newest first. Only names ending in "_" + database name + ".adi",
+                // the backup copies, match.
                 IOrderedEnumerable<string> SortedFileListPrimary = Directory.GetFiles(folderName)
-                        .Where(a => a.Contains(fileName))
+                        .Where(a => a.EndsWith("_" + fileName + ".adi"))
                         .OrderByDescending(a => new FileInfo(a).Name);
 
                 List<string> slArchived = new List<string>();
@@ -160,7 +160,7 @@ namespace GalvoTra.BL
                     && !String.IsNullOrEmpty(secondaryFolder))
                 {
                     IOrderedEnumerable<string> SortedFileListSecondary = Directory.GetFiles(secondaryFolder)
-                        .Where(a => a.Contains(fileName))
+                        .Where(a => a.EndsWith("_" + fileName + ".adi"))
                         .OrderByDescending(a => new FileInfo(a).Name);
 
                     slArchived = new List<string>();
