@@ -438,12 +438,12 @@ namespace GalvoTra.BL
                     }
                     catch (Exception ex)
                     {
-                        // One failing confirmation reports the download as failed and rethrows.
-                        // The outer catch then reports failure again, so listeners can get two
-                        // false events, and the remaining records are skipped.
+                        // One failing confirmation reports the download as failed, once, and
+                        // ends it: the remaining records are skipped and the last download time
+                        // stays.
                         LogWriter.Write("Error importing log:", ex);
                         QsoDownloadCompleteEvent?.Invoke(false);
-                        throw;
+                        return;
                     }
                 }
 
@@ -839,12 +839,12 @@ namespace GalvoTra.BL
                         //Read output to the end
                         using (process)
                         {
-                            // Standard output is read to the end before standard error, then
-                            // WaitForExit is called. The process can still block if it fills the
-                            // error pipe while the output pipe is being drained, because only one
-                            // stream is read at a time.
+                            // Standard error is read in the background while standard output is
+                            // read to the end, so neither full pipe blocks the process; then
+                            // WaitForExit is called.
+                            var errorOutput = process.StandardError.ReadToEndAsync();
                             process.StandardOutput.ReadToEnd();
-                            tqslresult = process.StandardError.ReadToEnd();
+                            tqslresult = errorOutput.Result;
                             process.WaitForExit();
                             if (process.HasExited == false)
                             {
